@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DontDestroyMono : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(this.gameObject);
+    }
+}

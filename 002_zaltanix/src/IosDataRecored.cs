@@ -1,0 +1,15 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class IosDataRecored : MonoBehaviour
+{
+    void Awake()
+    {
+
+    }
+
+    public void OnDataRecoredClick()
+    {
+
+    }
+}

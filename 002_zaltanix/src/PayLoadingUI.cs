@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PayLoadingUI : MonoBehaviour
+{
+    void OnEnable()
+    {
+        TopUI.noClickMap = true;
+    }
+
+    void OnDisable()
+    {
+        TopUI.noClickMap = false;
+    }
+}

@@ -1,0 +1,22 @@
+#region Namespaces
+
+using Zaltanix.Core.Game.Common.Models;
+using Zaltanix.Frameworks.Clans.Model;
+using Zaltanix.Messaging;
+
+#endregion
+
+namespace Zaltanix.Frameworks.Clans.Events {
+    /// <summary>
+    /// Message-bus event carrying only the id of the clan involved.
+    /// </summary>
+    public struct ClanMemberLeaveEvent : IMessageBusEvent {
+        private string _clanId;
+
+        public string ClanId { get { return _clanId; } }
+
+        public ClanMemberLeaveEvent(string clanId) {
+            _clanId = clanId;
+        }
+    }
+}

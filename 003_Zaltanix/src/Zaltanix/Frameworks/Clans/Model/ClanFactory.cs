@@ -1,0 +1,17 @@
+#region Namespaces
+
+using BestHTTP.WebSocket;
+using Zaltanix.Core.Game.Common.Models;
+using Zaltanix.Frameworks.MVC;
+using UnityEngine;
+using Zenject;
+
+#endregion
+
+namespace Zaltanix.Frameworks.Clans.Model {
+    /// <summary>
+    /// Bound in DiClanSystemInstaller, where it creates Clan instances for IClan.
+    /// </summary>
+    public class ClanFactory : Factory<IClan> {
+    }
+}

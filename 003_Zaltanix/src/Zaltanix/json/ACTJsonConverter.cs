@@ -1,0 +1,65 @@
+using System;
+using Newtonsoft.Json;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+namespace zaltanix.json
+{
+    /// <summary>
+    /// Writes obscured values as their ToString text, always as a JSON string. An ObscuredInt of 42
+    /// becomes "42". Reading parses that text back into the obscured type.
+    /// </summary>
+    public class ACTJsonConverter : JsonConverter
+    {
+        public override bool CanConvert (Type objectType)
+        {
+            if (objectType == typeof(ObscuredInt) || objectType == typeof(Nullable<ObscuredInt>)) {
+                return true;
+            } else if (objectType == typeof(ObscuredFloat) || objectType == typeof(Nullable<ObscuredFloat>)) {
+                return true;
+            } else if (objectType == typeof(ObscuredBool) || objectType == typeof(Nullable<ObscuredBool>)) {
+                return true;
+            } else if (objectType == typeof(ObscuredString)) {
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Any value that is not one of the four obscured types throws.
+        /// </summary>
+        public override void WriteJson (JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            if ( (value is ObscuredInt) || (value is ObscuredFloat) || (value is ObscuredBool) || (value is ObscuredString))
+            {
+                string serialized = value.ToString ();
+                writer.WriteValue (serialized);
+            }
+            else
+            {
+                throw new Exception ("Unexpected value when converting object. Expected ObscuredType");
+            }
+        }
+
+        public override object ReadJson (JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            // Parsing reader.Value as text accepts both "42" and 42. A JSON null throws for int,
+            // float and bool. Only ObscuredString maps null to null.
+            if (objectType == typeof(ObscuredInt)) {
+                return (ObscuredInt)int.Parse (reader.Value.ToString ());
+            } else if (objectType == typeof(ObscuredFloat)) {
+                return (ObscuredFloat)float.Parse (reader.Value.ToString ());
+            } else if (objectType == typeof(ObscuredBool)) {
+                return (ObscuredBool)bool.Parse (reader.Value.ToString ());
+            } else if (objectType == typeof(ObscuredString)) {
+                ObscuredString str = null;
+                if (reader.Value != null) {
+                    str = (ObscuredString)reader.Value.ToString ();
+                }
+                return str;
+            } else {
+                return null;
+            }
+        }
+    }
+}

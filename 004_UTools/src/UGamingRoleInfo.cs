@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UGamingRoleInfo
+{
+    public int roleId;
+    public int petId;
+    public int riderId;
+}

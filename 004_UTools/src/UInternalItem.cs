@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class UInternalItem
+{
+    public int itemId;
+    public int Count;
+
+}
