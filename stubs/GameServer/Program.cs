@@ -1,0 +1,220 @@
+// Stands in for the game's server: players, sessions, progress and saves kept in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+
+class Player
+{
+    public string Id, Device, Nick = "", Avatar = "";
+    public int FirstSession;
+    public int LastLoginDay = -1;
+    public int Elo;
+    public Dictionary<string, string> Links = new Dictionary<string, string>();
+    public Dictionary<string, (string Body, int Time)> Saves = new Dictionary<string, (string, int)>();
+    public Dictionary<string, int> Progress = new Dictionary<string, int>();
+    public HashSet<string> ClaimedQuests = new HashSet<string>();
+    public List<JsonObject> Inbox = new List<JsonObject>();
+    public List<string> Purchases = new List<string>();
+    public List<string> Log = new List<string>();
+}
+
+class Failure : Exception
+{
+    public int Code;
+    public Failure(int code) { Code = code; }
+}
+
+static class GameServer
+{
+    // Codes of ErrorCodesInverse.cs.
+    const int ResultOK = 1, ResultCallError = 2, UnexpectedException = 3, BadParameters = 11, SessionNotFound = 100;
+    const int InAppInvalidReceipt = 803, UsedOrInvalidNick = 900, QuestsAlreadyClaimed = 1103, InBoxMessageNotFound = 1201;
+    const int LinkAlreadyExists = 1901, LinkDoesNotExist = 1902;
+
+    static readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
+    static readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
+    static readonly List<JsonObject> chat = new List<JsonObject>();
+    static int clockOffset;
+    static int nextId = 1;
+
+    static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + clockOffset;
+
+    static int Main(string[] args)
+    {
+        if (args.Length < 1 || !int.TryParse(args[0], out int port))
+        {
+            Console.Error.WriteLine("usage: GameServer PORT [CLOCK_OFFSET_SECONDS]");
+            return 2;
+        }
+        if (args.Length > 1) clockOffset = int.Parse(args[1]);
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/");
+        while (true)
+        {
+            var context = listener.GetContext();
+            string command = context.Request.Url.AbsolutePath.Trim('/');
+            string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+            JsonObject reply;
+            lock (players)
+            {
+                try
+                {
+                    var request = string.IsNullOrWhiteSpace(body) ? new JsonObject() : JsonNode.Parse(body).AsObject();
+                    reply = Answer(command, request);
+                    reply["result"] = ResultOK;
+                    reply["errorCode"] = ResultOK;
+                }
+                catch (Failure failure)
+                {
+                    reply = new JsonObject { ["result"] = ResultCallError, ["errorCode"] = failure.Code };
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine(command + ": " + e.Message);
+                    reply = new JsonObject { ["result"] = ResultCallError, ["errorCode"] = UnexpectedException };
+                }
+                reply["time"] = Now;
+            }
+            Console.WriteLine(command + " -> " + reply["errorCode"]);
+            byte[] bytes = Encoding.UTF8.GetBytes(reply.ToJsonString());
+            context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+    }
+
+    static string Param(JsonObject request, string name, bool required = true)
+    {
+        var value = request[name];
+        if (value == null && required) throw new Failure(BadParameters);
+        return value == null ? null : value is JsonValue ? value.ToString() : value.ToJsonString();
+    }
+
+    static JsonObject Answer(string command, JsonObject request)
+    {
+        switch (command.ToLowerInvariant())
+        {
+            case "user/login":
+                string device = Param(request, "device");
+                var known = players.Values.FirstOrDefault(p => p.Device == device);
+                return Login(known ?? Register(device));
+            case "user/register":
+                return Login(Register(Param(request, "device")));
+            case "user/echo":
+                return new JsonObject { ["echo"] = request.DeepClone() };
+        }
+
+        string session = Param(request, "session", false);
+        if (session == null || !sessions.TryGetValue(session, out Player player)) throw new Failure(SessionNotFound);
+        player.Log.Add(command);
+
+        switch (command.ToLowerInvariant())
+        {
+            case "user/updatenick":
+                string nick = Param(request, "nick");
+                if (nick.Trim().Length == 0 || players.Values.Any(p => p != player && p.Nick == nick)) throw new Failure(UsedOrInvalidNick);
+                player.Nick = nick;
+                return new JsonObject { ["nick"] = nick };
+            case "user/updatelink":
+                string linkId = Param(request, "id");
+                if (players.Values.Any(p => p != player && p.Links.ContainsValue(linkId))) throw new Failure(LinkAlreadyExists);
+                player.Links[Param(request, "social_network")] = linkId;
+                return new JsonObject();
+            case "user/checklink":
+                string checkId = Param(request, "id");
+                var linked = players.Values.FirstOrDefault(p => p.Links.ContainsValue(checkId));
+                if (linked == null) throw new Failure(LinkDoesNotExist);
+                return new JsonObject { ["id_user"] = linked.Id };
+            case "user/changeavatar":
+                player.Avatar = Param(request, "avatar");
+                return new JsonObject { ["avatar"] = player.Avatar };
+            case "user/refreshranking":
+                var ranking = new JsonArray();
+                foreach (var p in players.Values.OrderByDescending(p => p.Elo))
+                    ranking.Add(new JsonObject { ["id_user"] = p.Id, ["nick"] = p.Nick, ["elo"] = p.Elo });
+                return new JsonObject { ["ranking"] = ranking };
+            case "save/savedata":
+                player.Saves[Param(request, "data_name")] = (Param(request, "body"), int.Parse(Param(request, "data_time", false) ?? Now.ToString()));
+                return new JsonObject();
+            case "save/loaddata":
+                player.Saves.TryGetValue(Param(request, "data_name"), out var save);
+                return new JsonObject { ["body"] = save.Body ?? "", ["data_time"] = save.Time };
+            case "progress/set":
+                string chapter = Param(request, "chapter");
+                player.Progress[chapter] = int.Parse(Param(request, "level"));
+                return new JsonObject { ["chapter"] = chapter, ["level"] = player.Progress[chapter] };
+            case "inapp/purchase":
+                // No store can be asked whether the receipt was paid, so no purchase is granted.
+                throw new Failure(InAppInvalidReceipt);
+            case "inapp/testtid":
+                return new JsonObject { ["tid"] = Param(request, "tid"), ["v"] = false };
+            case "ingame/purchase":
+                player.Purchases.Add(Param(request, "ingame"));
+                return new JsonObject { ["inGame"] = Param(request, "ingame") };
+            case "quests/claim":
+                string quest = Param(request, "quest_group") + "/" + Param(request, "quest_id");
+                if (!player.ClaimedQuests.Add(quest)) throw new Failure(QuestsAlreadyClaimed);
+                return new JsonObject();
+            case "quests/refresh":
+                return new JsonObject { ["claimed"] = new JsonArray(player.ClaimedQuests.Select(q => (JsonNode)q).ToArray()) };
+            case "chat/addmessage":
+                chat.Add(new JsonObject { ["id_user"] = player.Id, ["nick"] = player.Nick, ["message"] = Param(request, "message"), ["time"] = Now });
+                return new JsonObject();
+            case "chat/gethistory":
+                return new JsonObject { ["messages"] = new JsonArray(chat.Select(m => m.DeepClone()).ToArray()) };
+            case "inbox/refresh":
+                return new JsonObject { ["messages"] = new JsonArray(player.Inbox.Select(m => m.DeepClone()).ToArray()) };
+            case "inbox/claim":
+            case "inbox/delete":
+                string messageId = Param(request, "id");
+                var message = player.Inbox.FirstOrDefault(m => (string)m["id"] == messageId);
+                if (message == null) throw new Failure(InBoxMessageNotFound);
+                player.Inbox.Remove(message);
+                return new JsonObject { ["id"] = messageId };
+            case "gacha/spinlaunch":
+            case "chests/startopen":
+            case "chests/openinstantly":
+            case "chests/finishopen":
+            case "chests/finishopenfree":
+            case "chests/finishopeninstantly":
+                // The server keeps no gacha tables: the prize list it draws from is empty.
+                return new JsonObject { ["prizes"] = new JsonArray() };
+            default:
+                // Commands whose answer the client does not read: kept in the player's log.
+                return new JsonObject { ["command"] = command };
+        }
+    }
+
+    static Player Register(string device)
+    {
+        var player = new Player { Id = "U" + nextId++, Device = device, FirstSession = Now };
+        players[player.Id] = player;
+        return player;
+    }
+
+    static JsonObject Login(Player player)
+    {
+        foreach (var old in sessions.Where(s => s.Value == player).Select(s => s.Key).ToList()) sessions.Remove(old);
+        string session = Guid.NewGuid().ToString("N");
+        sessions[session] = player;
+        int today = Now / 86400;
+        bool firstOfDay = player.LastLoginDay != today;
+        player.LastLoginDay = today;
+        return new JsonObject
+        {
+            ["session"] = session,
+            ["user"] = new JsonObject
+            {
+                ["id_user"] = player.Id, ["device"] = player.Device, ["nick"] = player.Nick, ["elo"] = player.Elo,
+                ["first_session"] = player.FirstSession, ["isfirstSessionOfDay"] = firstOfDay
+            }
+        };
+    }
+}
