@@ -16,7 +16,6 @@ using Zaltanix.Core.Game.Server.Calls.IncrementalSales;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.calls.chests;
 using Zaltanix.Server.Engine.Events;
-using zaltanix.coreserver.calls.buildingservice;
 using UnityEngine;
 using Zenject;
 
@@ -57,6 +56,7 @@ public class DICoreServerInstaller : MonoInstaller
         Container.Bind<CallEcho>().To<CallEcho>();
         Container.Bind<CallFactory>().AsSingle().NonLazy();
         Container.Bind<ICallUserController>().To<CallUserController>().AsSingle();
+        Container.Bind<UserController>().AsSingle();
         Container.Bind<CallUserRegister>();
         Container.Bind<CallUserUpdateToken>();
         Container.Bind<CallUserLogin>();

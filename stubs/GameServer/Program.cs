@@ -179,6 +179,7 @@ static class GameServer
                 player.Inbox.Remove(message);
                 return new JsonObject { ["id"] = messageId };
             case "gacha/spinlaunch":
+            case "sales/purchase":
             case "chests/startopen":
             case "chests/openinstantly":
             case "chests/finishopen":

@@ -5,7 +5,6 @@ using zaltanix.corebase;
 using zaltanix.corebase.user;
 using Zaltanix.Kernel;
 using zaltanix.coreserver;
-using zaltanix.coreserver.constants;
 using zaltanix.json;
 using Zaltanix.Core.Game.Events;
 using Zaltanix.Messaging;

@@ -36,6 +36,15 @@ namespace zaltanix.coreserver.controllers
             return (int)(GetServerTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
 
+        /// <summary>
+        /// Takes the server's clock, as a server answer gives it, from now on.
+        /// </summary>
+        public void SetServerTimestamp(int timestamp)
+        {
+            _syncTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timestamp);
+            _syncRealtime = UnityEngine.Time.realtimeSinceStartup;
+        }
+
         public void Tick()
         {
             while (UnityEngine.Time.realtimeSinceStartup - _lastSecond >= 1f)

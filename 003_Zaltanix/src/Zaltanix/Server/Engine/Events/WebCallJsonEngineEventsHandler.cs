@@ -243,7 +243,7 @@ namespace Zaltanix.Server.Engine.Events
                     {
                         "Server", "Calls", "Server Failure", commandTrimmed
                     };
-                    var designEvent = new DesignEvent(zaltanix.ErrorCodesInverse.GetStringFromCode(errorEvent.ErrorCode), parameters, categories);
+                    var designEvent = new DesignEvent(zaltanix.ErrorCodesInverse.GetStringFromCode(errorEvent.ErrorCode,""), parameters, categories);
                     _analyticsProvider.SendEvent(designEvent);
 
                     break;

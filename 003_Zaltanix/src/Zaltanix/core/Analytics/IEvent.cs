@@ -1,0 +1,6 @@
+namespace Zaltanix.Core.Analytics
+{
+    public interface IEvent
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.gachas;
+using Zenject;
+
+namespace Zaltanix.Core.Game.Server.Calls.InApp.Sales
+{
+    public class CallPurchaseSale : CallSessionBinded
+    {
+        public GachaPrizesModel[] prizes;
+
+        [Inject]
+        public void OnInject()
+        {
+            command = "/Sales/Purchase";
+        }
+
+        public class Factory : CallCreator<CallPurchaseSale>
+        {
+        }
+    }
+}

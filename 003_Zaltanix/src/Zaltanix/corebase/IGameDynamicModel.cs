@@ -1,0 +1,9 @@
+namespace zaltanix.corebase
+{
+    /// <summary>
+    /// The player's own game state.
+    /// </summary>
+    public interface IGameDynamicModel
+    {
+    }
+}

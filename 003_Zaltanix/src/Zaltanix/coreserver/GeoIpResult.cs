@@ -1,0 +1,10 @@
+using System;
+
+namespace zaltanix.coreserver
+{
+    [Serializable]
+    public class GeoIpResult
+    {
+        public string countryCode = "";
+    }
+}

@@ -1,0 +1,7 @@
+namespace zaltanix.coreserver
+{
+    public interface ICallGeoIp
+    {
+        GeoIpResult geoData { get; }
+    }
+}

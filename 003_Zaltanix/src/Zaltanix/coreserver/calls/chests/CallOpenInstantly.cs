@@ -1,0 +1,33 @@
+using zaltanix.coreserver.calls.gachas;
+using Newtonsoft.Json;
+using Zenject;
+
+namespace zaltanix.coreserver.calls.chests
+{
+    public class CallOpenInstantly : CallSessionBinded
+    {
+        public GachaPrizesModel[] prizes;
+
+        [JsonIgnore]
+        public string Id
+        {
+            set { AddParameter("id", value); }
+        }
+
+        [JsonIgnore]
+        public int Time
+        {
+            set { AddParameter("time", value); }
+        }
+
+        [Inject]
+        public void OnInject()
+        {
+            command = "/Chests/OpenInstantly";
+        }
+
+        public class Factory : CallCreator<CallOpenInstantly>
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Zenject;
+
+namespace zaltanix.coreserver.calls.user
+{
+    public class CallRefreshRanking : CallSessionBinded
+    {
+        [Inject]
+        public void OnInject()
+        {
+            command = "/User/RefreshRanking";
+        }
+
+        public class Factory : CallCreator<CallRefreshRanking>
+        {
+        }
+    }
+}
