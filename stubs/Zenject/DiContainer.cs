@@ -130,6 +130,8 @@ namespace Zenject
             }
         }
 
+        public T Instantiate<T>() => (T)Instantiate(typeof(T), new List<TypeValuePair>());
+
         internal object Instantiate(Type concreteType, List<TypeValuePair> args)
         {
             object instance = Construct(concreteType, args);

@@ -1,18 +1,13 @@
 using UnityEngine;
 using System;
-using zaltanix.corebase.constants;
 using zaltanix.corebase.user;
 using zaltanix.corebase;
-using zaltanix.corebase.analytics;
 using DG.Tweening;
 using Zaltanix.Messaging;
 using Zaltanix.Core.Game.Events;
-using Zaltanix.Core.Game.Analytics;
 using zaltanix.coreserver.controllers;
-using zaltanix.corebase.utils;
 using Zaltanix.Kernel;
 using zaltanix.taskmanager;
-using zaltanix.coreserver.exceptions;
 using Zenject;
 
 namespace zaltanix.kernel

@@ -1,12 +1,10 @@
 using zaltanix.taskmanager;
-using zaltanix.coreserver.constants;
 using zaltanix.coreserver;
 using zaltanix.coreserver.controllers;
 using UnityEngine;
 using Zenject;
 
 using UnityEngine.SceneManagement;
-using zaltanix.corebase.utils;
 
 namespace zaltanix.kernel
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
 using Zenject;
+using UTools;
 
 namespace zaltanix.corebase.user
 {

@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine's Camera and Screen (engine not available here): plain projection math, nothing drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public sealed class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get
+            {
+                foreach (var o in Engine.FindAll(typeof(Camera), false))
+                {
+                    var c = (Camera)o;
+                    if (c.m_enabled && c.CompareTag("MainCamera")) return c;
+                }
+                return null;
+            }
+        }
+        public static Camera[] allCameras
+        {
+            get
+            {
+                var l = new List<Camera>();
+                foreach (var o in Engine.FindAll(typeof(Camera), false)) if (((Camera)o).m_enabled) l.Add((Camera)o);
+                return l.ToArray();
+            }
+        }
+        public static int allCamerasCount => allCameras.Length;
+
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public Object targetTexture { get; set; }
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        public Rect pixelRect => new Rect(0f, 0f, pixelWidth, pixelHeight);
+        public float aspect { get; set; } = (float)Screen.width / Screen.height;
+
+        // Half extents of the view at distance z in front of the camera.
+        Vector2 HalfExtents(float z)
+        {
+            float h = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector2(h * aspect, h);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector2 he = HalfExtents(p.z);
+            var local = new Vector3((p.x / pixelWidth * 2f - 1f) * he.x, (p.y / pixelHeight * 2f - 1f) * he.y, p.z);
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            Vector2 he = HalfExtents(local.z);
+            float sx = he.x == 0f ? 0f : local.x / he.x, sy = he.y == 0f ? 0f : local.y / he.y;
+            return new Vector3((sx + 1f) * 0.5f * pixelWidth, (sy + 1f) * 0.5f * pixelHeight, local.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z));
+        public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
+        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z);
+        public void Render() { }
+    }
+
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+        public static float dpi => 420f;
+        public static Rect safeArea => new Rect(0f, 0f, width, height);
+        public static bool fullScreen { get; set; } = true;
+        public static int sleepTimeout { get; set; } = -2;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        public static bool autorotateToPortrait { get; set; } = true;
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; }
+        public static bool autorotateToLandscapeRight { get; set; }
+        public static void SetResolution(int width, int height, bool fullscreen) { }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+}

@@ -1,0 +1,77 @@
+// Stand-in for UnityEngine.Events (UnityEvent, UnityAction) (engine not available here).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal List<Delegate> m_calls = new List<Delegate>();
+
+        protected void Add(Delegate d) { if (d != null) m_calls.Add(d); }
+        protected void Remove(Delegate d) { int i = m_calls.LastIndexOf(d); if (i >= 0) m_calls.RemoveAt(i); }
+        protected Delegate[] Calls => m_calls.ToArray();
+        public void RemoveAllListeners() => m_calls.Clear();
+        public int GetPersistentEventCount() => 0;
+        public string GetPersistentMethodName(int index) => "";
+        public Object GetPersistentTarget(int index) => null;
+        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+
+        // A copy with its own listener list (used when a component holding it is instantiated).
+        internal UnityEventBase Copy()
+        {
+            var c = (UnityEventBase)MemberwiseClone();
+            c.m_calls = new List<Delegate>(m_calls);
+            return c;
+        }
+    }
+
+    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+        public void Invoke() { foreach (UnityAction c in Calls) c(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Calls) c(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Calls) c(arg0, arg1); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> c in Calls) c(arg0, arg1, arg2); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (UnityAction<T0, T1, T2, T3> c in Calls) c(arg0, arg1, arg2, arg3); }
+    }
+}

@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine's Input, KeyCode and Touch (engine not available here): quiet unless the host sets state through Engine.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        class State { public bool held; public int downFrame = -1, upFrame = -1; }
+
+        static readonly Dictionary<int, State> s_mouse = new Dictionary<int, State>();
+        static readonly Dictionary<KeyCode, State> s_keys = new Dictionary<KeyCode, State>();
+        internal static Vector3 s_mousePosition;
+
+        static int ChangeFrame => Engine.s_inFrame ? Time.frameCount : Time.frameCount + 1;
+        static void Set(State s, bool down)
+        {
+            if (down && !s.held) { s.held = true; s.downFrame = ChangeFrame; }
+            else if (!down && s.held) { s.held = false; s.upFrame = ChangeFrame; }
+        }
+        static State Get<K>(Dictionary<K, State> d, K k) { if (!d.TryGetValue(k, out var s)) d[k] = s = new State(); return s; }
+
+        internal static void SetMouseButton(int button, bool down) => Set(Get(s_mouse, button), down);
+        internal static void SetKey(KeyCode key, bool down) => Set(Get(s_keys, key), down);
+        internal static void Reset() { s_mouse.Clear(); s_keys.Clear(); s_mousePosition = Vector3.zero; }
+
+        public static bool GetMouseButton(int button) => s_mouse.TryGetValue(button, out var s) && s.held;
+        public static bool GetMouseButtonDown(int button) => s_mouse.TryGetValue(button, out var s) && s.downFrame == Time.frameCount;
+        public static bool GetMouseButtonUp(int button) => s_mouse.TryGetValue(button, out var s) && s.upFrame == Time.frameCount;
+        public static bool GetKey(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.held;
+        public static bool GetKeyDown(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.downFrame == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.upFrame == Time.frameCount;
+        public static bool GetButton(string buttonName) => false;
+        public static bool GetButtonDown(string buttonName) => false;
+        public static bool GetButtonUp(string buttonName) => false;
+        public static float GetAxis(string axisName) => 0f;
+        public static float GetAxisRaw(string axisName) => 0f;
+        public static bool anyKey
+        {
+            get { foreach (var s in s_keys.Values) if (s.held) return true; foreach (var s in s_mouse.Values) if (s.held) return true; return false; }
+        }
+        public static bool anyKeyDown
+        {
+            get { foreach (var s in s_keys.Values) if (s.downFrame == Time.frameCount) return true; foreach (var s in s_mouse.Values) if (s.downFrame == Time.frameCount) return true; return false; }
+        }
+        public static Vector3 mousePosition => s_mousePosition;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
+        public static int touchCount => 0;
+        public static Touch[] touches => new Touch[0];
+        public static Touch GetTouch(int index) => throw new System.ArgumentOutOfRangeException(nameof(index));
+        public static bool touchSupported => true;
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool mousePresent => false;
+        public static Vector3 acceleration => Vector3.zero;
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
+        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
+        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
+        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
+        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
+        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Menu = 319
+    }
+}

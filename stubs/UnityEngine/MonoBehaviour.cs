@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine's MonoBehaviour (engine not available here).
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_started;
+
+        public bool useGUILayout { get; set; } = true;
+        public static void print(object message) => Debug.Log(message);
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var routine = Engine.CallForCoroutine(this, methodName, value);
+            return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+        }
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.m_routine == routine);
+        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.m_method == methodName);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
+
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Engine.CancelInvoke(this, null);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+        public bool IsInvoking() => Engine.IsInvoking(this, null);
+        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+    }
+}

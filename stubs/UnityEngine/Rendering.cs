@@ -1,0 +1,107 @@
+// Stand-in for UnityEngine's renderers, Canvas, CanvasGroup and Sprite (engine not available here): they keep their values.
+namespace UnityEngine
+{
+    public class Renderer : Behaviour
+    {
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public bool isVisible => isActiveAndEnabled;
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public Vector2 size { get; set; } = Vector2.one;
+        public SpriteDrawMode drawMode { get; set; }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    public sealed class Canvas : Behaviour
+    {
+        public int sortingOrder { get; set; }
+        public bool overrideSorting { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public float planeDistance { get; set; } = 100f;
+        public float scaleFactor { get; set; } = 1f;
+        public bool pixelPerfect { get; set; }
+        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
+        public Canvas rootCanvas { get { Canvas c = this; for (var t = transform.parent; t != null; t = t.parent) { var p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
+        public static void ForceUpdateCanvases() { }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool ignoreParentGroups { get; set; }
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Rect rect { get; set; }
+        public Vector2 pivot { get; set; }
+        public Texture2D texture { get; set; }
+        public float pixelsPerUnit { get; set; } = 100f;
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
+            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+    }
+}
+
+namespace UnityEngine
+{
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+        public static int PropertyToID(string name) => name.GetHashCode();
+    }
+
+    public class Material : Object
+    {
+        readonly System.Collections.Generic.Dictionary<string, object> m_values = new System.Collections.Generic.Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; foreach (var kv in source.m_values) m_values[kv.Key] = kv.Value; name = source.name; }
+        public Shader shader { get; set; }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public int renderQueue { get; set; } = 2000;
+        public bool HasProperty(string name) => m_values.ContainsKey(name);
+        public void SetFloat(string name, float value) => m_values[name] = value;
+        public float GetFloat(string name) => m_values.TryGetValue(name, out var v) && v is float f ? f : 0f;
+        public void SetInt(string name, int value) => m_values[name] = (float)value;
+        public int GetInt(string name) => (int)GetFloat(name);
+        public void SetColor(string name, Color value) => m_values[name] = value;
+        public Color GetColor(string name) => m_values.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
+        public void SetVector(string name, Vector4 value) => m_values[name] = value;
+        public Vector4 GetVector(string name) => m_values.TryGetValue(name, out var v) && v is Vector4 c ? c : Vector4.zero;
+        public void SetTexture(string name, Texture value) => m_values[name] = value;
+        public Texture GetTexture(string name) => m_values.TryGetValue(name, out var v) ? v as Texture : null;
+        public void EnableKeyword(string keyword) { }
+        public void DisableKeyword(string keyword) { }
+    }
+}
