@@ -12,7 +12,7 @@ namespace Host
     /// The game's scenes, built as the editor would have saved them: the objects, the values set
     /// in the inspector, the installers of each context and the task graphs.
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string First = "Market - Start";
         public const string Splash = "Market - Splash";
