@@ -1,7 +1,16 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Zaltanix.Analytics.Settings;
+using Zaltanix.Core.Analytics;
+using Zaltanix.Core.Game;
+using Zaltanix.Core.Game.Server.Engine;
+using Zaltanix.Frameworks.Assertion.Installers;
+using Zaltanix.Frameworks.Assertion.Systems;
+using Zaltanix.IdleMarket.Utils;
 using zaltanix.corebase;
+using zaltanix.coreserver;
+using zaltanix.coreserver.engine;
 using zaltanix.kernel;
 using zaltanix.taskmanager;
 using Zenject;
@@ -21,8 +30,11 @@ namespace Host
         public static TaskManagerSettings taskManagerSettings;
         public static KernelSettings kernelSettings;
 
-        public static void Register(int serverPort)
+        public static int serverPort;
+
+        public static void Register(int port)
         {
+            serverPort = port;
             taskManagerSettings = ScriptableObject.CreateInstance<TaskManagerSettings>();
             taskManagerSettings.checkCompletedTaskInterval = 0.1f;
             kernelSettings = ScriptableObject.CreateInstance<KernelSettings>();
@@ -70,13 +82,33 @@ namespace Host
             DITaskManagerInstaller taskManagerInstaller = project.AddComponent<DITaskManagerInstaller>();
             taskManagerInstaller.settings = taskManagerSettings;
 
+            GameObject server = Child(project, "CoreServer");
+            server.AddComponent<WebCallJsonEngine>();
+            DICoreServerInstaller serverInstaller = server.AddComponent<DICoreServerInstaller>();
+            serverInstaller.settings = ScriptableObject.CreateInstance<CoreServerSettings>();
+            serverInstaller.GeoIpEngine = server.AddComponent<CallGeoIp>();
+            serverInstaller.BindUserModel = true;
+
+            DIAnalyticsControllerInstaller analyticsInstaller = project.AddComponent<DIAnalyticsControllerInstaller>();
+            analyticsInstaller.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
+            analyticsInstaller.appsFlyerSettings = ScriptableObject.CreateInstance<AppsFlyerSettings>();
+            Child(project, "Analytics").AddComponent<InitializeAnalytics>();
+
+            DebugSettings debugSettings = ScriptableObject.CreateInstance<DebugSettings>();
+            debugSettings.WebCallEngineSettings = new WebCallJsonEngineSettings { url = "http://127.0.0.1:" + serverPort };
+            debugSettings.AssertionSystem = new AssertionSystemSettings();
+
             ProjectContext context = project.AddComponent<ProjectContext>();
+            context.ScriptableObjectInstallers = new List<ScriptableObjectInstaller> { debugSettings };
             context.Installers = new List<MonoInstaller>
             {
                 kernelInstaller,
                 taskManagerInstaller,
                 project.AddComponent<DIMessageBusInstaller>(),
                 project.AddComponent<DIJsonInstaller>(),
+                serverInstaller,
+                project.AddComponent<DiAssertionSystemInstaller>(),
+                analyticsInstaller,
             };
 
             new GameObject("SceneContext").AddComponent<SceneContext>();

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Zaltanix.Core.Analytics.Events;
-using Zaltanix.Core.Game.Resources;
-using Zaltanix.Core.Game.StaticModel.Resources;
-using Zaltanix.Core.Game.User;
 using Zenject;
 using zaltanix.corebase;
 

@@ -1,5 +1,4 @@
 using System;
-using zaltanix.utools;
 using Zaltanix.Core.Analytics.Events;
 using Zaltanix.Core.Game.Analytics.Events;
 using GameAnalyticsSDK;

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using Zaltanix.Core.Analytics;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
-using Zaltanix.Core.Boot;
-using Zaltanix.Core.Game.Analytics.Trackers;
 using zaltanix.taskmanager;
-using Zaltanix.Core.Game.User;
 using Zenject;
 
 namespace Zaltanix.Core.Analytics

@@ -27,7 +27,9 @@ namespace Zaltanix.Core.Analytics {
 
         public enum EType {
             Addition,
-            Substraction
+            Substraction,
+            IN = Addition,
+            OUT = Substraction
         }
     }
 }

@@ -21,7 +21,11 @@ namespace Zaltanix.Core.Analytics {
             Saw,
             Available,
             NoVideos,
-            MaxVideos
+            MaxVideos,
+            AVAILABLE = Available,
+            SKIP = Cancelled,
+            END = Saw,
+            ERROR = NoVideos
         }
     }
 }
