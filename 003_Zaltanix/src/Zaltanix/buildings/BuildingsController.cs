@@ -584,7 +584,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = templateId;
 				record.resources.__set(0, bstm.build_resource_1[0]);
@@ -704,7 +704,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = templateId;
 				record.resources.__set(0, this.resources.GetPremiumId());
@@ -848,7 +848,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				if (flag1)
@@ -988,7 +988,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, this.resources.GetPremiumId());
@@ -1058,7 +1058,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				this.lastOperation = record;
@@ -1121,7 +1121,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				this.lastOperation = record;
@@ -1160,7 +1160,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingTemplateId = templateId;
 				this.lastOperation = record;
 			}
@@ -1215,7 +1215,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				this.lastOperation = record;
@@ -1269,7 +1269,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				this.lastOperation = record;
@@ -1337,7 +1337,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.xp = xp;
@@ -1423,7 +1423,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, this.resources.GetPremiumId());
@@ -1488,7 +1488,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, resource1);
@@ -1534,7 +1534,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				this.lastOperation = record;
@@ -1690,7 +1690,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, bstm.resource_produced[level]);
@@ -1726,7 +1726,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, bstm.resource_produced[level]);
@@ -1800,7 +1800,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				// This early return indexes by the unclamped data.level, unlike the rest of the
@@ -1839,7 +1839,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, bstm.resource_produced[level]);
@@ -1897,7 +1897,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, bstm.resource_produced[level]);
@@ -1974,7 +1974,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, bstm.resource_produced[level]);
@@ -2030,7 +2030,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, bstm.resource_produced[level]);
@@ -2102,7 +2102,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				record.resources.__set(0, this.resources.GetPremiumId());
@@ -2188,7 +2188,7 @@ namespace zaltanix.buildings
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
 				record.time = this.time;
 				record.success = true;
-				record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNone;
+				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
 				this.lastOperation = record;
@@ -2205,7 +2205,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat("Missing template with id ", templateId);
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsInvalidTemplateId;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsInvalidTemplateId;
 			record.buildingTemplateId = templateId;
 			return record;
 		}
@@ -2217,7 +2217,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat("Missing instance with id ", dataId);
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsInvalidInstanceId;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsInvalidInstanceId;
 			record.buildingDataId = dataId;
 			return record;
 		}
@@ -2229,7 +2229,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Missing main building to build ", dataId), " with template "), templateId);
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsMainBuildingMissing;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsMainBuildingMissing;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2242,7 +2242,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Max amount of buildings of type ", templateId), " when building "), dataId);
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsMaxQuantityReached;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsMaxQuantityReached;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2255,7 +2255,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Building construction definition with template ", templateId), " is invalid.");
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsInvalidDefinition;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsInvalidDefinition;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2268,7 +2268,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Building ", dataId), " with template "), templateId), " has reached max level.");
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsMaxLevelReached;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsMaxLevelReached;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2281,7 +2281,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Not enough resource to build ", dataId), " with template "), templateId);
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNoResources;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsNoResources;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2294,7 +2294,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Building ", dataId), " with template "), templateId), " has no production defined.");
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsNoProduction;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsNoProduction;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2307,7 +2307,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Invalid operation over ", dataId), " with template "), templateId);
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsInvalidOperation;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsInvalidOperation;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2320,7 +2320,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Main building level requirement not met by ", dataId), " with template "), templateId);
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsInvalidMainBuildingLevel;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsInvalidMainBuildingLevel;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2333,7 +2333,7 @@ namespace zaltanix.buildings
 			record.time = this.time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Id ", id), " is not valid for new buildings. It should contain at least a letter.");
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsInvalidId;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsInvalidId;
 			record.buildingDataId = id;
 			return record;
 		}
@@ -2345,7 +2345,7 @@ namespace zaltanix.buildings
 			record.time = this.time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Id ", id), " is already in use by another building. Use unique Ids.");
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingUsedId;
+			record.errorCode = zaltanix.ErrorCodes.BuildingUsedId;
 			record.buildingDataId = id;
 			return record;
 		}
@@ -2357,7 +2357,7 @@ namespace zaltanix.buildings
 			record.time = this.time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Building ", dataId), " with template "), templateId), " is in a state where the operation can't be performed.");
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingStateInvalid;
+			record.errorCode = zaltanix.ErrorCodes.BuildingStateInvalid;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2370,7 +2370,7 @@ namespace zaltanix.buildings
 			record.time = time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Building ", dataId), " with template "), templateId), " needs a worker but there is none available.");
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsWorkerNotAvailable;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsWorkerNotAvailable;
 			record.buildingDataId = dataId;
 			record.buildingTemplateId = templateId;
 			return record;
@@ -2383,7 +2383,7 @@ namespace zaltanix.buildings
 			record.time = this.time;
 			record.success = false;
 			record.message = global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("There are ", global::haxe.lang.Runtime.toString(currentWorkersUsed)), "/"), global::haxe.lang.Runtime.toString(workersCapacity)), " workers being used, so no more workers can be used. (Workers in resources = "), global::haxe.lang.Runtime.toString(workersInResources));
-			record.errorCode = zaltanix.buildings.ErrorCodes.BuildingsMaxWorkersUsed;
+			record.errorCode = zaltanix.ErrorCodes.BuildingsMaxWorkersUsed;
 			record.buildingDataId = "";
 			record.buildingTemplateId = "";
 			return record;

@@ -1,7 +1,0 @@
-// Stand-in for the Haxe runtime's Array (the runtime is outside code).
-namespace haxe.root
-{
-    public class Array<T>
-    {
-    }
-}
