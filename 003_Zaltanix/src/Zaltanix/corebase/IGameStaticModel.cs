@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using zaltanix.resources;
+
 namespace zaltanix.corebase
 {
     /// <summary>
@@ -5,5 +8,10 @@ namespace zaltanix.corebase
     /// </summary>
     public interface IGameStaticModel
     {
+        string LocalUserId { get; }
+
+        IEnumerable<string> Resources { get; }
+
+        ResourceStaticModel GetResource(string id);
     }
 }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using UnityEngine;
 using zaltanix.corebase;
+using zaltanix.resources;
 
 
 namespace Zaltanix.Core.Analytics
