@@ -125,7 +125,7 @@ namespace UnityEngine
                 result = map[v] = nl;
                 return true;
             }
-            if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract)
+            if ((type.IsDefined(typeof(SerializableAttribute), false) || v is IDeepCopied) && !type.IsAbstract)
             {
                 object copy;
                 try { copy = Activator.CreateInstance(type, true); }
