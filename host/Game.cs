@@ -24,7 +24,7 @@ namespace Host
             Scenes.Register(serverPort);
             SceneManager.LoadScene(Scenes.First);
             Game game = new Game();
-            game.Wait(FrameTime);
+            game.Wait(2 * FrameTime);
             return game;
         }
 

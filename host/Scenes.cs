@@ -14,7 +14,8 @@ namespace Host
     /// </summary>
     public static partial class Scenes
     {
-        public const string First = "Market - Start";
+        public const string First = Start;
+        public const string MarketStart = "Market - Start";
         public const string Splash = "Market - Splash";
         public const string MarketGame = "Market - Game";
 
@@ -32,7 +33,8 @@ namespace Host
                 Scene(Splash, 0, "SplashSceneController"),
                 Scene(MarketGame, 1, "GameSceneController"),
             };
-            SceneManager.Register(First, BuildStart);
+            RegisterFirstScene();
+            SceneManager.Register(MarketStart, BuildStart);
             SceneManager.Register(Splash, BuildSplash);
             SceneManager.Register(MarketGame, BuildMarketGame);
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UTools;
 
 public class ChannelButton : MonoBehaviour
 {

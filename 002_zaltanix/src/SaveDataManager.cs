@@ -1,5 +1,5 @@
-using Zaltanix.IdleMarket.Market;
 using UnityEngine;
+using UTools;
 
 // 脚本唯一路径
 //#BEGINPATH#Assets/Ni-Dortanor/UGame/Data/Scripts/Support/SaveDataManager.cs

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GMGSDK.com.gmg.innerapi.domain;
 using UnityEngine;
 
 public class ServerCallback : MonoBehaviour

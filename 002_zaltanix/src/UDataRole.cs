@@ -1,5 +1,4 @@
 using System;
-using Zaltanix.IdleMarket.Enemies;
 
 public class UDataRole : UDataBase
 {

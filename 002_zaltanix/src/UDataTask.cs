@@ -1,4 +1,3 @@
-using Zaltanix.Core.Game.Client.Event;
 
 public class UDataTask : UDataBase
 {

@@ -60,7 +60,7 @@ public class UResourceManager : Singleton<UResourceManager> {
         // Trans is read here inside the static constructor, so whatever it resolves to must be
         // usable at first touch of this class.
         if (IsLog) Debug.Log("缓存池初始化完成！" + Trans);
-        UTools.UpdateList += OnUpdate;
+        UTools.UTools.UpdateList += OnUpdate;
     }
     static bool startLoad = false;
     static int loadedCount = 0;

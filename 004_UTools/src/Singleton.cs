@@ -13,7 +13,7 @@ public class Singleton<T> where T : Singleton<T>
         {
             if (mTrans == null)
             {
-                mTrans = UTools.CreateTransform<T>();
+                mTrans = UTools.UTools.CreateTransform<T>();
             }
             return mTrans;
         }

@@ -1,4 +1,3 @@
-using GMGSDK;
 using MiniJSON;
 using System;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using MiniJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UTools;
 
 public class URankData
 {

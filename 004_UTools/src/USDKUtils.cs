@@ -1,4 +1,5 @@
 using UnityEngine;
+using UTools;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 

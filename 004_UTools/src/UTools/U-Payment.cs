@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GMGSDK;
 namespace UTools
 {
     class UPaymentResultCode
@@ -125,7 +124,7 @@ namespace UTools
                     // DoCharge is ever called.
                     float money = UPaymentConfigManager.GetCharge(_chargeIndex).money;
                     // The SDK callback's bool is mapped to "1" or "0" for handleResult.
-                    GMGSDK.GMGSDK.DoCharge(_chargeIndex, logData.type == 1, logData.forItemId, logData.pageName, (buyResult) =>
+                    GMGSDK.DoCharge(_chargeIndex, logData.type == 1, logData.forItemId, logData.pageName, (buyResult) =>
                     {
                         string temp = (buyResult ? 1 : 0) + "";
                         UJavaInterface.self.handleResult(temp);
@@ -138,7 +137,7 @@ namespace UTools
         /// </summary>
         internal void exitGame()
         {
-            GMGSDK.GMGSDK.ExitGame();
+            GMGSDK.ExitGame();
         }
 
         /// <summary>
@@ -181,7 +180,7 @@ namespace UTools
         /// <returns></returns>
         internal string GetAbout()
         {
-            return GMGSDK.GMGSDK.user.getAbout();
+            return GMGSDK.user.getAbout();
         }
 
         /// <summary>
@@ -190,7 +189,7 @@ namespace UTools
         /// <returns></returns>
         internal string GetHelp()
         {
-            return GMGSDK.GMGSDK.user.getHelp();
+            return GMGSDK.user.getHelp();
         }
 
         /// <summary>

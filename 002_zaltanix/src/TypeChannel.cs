@@ -1,0 +1,5 @@
+public enum TypeChannel
+{
+    None,
+    Login,
+}

@@ -1,0 +1,4 @@
+public interface IPoolItemHandler
+{
+    bool AllowItemHandler(UResourceItem item);
+}

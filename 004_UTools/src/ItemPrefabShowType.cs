@@ -1,0 +1,5 @@
+public enum ItemPrefabShowType
+{
+    全部,
+    分组
+}

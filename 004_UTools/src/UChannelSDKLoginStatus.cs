@@ -1,0 +1,5 @@
+public enum UChannelSDKLoginStatus
+{
+    Fail,
+    Sucess,
+}

@@ -1,0 +1,10 @@
+public enum USDKType
+{
+    None,
+    Qihoo,
+    Baidu,
+    PPS,
+    AnZhi,
+    Momo,
+    LeTV,
+}
