@@ -1,5 +1,8 @@
+using System;
+using System.Diagnostics;
 using System.IO;
-using Host;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,14 +10,41 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Starts the host's first scene in a fresh data folder.
+    /// Starts the server stand-in once, on a free loopback port, and the host's first scene in a
+    /// fresh data folder.
     /// </summary>
     public static class Boot
     {
+        public static readonly int ServerPort = FreePort();
+        private static readonly Process server = StartServer();
+
         public static Host.Game Start(string dataPath = null)
         {
-            dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-            return Host.Game.Start(dataPath, 0);
+            dataPath = dataPath ?? NewDataPath();
+            return Host.Game.Start(dataPath, ServerPort);
+        }
+
+        public static string NewDataPath()
+        {
+            return Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static Process StartServer()
+        {
+            string dll = Path.Combine(AppContext.BaseDirectory, "GameServer.dll");
+            Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + ServerPort) { UseShellExecute = false, RedirectStandardOutput = true });
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => process.Kill();
+            process.StandardOutput.ReadLine();
+            return process;
         }
     }
 }

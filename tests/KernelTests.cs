@@ -49,7 +49,7 @@ namespace Game.Tests
             manager.StartTasks();
             game.Wait(0.8f);
             Assert.False(first.completed || second.completed);
-            game.Wait(0.5f);
+            game.Wait(0.4f);
             Assert.True(first.completed);
             Assert.False(manager.bootCompleted);
             game.Wait(0.5f);

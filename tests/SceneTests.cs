@@ -20,6 +20,7 @@ namespace Game.Tests
             SceneController splash = GameObject.Find("SplashSceneController").GetComponent<SceneController>();
             splash.exitTasks = Scenes.Child(splash.gameObject, "ExitTasks").AddComponent<TaskManager>();
             TaskWait exit = Scenes.AddTask<TaskWait>(splash.exitTasks.gameObject, true);
+            ProjectContext.Instance.Container.InjectGameObject(splash.exitTasks.gameObject);
 
             GameObject chain = new GameObject("Chain");
             TaskManager manager = chain.AddComponent<TaskManager>();
