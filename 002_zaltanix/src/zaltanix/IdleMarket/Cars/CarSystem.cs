@@ -5,10 +5,8 @@ using UnityEngine;
 using Zenject;
 
 using Zaltanix.IdleMarket.Behaviours;
-using Zaltanix.IdleMarket.Collaborations;
 using Zaltanix.IdleMarket.Parking;
 using Zaltanix.IdleMarket.Pool;
-using Zaltanix.IdleMarket.Unlockables;
 using Zaltanix.IdleMarket.VIP;
 using Zaltanix.UnitWalk;
 using Zaltanix.IdleMarket.Market;

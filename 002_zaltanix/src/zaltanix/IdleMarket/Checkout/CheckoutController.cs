@@ -1,10 +1,8 @@
 using Zaltanix.Core.Game.Audio;
-using Zaltanix.IdleMarket.Casillas;
 using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.People;
-using Zaltanix.IdleMarket.Staff;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -7,16 +7,9 @@ using Zaltanix.Messaging;
 using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.PremiumResearch;
 using Zaltanix.IdleMarket.Generators;
-using Zaltanix.IdleMarket.Ads;
 using Zaltanix.IdleMarket.Marketing;
-using Zaltanix.IdleMarket.Sound;
-using Zaltanix.IdleMarket.TranquilSpace;
 using Zaltanix.IdleMarket.ShopRating;
 using zaltanix.coreserver.controllers;
-using Zaltanix.IdleMarket.FeatureFlags;
-using Zaltanix.IdleMarket.Skins;
-using Zaltanix.IdleMarket.PremiumResearch.Handlers;
-using Zaltanix.IdleMarket.UserFlowEngine;
 
 namespace Zaltanix.IdleMarket.Parking
 {

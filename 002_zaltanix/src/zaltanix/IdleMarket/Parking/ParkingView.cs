@@ -3,7 +3,6 @@ using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.People;
 using Zaltanix.IdleMarket.Utils;
 using Zaltanix.IdleMarket.VIP;
-using Sirenix.Utilities;
 using System;
 using System.Collections.Generic;
 using Zenject;

@@ -5,7 +5,6 @@ using DG.Tweening;
 using UnityEngine;
 using Zenject;
 using Zaltanix.IdleMarket.Market;
-using DortanorInspectorAttributes;
 using UTools;
 using Dortanor;
 

@@ -1,6 +1,5 @@
 using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.Checkout;
-using Zaltanix.IdleMarket.GameResults;
 using Zaltanix.IdleMarket.People;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.IdleMarket.UI.Popups;

@@ -5,7 +5,6 @@ using zaltanix.coreserver.calls;
 using zaltanix.video;
 using Zaltanix.Core.Analytics;
 using Zaltanix.Frameworks.Assertion.Systems;
-using Zaltanix.Frameworks.Assertion.Systems.Extensions;
 using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
@@ -572,7 +571,7 @@ namespace Zaltanix.IdleMarket.VIP
         #region Analytics
         void SendGemsAddedAnalytic(int gemsAmount)
         {
-            var evnt = new ResourceEvent(ResourceEvent.EType.Earn, "VIDEO", "VIP_CAR", gemsAmount, "gems");
+            var evnt = new ResourceEvent(ResourceEvent.EType.IN, "VIDEO", "VIP_CAR", gemsAmount, "gems");
             _analytics.SendEvent(evnt);
         }
         #endregion

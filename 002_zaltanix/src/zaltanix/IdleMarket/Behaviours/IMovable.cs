@@ -1,0 +1,6 @@
+namespace Zaltanix.IdleMarket.Behaviours
+{
+    public interface IMovable
+    {
+    }
+}
