@@ -24,4 +24,16 @@ namespace zaltanix.video.events
 			this.type = type;
 		}
 	}
+
+	public struct EndedVideo : IMessageBusEvent
+	{
+	}
+
+	public struct RewardedVideo : IMessageBusEvent
+	{
+	}
+
+	public struct FailedVideo : IMessageBusEvent
+	{
+	}
 }

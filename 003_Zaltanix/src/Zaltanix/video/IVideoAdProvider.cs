@@ -1,0 +1,6 @@
+namespace zaltanix.video
+{
+    public interface IVideoAdProvider
+    {
+    }
+}
