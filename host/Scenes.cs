@@ -78,6 +78,7 @@ namespace Host
                 project.AddComponent<DIMessageBusInstaller>(),
                 project.AddComponent<DIJsonInstaller>(),
             };
+            AddFrameworks(project, context);
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }
