@@ -33,7 +33,8 @@ namespace Host
 
         /// <summary>
         /// Real-money and in-game purchases: DIInAppInstaller with its settings, the in-app system
-        /// and the platform's store.
+        /// and the platform's store. Not called yet: what they inject (IAnalyticsProvider) needs
+        /// IGameStaticModel bound first.
         /// </summary>
         private static void AddPurchases(GameObject project, ProjectContext context)
         {
