@@ -31,6 +31,7 @@ namespace Zaltanix.Frameworks.CombatLog.Calls
         /// Zenject runs this after injection, so the player and time controller are set before the
         /// parameters are read.
         /// </summary>
+        [Inject]
         public void Initialize()
         {
             command = "CombatLog/RefreshData";

@@ -2,7 +2,7 @@ using Zenject;
 
 namespace Zaltanix.Core.Game.Base.Model.Quests
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Zaltanix.Frameworks.MVC;
 
     /// <summary>

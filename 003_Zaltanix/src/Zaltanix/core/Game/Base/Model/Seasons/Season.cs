@@ -1,7 +1,7 @@
 namespace Zaltanix.Core.Game.Base.Model.Seasons
 {
-    using System.Collections;
-    using System.Collections.Generic;
+    using global::System.Collections;
+    using global::System.Collections.Generic;
     using Utils.ExtensionMethods;
 
     /// <summary>
