@@ -70,6 +70,13 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
         public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z);
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward);
+            Vector3 far = ScreenToWorldPoint(new Vector3(p.x, p.y, 1f));
+            return new Ray(transform.position, far - transform.position);
+        }
+        public Ray ViewportPointToRay(Vector3 p) => ScreenPointToRay(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z));
         public void Render() { }
     }
 

@@ -8,6 +8,13 @@ namespace UnityEngine
         public int sortingLayerID { get; set; }
         public bool isVisible => isActiveAndEnabled;
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        Material[] m_materials = new Material[0];
+        public Material sharedMaterial { get => m_materials.Length > 0 ? m_materials[0] : null; set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
+        public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set => m_materials = (Material[])(value ?? new Material[0]).Clone(); }
+        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public bool receiveShadows { get; set; } = true;
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
     }
 
     public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
@@ -71,6 +78,11 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
     }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
 }
 
 namespace UnityEngine

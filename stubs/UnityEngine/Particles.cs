@@ -1,0 +1,104 @@
+// Stand-in for UnityEngine's ParticleSystem (engine not available here): keeps its settings; plays for its duration (or until stopped when looping), draws nothing.
+using System;
+
+namespace UnityEngine
+{
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
+    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
+
+    public struct MinMaxCurve
+    {
+        public ParticleSystemCurveMode mode;
+        public float constant, constantMin, constantMax;
+        public MinMaxCurve(float constant) { mode = ParticleSystemCurveMode.Constant; this.constant = constantMin = constantMax = constant; }
+        public MinMaxCurve(float min, float max) { mode = ParticleSystemCurveMode.TwoConstants; constant = max; constantMin = min; constantMax = max; }
+        public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        public float Evaluate(float time) => mode == ParticleSystemCurveMode.TwoConstants ? (constantMin + constantMax) * 0.5f : constant;
+    }
+
+    public struct MinMaxGradient
+    {
+        public Color color, colorMin, colorMax;
+        public MinMaxGradient(Color color) { this.color = colorMin = colorMax = color; }
+        public MinMaxGradient(Color min, Color max) { color = max; colorMin = min; colorMax = max; }
+        public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+    }
+
+    public sealed class ParticleSystem : Component, ITicked
+    {
+        // Module views write through to the system, as Unity's module structs do.
+        public struct MainModule
+        {
+            readonly ParticleSystem m_ps;
+            internal MainModule(ParticleSystem ps) { m_ps = ps; }
+            public float duration { get => m_ps.m_duration; set => m_ps.m_duration = value; }
+            public bool loop { get => m_ps.m_loop; set => m_ps.m_loop = value; }
+            public bool playOnAwake { get => m_ps.m_playOnAwake; set => m_ps.m_playOnAwake = value; }
+            public MinMaxCurve startDelay { get => m_ps.m_startDelay; set => m_ps.m_startDelay = value; }
+            public MinMaxCurve startLifetime { get => m_ps.m_startLifetime; set => m_ps.m_startLifetime = value; }
+            public MinMaxCurve startSpeed { get => m_ps.m_startSpeed; set => m_ps.m_startSpeed = value; }
+            public MinMaxCurve startSize { get => m_ps.m_startSize; set => m_ps.m_startSize = value; }
+            public MinMaxCurve startRotation { get => m_ps.m_startRotation; set => m_ps.m_startRotation = value; }
+            public MinMaxGradient startColor { get => m_ps.m_startColor; set => m_ps.m_startColor = value; }
+            public float simulationSpeed { get => m_ps.m_simulationSpeed; set => m_ps.m_simulationSpeed = value; }
+            public ParticleSystemSimulationSpace simulationSpace { get => m_ps.m_space; set => m_ps.m_space = value; }
+            public int maxParticles { get => m_ps.m_maxParticles; set => m_ps.m_maxParticles = value; }
+            public bool useUnscaledTime { get => m_ps.m_unscaled; set => m_ps.m_unscaled = value; }
+        }
+        public struct EmissionModule
+        {
+            readonly ParticleSystem m_ps;
+            internal EmissionModule(ParticleSystem ps) { m_ps = ps; }
+            public bool enabled { get => m_ps.m_emission; set => m_ps.m_emission = value; }
+            public MinMaxCurve rateOverTime { get => m_ps.m_rate; set => m_ps.m_rate = value; }
+            public float rateOverTimeMultiplier { get => m_ps.m_rate.constant; set => m_ps.m_rate = value; }
+        }
+
+        internal float m_duration = 5f, m_simulationSpeed = 1f;
+        internal bool m_loop = true, m_playOnAwake = true, m_emission = true, m_unscaled;
+        internal MinMaxCurve m_startDelay, m_startLifetime = 5f, m_startSpeed = 5f, m_startSize = 1f, m_startRotation, m_rate = 10f;
+        internal MinMaxGradient m_startColor = Color.white;
+        internal ParticleSystemSimulationSpace m_space;
+        internal int m_maxParticles = 1000;
+        bool m_playing, m_paused, m_woke;
+        float m_time;
+
+        public ParticleSystem() { Ticker.Add(this); }
+
+        public MainModule main => new MainModule(this);
+        public EmissionModule emission => new EmissionModule(this);
+        [Obsolete] public float startDelay { get => m_startDelay.constant; set => m_startDelay = value; }
+        [Obsolete] public float startLifetime { get => m_startLifetime.constant; set => m_startLifetime = value; }
+        [Obsolete] public Color startColor { get => m_startColor.color; set => m_startColor = value; }
+        [Obsolete] public float startSize { get => m_startSize.constant; set => m_startSize = value; }
+        [Obsolete] public bool loop { get => m_loop; set => m_loop = value; }
+        [Obsolete] public float playbackSpeed { get => m_simulationSpeed; set => m_simulationSpeed = value; }
+        [Obsolete] public bool enableEmission { get => m_emission; set => m_emission = value; }
+        public bool isPlaying => m_playing && !m_paused;
+        public bool isPaused => m_paused;
+        public bool isStopped => !m_playing;
+        public bool isEmitting => m_playing && !m_paused && m_emission;
+        public float time { get => m_time; set => m_time = value; }
+        public int particleCount => 0;
+
+        ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+        public void Play() => Play(true);
+        public void Play(bool withChildren) { foreach (var p in Family(withChildren)) { if (!p.m_playing) p.m_time = 0f; p.m_playing = true; p.m_paused = false; } }
+        public void Stop() => Stop(true);
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Family(withChildren)) { p.m_playing = false; p.m_paused = false; p.m_time = 0f; } }
+        public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) if (p.m_playing) p.m_paused = true; }
+        public void Clear(bool withChildren = true) { }
+        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true) { foreach (var p in Family(withChildren)) p.m_time = restart ? t : p.m_time + t; }
+        public void Emit(int count) { }
+        public bool IsAlive(bool withChildren = true) { foreach (var p in Family(withChildren)) if (p.m_playing) return true; return false; }
+
+        void ITicked.Tick(float deltaTime, float unscaledDeltaTime)
+        {
+            if (!m_woke) { m_woke = true; if (m_playOnAwake && !m_playing) Play(false); }
+            if (!m_playing || m_paused) return;
+            m_time += (m_unscaled ? unscaledDeltaTime : deltaTime) * m_simulationSpeed;
+            if (!m_loop && m_time >= m_startDelay.constant + m_duration + m_startLifetime.constant) { m_playing = false; m_time = 0f; }
+        }
+    }
+}

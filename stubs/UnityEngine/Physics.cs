@@ -1,0 +1,206 @@
+// Stand-in for UnityEngine's physics (Ray, Plane, RaycastHit, Physics, colliders, Rigidbody) (engine not available here): plain geometry; raycasts hit colliders' bounds; bodies move their transforms.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 m_origin, m_direction;
+        public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
+        public Vector3 origin { get => m_origin; set => m_origin = value; }
+        public Vector3 direction { get => m_direction; set => m_direction = value.normalized; }
+        public Vector3 GetPoint(float distance) => m_origin + m_direction * distance;
+        public override string ToString() => $"Origin: {m_origin}, Dir: {m_direction}";
+    }
+
+    public struct Plane
+    {
+        Vector3 m_normal;
+        float m_distance;
+        public Plane(Vector3 inNormal, Vector3 inPoint) { m_normal = inNormal.normalized; m_distance = -Vector3.Dot(m_normal, inPoint); }
+        public Plane(Vector3 inNormal, float d) { m_normal = inNormal.normalized; m_distance = d; }
+        public Plane(Vector3 a, Vector3 b, Vector3 c) { m_normal = Vector3.Cross(b - a, c - a).normalized; m_distance = -Vector3.Dot(m_normal, a); }
+        public Vector3 normal { get => m_normal; set => m_normal = value; }
+        public float distance { get => m_distance; set => m_distance = value; }
+        public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_normal, point) + m_distance;
+        public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
+        public Vector3 ClosestPointOnPlane(Vector3 point) => point - m_normal * GetDistanceToPoint(point);
+        public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) => this = new Plane(inNormal, inPoint);
+        public bool Raycast(Ray ray, out float enter)
+        {
+            float vdot = Vector3.Dot(ray.direction, m_normal), ndot = -Vector3.Dot(ray.origin, m_normal) - m_distance;
+            if (Mathf.Approximately(vdot, 0f)) { enter = 0f; return false; }
+            enter = ndot / vdot;
+            return enter > 0f;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
+        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+    }
+
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Material sharedMaterial { get; set; }
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.one);
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds lb = LocalBounds;
+                Vector3 c = transform.TransformPoint(lb.center);
+                var b = new Bounds(c, Vector3.zero);
+                Vector3 e = lb.extents;
+                for (int i = 0; i < 8; i++) b.Encapsulate(transform.TransformPoint(lb.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+                return b;
+            }
+        }
+        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
+        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            if (!Physics.IntersectBounds(bounds, ray, out float d, out Vector3 n) || d > maxDistance) return false;
+            hitInfo = new RaycastHit { point = ray.GetPoint(d), normal = n, distance = d, collider = this };
+            return true;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Bounds LocalBounds => new Bounds(center, size);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        internal override Bounds LocalBounds => new Bounds(center, Vector3.one * (radius * 2f));
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public int direction { get; set; } = 1;
+        internal override Bounds LocalBounds { get { var s = Vector3.one * (radius * 2f); s[direction] = Math.Max(height, radius * 2f); return new Bounds(center, s); } }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public bool detectCollisions { get; set; } = true;
+        public RigidbodyConstraints constraints { get; set; }
+        public RigidbodyInterpolation interpolation { get; set; }
+        public CollisionDetectionMode collisionDetectionMode { get; set; }
+        public Vector3 centerOfMass { get; set; }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public void MovePosition(Vector3 position) => transform.position = position;
+        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (mode == ForceMode.VelocityChange) velocity += force; else if (mode == ForceMode.Impulse) velocity += force / Math.Max(mass, 1e-6f); }
+        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
+        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+        public void WakeUp() { }
+        public bool IsSleeping() => velocity == Vector3.zero;
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+        public const int IgnoreRaycastLayer = 4;
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static bool queriesHitTriggers { get; set; } = true;
+
+        // Slab test of a ray against an axis-aligned box; distance 0 when the ray starts inside.
+        internal static bool IntersectBounds(Bounds b, Ray ray, out float distance, out Vector3 normal)
+        {
+            float tmin = 0f, tmax = float.PositiveInfinity;
+            normal = -ray.direction;
+            Vector3 mn = b.min, mx = b.max, o = ray.origin, d = ray.direction;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < mn[i] || o[i] > mx[i]) { distance = 0f; return false; } continue; }
+                float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i];
+                float near = Math.Min(t1, t2), far = Math.Max(t1, t2);
+                if (near > tmin) { tmin = near; var nv = Vector3.zero; nv[i] = d[i] > 0 ? -1f : 1f; normal = nv; }
+                tmax = Math.Min(tmax, far);
+                if (tmin > tmax) { distance = 0f; return false; }
+            }
+            distance = tmin;
+            return true;
+        }
+
+        static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction q)
+        {
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && (q == QueryTriggerInteraction.Ignore || (q == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers))))
+                    yield return c;
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var c in Colliders(layerMask, q)) if (c.Raycast(ray, out var h, maxDistance)) hits.Add(h);
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            RaycastAll(new Ray(origin, direction), maxDistance, layerMask, q);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var hits = RaycastAll(ray, maxDistance, layerMask, q);
+            hitInfo = hits.Length > 0 ? hits[0] : default;
+            return hits.Length > 0;
+        }
+        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray, out _, maxDistance, layerMask, q);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            Raycast(new Ray(origin, direction), out _, maxDistance, layerMask, q);
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var list = new List<Collider>();
+            foreach (var c in Colliders(layerMask, q)) if ((c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius) list.Add(c);
+            return list.ToArray();
+        }
+        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => OverlapSphere(position, radius, layerMask, q).Length > 0;
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
+    }
+
+}
