@@ -1,3 +1,11 @@
+using System.Collections.Generic;
+using zaltanix.buildings;
+using zaltanix.core.model.character;
+using Zaltanix.Core.Game.Base.Model.IncrementalSales;
+using Zaltanix.Core.Game.Base.Model.Progress;
+using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Core.Game.Base.Model.Statistics;
+
 namespace zaltanix.corebase
 {
     /// <summary>
@@ -5,5 +13,37 @@ namespace zaltanix.corebase
     /// </summary>
     public interface IGameDynamicModel
     {
+        IEnumerable<string> Buildings { get; }
+        IEnumerable<string> Characters { get; }
+        IEnumerable<string> FreeChests { get; }
+        IEnumerable<string> IncrementalSales { get; }
+        IEnumerable<string> Inventories { get; }
+        IEnumerable<string> Items { get; }
+        IEnumerable<string> PlayerChests { get; }
+        IEnumerable<string> Players { get; }
+        IEnumerable<string> Quests { get; }
+        IEnumerable<string> QuestsGroups { get; }
+
+        BuildingDynamicModel GetBuilding(string id);
+        BuildingDynamicModel[] GetBuildingsArray();
+        void SetBuilding(string id, BuildingDynamicModel building);
+        CharacterDynamicModel GetCharacter(string id);
+        CharacterDynamicModel GetMainCharacter();
+        ChestDynamicModel GetFreeChest(string id);
+        void RemoveFreeChest(string id);
+        ChestDynamicModel GetPlayerChest(string id);
+        void RemovePlayerChest(string id);
+        IncrementalSaleDynamicModel GetIncrementalSale(string id);
+        InventoryDynamicModel GetInventory(string id);
+        InventoryDynamicModel GetInventoryByTemplateId(string templateId);
+        ItemDynamicModel GetItem(string id);
+        void RemoveItem(string id);
+        PlayerDynamicModel GetPlayer(string id);
+        ProgressDynamicModel GetProgressByTemplateId(string templateId);
+        int GetProgressLevel(string templateId);
+        QuestDynamicModel GetQuest(string id);
+        void RemoveQuest(string id);
+        QuestGroupDynamicModel GetQuestGroup(string id);
+        StatisticsDynamicModel GetStatistic(string id);
     }
 }

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zaltanix.Core.Game.Base.Modifiers;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Game.Tutorial.Enums;
-using Zaltanix.Core.Game.Utils.Enums;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.RPG.Stats;
 using zaltanix.corebase;

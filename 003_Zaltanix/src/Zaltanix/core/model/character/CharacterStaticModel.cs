@@ -1,4 +1,3 @@
-using Zaltanix.Core.Game.Base.Modifiers;
 using Newtonsoft.Json;
 
 namespace zaltanix.core.model.character {

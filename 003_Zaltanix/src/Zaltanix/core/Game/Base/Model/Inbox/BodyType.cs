@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using zaltanix.corebase;
 using zaltanix.coreserver.calls.gachas;
-using zaltanix.coreserver.managers;
 using Zaltanix.Lang;
 using UnityEngine;
 

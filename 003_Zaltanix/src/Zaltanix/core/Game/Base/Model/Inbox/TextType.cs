@@ -36,7 +36,7 @@ namespace Zaltanix.Core.Game.Base.Model.Inbox
             }
             // Untranslated text must have an entry named after the current language, or the
             // indexer throws KeyNotFoundException.
-            return translations[Language.CurrentLanguage().ToString()];
+            return translations[Language.CurrentLanguage.ToString()];
 
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using Zaltanix.Framework.Messaging.Messaging;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
 using UniRx;

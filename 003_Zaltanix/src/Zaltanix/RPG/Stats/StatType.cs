@@ -1,0 +1,9 @@
+namespace Zaltanix.RPG.Stats
+{
+    public enum StatType
+    {
+        NONE,
+        HP,
+        MAX_HP
+    }
+}

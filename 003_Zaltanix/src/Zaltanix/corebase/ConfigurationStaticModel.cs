@@ -1,0 +1,11 @@
+namespace zaltanix.corebase
+{
+    /// <summary>
+    /// Game-wide settings, stored under the key "config".
+    /// </summary>
+    public class ConfigurationStaticModel
+    {
+        public bool video_ads_enabled;
+        public string[] video_ad_providers_order = new string[0];
+    }
+}
