@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine's renderers, Canvas, CanvasGroup and Sprite (engine not available here): they keep their values.
+using System;
+
 namespace UnityEngine
 {
     public class Renderer : Behaviour
@@ -63,8 +65,27 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Color[] m_pixels;
+        public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color; }
+        public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? m_pixels[y * width + x] : Color.clear;
+        public void SetPixels(Color[] colors) { if (colors != null) Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
+        public Color[] GetPixels() => (Color[])m_pixels.Clone();
+        public void Apply() { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
+        public bool Resize(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; return true; }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public static Texture2D whiteTexture => new Texture2D(4, 4);
+        public static Texture2D blackTexture => new Texture2D(4, 4);
     }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public sealed class Sprite : Object
     {

@@ -1,0 +1,101 @@
+// Stand-in for Unity's job system (NativeArray, JobHandle, IJobParallelForTransform, TransformAccessArray) (engine not available here): jobs run at once on the calling thread.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Unity.Collections
+{
+    public enum Allocator { Invalid = 0, None = 1, Temp = 2, TempJob = 3, Persistent = 4 }
+    public enum NativeArrayOptions { UninitializedMemory = 0, ClearMemory = 1 }
+
+    public struct NativeArray<T> : IDisposable, IEnumerable<T> where T : struct
+    {
+        T[] m_items;
+        public NativeArray(int length, Allocator allocator, NativeArrayOptions options = NativeArrayOptions.ClearMemory) { m_items = new T[length]; }
+        public NativeArray(T[] array, Allocator allocator) { m_items = (T[])array.Clone(); }
+        public NativeArray(NativeArray<T> array, Allocator allocator) { m_items = array.ToArray(); }
+        public int Length => m_items?.Length ?? 0;
+        public bool IsCreated => m_items != null;
+        public T this[int index] { get => m_items[index]; set => m_items[index] = value; }
+        public void CopyTo(NativeArray<T> array) => Array.Copy(m_items, array.m_items, Length);
+        public void CopyTo(T[] array) => Array.Copy(m_items, array, Length);
+        public void CopyFrom(T[] array) => Array.Copy(array, m_items, Length);
+        public void CopyFrom(NativeArray<T> array) => Array.Copy(array.m_items, m_items, Length);
+        public T[] ToArray() => (T[])(m_items ?? new T[0]).Clone();
+        public void Dispose() { m_items = null; }
+        public IEnumerator<T> GetEnumerator() => ((IEnumerable<T>)(m_items ?? new T[0])).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}
+
+namespace Unity.Jobs
+{
+    public struct JobHandle
+    {
+        public bool IsCompleted => true;
+        public void Complete() { }
+        public static void ScheduleBatchedJobs() { }
+        public static JobHandle CombineDependencies(JobHandle job0, JobHandle job1) => default;
+    }
+
+    public interface IJob { void Execute(); }
+    public interface IJobParallelFor { void Execute(int index); }
+
+    public static class IJobExtensions
+    {
+        public static JobHandle Schedule<T>(this T jobData, JobHandle dependsOn = default) where T : struct, IJob { jobData.Execute(); return default; }
+        public static void Run<T>(this T jobData) where T : struct, IJob => jobData.Execute();
+    }
+    public static class IJobParallelForExtensions
+    {
+        public static JobHandle Schedule<T>(this T jobData, int arrayLength, int innerloopBatchCount, JobHandle dependsOn = default) where T : struct, IJobParallelFor
+        {
+            for (int i = 0; i < arrayLength; i++) jobData.Execute(i);
+            return default;
+        }
+    }
+}
+
+namespace UnityEngine.Jobs
+{
+    // The job's view of one transform: position and rotation go straight to it.
+    public struct TransformAccess
+    {
+        internal Transform m_transform;
+        public Vector3 position { get => m_transform.position; set => m_transform.position = value; }
+        public Quaternion rotation { get => m_transform.rotation; set => m_transform.rotation = value; }
+        public Vector3 localPosition { get => m_transform.localPosition; set => m_transform.localPosition = value; }
+        public Quaternion localRotation { get => m_transform.localRotation; set => m_transform.localRotation = value; }
+        public Vector3 localScale { get => m_transform.localScale; set => m_transform.localScale = value; }
+    }
+
+    public struct TransformAccessArray : IDisposable
+    {
+        List<Transform> m_transforms;
+        public TransformAccessArray(int capacity, int desiredJobCount = -1) { m_transforms = new List<Transform>(capacity); }
+        public TransformAccessArray(Transform[] transforms, int desiredJobCount = -1) { m_transforms = new List<Transform>(transforms); }
+        public int length => m_transforms?.Count ?? 0;
+        public int capacity { get => m_transforms.Capacity; set => m_transforms.Capacity = value; }
+        public bool isCreated => m_transforms != null;
+        public Transform this[int index] { get => m_transforms[index]; set => m_transforms[index] = value; }
+        public void Add(Transform transform) => m_transforms.Add(transform);
+        public void RemoveAtSwapBack(int index) { int last = m_transforms.Count - 1; m_transforms[index] = m_transforms[last]; m_transforms.RemoveAt(last); }
+        public void SetTransforms(Transform[] transforms) { m_transforms.Clear(); m_transforms.AddRange(transforms); }
+        public void Dispose() { m_transforms = null; }
+    }
+
+    public interface IJobParallelForTransform { void Execute(int index, TransformAccess transform); }
+
+    public static class IJobParallelForTransformExtensions
+    {
+        public static Unity.Jobs.JobHandle Schedule<T>(this T jobData, TransformAccessArray transforms, Unity.Jobs.JobHandle dependsOn = default) where T : struct, IJobParallelForTransform
+        {
+            for (int i = 0; i < transforms.length; i++)
+            {
+                var t = transforms[i];
+                if (t != null) jobData.Execute(i, new TransformAccess { m_transform = t });
+            }
+            return default;
+        }
+    }
+}

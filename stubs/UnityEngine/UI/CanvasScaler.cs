@@ -1,0 +1,64 @@
+// Stand-in for UnityEngine.UI's CanvasScaler, LayoutRebuilder and RectTransformUtility (engine not available here): values kept, plain rectangle math.
+namespace UnityEngine.UI
+{
+    public class CanvasScaler : EventSystems.UIBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
+        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
+
+        public ScaleMode uiScaleMode { get; set; }
+        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+        public ScreenMatchMode screenMatchMode { get; set; }
+        public float matchWidthOrHeight { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+        public float referencePixelsPerUnit { get; set; } = 100f;
+    }
+
+    public static class LayoutRebuilder
+    {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class RectTransformUtility
+    {
+        // Screen point to world on the rectangle's plane: overlay canvases (no camera) use screen space as world space.
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = screenPoint;
+            if (cam == null) return true;
+            var ray = cam.ScreenPointToRay(screenPoint);
+            var plane = new Plane(rect.rotation * Vector3.back, rect.position);
+            if (!plane.Raycast(ray, out float enter)) return false;
+            worldPoint = ray.GetPoint(enter);
+            return true;
+        }
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = Vector2.zero;
+            if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out var world)) return false;
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
+        }
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local) && rect.rect.Contains(local);
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
+    }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object
+    {
+        public Sprite[] sprites { get; set; } = new Sprite[0];
+        public int spriteCount => sprites.Length;
+        public bool isVariant { get; set; }
+        public string tag { get; set; } = "";
+        public Sprite GetSprite(string name) { foreach (var s in sprites) if (s != null && s.name == name) return s; return null; }
+        public int GetSprites(Sprite[] result) { int n = System.Math.Min(result.Length, sprites.Length); System.Array.Copy(sprites, result, n); return n; }
+    }
+}
