@@ -118,10 +118,10 @@ namespace DG.Tweening
             ForEach(null, t => { foreach (var x in idsOrTargetsToExclude) if (Matches(t, x)) return; t.Kill(complete); });
         public static int Complete(object targetOrId, bool withCallbacks = false) => ForEach(targetOrId, t => t.Complete(withCallbacks));
         public static int CompleteAll(bool withCallbacks = false) => ForEach(null, t => t.Complete(withCallbacks));
-        public static int Pause(object targetOrId) => ForEach(targetOrId, t => t.Pause());
-        public static int PauseAll() => ForEach(null, t => t.Pause());
-        public static int Play(object targetOrId) => ForEach(targetOrId, t => t.Play());
-        public static int PlayAll() => ForEach(null, t => t.Play());
+        public static int Pause(object targetOrId) => ForEach(targetOrId, t => t.DoPause());
+        public static int PauseAll() => ForEach(null, t => t.DoPause());
+        public static int Play(object targetOrId) => ForEach(targetOrId, t => t.DoPlay());
+        public static int PlayAll() => ForEach(null, t => t.DoPlay());
         public static int PlayForward(object targetOrId) => ForEach(targetOrId, t => t.PlayForward());
         public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1f) => ForEach(targetOrId, t => t.Restart(includeDelay, changeDelayTo));
         public static int Rewind(object targetOrId, bool includeDelay = true) => ForEach(targetOrId, t => t.Rewind());

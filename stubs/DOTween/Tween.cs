@@ -125,20 +125,20 @@ namespace DG.Tweening
             if (!m_active || m_loops < 0 || m_complete) return;
             Seek(FullDuration, withCallbacks);
         }
-        public void Play()
+        internal void DoPlay()
         {
             if (!m_active || m_complete || m_playing) return;
             m_playing = true;
             onPlay?.Invoke();
         }
-        public void PlayForward() => Play();
-        public void Pause()
+        public void PlayForward() => DoPlay();
+        internal void DoPause()
         {
             if (!m_active || !m_playing) return;
             m_playing = false;
             onPause?.Invoke();
         }
-        public void TogglePause() { if (m_playing) Pause(); else Play(); }
+        public void TogglePause() { if (m_playing) DoPause(); else DoPlay(); }
         public void Restart(bool includeDelay = true, float changeDelayTo = -1f)
         {
             if (!m_active) return;
@@ -160,6 +160,13 @@ namespace DG.Tweening
         public float Delay() => m_delay;
 
         public Coroutine WaitForCompletion() => null;
+    }
+
+    // Play and Pause hand the tween back, for chaining.
+    public static class TweenExtensions
+    {
+        public static T Play<T>(this T t) where T : Tween { t?.DoPlay(); return t; }
+        public static T Pause<T>(this T t) where T : Tween { t?.DoPause(); return t; }
     }
 
     public abstract class Tweener : Tween

@@ -1,10 +1,10 @@
-// Stand-in for DoozyUI's UIManager (the package is not available here): finds UIElements by name among loaded objects, shows and hides them, shows notifications.
+// Stand-in for DoozyUI's UIManager (the package is not available here): a scene component whose static calls find UIElements by name among loaded objects, show and hide them, and show notifications.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace DoozyUI
 {
-    public static class UIManager
+    public class UIManager : MonoBehaviour
     {
         /// <summary>
         /// Every loaded UIElement with that name (active or not), optionally of one category.

@@ -27,9 +27,9 @@ namespace Sirenix.OdinInspector
     public class ValidateInputAttribute : Attribute
     {
         public ValidateInputAttribute(string condition, string defaultMessage = null, InfoMessageType messageType = InfoMessageType.Error) { Condition = condition; DefaultMessage = defaultMessage; MessageType = messageType; }
-        public string Condition { get; }
-        public string DefaultMessage { get; }
-        public InfoMessageType MessageType { get; }
+        public string Condition { get; set; }
+        public string DefaultMessage { get; set; }
+        public InfoMessageType MessageType { get; set; }
     }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class OnValueChangedAttribute : Attribute

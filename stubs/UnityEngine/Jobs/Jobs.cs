@@ -8,6 +8,8 @@ namespace Unity.Collections
     public enum Allocator { Invalid = 0, None = 1, Temp = 2, TempJob = 3, Persistent = 4 }
     public enum NativeArrayOptions { UninitializedMemory = 0, ClearMemory = 1 }
 
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter)] public sealed class ReadOnlyAttribute : Attribute { }
+
     public struct NativeArray<T> : IDisposable, IEnumerable<T> where T : struct
     {
         T[] m_items;

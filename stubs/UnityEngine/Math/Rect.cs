@@ -10,6 +10,7 @@ namespace UnityEngine
 
         public Rect(float x, float y, float width, float height) { _x = x; _y = y; _w = width; _h = height; }
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+        public Rect(Rect source) : this(source._x, source._y, source._w, source._h) { }
 
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
         public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
