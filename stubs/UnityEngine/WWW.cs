@@ -1,69 +1,52 @@
-// Stands in for UnityEngine.WWW and WWWForm: a GET or form POST over HttpClient, or a read of a file:// URL; a coroutine waits on it until it is done.
+// Stand-in for UnityEngine's WWW and WWWForm (engine not available here): file:// addresses read the local file; other addresses are not reached and report an error.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
-using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWWForm
+    public sealed class WWWForm
     {
-        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value)
-        {
-            fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
+        readonly Dictionary<string, string> m_fields = new Dictionary<string, string>();
+        public void AddField(string fieldName, string value) => m_fields[fieldName] = value;
+        public void AddField(string fieldName, int i) => m_fields[fieldName] = i.ToString();
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) => m_fields[fieldName] = Convert.ToBase64String(contents ?? new byte[0]);
+        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
+        public byte[] data => System.Text.Encoding.UTF8.GetBytes(string.Join("&", ListFields()));
+        IEnumerable<string> ListFields() { foreach (var kv in m_fields) yield return Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value); }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
-        private static readonly HttpClient client = new HttpClient();
-        private readonly Task<byte[]> task;
-        private string failure;
+        byte[] m_bytes = new byte[0];
 
-        public string url { get; private set; }
-
-        public WWW(string url) : this(url, null) { }
-
-        public WWW(string url, WWWForm form)
+        public WWW(string url)
         {
             this.url = url;
-            task = Fetch(url, form);
-        }
-
-        private async Task<byte[]> Fetch(string address, WWWForm form)
-        {
-            try
+            if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
-                Uri uri = new Uri(address);
-                if (uri.IsFile) return File.ReadAllBytes(uri.LocalPath);
-                HttpResponseMessage response = form == null
-                    ? await client.GetAsync(uri).ConfigureAwait(false)
-                    : await client.PostAsync(uri, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
-                if (!response.IsSuccessStatusCode) failure = ((int)response.StatusCode) + " " + response.ReasonPhrase;
-                return await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                string path = Uri.UnescapeDataString(url.Substring("file://".Length));
+                try { m_bytes = File.ReadAllBytes(path); }
+                catch (Exception e) { error = e.Message; }
             }
-            catch (Exception e)
-            {
-                failure = e.Message;
-                return new byte[0];
-            }
+            else error = "Cannot connect to destination host";
         }
+        public WWW(string url, WWWForm form) : this(url) { }
+        public WWW(string url, byte[] postData) : this(url) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) { }
 
-        public bool isDone => task.IsCompleted;
-        public override bool keepWaiting => !task.IsCompleted;
-        public string error { get { task.Wait(); return failure; } }
-        public byte[] bytes { get { task.Wait(); return task.Result; } }
-        public string text => Encoding.UTF8.GetString(bytes);
-
+        public string url { get; }
+        public string error { get; private set; }
+        public bool isDone => true;
+        public float progress => 1f;
+        public float uploadProgress => 1f;
+        public byte[] bytes => m_bytes;
+        public string text => System.Text.Encoding.UTF8.GetString(m_bytes);
+        public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
+        public Texture2D texture => new Texture2D(2, 2);
+        public override bool keepWaiting => false;
         public void Dispose() { }
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
+        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? "");
     }
 }
