@@ -110,6 +110,7 @@ namespace Host
                 project.AddComponent<DiAssertionSystemInstaller>(),
                 analyticsInstaller,
             };
+            AddModelInstallers(project, context.Installers);
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }

@@ -88,7 +88,7 @@ namespace zaltanix.buildings
 			{
 
 				//Load save data from game dynamic model
-				Object[] saveData = _gameDynamicModel.GetBuildingsArray();
+				object[] saveData = _gameDynamicModel.GetBuildingsArray();
 				haxe.root.Array dataArray = new haxe.root.Array(saveData);
 				_buildingsController.SetData(dataArray);
 
@@ -105,7 +105,7 @@ namespace zaltanix.buildings
 				}
 
 				//Initialize resources
-				Object[] resourceArray = _gameStaticModel.GetResourcesArray();
+				object[] resourceArray = _gameStaticModel.GetResourcesArray();
 				haxe.root.Array resources = new haxe.root.Array(resourceArray);
 				_buildingsController.resources.InitWithArray(resources);
 			}

@@ -1,14 +1,9 @@
-using zaltanix.collections;
 using Zaltanix.Core.Game.Base.Warehouses;
 using zaltanix.corebase;
-using zaltanix.corebase.data;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.chests;
 using zaltanix.coreserver.calls.gachas;
-using zaltanix.coreserver.calls.shop;
 using zaltanix.coreserver.controllers;
-using zaltanix.localization;
-using zaltanix.network;
 using zaltanix.security;
 using System;
 using Zenject;

@@ -13,13 +13,15 @@ namespace Zaltanix.Core.Game.Base.Installers
         {
             // Each warehouse type is a single shared instance, so all consumers, including
             // BuildingsEventsDispatcher, see the same contents.
-            Container.Bind<IWarehouse<Character>>().AsSingle();
-            Container.Bind<IWarehouse<Building>>().AsSingle();
-            Container.Bind<IWarehouse<Inventory>>().AsSingle();
-            Container.Bind<IWarehouse<Item>>().AsSingle();
-            Container.Bind<IWarehouse<Player>>().AsSingle();
+            Container.Bind<IWarehouse<Character>>().To<CharacterWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Building>>().To<BuildingWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Inventory>>().To<InventoryWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Item>>().To<ItemWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Player>>().To<PlayerWarehouse>().AsSingle();
             // Qualified because the type and its namespace are both named Progress.
-            Container.Bind<IWarehouse<Model.Progress.Progress>>().AsSingle();
+            Container.Bind<IWarehouse<Model.Progress.Progress>>().To<Zaltanix.Game.Warehouses.ProgressWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<ChestModel>>().To<ChestWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Zaltanix.Core.Game.Arenas.Arena>>().To<Zaltanix.Assets.Game.Scripts.Warehouses.ArenasWarehouse>().AsSingle();
         }
     }
 }

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using UnityEngine;
+using zaltanix.buildings;
+using zaltanix.game;
+using Zaltanix.Core.Game.Base.Installers;
+using Zaltanix.Game;
+using Zaltanix.Game.Installers;
+using Zenject;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// The project context's game data and the models over it: the static and dynamic models,
+        /// the warehouses, items, characters, players, chests and buildings.
+        /// </summary>
+        private static void AddModelInstallers(GameObject project, List<MonoInstaller> installers)
+        {
+            installers.Add(project.AddComponent<DIGameDataInstaller>());
+            installers.Add(project.AddComponent<DIWarehousesInstaller>());
+            installers.Add(project.AddComponent<DIItemInstaller>());
+            installers.Add(project.AddComponent<DICharacterInstaller>());
+            installers.Add(project.AddComponent<DIPlayerInstaller>());
+            installers.Add(project.AddComponent<DIChestInstaller>());
+            installers.Add(project.AddComponent<DIBuildingServiceInstaller>());
+            installers.Add(project.AddComponent<DIBuildingInstaller>());
+            installers.Add(project.AddComponent<DIBuildingsEventsDispatcher>());
+        }
+    }
+}
