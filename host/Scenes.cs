@@ -23,7 +23,8 @@ namespace Host
     /// </summary>
     public static partial class Scenes
     {
-        public const string First = "Market - Start";
+        public const string First = Start;
+        public const string MarketStart = "Market - Start";
         public const string Splash = "Market - Splash";
         public const string MarketGame = "Market - Game";
 
@@ -44,7 +45,8 @@ namespace Host
                 Scene(Splash, 0, "SplashSceneController"),
                 Scene(MarketGame, 1, "GameSceneController"),
             };
-            SceneManager.Register(First, BuildStart);
+            RegisterFirstScene();
+            SceneManager.Register(MarketStart, BuildStart);
             SceneManager.Register(Splash, BuildSplash);
             SceneManager.Register(MarketGame, BuildMarketGame);
         }
@@ -111,6 +113,7 @@ namespace Host
                 analyticsInstaller,
             };
             AddModelInstallers(project, context.Installers);
+            AddFrameworks(project, context);
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }
