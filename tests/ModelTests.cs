@@ -76,5 +76,20 @@ namespace Game.Tests
             Assert.Equal(150f, hero.GetStatValue(StatType.HP));
             Assert.Single(hero.equipedItems);
         }
+
+        [Fact]
+        public void TheMainBuildingIsPlacedOnlyWhenItsCostCanBePaid()
+        {
+            DiContainer container = Start();
+            var buildings = container.Resolve<zaltanix.buildings.BuildingSystem>();
+            var user = container.Resolve<zaltanix.corebase.user.UserController>();
+            buildings.Init();
+
+            Assert.Equal(201, buildings.Create("MAIN_BUILDING", "MAIN_BUILDING"));
+            user.AddResourceAmount("gold", 150 - user.GetResourceAmount("gold"));
+            Assert.Equal(200, buildings.Create("MAIN_BUILDING", "MAIN_BUILDING"));
+            Assert.Equal(50, user.GetResourceAmount("gold"));
+            Assert.NotNull(container.Resolve<IWarehouse<zaltanix.buildings.Building>>().Find("MAIN_BUILDING"));
+        }
     }
 }
