@@ -4,8 +4,6 @@ using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.PremiumResearch.Applicators;
 using zaltanix.coreserver.calls;
-using DortanorSDK;
-using UDataTable;
 using UnityEngine;
 using Zenject;
 using Object = UnityEngine.Object;

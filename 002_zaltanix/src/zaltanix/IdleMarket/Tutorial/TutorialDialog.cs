@@ -1,6 +1,5 @@
 using System;
 using zaltanix.ui;
-using Zaltanix.Core.Animations.Actions;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.IdleMarket.UI;
 using DG.Tweening;

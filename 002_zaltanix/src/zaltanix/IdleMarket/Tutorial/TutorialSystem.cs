@@ -1,19 +1,16 @@
 using System;
 using zaltanix.input;
 
-using ConditionalExpression;
 using zaltanix.corebase;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.progress;
 using Zaltanix.Core.Analytics;
-using Zaltanix.Core.Game.Generators.Dynamic;
 using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Marketing;
 using Zaltanix.IdleMarket.People;
 using Zaltanix.IdleMarket.Selection;
-using Zaltanix.IdleMarket.UI.Menus;
 using DG.Tweening;
 using HutongGames.PlayMaker;
 using TMPro;

@@ -33,7 +33,7 @@ namespace Zaltanix.IdleMarket.Utils {
 
 		public override void Refresh() {
 			// Elapsed time is formatted with units from minutes up to days.
-			_label.text = model.elapsedTime.ToShortReadableTime(-1, TIME_UNIT.MINUTE, TIME_UNIT.DAY);
+			_label.text = model.elapsedTime.ToShortReadableTime(-1, TIME_UNIT.MINUTES, TIME_UNIT.DAYS);
 		}
 
 		/// <summary>

@@ -1,6 +1,4 @@
-using TargetingIOS;
 using HutongGames.PlayMaker;
-using Zaltanix.IdleMarket.Localization;
 
 namespace Zaltanix.IdleMarket.Utils.iOS {
     public class AskForAppStoreReview : iOSAction {
