@@ -112,6 +112,7 @@ namespace Host
                 project.AddComponent<DiAssertionSystemInstaller>(),
                 analyticsInstaller,
             };
+            AddFrameworks(project, context);
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }
