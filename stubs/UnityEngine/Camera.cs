@@ -40,7 +40,7 @@ namespace UnityEngine
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public Object targetTexture { get; set; }
+        public RenderTexture targetTexture { get; set; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public Rect pixelRect => new Rect(0f, 0f, pixelWidth, pixelHeight);

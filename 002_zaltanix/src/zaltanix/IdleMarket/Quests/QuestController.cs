@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.Utils;
@@ -647,7 +648,7 @@ namespace Zaltanix.IdleMarket.Quests
 
         private void SendGemsAddedAnalytic(string questId, int gemsAmount)
         {
-            ResourceEvent analyticEvent = new ResourceEvent(ResourceEvent.EType.SOURCE, "QUEST", questId, gemsAmount, "gems");
+            ResourceEvent analyticEvent = new ResourceEvent(ResourceEvent.EType.Addition, "QUEST", questId, gemsAmount, "gems");
             _analytics.SendEvent(analyticEvent);
         }
     }

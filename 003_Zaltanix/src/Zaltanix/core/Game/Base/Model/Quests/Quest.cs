@@ -104,12 +104,12 @@ namespace Zaltanix.Core.Game.Base.Model.Quests
             return Template.resolved_at_server;
         }
 
-        public string GetResourceRewardId(int index)
+        public string GetResourceRewardId(int index = 0)
         {
             return index < 0 || index >= Template.reward_resource.Length ? "none" : Template.reward_resource[index];
         }
 
-        public int GetResourceRewardAmount(int index)
+        public int GetResourceRewardAmount(int index = 0)
         {
             return index < 0 || index >= Template.reward_amount.Length ? 0 : Template.reward_amount[index];
         }
@@ -134,7 +134,7 @@ namespace Zaltanix.Core.Game.Base.Model.Quests
             return index < 0 || index >= Template.goal_value.Length ? 0 : Template.goal_value[index];
         }
 
-        public double GetTargetValueDouble(int index)
+        public double GetTargetValueDouble(int index = 0)
         {
             return index < 0 || index >= Template.goal_value_float.Length ? 0 : Template.goal_value_float[index];
         }
@@ -166,6 +166,8 @@ namespace Zaltanix.Core.Game.Base.Model.Quests
             GLOBAL,
             LOCAL,
             QUEST,
+            CURRENT_LEVEL_SUM,
+            TOTAL_ACCUMULATED,
         }
 
         /// <summary>
