@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Zaltanix.Core.Game.Utils {
+    public interface IColorLibrary {
+        Color GetAssociatedColor(string key);
+    }
+}
