@@ -1,6 +1,7 @@
 using UnityEngine;
 using KV;
 using System;
+using UTools;
 using Zaltanix.IdleMarket;
 
 // 脚本唯一路径
@@ -114,7 +115,7 @@ public static class DataManager
 			case UDealPayReason.Count:
 
 				item = USDKUtils.UPay.GetPayConfigItem(dataId, countOrLevel, UDealPayReason.Count, false);
-				USDKUtils.UPay.Buy(item, dataId, countOrLevel, transId, toHome: true, delegate (UPayResult uPayReason, int itemID, int itemCount)
+				USDKUtils.UPay.Buy(item, dataId, countOrLevel, transId, true, delegate (UPayResult uPayReason, int itemID, int itemCount)
 				{
 					bool flag = uPayReason.code == UPayResultCode.PayOk;
 					DortanorLog.Log("消费结果 购买", flag, uPayReason.code);

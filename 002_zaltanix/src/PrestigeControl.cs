@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Sirenix.Utilities;
 using UnityEngine;
 
 public class PrestigeControl : MonoBehaviour

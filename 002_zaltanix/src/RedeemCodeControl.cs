@@ -1,4 +1,3 @@
-using Zaltanix.Core.Game.Client;
 using Zaltanix.IdleMarket.Market;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using Zaltanix.IdleMarket;
 using Zaltanix.IdleMarket.Market;
 using UnityEngine;
+using UTools;
 using Zenject;
 
 // 脚本唯一路径

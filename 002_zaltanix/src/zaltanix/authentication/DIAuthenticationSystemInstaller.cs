@@ -1,10 +1,4 @@
 using Zaltanix.Core.Game.Authentication;
-using Zaltanix.Core.Game.Base.Notifications;
-using Zaltanix.Core.Kernel.Authentication;
-using Zaltanix.Core.Kernel.Base.Scene;
-using Zaltanix.Core.Kernel.UIComponents;
-using Zaltanix.Frameworks.Misc;
-using Zaltanix.Frameworks.Remote.Config;
 using UnityEngine;
 using UTools;
 using Zenject;

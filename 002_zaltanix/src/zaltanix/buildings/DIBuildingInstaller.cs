@@ -1,5 +1,3 @@
-using Zaltanix.Core.Api;
-using Zaltanix.Core.Game.Api.Buildings;
 using UnityEngine;
 using Zenject;
 using zaltanix.coreserver.controllers;

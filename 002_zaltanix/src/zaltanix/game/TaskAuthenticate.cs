@@ -5,7 +5,6 @@ using zaltanix.coreserver.calls;
 using Zaltanix.Core.Game.Utils;
 using zaltanix.coreserver.calls.user;
 using zaltanix.corebase.user;
-using Zaltanix.IdleMarket.Eventbus;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
 using System;

@@ -1,9 +1,4 @@
-using zaltanix.core.game.window;
-using zaltanix.idlechoco.web;
-using zaltanix.languagesystem;
 using Zaltanix.IdleMarket;
-using Zaltanix.IdleMarket.Eventbus;
-using Zaltanix.IdleMarket.Gameplay.Events;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.UI.Popups;
 using Zaltanix.Kernel;

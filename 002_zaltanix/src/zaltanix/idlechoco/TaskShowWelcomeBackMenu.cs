@@ -1,11 +1,7 @@
-using zaltanix.game.audio;
-using zaltanix.idlechoco.web;
 using Zaltanix.IdleMarket;
-using Zaltanix.IdleMarket.Gameplay.Events;
 using Zaltanix.IdleMarket.Market;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.Networking;
 using Zenject;
 

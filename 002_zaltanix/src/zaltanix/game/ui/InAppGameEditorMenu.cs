@@ -5,7 +5,6 @@ using Zenject;
 using zaltanix.inapp;
 using zaltanix.corebase;
 using zaltanix.gameeditor;
-using zaltanix.player;
 
 namespace zaltanix.game.ui
 {

@@ -8,7 +8,6 @@ using zaltanix.coreserver.calls;
 using zaltanix.corebase;
 using Zaltanix.Core.Game.Base.Warehouses;
 using zaltanix.corebase.user;
-using zaltanix.player;
 using zaltanix.ui;
 
 namespace zaltanix.game.ui

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Zaltanix.Frameworks.MVC;
-using Cysharp.Threading.Tasks;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using zaltanix.ui;

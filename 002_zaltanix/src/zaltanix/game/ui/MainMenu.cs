@@ -3,11 +3,7 @@ using zaltanix.video;
 using UnityEngine;
 using Zenject;
 using Zaltanix.Core.Utils;
-using Zaltanix.Core.Game.Common;
-using Zaltanix.Core.Game.Value;
-using Zaltanix.Core.Kernel;
 using zaltanix.corebase;
-using EcgVO;
 using Newtonsoft.Json;
 
 namespace zaltanix.game.ui

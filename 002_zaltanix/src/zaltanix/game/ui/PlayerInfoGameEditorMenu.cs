@@ -6,8 +6,8 @@ using UnityEngine;
 using Zenject;
 using System;
 using zaltanix.gameeditor;
-using CG.Thumbnail;
 using Zaltanix.Kernel;
+using Zaltanix.Core.Game.Events;
 
 namespace zaltanix.game.ui
 {

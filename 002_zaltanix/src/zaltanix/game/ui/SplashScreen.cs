@@ -1,7 +1,5 @@
 using zaltanix.corebase;
 using zaltanix.kernel;
-using Coffee.UIEffects;
-using Zaltanix.Frameworks.Initializer;
 using Zaltanix.Game;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,3 @@
-using Zaltanix.Kernel.Ui;
 
 using Sirenix.OdinInspector;
 using UnityEngine;

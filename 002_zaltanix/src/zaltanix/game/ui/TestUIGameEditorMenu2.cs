@@ -1,4 +1,3 @@
-using Zaltanix.Kernel.Ui;
 
 using UnityEngine;
 using zaltanix.gameeditor;

@@ -1,0 +1,9 @@
+namespace zaltanix.core.game.chat
+{
+    /// <summary>
+    /// A message of the chat.
+    /// </summary>
+    public class ChatMessage
+    {
+    }
+}
