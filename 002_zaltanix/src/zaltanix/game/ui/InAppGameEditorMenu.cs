@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Zenject;
 using zaltanix.inapp;
@@ -144,7 +145,7 @@ namespace zaltanix.game.ui
             // A result value not listed in the switch draws no status label.
             switch (lastResult)
             {
-                case PURCHASE_RESULT.CANCELED:
+                case PURCHASE_RESULT.CANCEL:
                     GUILayout.Label("Native InApp canceled", new GUILayoutOption[] { });
                     break;
                 case PURCHASE_RESULT.ERROR:
@@ -160,10 +161,10 @@ namespace zaltanix.game.ui
 
             //Skus
             InAppSettings inAppSettings = _nativeInAppSystem.settings;
-            List<string> skus = _nativeInAppSystem.Skus;
+            string[] skus = _nativeInAppSystem.Skus;
             string sku;
 
-            for (int i = 0; i < skus.Count; i++)
+            for (int i = 0; i < skus.Length; i++)
             {
                 sku = skus[i];
                 if (GUILayout.Button(sku, new GUILayoutOption[] { }))
@@ -186,7 +187,7 @@ namespace zaltanix.game.ui
 
             switch (lastResult)
             {
-                case PURCHASE_RESULT.CANCELED:
+                case PURCHASE_RESULT.CANCEL:
                     GUILayout.Label("InApp canceled", new GUILayoutOption[] { });
                     break;
                 case PURCHASE_RESULT.ERROR:
@@ -203,9 +204,9 @@ namespace zaltanix.game.ui
             //Items
             IGameStaticModel staticData = _kernel.gameData;
 
-            for (int i = 0; i < staticData.InApps.Count; i++)
+            for (int i = 0; i < staticData.InApps.Count(); i++)
             {
-                var key = staticData.InApps[i];
+                var key = staticData.InApps.ElementAt(i);
 
                 InAppStaticModel instance = staticData.GetInApp(key);
 
@@ -234,7 +235,7 @@ namespace zaltanix.game.ui
 
             switch (lastResult)
             {
-                case PURCHASE_RESULT.CANCELED:
+                case PURCHASE_RESULT.CANCEL:
                     GUILayout.Label("InGame canceled", new GUILayoutOption[] { });
                     break;
                 case PURCHASE_RESULT.ERROR:
@@ -251,9 +252,9 @@ namespace zaltanix.game.ui
             //InGames
             IGameStaticModel staticData = _kernel.gameData;
 
-            for (int i = 0; i < staticData.InGames.Count; i++)
+            for (int i = 0; i < staticData.InGames.Count(); i++)
             {
-                var key = staticData.InGames[i];
+                var key = staticData.InGames.ElementAt(i);
 
                 InGameStaticModel instance = staticData.GetInGame(key);
 
