@@ -10,7 +10,6 @@ using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Boosters;
 using Zaltanix.Messaging;
-using Zaltanix.Core.Game.Base.Audio;
 using System;
 using TMPro;
 using zaltanix.coreserver.controllers;

@@ -7,18 +7,9 @@ using Zenject;
 using UTools;
 using Zaltanix.IdleMarket.Boosters;
 using Zaltanix.Core.Game.Audio;
-using Zaltanix.IdleMarket.Audio;
-using Zaltanix.IdleMarket.Consumables;
-using Zaltanix.IdleMarket.Gifts;
-using Zaltanix.IdleMarket.Leaderboard;
-using Zaltanix.IdleMarket.Mine;
-using Zaltanix.IdleMarket.Monetization;
-using Zaltanix.IdleMarket.Objectives;
 using Zaltanix.IdleMarket.Selection;
-using Zaltanix.IdleMarket.UI.MenuNavigation;
 using Zaltanix.IdleMarket.UI.Popups;
 using Zaltanix.IdleMarket.VIP;
-using AttributeTool;
 
 
 

@@ -3,19 +3,11 @@ using TMPro;
 using Zenject;
 using DG.Tweening;
 using UTools;
-using Coffee.UIExtensions;
-using Zaltanix.IdleMarket.Achievements;
 using Zaltanix.IdleMarket.Boosters;
-using Zaltanix.IdleMarket.Consumables;
-using Zaltanix.IdleMarket.IAP;
 using Zaltanix.IdleMarket.Market;
-using Zaltanix.IdleMarket.Objectives;
 using Zaltanix.IdleMarket.Selection;
-using Zaltanix.IdleMarket.UI.MenuNavigation;
-using Zaltanix.IdleMarket.UI.SpecialTiles;
 using Zaltanix.IdleMarket.Utils;
 using Zaltanix.IdleMarket.VIP;
-using Zaltanix.IdleMarket.World;
 using System.Linq;
 
 namespace Zaltanix.IdleMarket.UI

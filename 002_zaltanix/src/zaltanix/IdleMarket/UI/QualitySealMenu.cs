@@ -1,5 +1,4 @@
 using Zaltanix.Core.Game.AssetsProviders;
-using Zaltanix.Core.Game.Model;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
@@ -208,7 +207,7 @@ namespace Zaltanix.IdleMarket.UI
         /// </summary>
         private void OnPurchaseEnds(zaltanix.coreserver.calls.inapp.CallInApp call)
         {
-            switch (call.result)
+            switch ((zaltanix.coreserver.calls.CallResult)call.result)
             {
                 case zaltanix.coreserver.calls.CallResult.CALL_ERROR:
                     OnPurchaseError();

@@ -12,13 +12,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zaltanix.Core.Game.Base.Model.Quests;
-using Zaltanix.Core.Game.Server.Communications;
 using Zenject;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using zaltanix.inapp;
 using zaltanix.corebase;
 using UnityEngine.Events;
-using zaltanix.coreserver.main;
 using System.Linq;
 
 namespace Zaltanix.IdleMarket.UI

@@ -1,5 +1,4 @@
 using Zaltanix.Core.Game.AssetsProviders;
-using Zaltanix.Core.Game.Model;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.IdleMarket.Market;

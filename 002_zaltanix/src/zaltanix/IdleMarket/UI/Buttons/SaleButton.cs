@@ -1,17 +1,7 @@
 using Zaltanix.Core.Game.AssetsProviders;
-using Zaltanix.Core.Game.Base.Model.Job;
-using Zaltanix.Core.Game.Base.Model.Player;
 using Zaltanix.Core.Game.Base.Model.Sales;
-using Zaltanix.Core.Game.Button;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
-using Zaltanix.Core.UI.Model;
-using Zaltanix.IdleMarket.Assets.Scripts.IdleMarket.UI.Popup.PopupJobsMarkups;
-using Zaltanix.IdleMarket.Configurations;
-using Zaltanix.IdleMarket.General;
-using Zaltanix.IdleMarket.Managers;
-using Zaltanix.IdleMarket.UI.Model;
-using Zaltanix.IdleMarket.UI.Popup.Job.Model;
 using zaltanix.coreserver.controllers;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Zaltanix.IdleMarket.Ads;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.UI.Buttons;
 using TMPro;

@@ -3,7 +3,6 @@ using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Marketing;
 using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.UI.Buttons;
-using Zaltanix.IdleMarket.UI.Tabs;
 using Zaltanix.IdleMarket.UI.Widgets;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Messaging;

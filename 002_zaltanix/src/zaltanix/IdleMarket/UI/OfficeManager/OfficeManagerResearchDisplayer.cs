@@ -1,15 +1,10 @@
 using Zaltanix.Core.Game.AssetsProviders;
-using Zaltanix.IdleMarket.Audio;
-using Zaltanix.IdleMarket.Buildings;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.UI.Buttons;
 using Zaltanix.IdleMarket.UI.Sliders;
-using Zaltanix.IdleMarket.UI.Toasts;
 using Zaltanix.IdleMarket.UI.Widgets;
-using Zaltanix.IdleMarket.Units;
 using Zaltanix.IdleMarket.Utils;
-using Zaltanix.Utils.Extensions;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;

@@ -47,7 +47,7 @@ namespace Zaltanix.IdleMarket.UI.SellingPoint
 
         protected override void ShowInternal(GeneratorModel element)
         {
-            SellingPointVisualScriptable spVisual = _marketSystem.FindView(element.templateId);
+            GeneratorViewBase spVisual = _marketSystem.FindView(element.templateId);
             int occupiedSpace = spVisual.GetCabinCapacity(0);
             // The description format takes the capacity as its first placeholder.
             _descriptionLabel.text = string.Format(Language.Get("HIRE_DESCRIPTION", "UI"), occupiedSpace);
@@ -96,7 +96,7 @@ namespace Zaltanix.IdleMarket.UI.SellingPoint
             _descriptionLabel.color = _normalSubtitleColor;
 
             _titleLabel.text = Language.Get("HIRE_TITLE", "UI");            
-            SellingPointVisualScriptable spVisual = _marketSystem.FindView(model.templateId);
+            GeneratorViewBase spVisual = _marketSystem.FindView(model.templateId);
             int occupiedSpace = spVisual.GetCabinCapacity(0);
             _descriptionLabel.text = string.Format(Language.Get("HIRE_DESCRIPTION", "UI"), occupiedSpace);
 
@@ -113,7 +113,7 @@ namespace Zaltanix.IdleMarket.UI.SellingPoint
             _descriptionLabel.color = _normalSubtitleColor;
 
             _titleLabel.text = Language.Get("HIRE_TITLE", "UI");            
-            SellingPointVisualScriptable spVisual = _marketSystem.FindView(model.templateId);
+            GeneratorViewBase spVisual = _marketSystem.FindView(model.templateId);
             int occupiedSpace = spVisual.GetCabinCapacity(0);
             _descriptionLabel.text = string.Format(Language.Get("HIRE_DESCRIPTION", "UI"), occupiedSpace);
 
@@ -149,7 +149,7 @@ namespace Zaltanix.IdleMarket.UI.SellingPoint
             _titleLabel.color = _normalColor;
             _descriptionLabel.color = _normalSubtitleColor;
             _titleLabel.text = Language.Get("HIRE_TITLE", "UI");            
-            SellingPointVisualScriptable spVisual = _marketSystem.FindView(model.templateId);
+            GeneratorViewBase spVisual = _marketSystem.FindView(model.templateId);
             int occupiedSpace = spVisual.GetCabinCapacity(0);
             _descriptionLabel.text = string.Format(Language.Get("HIRE_DESCRIPTION", "UI"), occupiedSpace);
 
