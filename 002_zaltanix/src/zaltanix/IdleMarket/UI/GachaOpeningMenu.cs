@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zaltanix.IdleMarket.Utils;
 using Zenject;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 
 namespace Zaltanix.IdleMarket.UI
 {

@@ -6,6 +6,8 @@ using Zenject;
 using Zaltanix.Core.Game.Authentication;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.Core.Game.Utils;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
+using ExtensionMethods = Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Boosters;

@@ -9,6 +9,7 @@ using Zaltanix.IdleMarket.Selection;
 using Zaltanix.IdleMarket.Utils;
 using Zaltanix.IdleMarket.VIP;
 using System.Linq;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 
 namespace Zaltanix.IdleMarket.UI
 {

@@ -66,7 +66,7 @@ namespace Zaltanix.IdleMarket.UI.Buttons
             
             if (_timeLeftLabel != null)
             {
-                _timeLeftLabel.text = seconds.ToDateTime().ToLongTimeString();
+                _timeLeftLabel.text = seconds.ToDate().ToLongTimeString();
             }
         }
     }

@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 
 namespace Zaltanix.IdleMarket.UI.Evolution
 {

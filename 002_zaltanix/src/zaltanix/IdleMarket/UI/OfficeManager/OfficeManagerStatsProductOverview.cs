@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 
 namespace Zaltanix.IdleMarket.UI.OfficeManager
 {

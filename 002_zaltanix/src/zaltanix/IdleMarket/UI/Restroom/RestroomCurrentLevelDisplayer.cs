@@ -56,7 +56,7 @@ namespace Zaltanix.IdleMarket.UI.Restroom
             if (WCValue < 60)
             {
                 // Shows time as seconds
-                var extendedUnit = TimeExtensionsUtil.GetTimeUnitShortName(0, TIME_UNIT.SECOND);
+                var extendedUnit = TimeExtensionsUtil.GetTimeUnitShortName(0, TIME_UNIT.SECONDS);
                 // Under a minute, up to two decimals are kept, so 12.5 shows as "12.5" and 12 as
                 // "12", each followed by the seconds unit.
                 _processingValueLabel.text = string.Format("{0:0.##}{1}", WCValue, extendedUnit);
@@ -65,7 +65,7 @@ namespace Zaltanix.IdleMarket.UI.Restroom
             {
                 // From 60 up, the value is truncated to whole seconds before formatting, so 90.7
                 // is formatted as 90.
-                _processingValueLabel.text = ((int)WCValue).ToShortReadableTime(-1, TIME_UNIT.SECOND, TIME_UNIT.DAY);
+                _processingValueLabel.text = ((int)WCValue).ToShortReadableTime(-1, TIME_UNIT.SECONDS, TIME_UNIT.DAYS);
             }
          
             // "N0" drops decimals and adds culture-dependent group separators, e.g. 1500 shows as

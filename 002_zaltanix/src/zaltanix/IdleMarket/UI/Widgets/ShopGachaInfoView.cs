@@ -219,7 +219,7 @@ namespace Zaltanix.IdleMarket.UI.Widgets
         private void SendGemsSpentAnalytic(string spinID, int gemsAmount)
         {
             ResourceEvent evt = new ResourceEvent(
-                ResourceEvent.EType.Sink,
+                ResourceEvent.EType.Substraction,
                 "SPIN",
                 spinID,
                 gemsAmount,
