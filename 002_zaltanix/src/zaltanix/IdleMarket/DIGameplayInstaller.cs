@@ -1,9 +1,6 @@
-using Zaltanix.Core.Game.Gachas;
-using Zaltanix.Core.Game.Optimization;
 using Zaltanix.IdleMarket.Calls;
 using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.Checkout;
-using Zaltanix.IdleMarket.DataAccess;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Marketing;
@@ -18,7 +15,6 @@ using Zaltanix.IdleMarket.Toilets;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.IdleMarket.Utils;
 using Zaltanix.IdleMarket.VIP;
-using Zaltanix.IdleMarket.VIP.Views.UI.Press;
 using Zaltanix.UnitWalk;
 using UnityEngine;
 using Zenject;

@@ -25,7 +25,6 @@ using Zaltanix.IdleMarket.PremiumResearch;
 using Zaltanix.IdleMarket.Marketing;
 using Zaltanix.IdleMarket.Evolution;
 using Zaltanix.Messaging;
-using Zaltanix.Utils;
 using Zaltanix.UnitWalk;
 using DG.Tweening;
 using Game.Scripts.Events;
@@ -140,7 +139,7 @@ namespace Zaltanix.IdleMarket
             // Generators, decorations and visuals are refreshed after all systems have their
             // model, and before path finding runs, because Manage works on the layout they build.
             MarketSystem.RefreshGeneratorControllers();
-            MarketSystem.RefreshDecorations();
+            MarketSystem.RefreshDecorations(null);
             MarketSystem.RefreshMarketVisuals(true);
 
 

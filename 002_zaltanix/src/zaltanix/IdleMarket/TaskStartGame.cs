@@ -10,7 +10,7 @@ namespace Zaltanix.IdleMarket
     {
         [Inject] private GameplaySystem _gameplaySystem;
         [Inject] private TutorialSystem _tutorialSystem;
-        [Inject] private Kernel _kernel;
+        [Inject] private zaltanix.kernel.Kernel _kernel;
 
         /// <summary>
         /// The market scene must be active before Init, because objects are found and created in

@@ -5,7 +5,6 @@ namespace Zaltanix.IdleMarket.Market
   using Zaltanix.IdleMarket.Model;
   using Zaltanix.IdleMarket.Tutorial;
   using HutongGames.PlayMaker;
-  using zaltanix.game.input;
   using UnityEngine;
   using Zenject;
 

@@ -8,8 +8,6 @@ using Zaltanix.Core.Game.Events;
 using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Saves;
-using Zaltanix.IdleMarket.Saves.SaveSystem;
-using Zaltanix.IdleMarket.Session;
 using Zaltanix.Messaging;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;

@@ -1,4 +1,3 @@
-using DataManager = Zaltanix.IdleMarket.DataManager;
 using Tutorial = Zaltanix.IdleMarket.Tutorial;
 
 namespace Zaltanix.IdleMarket.Market

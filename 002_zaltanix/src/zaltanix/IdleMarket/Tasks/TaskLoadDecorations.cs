@@ -10,8 +10,8 @@ namespace Zaltanix.IdleMarket.Tasks
 
 		protected override void DoStart()
 		{
-			// Completion depends on OnSceneLoaded, which nothing here calls.
 			_marketSystem.FindCumstomV();
+			OnSceneLoaded();
 		}
 
 		private void OnSceneLoaded()

@@ -1,18 +1,10 @@
-using Zaltanix.Core.Game.Base.Model.Generator;
-using Zaltanix.Core.Game.Base.Model.GlobalIncrease;
 using Zaltanix.IdleMarket.Generators;
-using Zaltanix.IdleMarket.GlobalIncrease;
 using Zaltanix.IdleMarket.Quests;
 using Zaltanix.IdleMarket.Tutorial;
-using Zaltanix.Pokitsoon.Core.Client.Tutorial;
 using zaltanix.taskmanager;
-using Zaltanix.IdleMarket.Sessions;
 using UnityEngine;
 using Zenject;
 using zaltanix.corebase.user;
-using Zaltanix.IdleMarket.Base;
-using Zaltanix.Core.Game.Base.Model.Tutorial;
-using Zaltanix.Core.Game.Base.Model.BuyItem;
 using Zaltanix.IdleMarket.Saves;
 
 namespace Zaltanix.IdleMarket.Tasks
