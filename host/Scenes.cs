@@ -112,6 +112,8 @@ namespace Host
                 project.AddComponent<DiAssertionSystemInstaller>(),
                 analyticsInstaller,
             };
+            AddModelInstallers(project, context.Installers);
+            AddFrameworks(project, context);
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }

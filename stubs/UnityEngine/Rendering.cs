@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine's renderers, Canvas, CanvasGroup and Sprite (engine not available here): they keep their values.
+using System;
+
 namespace UnityEngine
 {
     public class Renderer : Behaviour
@@ -8,6 +10,13 @@ namespace UnityEngine
         public int sortingLayerID { get; set; }
         public bool isVisible => isActiveAndEnabled;
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        Material[] m_materials = new Material[0];
+        public Material sharedMaterial { get => m_materials.Length > 0 ? m_materials[0] : null; set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
+        public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set => m_materials = (Material[])(value ?? new Material[0]).Clone(); }
+        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public bool receiveShadows { get; set; } = true;
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
     }
 
     public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
@@ -56,8 +65,27 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Color[] m_pixels;
+        public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color; }
+        public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? m_pixels[y * width + x] : Color.clear;
+        public void SetPixels(Color[] colors) { if (colors != null) Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
+        public Color[] GetPixels() => (Color[])m_pixels.Clone();
+        public void Apply() { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
+        public bool Resize(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; return true; }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public static Texture2D whiteTexture => new Texture2D(4, 4);
+        public static Texture2D blackTexture => new Texture2D(4, 4);
     }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public sealed class Sprite : Object
     {
@@ -71,6 +99,11 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
     }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
 }
 
 namespace UnityEngine
