@@ -171,6 +171,12 @@ namespace Zaltanix.Core.Game.Audio
                 _sources[category].Stop();
         }
 
+        public void StopAll()
+        {
+            foreach (ECategory category in new List<ECategory>(_sources.Keys))
+                Stop(category);
+        }
+
         /// <summary>
         /// The mute state is saved, so it holds on the next start.
         /// </summary>
