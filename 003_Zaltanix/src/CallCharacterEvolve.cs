@@ -1,13 +1,7 @@
 using zaltanix.corebase;
 using zaltanix.coreserver;
-using Zaltanix.Core.Game.BasicUI;
 using zaltanix.coreserver.calls;
-using Zaltanix.Core.Game.Kernel.CoreEvent;
-using Zaltanix.Localizations;
 using Newtonsoft.Json;
-using P31RestKit;
-using Plugins.PolymorphicStructure.Example.Scripts;
-using Toast = Zaltanix.Core.Game.Kernel.Event.Toast;
 using Zenject;
 
 public class CallCharacterEvolve : CallBase

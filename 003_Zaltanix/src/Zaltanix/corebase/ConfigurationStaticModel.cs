@@ -5,6 +5,7 @@ namespace zaltanix.corebase
     /// </summary>
     public class ConfigurationStaticModel
     {
+        public int max_daily_video_ads;
         public bool video_ads_enabled;
         public string[] video_ad_providers_order = new string[0];
     }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using zaltanix.buildings;
 using zaltanix.core.model.character;
+using Zaltanix.Core.Game.Base.Model.Inbox;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Model.Statistics;
 
 namespace zaltanix.corebase
@@ -23,6 +25,7 @@ namespace zaltanix.corebase
         IEnumerable<string> Players { get; }
         IEnumerable<string> Quests { get; }
         IEnumerable<string> QuestsGroups { get; }
+        IEnumerable<string> Sales { get; }
 
         BuildingDynamicModel GetBuilding(string id);
         BuildingDynamicModel[] GetBuildingsArray();
@@ -33,6 +36,7 @@ namespace zaltanix.corebase
         void RemoveFreeChest(string id);
         ChestDynamicModel GetPlayerChest(string id);
         void RemovePlayerChest(string id);
+        InBoxModel GetInbox();
         IncrementalSaleDynamicModel GetIncrementalSale(string id);
         InventoryDynamicModel GetInventory(string id);
         InventoryDynamicModel GetInventoryByTemplateId(string templateId);
@@ -44,6 +48,7 @@ namespace zaltanix.corebase
         QuestDynamicModel GetQuest(string id);
         void RemoveQuest(string id);
         QuestGroupDynamicModel GetQuestGroup(string id);
+        SaleDynamicModel GetSale(string id);
         StatisticsDynamicModel GetStatistic(string id);
     }
 }

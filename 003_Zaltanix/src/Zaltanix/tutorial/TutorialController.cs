@@ -5,7 +5,6 @@ using Zaltanix.Core.Analytics;
 
 using corebase = zaltanix.corebase;
 using client = zaltanix.coreserver.calls.progress;
-using server = Zaltanix.Core.Player.Data;
 
 namespace zaltanix.tutorial
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Zaltanix.Core.Analytics;
 using zaltanix.tutorial;
 
-using FSMEventSystemAction = Zaltanix.Core.Game.Common.Action.FSMEventSystemAction<Zaltanix.Core.Api.Action.CoreActionManager>;
 
 namespace zaltanix.tutorial.actions
 {

@@ -2,12 +2,9 @@
 
 using zaltanix.corebase.user;
 using zaltanix.coreserver.calls;
-using zaltanix.coreserver.json;
 using Newtonsoft.Json;
 using Zenject;
 using zaltanix.corebase;
-using zaltanix.coreserver.responses;
-using zaltanix.server.json;
 using zaltanix.taskmanager;
 using Zaltanix.Frameworks.Clans.Model;
 using Zaltanix.Frameworks.Clans.Systems;

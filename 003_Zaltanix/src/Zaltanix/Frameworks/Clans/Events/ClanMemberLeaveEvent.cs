@@ -1,6 +1,5 @@
 #region Namespaces
 
-using Zaltanix.Core.Game.Common.Models;
 using Zaltanix.Frameworks.Clans.Model;
 using Zaltanix.Messaging;
 

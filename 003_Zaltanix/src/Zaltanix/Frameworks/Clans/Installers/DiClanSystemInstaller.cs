@@ -1,10 +1,5 @@
 #region Namespaces
 
-using Zaltanix.Core.Game.Server.Installers;
-using Zaltanix.Core.Game.Server.Responses;
-using Zaltanix.Core.Game.Server.Services;
-using Zaltanix.Core.Game.User.Json;
-using Zaltanix.Core.Game.User.Models;
 using Zaltanix.Frameworks.Clans.Calls;
 using Zaltanix.Frameworks.Clans.Json;
 using Zaltanix.Frameworks.Clans.Model;

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Zaltanix.Core.Game.Common.Models;
 using Zaltanix.Frameworks.MVC;
 using Newtonsoft.Json;
 

@@ -1,7 +1,5 @@
 #region Namespaces
 
-using BestHTTP.WebSocket;
-using Zaltanix.Core.Game.Common.Models;
 using Zaltanix.Frameworks.MVC;
 using UnityEngine;
 using Zenject;

@@ -1,6 +1,5 @@
 #region Namespaces
 
-using Zaltanix.Core.Game.Common.Models;
 using Zaltanix.Frameworks.MVC;
 using Newtonsoft.Json;
 

@@ -1,0 +1,9 @@
+namespace Zaltanix.Frameworks.CombatLog.Systems
+{
+    public enum EVictoryFilter
+    {
+        None,
+        Victory,
+        Defeat
+    }
+}
