@@ -3,6 +3,13 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using zaltanix.game.Achievements;
 using zaltanix.inapp;
+using zaltanix.video;
+using Zaltanix.Assets.Game.Scripts.Installers;
+using Zaltanix.Frameworks.Clans.Installers;
+using Zaltanix.Frameworks.CombatLog.Installers;
+using Zaltanix.Frameworks.Statistics;
+using Zaltanix.Game;
+using Zaltanix.Game.Installers;
 using Zenject;
 
 namespace Host
@@ -29,12 +36,34 @@ namespace Host
             GooglePlayStore.AddProduct(StoreSkus[0], "Pack of gems", 990000, "USD");
 
             context.Installers.Add(project.AddComponent<DiAchievementSystemInstallerExampe>());
+            AddPurchases(project, context);
+            AddVideoAds(project, context);
+            context.Installers.Add(project.AddComponent<DIStatisticsSystemInstaller>());
+            context.Installers.Add(project.AddComponent<DIQuestsSystemInstaller>());
+            context.Installers.Add(project.AddComponent<DIRankingInstaller>());
+            context.Installers.Add(project.AddComponent<DISeasonsInstaller>());
+            context.Installers.Add(project.AddComponent<DISalesInstaller>());
+            context.Installers.Add(project.AddComponent<DIInboxSystemInstaller>());
+            context.Installers.Add(project.AddComponent<DiClanSystemInstaller>());
+            context.Installers.Add(project.AddComponent<DiCombatLogInstaller>());
+        }
+
+        /// <summary>
+        /// Rewarded videos: DIVideoAdInstaller with the IronSource settings and the video system,
+        /// whose provider is IronSource.
+        /// </summary>
+        private static void AddVideoAds(GameObject project, ProjectContext context)
+        {
+            DIVideoAdInstaller installer = project.AddComponent<DIVideoAdInstaller>();
+            installer.IronSourceSettings = ScriptableObject.CreateInstance<IronSourceSettings>();
+            installer.videoAdSystem = Child(project, "VideoAdSystem").AddComponent<VideoAdSystem>();
+            installer.videoAdSystem.adProviders = new VideoAdProvider[] { installer.videoAdSystem.gameObject.AddComponent<IronSourceVideoProvider>() };
+            context.Installers.Add(installer);
         }
 
         /// <summary>
         /// Real-money and in-game purchases: DIInAppInstaller with its settings, the in-app system
-        /// and the platform's store. Not called yet: what they inject (IAnalyticsProvider) needs
-        /// IGameStaticModel bound first.
+        /// and the platform's store.
         /// </summary>
         private static void AddPurchases(GameObject project, ProjectContext context)
         {

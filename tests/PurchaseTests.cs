@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     public class PurchaseTests
     {
-        [Fact(Skip = "Joined once IGameStaticModel is bound: the analytics providers that purchases inject need it (call Scenes.AddPurchases from AddFrameworks).")]
+        [Fact]
         public void AnInAppPurchaseEndsUnpaidUnlessTheBuyerPays()
         {
             Host.Game game = Boot.Start();
