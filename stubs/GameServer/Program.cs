@@ -109,6 +109,10 @@ static class GameServer
                 return Login(Register(Param(request, "device")));
             case "user/echo":
                 return new JsonObject { ["echo"] = request.DeepClone() };
+            case "combatlog/refreshdata":
+                // Asked by the player's id, without a session: the server keeps no fights, so the log is empty.
+                if (!players.ContainsKey(Param(request, "id_user"))) throw new Failure(BadParameters);
+                return new JsonObject { ["entries"] = new JsonArray() };
         }
 
         string session = Param(request, "session", false);
