@@ -126,6 +126,7 @@ namespace Host
             new GameObject("SceneContext").AddComponent<SceneContext>();
             SceneController controller = new GameObject("SplashSceneController").AddComponent<SceneController>();
             controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
+            AddSplashTasks(controller.enterTasks);
         }
 
         /// <summary>

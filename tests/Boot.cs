@@ -16,7 +16,7 @@ namespace Game.Tests
     public static class Boot
     {
         public static readonly int ServerPort = FreePort();
-        private static readonly Process server = StartServer();
+        private static readonly Process server = StartServer(ServerPort);
 
         public static Host.Game Start(string dataPath = null)
         {
@@ -29,7 +29,7 @@ namespace Game.Tests
             return Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -38,12 +38,14 @@ namespace Game.Tests
             return port;
         }
 
-        private static Process StartServer()
+        public static Process StartServer(int port, int clockOffset = 0)
         {
             string dll = Path.Combine(AppContext.BaseDirectory, "GameServer.dll");
-            Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + ServerPort) { UseShellExecute = false, RedirectStandardOutput = true });
+            Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port + " " + clockOffset) { UseShellExecute = false, RedirectStandardOutput = true });
             AppDomain.CurrentDomain.ProcessExit += (sender, args) => process.Kill();
             process.StandardOutput.ReadLine();
+            // The server logs each call: the log is drained so that it never blocks the server.
+            process.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
             return process;
         }
     }

@@ -35,6 +35,8 @@ static class GameServer
     const int InAppInvalidReceipt = 803, UsedOrInvalidNick = 900, QuestsAlreadyClaimed = 1103, InBoxMessageNotFound = 1201;
     const int LinkAlreadyExists = 1901, LinkDoesNotExist = 1902;
 
+    const string GameDataBundle = "gamedata";
+
     static readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
     static readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
     static readonly List<JsonObject> chat = new List<JsonObject>();
@@ -146,6 +148,11 @@ static class GameServer
             case "save/loaddata":
                 player.Saves.TryGetValue(Param(request, "data_name"), out var save);
                 return new JsonObject { ["body"] = save.Body ?? "", ["data_time"] = save.Time };
+            case "gamedata/refresh":
+                // The game data this server holds: the bundle built beside it (GameServer.csproj).
+                string data = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Bundles", GameDataBundle + ".json"));
+                string crc = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(data))).ToLowerInvariant();
+                return new JsonObject { ["bundle"] = GameDataBundle, ["crc"] = crc, ["data"] = data };
             case "progress/set":
                 string chapter = Param(request, "chapter");
                 player.Progress[chapter] = int.Parse(Param(request, "level"));

@@ -37,5 +37,8 @@ namespace zaltanix.corebase
         QuestGroupStaticModel GetQuestGroup(string id);
         ResourceStaticModel GetResource(string id);
         ResourceStaticModel[] GetResourcesArray();
+
+        bool SetAndSave(object target, string bundleName, string crc, string content);
+        bool UseBundleInCache(object target, string bundleName, string crc);
     }
 }

@@ -17,8 +17,7 @@ namespace zaltanix.coreserver.engine
 {
     /// <summary>
     /// Posts each call as JSON to the server of its settings, one at a time, reads the answer into
-    /// the call and raises the call events on the global bus. The request runs off the frame; a
-    /// coroutine waits for it.
+    /// the call and raises the call events on the global bus.
     /// </summary>
     public class WebCallJsonEngine : MonoBehaviour, IWebCallEngine
     {
@@ -50,11 +49,11 @@ namespace zaltanix.coreserver.engine
                 _messageBus.Notify(new CallStartedEvent(call));
 
                 string body = _jsonSystem.SerializeObject(call.callParameters);
-                Task<string> request = Post(call.command, body);
-                while (!request.IsCompleted)
-                {
-                    yield return null;
-                }
+                Task<string> request = Task.Run(() => Post(call.command, body));
+                // The host's frames take no time of their own, so the frame waits for the answer
+                // (or the timeout), which the call reads on the next frame.
+                ((IAsyncResult)request).AsyncWaitHandle.WaitOne();
+                yield return null;
 
                 if (request.IsFaulted || request.IsCanceled)
                 {
