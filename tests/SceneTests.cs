@@ -44,6 +44,25 @@ namespace Game.Tests
             Assert.False(SceneManager.GetSceneByName(Scenes.Splash).isLoaded);
         }
 
+        [Theory]
+        [InlineData(SceneModel.LOAD_TYPE.SYNC, false)]
+        [InlineData(SceneModel.LOAD_TYPE.ADDITIVE_SYNC, true)]
+        [InlineData(SceneModel.LOAD_TYPE.ASYNC, false)]
+        [InlineData(SceneModel.LOAD_TYPE.ADDITIVE_ASYNC, true)]
+        public void EachLoadTypeLoadsTheSceneSingleOrBesideTheOthers(SceneModel.LOAD_TYPE loadType, bool additive)
+        {
+            Host.Game game = Boot.Start();
+            SceneModel model = new SceneModel { sceneName = Scenes.Splash, loadType = loadType };
+            GameObject runner = new GameObject("Runner");
+            Object.DontDestroyOnLoad(runner);
+            runner.AddComponent<SceneController>().StartCoroutine(SceneLoad.LoadScene(model));
+            game.Wait(0.5f);
+
+            Assert.Equal(1f, model.loadProgress);
+            Assert.True(SceneManager.GetSceneByName(Scenes.Splash).isLoaded);
+            Assert.Equal(additive, SceneManager.GetSceneByName(Scenes.MarketStart).isLoaded);
+        }
+
         private static int SplashId()
         {
             return Scenes.kernelSettings.GetSceneByName(Scenes.Splash).id;
