@@ -81,6 +81,14 @@ public static class GMGSDK
         return ServerParams.TryGetValue(key, out value) ? value : defaultVal;
     }
 
+    /// <summary>
+    /// Opens the game's store page; recorded, no store is shown.
+    /// </summary>
+    public static void jumpToGP()
+    {
+        Sent.Add("jumpToGP");
+    }
+
     public static void SendStartGameLog()
     {
         Sent.Add("start");

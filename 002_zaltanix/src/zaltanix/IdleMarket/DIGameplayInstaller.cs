@@ -78,7 +78,7 @@ namespace Zaltanix.IdleMarket
             
             
             Container.Bind<CallLevelUpPremium>();
-            Container.Bind<CallDroneKill>();
+            Container.Bind<VIP.Calls.CallCalculateVIPGems>();
             Container.Bind<CallConsumeBoost>();
             Container.Bind<CallClaimVideoPrize>();
             Container.Bind<CallClaimVideoGacha>();

@@ -6,6 +6,7 @@ namespace zaltanix.corebase
     public class ConfigurationStaticModel
     {
         public bool video_ads_enabled;
+        public int max_daily_video_ads;
         public string[] video_ad_providers_order = new string[0];
     }
 }

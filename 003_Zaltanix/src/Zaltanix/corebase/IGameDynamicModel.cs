@@ -17,6 +17,7 @@ namespace zaltanix.corebase
         IEnumerable<string> Characters { get; }
         IEnumerable<string> FreeChests { get; }
         IEnumerable<string> IncrementalSales { get; }
+        IEnumerable<string> Sales { get; }
         IEnumerable<string> Inventories { get; }
         IEnumerable<string> Items { get; }
         IEnumerable<string> PlayerChests { get; }
@@ -34,6 +35,7 @@ namespace zaltanix.corebase
         ChestDynamicModel GetPlayerChest(string id);
         void RemovePlayerChest(string id);
         IncrementalSaleDynamicModel GetIncrementalSale(string id);
+        Zaltanix.Core.Game.Base.Model.Sales.SaleDynamicModel GetSale(string id);
         InventoryDynamicModel GetInventory(string id);
         InventoryDynamicModel GetInventoryByTemplateId(string templateId);
         ItemDynamicModel GetItem(string id);

@@ -7,7 +7,6 @@ using zaltanix.coreserver.controllers;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
-using zaltanix.corebase.debug;
 using zaltanix.security; 
 
 namespace zaltanix.gacha

@@ -15,6 +15,7 @@ namespace zaltanix.kernel
         public KernelSettings settings;
 
         [Inject] private RestartManager _restartManager;
+        [Inject] public IGameStaticModel gameData;
 
         private bool _loadingScreenShown;
 

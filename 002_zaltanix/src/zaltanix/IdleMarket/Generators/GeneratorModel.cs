@@ -52,11 +52,11 @@ namespace Zaltanix.IdleMarket.Generators
         public double speedMultiplier = 1d;
 
         public float boostRemainingTime;
-        public float _elapsedTime;
+        public double _elapsedTime;
 
         public List<PeopleController> peopleQueue = new List<PeopleController>();
         public List<PeopleController> peopleOnTicket = new List<PeopleController>();
-        public List<int> queueCheckout = new List<int>();
+        public List<PeopleController> queueCheckout = new List<PeopleController>();
 
         private readonly List<EmployeeModel> _shopEmployees = new List<EmployeeModel>();
         private readonly List<WCModel> _toiletWC = new List<WCModel>();
@@ -228,9 +228,9 @@ namespace Zaltanix.IdleMarket.Generators
             return index < ProductsCount ? staticModel.products[index].level : 0;
         }
 
-        public double GetMultiplierForProduct(int index)
+        public float GetMultiplierForProduct(int index)
         {
-            return index < ProductsCount ? staticModel.products[index].multiplier : 1d;
+            return index < ProductsCount ? (float)staticModel.products[index].multiplier : 1f;
         }
 
         public string GetIconNameForProduct(int index)
@@ -303,7 +303,7 @@ namespace Zaltanix.IdleMarket.Generators
         public int ShopQueueMaxLenght => MaxQueue;
         public int NextLevelRideExtraQueue => staticModel.queue_per_research;
 
-        public double CurrentResearchLevelBonus => staticModel.research_bonus + researchLevel * staticModel.research_bonus_per_level;
+        public float CurrentResearchLevelBonus => (float)(staticModel.research_bonus + researchLevel * staticModel.research_bonus_per_level);
 
         public string ResearchNameKey => staticModel.research_name;
         public string ResearchDescriptionKey => staticModel.research_description;

@@ -51,6 +51,7 @@ namespace Zaltanix.IdleMarket.Generators
         public int min_evolution_needed;
         public string requirement = "none";
 
+        public int initial_level;
         public int max_level;
         public double base_cost;
         public double cost_factor = 1d;

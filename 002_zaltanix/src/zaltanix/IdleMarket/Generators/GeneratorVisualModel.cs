@@ -56,9 +56,9 @@ namespace Zaltanix.IdleMarket.Generators
         [DortanorInspectorLabel("是否是传送建筑")]
         public bool isTransBuild;
 
-        [VisibilityWithBoolAttribute("isTransBuild",true)]
+        [VisibilityWithBool("isTransBuild",true)]
         public Transform transInPos;//传送进口
-        [VisibilityWithBoolAttribute("isTransBuild", true)]
+        [VisibilityWithBool("isTransBuild", true)]
         public Transform transOutPos;//传送出口
         
         /// <summary>

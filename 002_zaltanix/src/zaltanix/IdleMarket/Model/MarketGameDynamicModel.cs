@@ -12,7 +12,6 @@ namespace Zaltanix.IdleMarket.Model
 
   using Zaltanix.IdleMarket.Parking.MoneyVans;
   using Zaltanix.IdleMarket.PremiumResearch;
-  using Zaltanix.IdleMarket.Preloading;
   using Newtonsoft.Json;
   using System.Collections.Generic;
   using Zaltanix.IdleMarket.Saves;

@@ -11,7 +11,6 @@ namespace Zaltanix.IdleMarket.Model
   using Zaltanix.IdleMarket.Marketing;
   using Zaltanix.IdleMarket.UI.Sales;
   using Zaltanix.IdleMarket.Events;
-  using Zaltanix.IdleMarket.Preloading;
 
   /// <summary>
   /// Read-only config loaded from JSON. Lookups return null for unknown ids, most with a logged

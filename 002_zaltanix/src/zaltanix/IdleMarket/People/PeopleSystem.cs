@@ -7,7 +7,6 @@ using Zaltanix.IdleMarket.Pool;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Toilets;
 using Zaltanix.IdleMarket.VIP;
-using Pathfinding.RVO;
 
 namespace Zaltanix.IdleMarket.People
 {

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using Sirenix.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

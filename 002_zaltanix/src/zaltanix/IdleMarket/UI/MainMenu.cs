@@ -489,7 +489,7 @@ namespace Zaltanix.IdleMarket.UI
         /// </summary>
         private void SetupQualitySealOffer()
         {
-            _qualitySealButton.gameObject.SetActive(DataManager.GetCount(Count.QualitySeals) <= 0);
+            _qualitySealButton.gameObject.SetActive(DataManager.GetCount(DataID.GOLD_DOOR) <= 0);
         }
 
         /// <summary>

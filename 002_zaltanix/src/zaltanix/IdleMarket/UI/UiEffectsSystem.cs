@@ -1,7 +1,6 @@
 namespace Zaltanix.IdleMarket.UI {
     using Zaltanix.Core.Game.Audio;
     using UnityEngine;
-    using UnityEngine.Assertions;
     using UnityEngine.UI;
     using Zenject;
     using Zaltanix.IdleMarket.Market;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zaltanix.collections;
 using zaltanix.json;
 using Zaltanix.Frameworks.MVC;
 

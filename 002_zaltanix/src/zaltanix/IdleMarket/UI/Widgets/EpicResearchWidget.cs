@@ -6,7 +6,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using Debug = UnityEngine.Debug;
 
 namespace Zaltanix.IdleMarket.UI.Widgets {
     /// <summary>
