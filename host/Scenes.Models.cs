@@ -5,6 +5,8 @@ using zaltanix.game;
 using Zaltanix.Core.Game.Base.Installers;
 using Zaltanix.Game;
 using Zaltanix.Game.Installers;
+using Zaltanix.IdleMarket.Model;
+using Zaltanix.IdleMarket.Saves;
 using Zenject;
 
 namespace Host
@@ -13,11 +15,14 @@ namespace Host
     {
         /// <summary>
         /// The project context's game data and the models over it: the static and dynamic models,
-        /// the warehouses, items, characters, players, chests and buildings.
+        /// the warehouses, items, characters, players, chests and buildings. The market's data
+        /// installer binds the static and dynamic models (the template's own scene keeps DIGameDataInstaller).
         /// </summary>
         private static void AddModelInstallers(GameObject project, List<MonoInstaller> installers)
         {
-            installers.Add(project.AddComponent<DIGameDataInstaller>());
+            DiMarketDataInstaller marketData = project.AddComponent<DiMarketDataInstaller>();
+            marketData.saveSystem = Child(project, "SaveSystem").AddComponent<SaveSystem>();
+            installers.Add(marketData);
             installers.Add(project.AddComponent<DIWarehousesInstaller>());
             installers.Add(project.AddComponent<DIItemInstaller>());
             installers.Add(project.AddComponent<DICharacterInstaller>());

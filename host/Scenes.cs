@@ -133,9 +133,10 @@ namespace Host
         /// </summary>
         private static void BuildMarketGame()
         {
-            new GameObject("SceneContext").AddComponent<SceneContext>();
+            SceneContext context = new GameObject("SceneContext").AddComponent<SceneContext>();
             SceneController controller = new GameObject("GameSceneController").AddComponent<SceneController>();
             controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
+            AddMarketGame(context, controller.enterTasks);
         }
 
         public static GameObject Child(GameObject parent, string name)

@@ -14,7 +14,7 @@ namespace Game.Tests
         {
             Boot.Start();
             DiContainer container = ProjectContext.Instance.Container;
-            var staticModel = container.Resolve<Zaltanix.Game.GameStaticModel>();
+            var staticModel = container.Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>();
             Assert.True(staticModel.UseBundleInCache(staticModel, "gamedata", ""));
             return container;
         }
@@ -22,7 +22,7 @@ namespace Game.Tests
         private static Item NewItem(DiContainer container, string id, int quantity)
         {
             var data = new ItemDynamicModel { id = id, templateId = "SWORD", quantity = quantity, stats_modified = new[] { "MAX_HP" }, stats_modified_values = new[] { "10" } };
-            container.Resolve<Zaltanix.Game.GameDynamicModel>("localplayer").SetItem(id, data);
+            container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer").SetItem(id, data);
             var item = container.Resolve<Item>();
             item.Init(container.Resolve<IGameStaticModel>().GetItem("SWORD"), data);
             container.Resolve<IWarehouse<Item>>().Register(id, item);

@@ -71,6 +71,10 @@ namespace Zaltanix.IdleMarket
             Container.Bind<MarketingSystem>().AsSingle();
             Container.Bind<PremiumResearchController>().AsSingle();
             Container.Bind<PremiumResearchRuntimeModel>().AsSingle();
+            Container.Bind<Boosters.BoostersSystem>().AsSingle();
+            Container.Bind<Boosters.Bus.BusBoosterSystem>().AsSingle();
+            Container.Bind<Boosters.Shops.ShopsBoosterSystem>().AsSingle();
+            Container.Bind<Boosters.Checkouts.CheckoutsBoosterSystem>().AsSingle();
 
             Container.BindFactory<CarModel, CarView, CarController, CarController.Factory>();
             Container.BindFactory<CarModel, CarVIPView, CarVIPController, CarVIPController.Factory>();

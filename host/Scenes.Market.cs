@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Zaltanix.Core.Game.Audio;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Cars;
+using Zaltanix.IdleMarket.Checkout;
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Parking.MoneyVans;
+using Zaltanix.IdleMarket.Pool;
+using Zaltanix.IdleMarket.PremiumResearch;
+using Zaltanix.IdleMarket.Tasks;
+using Zaltanix.IdleMarket.Toilets;
+using Zaltanix.IdleMarket.Tutorial;
+using Zaltanix.IdleMarket.UI;
+using Zaltanix.IdleMarket.Utils;
+using zaltanix.taskmanager;
+using zaltanix.video;
+using Zenject;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// "Market - Game": the gameplay systems under the scene's context and the controller's
+        /// enter tasks that boot the market.
+        /// </summary>
+        private static void AddMarketGame(SceneContext context, TaskManager enterTasks)
+        {
+            GameObject systems = new GameObject("Gameplay");
+            GameplaySystem gameplay = Child(systems, "GameplaySystem").AddComponent<GameplaySystem>();
+            gameplay._pauseButton = Child(systems, "PauseButton").AddComponent<Zaltanix.IdleMarket.UI.Buttons.MarketButton>();
+            MarketSystem market = Child(systems, "MarketSystem").AddComponent<MarketSystem>();
+
+            DIGameplayInstaller gameplayInstaller = systems.AddComponent<DIGameplayInstaller>();
+            Set(gameplayInstaller, "_gameplaySystem", gameplay);
+            Set(gameplayInstaller, "_gameplayPool", Child(systems, "GameplayPool").AddComponent<GameObjectPool>());
+            Set(gameplayInstaller, "_uiSystem", Child(systems, "UISystem").AddComponent<UISystem>());
+            Set(gameplayInstaller, "_checkoutSystem", Child(systems, "CheckoutSystem").AddComponent<CheckoutSystem>());
+            Set(gameplayInstaller, "_carSystem", Child(systems, "CarSystem").AddComponent<CarSystem>());
+            Set(gameplayInstaller, "_marketSystem", market);
+            Set(gameplayInstaller, "_moneyVanSystem", Child(systems, "MoneyVanSystem").AddComponent<MoneyVanSystem>());
+            Set(gameplayInstaller, "_epicResearchCamera", Child(systems, "EpicResearchCamera").AddComponent<EpicResearchCamera>());
+            Set(gameplayInstaller, "_gachaShopCamera", Child(systems, "GachaShopCamera").AddComponent<GachaShopCamera>());
+            Set(gameplayInstaller, "_toiletSystem", Child(systems, "ToiletSystem").AddComponent<ToiletSystem>());
+
+            DIAudioSystemInstaller audioInstaller = systems.AddComponent<DIAudioSystemInstaller>();
+            audioInstaller.audioSystem = Child(systems, "AudioSystem").AddComponent<AudioSystem>();
+            DIVideoAdInstaller videoInstaller = systems.AddComponent<DIVideoAdInstaller>();
+            videoInstaller.videoAdSystem = Child(systems, "VideoAdSystem").AddComponent<VideoAdSystem>();
+
+            context.Installers = new List<MonoInstaller>
+            {
+                gameplayInstaller, audioInstaller, videoInstaller, systems.AddComponent<DiPremiumResearchesInstaller>(),
+                systems.AddComponent<Zaltanix.Game.Installers.DIQuestsSystemInstaller>(), systems.AddComponent<UDataInstaller>(),
+                systems.AddComponent<Zaltanix.Frameworks.Statistics.DIStatisticsSystemInstaller>(),
+            };
+            TutorialInstaller tutorials = ScriptableObject.CreateInstance<TutorialInstaller>();
+            Set(tutorials, "_settings", new TutorialSystem.Settings { Tutorials = new Zaltanix.IdleMarket.Tutorial.Tutorial[0] });
+            context.ScriptableObjectInstallers = new List<ScriptableObjectInstaller> { tutorials };
+
+            Task statics = AddTask<TaskInjectStaticModels>(enterTasks.gameObject, true);
+            Task save = AddTask<TaskLoadSave>(enterTasks.gameObject, true, statics);
+            AddTask<TaskStartGame>(enterTasks.gameObject, true, save);
+        }
+
+        /// <summary>
+        /// What the inspector sets on a private serialized field.
+        /// </summary>
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+    }
+}
