@@ -1,3 +1,4 @@
+using UTools;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
