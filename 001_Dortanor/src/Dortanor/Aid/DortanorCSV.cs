@@ -144,8 +144,8 @@ namespace Dortanor.Aid
             csvNextIndex = csvData.IndexOf(tagLine, csvIndex);
             if (csvNextIndex < 0)
             {
-                // With no break left, a tail shorter than two characters is treated as no line.
-                if (csvData.Length < csvIndex + 2)
+                // With no break left, the rest of the text (one character or more) is the last line.
+                if (csvData.Length < csvIndex + 1)
                 {
                     if (lineData.Length > 0)
                         lineData = "";

@@ -16,16 +16,16 @@ namespace Dortanor.Aid
         /// <summary>
         /// Filter called for each descendant; returning true adds it under its name.
         /// </summary>
-        Func<bool, Transform> loopFunc;
+        Func<Transform, bool> loopFunc;
         Dictionary<string, Transform> dic = new Dictionary<string, UnityEngine.Transform>();
 
         public TransformDic() { }
 
-        public TransformDic(Func<bool, Transform> func)
+        public TransformDic(Func<Transform, bool> func)
         {
             loopFunc = func;
         }
-        public TransformDic(Func<bool, Transform> func, Transform tr)
+        public TransformDic(Func<Transform, bool> func, Transform tr)
         {
             loopFunc = func;
             SetTarget(tr);
