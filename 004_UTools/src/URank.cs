@@ -86,14 +86,14 @@ static class URank
     internal static bool SaveDistance(int dis) {
         int record = int.Parse(MD5Code.Decode(UPlayerUtils.GetString("highestDistance", MD5Code.Encode("0"))));
         Debug.Log("SaveDistance: highestDistance:" + record + " new Distance:" + dis);
+        if (dis > MaxDistance) {
+            MaxDistance = dis;
+        }
         if (dis > record) {
             Debug.Log("New Record: " + dis);
             UPlayerUtils.Save("highestDistance", MD5Code.Encode(dis.ToString()));
             highestDistance = dis;
             return true;
-        }
-        if (dis > MaxDistance) {
-            MaxDistance = dis;
         }
         return false;
     }
