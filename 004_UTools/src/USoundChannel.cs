@@ -202,9 +202,9 @@ class USoundChannel
 		if (transformToFollow) audioTransform.position = transformToFollow.position;
 
 		if (!introPlayed) {
-			// isVirtual is what signals that the intro has ended; loop then takes over and the
+			// The intro has ended when its source stops playing; loop then takes over and the
 			// callback runs after the switch, so it may start new sounds safely.
-			if (audio.isVirtual) {
+			if (!audio.isPlaying) {
                 introPlayed = true;
                 System.Action cb = introFinishedCallback;
 				introFinishedCallback = null;
@@ -222,8 +222,8 @@ class USoundChannel
 			}
 		}
 
-            // Any clip, loop included, that goes virtual stops the channel.
-            if (audio.isVirtual) Stop();
+            // Any clip that has stopped playing frees the channel.
+            if (!audio.isPlaying) Stop();
 		return finished;
 	}
 
