@@ -126,6 +126,7 @@ namespace Host
             new GameObject("SceneContext").AddComponent<SceneContext>();
             SceneController controller = new GameObject("SplashSceneController").AddComponent<SceneController>();
             controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
+            AddSplashTasks(controller.enterTasks);
         }
 
         /// <summary>
@@ -133,9 +134,10 @@ namespace Host
         /// </summary>
         private static void BuildMarketGame()
         {
-            new GameObject("SceneContext").AddComponent<SceneContext>();
+            SceneContext context = new GameObject("SceneContext").AddComponent<SceneContext>();
             SceneController controller = new GameObject("GameSceneController").AddComponent<SceneController>();
             controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
+            AddMarketGame(context, controller.enterTasks);
         }
 
         public static GameObject Child(GameObject parent, string name)

@@ -26,7 +26,7 @@ namespace Game.Tests
         {
             game = Boot.Start();
             DiContainer container = ProjectContext.Instance.Container;
-            var staticModel = container.Resolve<Zaltanix.Game.GameStaticModel>();
+            var staticModel = container.Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>();
             Assert.True(staticModel.UseBundleInCache(staticModel, "gamedata", ""));
             if (login)
             {
@@ -77,7 +77,7 @@ namespace Game.Tests
         public void ASaleBoughtInTheStoreEndsUnpaid()
         {
             DiContainer container = Start(out Host.Game game, true);
-            var dynamicModel = container.Resolve<Zaltanix.Game.GameDynamicModel>("localplayer");
+            var dynamicModel = container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
             dynamicModel.sales["SALE_1"] = new SaleDynamicModel { id = "SALE_1", in_app = "" };
             ISalesSystem sales = container.Resolve<ISalesSystem>();
             sales.RefreshWarehouses();
@@ -98,7 +98,7 @@ namespace Game.Tests
             DiContainer container = Start(out Host.Game game, true);
             CoreInBoxSystem inbox = container.Resolve<CoreInBoxSystem>();
             var model = new InBoxModel();
-            container.Resolve<Zaltanix.Game.GameDynamicModel>("localplayer").inbox = model;
+            container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer").inbox = model;
             model.messages["M1"] = new Message { id = "M1" };
             int failedWith = 0;
 

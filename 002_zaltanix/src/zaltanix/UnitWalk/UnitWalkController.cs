@@ -5,6 +5,8 @@ using UnityEngine;
 
 namespace Zaltanix.UnitWalk
 {
+    using ABPath = Pathfinding.ABPath;
+
     /// <summary>
     /// Drives one figure along a ring of segments in its UnitWalkModel and mirrors the segment
     /// being read into the shared native array, slot jobHandle, that UnitWalkJob reads.

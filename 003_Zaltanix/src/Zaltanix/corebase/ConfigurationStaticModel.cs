@@ -5,8 +5,8 @@ namespace zaltanix.corebase
     /// </summary>
     public class ConfigurationStaticModel
     {
-        public int max_daily_video_ads;
         public bool video_ads_enabled;
+        public int max_daily_video_ads;
         public string[] video_ad_providers_order = new string[0];
     }
 }

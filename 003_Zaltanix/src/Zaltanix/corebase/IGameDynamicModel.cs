@@ -19,13 +19,13 @@ namespace zaltanix.corebase
         IEnumerable<string> Characters { get; }
         IEnumerable<string> FreeChests { get; }
         IEnumerable<string> IncrementalSales { get; }
+        IEnumerable<string> Sales { get; }
         IEnumerable<string> Inventories { get; }
         IEnumerable<string> Items { get; }
         IEnumerable<string> PlayerChests { get; }
         IEnumerable<string> Players { get; }
         IEnumerable<string> Quests { get; }
         IEnumerable<string> QuestsGroups { get; }
-        IEnumerable<string> Sales { get; }
 
         BuildingDynamicModel GetBuilding(string id);
         BuildingDynamicModel[] GetBuildingsArray();
@@ -38,6 +38,7 @@ namespace zaltanix.corebase
         void RemovePlayerChest(string id);
         InBoxModel GetInbox();
         IncrementalSaleDynamicModel GetIncrementalSale(string id);
+        Zaltanix.Core.Game.Base.Model.Sales.SaleDynamicModel GetSale(string id);
         InventoryDynamicModel GetInventory(string id);
         InventoryDynamicModel GetInventoryByTemplateId(string templateId);
         ItemDynamicModel GetItem(string id);
@@ -48,7 +49,6 @@ namespace zaltanix.corebase
         QuestDynamicModel GetQuest(string id);
         void RemoveQuest(string id);
         QuestGroupDynamicModel GetQuestGroup(string id);
-        SaleDynamicModel GetSale(string id);
         StatisticsDynamicModel GetStatistic(string id);
     }
 }

@@ -5,8 +5,7 @@ namespace zaltanix.inapp
 {
 	public interface ISalesSystem
 	{
-		void Purchase( string saleId, Action<CallPurchaseSale> onSuccess, Action onError );
-
 		void RefreshWarehouses();
+		void Purchase( string saleId, Action<CallPurchaseSale> onSuccess, Action onError );
 	}
 }

@@ -15,7 +15,6 @@ namespace Zaltanix.Core.Game.Base.Model.IncrementalSales
         int Multiplier { get; }
         int TimesPurchased { get; }
         int EndTime { get; }
-
         void AssociateWith(IncrementalSaleDynamicModel data);
     }
 }

@@ -11,7 +11,6 @@ namespace Zaltanix.Core.Game.Base.Model.Sales
         int StartTime { get; }
         int EndTime { get; }
         float Price { get; }
-
         void AssociateWith(SaleDynamicModel data);
         bool IsWarehouseFilled(string resourceName);
     }
