@@ -15,7 +15,9 @@ namespace Host
             GameObject tasks = enterTasks.gameObject;
             Task login = AddTask<TaskLoginOrRegister>(tasks, true);
             Task gameData = AddTask<TaskRefreshGameData>(tasks, true, login);
-            AddTask<TaskInitControllers>(tasks, true, gameData);
+            Task controllers = AddTask<TaskInitControllers>(tasks, true, gameData);
+            AddVideoAdTasks(enterTasks, gameData);
+            AddMenusAndTutorial(enterTasks, controllers);
         }
     }
 }

@@ -35,6 +35,8 @@ namespace Game.Tests
         public void InactivityPastItsLimitRunsTheInactivityTasks()
         {
             Host.Game game = Boot.Start();
+            // A player past the welcome tutorial (no inactivity check runs during a tutorial): the splash's tutorial has no machine.
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => { foreach (var task in Object.FindObjectsOfType<zaltanix.tutorial.TaskInitTutorial>()) task.tutorial.fsm = null; };
             Scenes.kernelSettings.maxInactivityDuration = 5f;
             game.Wait(3f);
             RestartManager restartManager = Object.FindObjectOfType<RestartManager>();

@@ -29,6 +29,10 @@ namespace Zenject
                 Container.Inject(installer);
                 installer.InstallBindings();
             }
+            roots = roots.ToList();
+            foreach (GameObject root in roots)
+                foreach (ZenjectBinding binding in root.GetComponentsInChildren<ZenjectBinding>(true))
+                    binding.Install(Container);
             foreach (GameObject root in roots)
                 foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
                     if (!(behaviour is Context) && !(behaviour is MonoInstaller)) Container.QueueForInject(behaviour);

@@ -55,7 +55,7 @@ namespace Zenject
             return new FactoryBinder(info);
         }
 
-        BindInfo AddBinding(Type concrete, params Type[] contracts)
+        internal BindInfo AddBinding(Type concrete, params Type[] contracts)
         {
             var info = new BindInfo { ToType = concrete, Container = this };
             info.ContractTypes.AddRange(contracts);
