@@ -47,6 +47,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGameSceneSetsTheDataSupportAndBindsTheTableManagers()
+        {
+            Zenject.DiContainer game = PayLayerTests.EnterGame();
+
+            Assert.IsType<DataSuport>(UDataSupport.Instance);
+            Assert.Equal(5000, game.Resolve<UMgrShop>().GetDataForId(5000).id);
+            int first = 0;
+            game.Resolve<UMgrResearch>().LoopData((research, i, n) => { first = research.id; return true; });
+            Assert.Equal(6002, first);
+            UMgrTask tasks = game.Resolve<UMgrTask>();
+            Assert.Same(tasks, game.Resolve<UMgrTask>());
+            tasks.Init(Object.FindObjectOfType<Zaltanix.IdleMarket.Market.MarketSystem>());
+            Assert.Equal(8001, tasks.currTask.id);
+        }
+
+        [Fact]
         public void SavedValuesReadBackUnderEncodedKeys()
         {
             Boot.Start();

@@ -43,6 +43,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARedeemedCodeAddsItsRewardsOnce()
+        {
+            PayLayerTests.EnterGame();
+            GMGUser.CDKeys["GIFT"] = new List<string> { "1_1_30", "2_3_4" };
+            RedeemCodeControl redeem = new GameObject("Redeem").AddComponent<RedeemCodeControl>();
+            redeem.txt = new GameObject("Code").AddComponent<TMPro.TMP_InputField>();
+            redeem.txt.text = "GIFT";
+
+            redeem.OnClickCode();
+            redeem.OnClickCode();
+
+            Assert.Equal((30, 4), (DataManager.GetCount(DataID.DIAMOND), DataManager.GetLevel(DataID.MAJOR)));
+        }
+
+        [Fact]
         public void ThePoolPreloadsSpawnsAndReleases()
         {
             Boot.Start();
