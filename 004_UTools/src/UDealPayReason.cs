@@ -9,6 +9,6 @@ public enum UDealPayReason
     Count = 购买,
     一键满级 = 2,
     MaxLevel = 一键满级,
-    REWARD_VIDEO = 3,
-    GENERAL_MANAGER_PAY = 4,
+    REWARD_VIDEO = 购买,
+    GENERAL_MANAGER_PAY = 购买,
 }
