@@ -14,6 +14,7 @@ using Zaltanix.IdleMarket.Toilets;
 using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.IdleMarket.Utils;
+using zaltanix.kernel;
 using zaltanix.taskmanager;
 using zaltanix.video;
 using Zenject;
@@ -26,8 +27,9 @@ namespace Host
         /// "Market - Game": the gameplay systems under the scene's context and the controller's
         /// enter tasks that boot the market.
         /// </summary>
-        private static void AddMarketGame(SceneContext context, TaskManager enterTasks)
+        private static void AddMarketGame(SceneContext context, SceneController controller)
         {
+            TaskManager enterTasks = controller.enterTasks;
             GameObject systems = new GameObject("Gameplay");
             GameplaySystem gameplay = Child(systems, "GameplaySystem").AddComponent<GameplaySystem>();
             gameplay._pauseButton = Child(systems, "PauseButton").AddComponent<Zaltanix.IdleMarket.UI.Buttons.MarketButton>();
@@ -35,8 +37,10 @@ namespace Host
 
             DIGameplayInstaller gameplayInstaller = systems.AddComponent<DIGameplayInstaller>();
             Set(gameplayInstaller, "_gameplaySystem", gameplay);
-            Set(gameplayInstaller, "_gameplayPool", Child(systems, "GameplayPool").AddComponent<GameObjectPool>());
-            Set(gameplayInstaller, "_uiSystem", Child(systems, "UISystem").AddComponent<UISystem>());
+            GameObjectPool pool = Child(systems, "GameplayPool").AddComponent<GameObjectPool>();
+            Set(gameplayInstaller, "_gameplayPool", pool);
+            UISystem ui = Child(systems, "UISystem").AddComponent<UISystem>();
+            Set(gameplayInstaller, "_uiSystem", ui);
             Set(gameplayInstaller, "_checkoutSystem", Child(systems, "CheckoutSystem").AddComponent<CheckoutSystem>());
             Set(gameplayInstaller, "_carSystem", Child(systems, "CarSystem").AddComponent<CarSystem>());
             Set(gameplayInstaller, "_marketSystem", market);
@@ -55,6 +59,7 @@ namespace Host
                 gameplayInstaller, audioInstaller, videoInstaller, systems.AddComponent<DiPremiumResearchesInstaller>(),
                 systems.AddComponent<Zaltanix.Game.Installers.DIQuestsSystemInstaller>(), systems.AddComponent<UDataInstaller>(),
                 systems.AddComponent<Zaltanix.Frameworks.Statistics.DIStatisticsSystemInstaller>(),
+                systems.AddComponent<zaltanix.authentication.DIAuthenticationSystemInstaller>(), ColorLibrary(systems),
             };
             TutorialInstaller tutorials = ScriptableObject.CreateInstance<TutorialInstaller>();
             Set(tutorials, "_settings", new TutorialSystem.Settings { Tutorials = new Zaltanix.IdleMarket.Tutorial.Tutorial[0] });
@@ -62,7 +67,8 @@ namespace Host
 
             Task statics = AddTask<TaskInjectStaticModels>(enterTasks.gameObject, true);
             Task save = AddTask<TaskLoadSave>(enterTasks.gameObject, true, statics);
-            AddTask<TaskStartGame>(enterTasks.gameObject, true, save);
+            AddMarketTasks(controller, AddTask<TaskStartGame>(enterTasks.gameObject, true, save));
+            AddMarketCore(systems, gameplay, market, pool, ui);
         }
 
         /// <summary>

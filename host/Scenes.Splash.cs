@@ -15,7 +15,7 @@ namespace Host
             GameObject tasks = enterTasks.gameObject;
             Task login = AddTask<TaskLoginOrRegister>(tasks, true);
             Task gameData = AddTask<TaskRefreshGameData>(tasks, true, login);
-            AddTask<TaskInitControllers>(tasks, true, gameData);
+            AddSplashScreen(tasks, AddTask<TaskInitControllers>(tasks, true, gameData));
         }
     }
 }

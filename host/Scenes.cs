@@ -137,7 +137,7 @@ namespace Host
             SceneContext context = new GameObject("SceneContext").AddComponent<SceneContext>();
             SceneController controller = new GameObject("GameSceneController").AddComponent<SceneController>();
             controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
-            AddMarketGame(context, controller.enterTasks);
+            AddMarketGame(context, controller);
         }
 
         public static GameObject Child(GameObject parent, string name)

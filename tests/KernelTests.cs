@@ -29,8 +29,8 @@ namespace Game.Tests
 
             Assert.True(locale.completed && enter.completed && kernel.bootCompleted);
             Assert.Equal(LanguageCode.ZH, Language.CurrentLanguage);
-            Assert.True(SceneManager.GetSceneByName(Scenes.Splash).isLoaded);
-            Assert.Equal(Scenes.Splash, kernel.currentScene.sceneName);
+            // The splash's chain then enters the game and the welcome back unloads the splash.
+            Assert.Equal(Scenes.MarketGame, kernel.currentScene.sceneName);
             Engine.SystemLanguage = SystemLanguage.English;
         }
 

@@ -18,16 +18,11 @@ namespace Game.Tests
         private static Host.Game StartMarket()
         {
             Host.Game game = Boot.Start();
-            game.Wait(1f);
-            var staticModel = ProjectContext.Instance.Container.Resolve<MarketGameStaticModel>();
-            Assert.True(staticModel.UseBundleInCache(staticModel, "gamedata", ""));
-            Kernel kernel = Object.FindObjectOfType<Kernel>();
-            kernel.EnterScene(Scenes.kernelSettings.scenes[1]);
-            game.Wait(2f);
+            game.Wait(3f);
             return game;
         }
 
-        [Fact(Skip = "Init reaches MarketSystem.Init: the scene still lacks MarketView with its island prefab, UISystem's menus, the statistics warehouse binding and the static generators in the bundle.")]
+        [Fact]
         public void TheGameSceneBootsTheMarket()
         {
             StartMarket();

@@ -14,7 +14,8 @@ namespace Game.Tests
         [Fact]
         public void EnteringASceneByNameRunsTheExitTasksOfTheSceneLeftAndUnloadsIt()
         {
-            Host.Game game = Boot.Start();
+            // With no server the splash chain waits at the login, so the splash stays the scene.
+            Host.Game game = Host.Game.Start(Boot.NewDataPath(), Boot.FreePort());
             game.Wait(2f);
             Kernel kernel = Object.FindObjectOfType<Kernel>();
             SceneController splash = GameObject.Find("SplashSceneController").GetComponent<SceneController>();

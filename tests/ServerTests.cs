@@ -51,7 +51,7 @@ namespace Game.Tests
 
             Assert.Equal(1, logins);
             Assert.Matches("^[0-9a-f]{32}$", Container.Resolve<CoreServerSettings>().session);
-            Assert.True(Completed("TaskRefreshGameData") && Completed("TaskInitControllers"));
+            Assert.Equal(Host.Scenes.MarketGame, UnityEngine.Object.FindObjectOfType<Kernel>().currentScene.sceneName);
         }
 
         [Fact]

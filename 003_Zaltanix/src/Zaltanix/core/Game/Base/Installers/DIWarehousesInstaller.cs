@@ -22,6 +22,7 @@ namespace Zaltanix.Core.Game.Base.Installers
             Container.Bind<IWarehouse<Model.Progress.Progress>>().To<Zaltanix.Game.Warehouses.ProgressWarehouse>().AsSingle();
             Container.Bind<IWarehouse<ChestModel>>().To<ChestWarehouse>().AsSingle();
             Container.Bind<IWarehouse<Zaltanix.Core.Game.Arenas.Arena>>().To<Zaltanix.Assets.Game.Scripts.Warehouses.ArenasWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Zaltanix.Frameworks.Statistics.Statistic>>().To<Zaltanix.Game.Warehouses.StatisticsWarehouse>().AsSingle();
         }
     }
 }
