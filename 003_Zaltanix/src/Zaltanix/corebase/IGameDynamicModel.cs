@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using zaltanix.buildings;
 using zaltanix.core.model.character;
+using Zaltanix.Core.Game.Base.Model.Inbox;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Model.Statistics;
 
 namespace zaltanix.corebase
@@ -34,6 +36,7 @@ namespace zaltanix.corebase
         void RemoveFreeChest(string id);
         ChestDynamicModel GetPlayerChest(string id);
         void RemovePlayerChest(string id);
+        InBoxModel GetInbox();
         IncrementalSaleDynamicModel GetIncrementalSale(string id);
         Zaltanix.Core.Game.Base.Model.Sales.SaleDynamicModel GetSale(string id);
         InventoryDynamicModel GetInventory(string id);
