@@ -18,6 +18,7 @@ namespace Host
             Task controllers = AddTask<TaskInitControllers>(tasks, true, gameData);
             AddVideoAdTasks(enterTasks, gameData);
             AddMenusAndTutorial(enterTasks, controllers);
+            AddSplashScreen(tasks, controllers);
         }
     }
 }

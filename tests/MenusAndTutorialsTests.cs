@@ -56,6 +56,9 @@ namespace Game.Tests
         {
             Host.Game game = Boot.Start();
             MenuController controller = ProjectContext.Instance.Container.Resolve<MenuController>();
+            zaltanix.video.TaskPreloadVideoAd preloadVideoAd = null;
+            Assert.True(WaitFor(game, () => (preloadVideoAd = Object.FindObjectOfType<zaltanix.video.TaskPreloadVideoAd>()) != null));
+            Assert.True(WaitFor(game, () => preloadVideoAd.completed));
 
             Assert.True(WaitFor(game, () => controller.currentMenu != null));
             game.Wait(0.2f);
@@ -65,8 +68,6 @@ namespace Game.Tests
             Assert.Same(ProjectContext.Instance.Container.Resolve<MenuProvider>().uiContainer, controller.currentMenu.transform.parent);
             Assert.False(SceneManager.GetSceneByName(Scenes.MenusScene).isLoaded);
             Assert.Null(Object.FindObjectOfType<UIManager>());
-            Assert.True(Object.FindObjectOfType<zaltanix.video.TaskInitVideoAds>().completed);
-            Assert.True(Object.FindObjectOfType<zaltanix.video.TaskPreloadVideoAd>().completed);
         }
 
         [Fact]

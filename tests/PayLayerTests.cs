@@ -19,9 +19,8 @@ namespace Game.Tests
             // A new run of the program: nothing has set the data support yet.
             UDataSupport.Instance = null;
             Host.Game game = Boot.Start();
-            game.Wait(1f);
-            Object.FindObjectOfType<Kernel>().EnterScene(Scenes.kernelSettings.scenes[1]);
-            game.Wait(1f);
+            // The splash's chain enters the game scene.
+            game.Wait(3f);
             return Object.FindObjectsOfType<SceneContext>().Single(context => context.gameObject.scene.name == Scenes.MarketGame).Container;
         }
 
