@@ -114,6 +114,7 @@ namespace Host
             };
             AddModelInstallers(project, context.Installers);
             AddFrameworks(project, context);
+            AddTemplate(project, context);
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }

@@ -9,6 +9,7 @@ using zaltanix.coreserver.calls.gamedata;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.calls.gachas;
 using zaltanix.coreserver.calls.chat;
+using zaltanix.core.game.chat;
 using zaltanix.coreserver.calls.quests;
 using zaltanix.coreserver.calls.inbox;
 using Zaltanix.Core.Game.Server.Calls.InApp.Sales;
@@ -88,6 +89,7 @@ public class DICoreServerInstaller : MonoInstaller
         Container.BindFactory<CallSpinLaunch, CallSpinLaunch.Factory>().NonLazy();
         Container.BindFactory<CallAddMessage, CallAddMessage.Factory>().NonLazy();
         Container.BindFactory<CallGetHistory, CallGetHistory.Factory>().NonLazy();
+        Container.Bind<ChatController>().AsSingle();
         Container.BindFactory<CallQuestsClaim, CallQuestsClaim.Factory>().NonLazy();
         Container.BindFactory<CallQuestsRefresh, CallQuestsRefresh.Factory>().NonLazy();
 
@@ -121,6 +123,8 @@ public class DICoreServerInstaller : MonoInstaller
             // Unkeyed and transient: injections without the id get a new UserModel, separate from
             // the local player's.
             Container.Bind<UserModel>();
+            // The local player's view, on this installer's GameObject like the web call engine.
+            Container.Bind<UserView>().WithId("localUserView").FromInstance(GetComponent<UserView>());
         }
     }
 }

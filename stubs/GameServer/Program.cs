@@ -20,6 +20,8 @@ class Player
     public List<JsonObject> Inbox = new List<JsonObject>();
     public List<string> Purchases = new List<string>();
     public List<string> Log = new List<string>();
+    public HashSet<string> Friends = new HashSet<string>();
+    public HashSet<string> Invited = new HashSet<string>();
 }
 
 class Failure : Exception
@@ -34,6 +36,7 @@ static class GameServer
     const int ResultOK = 1, ResultCallError = 2, UnexpectedException = 3, BadParameters = 11, SessionNotFound = 100;
     const int InAppInvalidReceipt = 803, UsedOrInvalidNick = 900, QuestsAlreadyClaimed = 1103, InBoxMessageNotFound = 1201;
     const int LinkAlreadyExists = 1901, LinkDoesNotExist = 1902;
+    const int FriendsInvalidUser = 1500, FriendsUserAlreadyFriend = 1502, FriendsUserAlreadyPending = 1503, FriendsUserNotPending = 1504, FriendsNotFriends = 1506;
 
     const string GameDataBundle = "gamedata";
 
@@ -142,10 +145,39 @@ static class GameServer
                 player.Avatar = Param(request, "avatar");
                 return new JsonObject { ["avatar"] = player.Avatar };
             case "user/refreshranking":
+                // The players by their score (elo), best first.
                 var ranking = new JsonArray();
                 foreach (var p in players.Values.OrderByDescending(p => p.Elo))
-                    ranking.Add(new JsonObject { ["id_user"] = p.Id, ["nick"] = p.Nick, ["elo"] = p.Elo });
-                return new JsonObject { ["ranking"] = ranking };
+                    ranking.Add(new JsonObject { ["id_user"] = p.Id, ["nick"] = p.Nick, ["ranking_score"] = p.Elo });
+                return new JsonObject { ["ranking"] = new JsonObject { ["ranking"] = ranking } };
+            case "friends/invite":
+                var invited = Other(player, request);
+                if (player.Friends.Contains(invited.Id)) throw new Failure(FriendsUserAlreadyFriend);
+                if (!player.Invited.Add(invited.Id)) throw new Failure(FriendsUserAlreadyPending);
+                return new JsonObject();
+            case "friends/accept":
+                var inviter = Other(player, request);
+                if (!inviter.Invited.Remove(player.Id)) throw new Failure(FriendsUserNotPending);
+                inviter.Friends.Add(player.Id);
+                player.Friends.Add(inviter.Id);
+                return new JsonObject();
+            case "friends/cancel":
+                if (!player.Invited.Remove(Other(player, request).Id)) throw new Failure(FriendsUserNotPending);
+                return new JsonObject();
+            case "friends/remove":
+                var friend = Other(player, request);
+                if (!player.Friends.Remove(friend.Id)) throw new Failure(FriendsNotFriends);
+                friend.Friends.Remove(player.Id);
+                return new JsonObject();
+            case "friends/refresh":
+                // Friends, the invitations sent and received, and the players that are none of these.
+                var friends = new JsonObject
+                {
+                    ["friends"] = Ids(player.Friends), ["invited"] = Ids(player.Invited),
+                    ["pending"] = Ids(players.Values.Where(p => p.Invited.Contains(player.Id)).Select(p => p.Id))
+                };
+                var suggested = players.Values.Where(p => p != player && !player.Friends.Contains(p.Id) && !player.Invited.Contains(p.Id)).Select(p => p.Id);
+                return new JsonObject { ["friends"] = friends, ["suggested_friends"] = new JsonObject { ["users"] = Ids(suggested) } };
             case "save/savedata":
                 player.Saves[Param(request, "data_name")] = (Param(request, "body"), int.Parse(Param(request, "data_time", false) ?? Now.ToString()));
                 return new JsonObject();
@@ -203,6 +235,14 @@ static class GameServer
                 return new JsonObject { ["command"] = command };
         }
     }
+
+    static Player Other(Player player, JsonObject request)
+    {
+        if (!players.TryGetValue(Param(request, "id_friend"), out Player other) || other == player) throw new Failure(FriendsInvalidUser);
+        return other;
+    }
+
+    static JsonArray Ids(IEnumerable<string> ids) => new JsonArray(ids.Select(id => (JsonNode)id).ToArray());
 
     static Player Register(string device)
     {

@@ -102,6 +102,7 @@ namespace UnityEngine
         public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
+        public float bounceIntensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
         public float spotAngle { get; set; } = 30f;
         public LightShadows shadows { get; set; }

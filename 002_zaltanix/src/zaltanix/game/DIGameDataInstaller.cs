@@ -14,9 +14,8 @@ namespace Zaltanix.Game
             Container.Bind<GameStaticModel>().AsSingle().NonLazy();
 
             Container.Bind<GameDynamicModel>().WithId("localplayer").AsSingle().NonLazy();
-            // Without an id and without a scope, each resolve creates a new instance. The
-            // "localplayer" id gets a single shared instance.
-            Container.Bind<GameDynamicModel>();
+            // Without an id it is the same single instance as the "localplayer" one.
+            Container.Bind<GameDynamicModel>().AsSingle();
 
             Container.Bind<zaltanix.corebase.IGameDynamicModel>().WithId("localplayer").To<GameDynamicModel>().AsSingle().NonLazy();
             Container.Bind<zaltanix.corebase.IGameDynamicModel>().To<GameDynamicModel>().FromResolve();

@@ -25,10 +25,12 @@ namespace zaltanix.game {
 
         [Inject]
         private void OnInject() {
+            _messageBus.SubscribeToGlobalBus<zaltanix.kernel.LoginErrorEvent>(OnLoginError);
         }
 
         private void OnDestroy() {
             var eventPublisher = _messageBus;
+            eventPublisher.UnSubscribeFromGlobalBus<zaltanix.kernel.LoginErrorEvent>(OnLoginError);
         }
         #endregion
 

@@ -10,5 +10,10 @@ namespace zaltanix.corebase
         public string URL;
         public string hash;
         public long CRC;
+
+        public UnityEngine.Hash128 HASH
+        {
+            get { return UnityEngine.Hash128.Parse(hash); }
+        }
     }
 }

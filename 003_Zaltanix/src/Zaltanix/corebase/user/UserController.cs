@@ -11,6 +11,18 @@ namespace zaltanix.corebase.user
         [Inject(Id = "localplayer")]
         private UserModel _model;
 
+        /// <summary>
+        /// The view of the local player, showing the local player's model.
+        /// </summary>
+        [Inject(Id = "localUserView")]
+        public UserView View { get; private set; }
+
+        [Inject]
+        private void OnInject()
+        {
+            View.UpdateView(_model);
+        }
+
         public int GetResourceAmount(string resourceId)
         {
             ReactiveProperty<int> amount;

@@ -1,9 +1,12 @@
+using zaltanix.ranking;
 using Zenject;
 
 namespace zaltanix.coreserver.calls.user
 {
     public class CallRefreshRanking : CallSessionBinded
     {
+        public RankingModel ranking;
+
         [Inject]
         public void OnInject()
         {
