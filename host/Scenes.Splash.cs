@@ -72,7 +72,9 @@ namespace Host
             NewVersionPopup popup = popupObject.AddComponent<NewVersionPopup>();
             popupObject.AddComponent<CanvasGroup>();
             Set(popup, "_background", Child(popupObject, "Background").AddComponent<CanvasGroup>());
-            Set(popup, "_content", Child(popupObject, "Content").AddComponent<CanvasGroup>());
+            GameObject content = new GameObject("Content", typeof(RectTransform), typeof(CanvasGroup));
+            content.transform.SetParent(popupObject.transform, false);
+            Set(popup, "_content", content.GetComponent<CanvasGroup>());
             Set(popup, "_versionLabel", Child(popupObject, "VersionLabel").AddComponent<TextMeshProUGUI>());
             Set(popup, "_downloadButton", Child(popupObject, "DownloadButton").AddComponent<MarketButton>());
             popupObject.SetActive(false);

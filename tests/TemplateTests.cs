@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using TMPro;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+using Zaltanix.Core.Analytics;
+using Zaltanix.IdleMarket.UI.Popups;
+using Zaltanix.Kernel;
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using zaltanix.core.game.chat;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.user;
+using zaltanix;
+using zaltanix.kernel;
+using Zenject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 002's game template: the splash's login errors, app-launch tracking and region chat, the
+    /// ranking and the friends through the server.
+    /// </summary>
+    public class TemplateTests
+    {
+        private static DiContainer Container => ProjectContext.Instance.Container;
+
+        private static Host.Game StartLoggedIn()
+        {
+            Host.Game game = Boot.Start();
+            game.Wait(2f);
+            return game;
+        }
+
+        /// <summary>
+        /// Runs a call through the engine and returns its error code once it is answered.
+        /// </summary>
+        private static int Answer(Host.Game game, Action<Action<CallBase>, Action<CallBase>> call)
+        {
+            int errorCode = -1;
+            call(reply => errorCode = reply.errorCode, reply => errorCode = reply.errorCode);
+            game.Wait(0.5f);
+            return errorCode;
+        }
+
+        [Fact]
+        public void ALoginErrorShowsOnTheSplashAndARefusedVersionOpensTheNewVersionPopup()
+        {
+            // A new run of the app starts with an empty global bus: the earlier tests' splash
+            // screens are never destroyed, so their handlers would still be on it.
+            ProjectContext.Instance?.Container.Resolve<IMessageBusGlobalSubscriber>().ClearAll();
+            Host.Game game = Host.Game.Start(Boot.NewDataPath(), Boot.FreePort());
+            game.Wait(2f);
+            Assert.True(GameObject.Find("PopupError").activeSelf);
+            Assert.Equal("Connection error", GameObject.Find("PopupError").GetComponentInChildren<TextMeshProUGUI>().text);
+
+            NewVersionPopup popup = Object.FindObjectsOfType<NewVersionPopup>(true).Single();
+            Assert.False(popup.gameObject.activeSelf);
+            Container.Resolve<IMessageBusGlobalSubscriber>().Notify(new LoginErrorEvent(ErrorCodes.ResultCallError, ErrorCodes.ClientVersionRequireUpdate));
+            game.Wait(1.5f);
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.Equal("v0.1", popup.transform.Find("VersionLabel").GetComponent<TextMeshProUGUI>().text);
+        }
+
+        [Fact]
+        public void TheFirstLaunchOfTheDayIsTrackedAndTheChatTakesTheDeviceRegion()
+        {
+            StartLoggedIn();
+            Assert.True(GameObject.Find("TaskTrackAppLaunch").GetComponent<TaskTrackAppLaunch>().completed);
+            Assert.True(Container.Resolve<UserController>().View.Model.isfirstSessionOfDay);
+            Assert.Equal(Application.systemLanguage.ToString(), Container.Resolve<ChatController>().chatRegion);
+        }
+
+        [Fact]
+        public void TheRankingComesFromTheServerWithTheLocalPlayer()
+        {
+            Host.Game game = StartLoggedIn();
+            CallRefreshRanking call = Container.Resolve<CallRefreshRanking.Factory>().Create();
+            Assert.Equal(ErrorCodes.ResultOK, Answer(game, call.Call));
+            string localId = Container.Resolve<UserModel>("localplayer").id_user;
+            Assert.Contains(Enumerable.Range(0, call.ranking.GetRankingCount()), i => call.ranking.GetRankingItem(i).id_user == localId);
+        }
+
+        [Fact]
+        public void FriendsAreInvitedCancelledAndRefreshedByTheServersRules()
+        {
+            Host.Game game = StartLoggedIn();
+            string body = "{\"device\":\"" + Guid.NewGuid() + "\"}";
+            HttpResponseMessage reply = new HttpClient().PostAsync("http://127.0.0.1:" + Boot.ServerPort + "/user/register", new StringContent(body, Encoding.UTF8, "application/json")).Result;
+            string other = (string)JObject.Parse(reply.Content.ReadAsStringAsync().Result)["user"]["id_user"];
+            FriendsSystem friends = Container.Resolve<FriendsSystem>();
+
+            Assert.Equal(ErrorCodes.FriendsInvalidUser, Answer(game, (ok, fail) => friends.Invite("nobody", ok, fail)));
+            Assert.Equal(ErrorCodes.FriendsUserNotPending, Answer(game, (ok, fail) => friends.Accept(other, ok, fail)));
+            Assert.Equal(ErrorCodes.ResultOK, Answer(game, (ok, fail) => friends.Invite(other, ok, fail)));
+            Assert.Equal(ErrorCodes.FriendsUserAlreadyPending, Answer(game, (ok, fail) => friends.Invite(other, ok, fail)));
+            Assert.Equal(ErrorCodes.ResultOK, Answer(game, (ok, fail) => friends.Cancel(other, ok, fail)));
+            Assert.Equal(ErrorCodes.FriendsNotFriends, Answer(game, (ok, fail) => friends.Remove(other, ok, fail)));
+            Assert.Equal(ErrorCodes.ResultOK, Answer(game, friends.Refresh));
+            Assert.NotNull(friends.Friends);
+        }
+    }
+}
