@@ -22,7 +22,10 @@ namespace Host
             GameObject tasks = enterTasks.gameObject;
             Task login = AddTask<TaskLoginOrRegister>(tasks, true);
             Task gameData = AddTask<TaskRefreshGameData>(tasks, true, login);
-            AddTemplateSplash(tasks, login, AddTask<zaltanix.kernel.TaskInitControllers>(tasks, true, gameData));
+            Task controllers = AddTask<zaltanix.kernel.TaskInitControllers>(tasks, true, gameData);
+            AddVideoAdTasks(enterTasks, gameData);
+            AddMenusAndTutorial(enterTasks, controllers);
+            AddTemplateSplash(tasks, login, controllers);
         }
 
         /// <summary>
