@@ -33,7 +33,9 @@ namespace Host
 
             TaskInitUserInfo userInfo = AddTask<TaskInitUserInfo>(tasks, true, controllers);
             Set(userInfo, "_splashScreen", splash);
-            AddTask<TaskRefreshSplashScreen>(tasks, true, userInfo).splashScreen = splash;
+            TaskRefreshSplashScreen refresh = AddTask<TaskRefreshSplashScreen>(tasks, true, userInfo);
+            refresh.splashScreen = splash;
+            AddNewVersionPopup(refresh);
         }
     }
 }
