@@ -59,7 +59,7 @@ namespace Host
                 gameplayInstaller, audioInstaller, videoInstaller, systems.AddComponent<DiPremiumResearchesInstaller>(),
                 systems.AddComponent<Zaltanix.Game.Installers.DIQuestsSystemInstaller>(), systems.AddComponent<UDataInstaller>(),
                 systems.AddComponent<Zaltanix.Frameworks.Statistics.DIStatisticsSystemInstaller>(),
-                systems.AddComponent<zaltanix.authentication.DIAuthenticationSystemInstaller>(), ColorLibrary(systems),
+                systems.AddComponent<zaltanix.authentication.DIAuthenticationSystemInstaller>(), ColorLibrary(systems), systems.AddComponent<DIBundleInstaller>(),
             };
             TutorialInstaller tutorials = ScriptableObject.CreateInstance<TutorialInstaller>();
             Set(tutorials, "_settings", new TutorialSystem.Settings { Tutorials = new Zaltanix.IdleMarket.Tutorial.Tutorial[0] });

@@ -105,34 +105,12 @@ namespace Host
         {
             GameObject tasks = controller.enterTasks.gameObject;
             Task decorations = AddTask<TaskLoadDecorations>(tasks, true, startGame);
-            // TaskShowMainMenu goes between these two once the main menu is in the scene.
-            Task welcomeBack = AddTask<TaskShowWelcomeBackMenu>(tasks, true, decorations);
+            Task mainMenu = AddTask<TaskShowMainMenu>(tasks, true, decorations);
+            Task welcomeBack = AddTask<TaskShowWelcomeBackMenu>(tasks, true, mainMenu);
             Task statistics = AddTask<TaskCheckStatistics>(tasks, true, welcomeBack);
             AddTask<TaskEnableInactivityCheck>(tasks, true, statistics);
             controller.exitTasks = Child(controller.gameObject, "ExitTasks").AddComponent<TaskManager>();
             AddTask<TaskDisableSelectSystem>(controller.exitTasks.gameObject, true);
-        }
-
-        private static void AddMarketUI(UISystem ui)
-        {
-            GameObject canvas = Child(ui.gameObject, "Canvas");
-            canvas.AddComponent<Canvas>();
-            Set(ui, "_header", Child(canvas, "Header").AddComponent<CanvasGroup>());
-            Set(ui, "_moneyLabel", Child(Find(canvas, "Header"), "MoneyLabel").AddComponent<TextMeshProUGUI>());
-            Set(ui, "_gemsLabel", Child(Find(canvas, "Header"), "GemsLabel").AddComponent<TextMeshProUGUI>());
-            Set(ui, "_progressWidgets", Child(canvas, "ProgressWidgets").AddComponent<CanvasGroup>());
-            Set(ui, "_worldCameraMovement", Child(ui.gameObject, "WorldCamera").AddComponent<CameraMovementController>());
-            PopupsSystem popups = Child(canvas, "Popups").AddComponent<PopupsSystem>();
-            Set(popups, "_background", Child(popups.gameObject, "Background").AddComponent<CanvasGroup>());
-            foreach (string popup in new[] { "_watchVIPVideoPopup", "_waitingServerResponsePopup", "_faqPopup", "_quantitiesPopup" })
-            {
-                FieldInfo field = typeof(PopupsSystem).GetField(popup, BindingFlags.Instance | BindingFlags.NonPublic);
-                field.SetValue(popups, Blank(Child(popups.gameObject, popup).AddComponent(field.FieldType)));
-            }
-            Set(ui, "_popups", popups);
-            Set(ui, "_effects", Blank(Child(canvas, "Effects").AddComponent<UiEffectsSystem>()));
-            Set(ui, "_menuThemeController", Blank(Child(canvas, "MenuTheme").AddComponent<MenuThemeController>()));
-            Set(ui, "_employeesProgressSystem", Blank(Child(canvas, "EmployeesProgress").AddComponent<EmployeesProgressSystem>()));
         }
 
         /// <summary>

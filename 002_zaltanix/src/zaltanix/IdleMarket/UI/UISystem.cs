@@ -9,6 +9,7 @@ using Zaltanix.IdleMarket.UI.Evolution;
 using Zaltanix.IdleMarket.UI.GeneralManager;
 using Zaltanix.IdleMarket.UI.OfficeManager;
 using Zaltanix.IdleMarket.UI.Restroom;
+using Zaltanix.IdleMarket.UI.SellingPoint;
 using Zaltanix.IdleMarket.Utils;
 using Zenject;
 
@@ -43,6 +44,7 @@ namespace Zaltanix.IdleMarket.UI
         [SerializeField] private SaleMenu _saleMenu;
         [SerializeField] private OfficeManagerMenu _officeManagerMenu;
         [SerializeField] private RestroomMenu _restroomMenu;
+        [SerializeField] private SellingPointMenu _sellingPointMenu;
         [SerializeField] private MarketMenu _shopMenu;
         [SerializeField] private MarketMenu _premiumResearchesMenu;
         [SerializeField] private MarketMenu _multiplierMenu;
@@ -84,6 +86,10 @@ namespace Zaltanix.IdleMarket.UI
                 menu.Initialize();
                 menu.gameObject.SetActive(false);
             }
+
+            // The restroom's panels refresh every second from the start, so they get their model now.
+            if (_restroomMenu != null)
+                _restroomMenu.RefreshData();
         }
 
         public void Tick(float deltaTime)
@@ -187,6 +193,20 @@ namespace Zaltanix.IdleMarket.UI
         {
             _restroomMenu.RefreshData();
             ShowMenu(_restroomMenu);
+        }
+
+        /// <summary>
+        /// Opened by tapping a zone: the restroom has its own screen, every other zone the shop's.
+        /// </summary>
+        public void ShowSellingPointMenu(string zone)
+        {
+            if (zone == "TOILET")
+            {
+                ShowRestroomMenu();
+                return;
+            }
+            _sellingPointMenu.SetGenerator(zone);
+            ShowMenu(_sellingPointMenu);
         }
 
         /// <summary>
@@ -312,7 +332,7 @@ namespace Zaltanix.IdleMarket.UI
             return Array.FindAll(new MarketMenu[]
             {
                 _mainMenu, _questsMenu, _evolutionMenu, _prestigeMenu, _generalManagerMenu, _qualitySealMenu, _saleMenu,
-                _officeManagerMenu, _restroomMenu, _shopMenu, _premiumResearchesMenu, _multiplierMenu, _settingsMenu, _tokenCDKeyMenu
+                _officeManagerMenu, _restroomMenu, _sellingPointMenu, _shopMenu, _premiumResearchesMenu, _multiplierMenu, _settingsMenu, _tokenCDKeyMenu
             }, menu => menu != null);
         }
     }

@@ -1,0 +1,203 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.UI;
+using Zaltanix.IdleMarket.UI.Buttons;
+using Zaltanix.IdleMarket.UI.Evolution;
+using Zaltanix.IdleMarket.UI.GeneralManager;
+using Zaltanix.IdleMarket.UI.OfficeManager;
+using Zaltanix.IdleMarket.UI.Restroom;
+using Zaltanix.IdleMarket.UI.SellingPoint;
+using Zaltanix.IdleMarket.Utils;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// The market's UI under UISystem: the header with money and gems, the main menu with its
+        /// bottom bar (MainBtnMenu), a tap target over each zone, every menu and popup with the
+        /// children their fields name, the effects, the menu background and the progress widgets.
+        /// </summary>
+        private static void AddMarketUI(UISystem ui)
+        {
+            GameObject canvas = Child(ui.gameObject, "Canvas");
+            canvas.AddComponent<Canvas>();
+            Set(ui, "_header", Child(canvas, "Header").AddComponent<CanvasGroup>());
+            Set(ui, "_moneyLabel", Child(Find(canvas, "Header"), "MoneyLabel").AddComponent<TextMeshProUGUI>());
+            Set(ui, "_gemsLabel", Child(Find(canvas, "Header"), "GemsLabel").AddComponent<TextMeshProUGUI>());
+            Set(ui, "_progressWidgets", Child(canvas, "ProgressWidgets").AddComponent<CanvasGroup>());
+            Set(ui, "_worldCameraMovement", Child(ui.gameObject, "WorldCamera").AddComponent<CameraMovementController>());
+
+            MainMenu main = UIChild(canvas, "MainMenu").AddComponent<MainMenu>();
+            main.gameObject.AddComponent<CanvasGroup>();
+            typeof(MarketMenu).GetField("_refreshEachSecond", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, true);
+            GameObject bar = UIChild(main.gameObject, "MainBtnMenu");
+            MainBtnMenu mainBtnMenu = bar.AddComponent<MainBtnMenu>();
+            foreach (string button in new[] { "_multiplyButton", "_toolsButton", "_managementButton", "_mainShopBtn", "_shopButton" })
+            {
+                MarketButton marketButton = Fill(UIChild(bar, UIName(button)).AddComponent<MarketButton>());
+                Set(mainBtnMenu, button, marketButton);
+                Set(main, button, marketButton);
+            }
+            mainBtnMenu._btnChooseBG = Child(bar, "ChooseBG").AddComponent<UnityEngine.UI.Image>();
+            Set(main, "_btnChooseBG", mainBtnMenu._btnChooseBG);
+            Set(ui, "_mainMenu", Fill(main));
+
+            GameObject zones = Child(canvas, "Zones");
+            foreach (string zone in Zones)
+            {
+                // The tap on a zone in the world: it opens the zone's own screen.
+                MarketButton button = Child(zones, zone + "Button").AddComponent<MarketButton>();
+                button.onClick.AddListener(() => ui.ShowSellingPointMenu(zone));
+            }
+
+            GameObject menus = Child(canvas, "Menus");
+            Set(ui, "_questsMenu", Menu<QuestsMenu>(menus));
+            Set(ui, "_evolutionMenu", Menu<EvolutionMenu>(menus));
+            Set(ui, "_prestigeMenu", Menu<PrestigeMenu>(menus));
+            Set(ui, "_generalManagerMenu", Menu<GeneralManagerMenu>(menus));
+            Set(ui, "_qualitySealMenu", Menu<QualitySealMenu>(menus));
+            Set(ui, "_saleMenu", Menu<SaleMenu>(menus));
+            OfficeManagerMenu officeMenu = UIChild(menus, "OfficeManagerMenu").AddComponent<OfficeManagerMenu>();
+            Set(officeMenu, "_marketingTab", Fill(UIChild(officeMenu.gameObject, "MarketingTab").AddComponent<OfficeManagerMarketingTab>()));
+            Set(officeMenu, "_improvementsTab", Fill(UIChild(officeMenu.gameObject, "ImprovementsTab").AddComponent<OfficeManagerImprovementsTab>()));
+            Set(ui, "_officeManagerMenu", Fill(officeMenu));
+            Set(ui, "_restroomMenu", Menu<RestroomMenu>(menus));
+            Set(ui, "_sellingPointMenu", Menu<SellingPointMenu>(menus));
+
+            // The rows that lists clone are placed under their containers, as in the prefabs.
+            OfficeManagerMenu office = (OfficeManagerMenu)Get(ui, "_officeManagerMenu");
+            Row<OfficeManagerStatsProductOverview>((Transform)Get(Get(office, "_statsProductsList"), "_productsContainer"));
+            SellingPointMenu sellingPoint = (SellingPointMenu)Get(ui, "_sellingPointMenu");
+            Row<SellingPointProductListNode>(((List<Transform>)Get(Get(sellingPoint, "_productsDisplayer"), "_productsContainer"))[0]);
+
+            PopupsSystem popups = Child(canvas, "Popups").AddComponent<PopupsSystem>();
+            Set(ui, "_popups", Fill(popups));
+            Set(ui, "_effects", Fill(Child(canvas, "Effects").AddComponent<UiEffectsSystem>()));
+            Set(ui, "_menuThemeController", Fill(Child(canvas, "MenuTheme").AddComponent<MenuThemeController>()));
+            Set(ui, "_employeesProgressSystem", Fill(Child(canvas, "EmployeesProgress").AddComponent<EmployeesProgressSystem>()));
+        }
+
+        private static T Row<T>(Transform container) where T : Component
+        {
+            return Fill(UIChild(container.gameObject, typeof(T).Name).AddComponent<T>());
+        }
+
+        private static T Menu<T>(GameObject menus) where T : MarketMenu
+        {
+            T menu = UIChild(menus, typeof(T).Name).AddComponent<T>();
+            return Fill(menu);
+        }
+
+        /// <summary>
+        /// The scene objects a screen's serialized fields name, built as a prefab with no art would
+        /// have them: a child named after the field carrying the referenced component, its own
+        /// fields filled the same way, one element in each list, and the sub-objects that the code
+        /// looks up by path under a buy button.
+        /// </summary>
+        public static T Fill<T>(T component, int depth = 0) where T : Component
+        {
+            for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    object value = field.GetValue(component);
+                    if ((!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || field.GetCustomAttribute<NonSerializedAttribute>() != null)
+                    {
+                        continue;
+                    }
+                    if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(field.FieldType))
+                    {
+                        if (value == null) field.SetValue(component, Activator.CreateInstance(field.FieldType));
+                    }
+                    else if (value is Object set && set != null)
+                    {
+                        continue;
+                    }
+                    else if (field.FieldType == typeof(GameObject))
+                    {
+                        field.SetValue(component, Child(component.gameObject, UIName(field.Name)));
+                    }
+                    else if (UIPart(field.FieldType))
+                    {
+                        field.SetValue(component, Part(component.gameObject, UIName(field.Name), field.FieldType, depth));
+                    }
+                    else if (field.FieldType.IsArray && UIPart(field.FieldType.GetElementType()) && (value == null || ((Array)value).Length == 0))
+                    {
+                        Array array = Array.CreateInstance(field.FieldType.GetElementType(), 1);
+                        array.SetValue(Part(component.gameObject, UIName(field.Name), field.FieldType.GetElementType(), depth), 0);
+                        field.SetValue(component, array);
+                    }
+                    else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) && UIPart(field.FieldType.GetGenericArguments()[0]) && (value == null || ((IList)value).Count == 0))
+                    {
+                        IList list = (IList)Activator.CreateInstance(field.FieldType);
+                        list.Add(Part(component.gameObject, UIName(field.Name), field.FieldType.GetGenericArguments()[0], depth));
+                        field.SetValue(component, list);
+                    }
+                }
+            }
+            if (component is MarketButton && component.GetComponent<CanvasGroup>() == null)
+            {
+                component.gameObject.AddComponent<CanvasGroup>();
+            }
+            if (component is MarketButton && component.name.Contains("Buy") && component.GetComponent<ButtonPriceReactive>() == null)
+            {
+                component.gameObject.AddComponent<ButtonPriceReactive>();
+            }
+            if (component is MarketRepeatableButton)
+            {
+                GameObject normal = Child(component.gameObject, "NormalArea");
+                Child(normal, "Label").AddComponent<TextMeshProUGUI>();
+                Child(Child(normal, "Amount"), "AmountLabel").AddComponent<TextMeshProUGUI>();
+            }
+            return component;
+        }
+
+        /// <summary>
+        /// The screens' own parts and the engine's UI pieces; the systems they reach through the
+        /// container are not children of a screen.
+        /// </summary>
+        private static bool UIPart(Type type)
+        {
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(UISystem) && type != typeof(MarketSystem) && type != typeof(GameplaySystem);
+        }
+
+        private static Component Part(GameObject parent, string name, Type type, int depth)
+        {
+            GameObject child = UIChild(parent, name);
+            if (type == typeof(Transform) || type == typeof(RectTransform))
+            {
+                return child.GetComponent(type);
+            }
+            Component part = child.GetComponent(type) ?? child.AddComponent(type);
+            if (type.Assembly != typeof(MonoBehaviour).Assembly && depth < 4)
+            {
+                Fill(part, depth + 1);
+            }
+            return part;
+        }
+
+        private static GameObject UIChild(GameObject parent, string name)
+        {
+            GameObject child = Child(parent, name);
+            child.AddComponent<RectTransform>();
+            return child;
+        }
+
+        /// <summary>
+        /// "_questButton" is named "QuestButton" in the scene.
+        /// </summary>
+        private static string UIName(string field)
+        {
+            string name = field.TrimStart('_');
+            return char.ToUpperInvariant(name[0]) + name.Substring(1);
+        }
+    }
+}
