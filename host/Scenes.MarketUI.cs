@@ -78,10 +78,21 @@ namespace Host
             SellingPointMenu sellingPoint = (SellingPointMenu)Get(ui, "_sellingPointMenu");
             Row<SellingPointProductListNode>(((List<Transform>)Get(Get(sellingPoint, "_productsDisplayer"), "_productsContainer"))[0]);
 
+            EvolutionMenu evolution = (EvolutionMenu)Get(ui, "_evolutionMenu");
+            ((List<EvolutionWidget>)Get(evolution, "widgets")).Add(Row<EvolutionWidget>(((List<EvolutionWidget>)Get(evolution, "widgets"))[0].transform.parent));
+
             PopupsSystem popups = Child(canvas, "Popups").AddComponent<PopupsSystem>();
             Set(ui, "_popups", Fill(popups));
             Set(ui, "_effects", Fill(Child(canvas, "Effects").AddComponent<UiEffectsSystem>()));
-            Set(ui, "_menuThemeController", Fill(Child(canvas, "MenuTheme").AddComponent<MenuThemeController>()));
+            MenuThemeController theme = Fill(Child(canvas, "MenuTheme").AddComponent<MenuThemeController>());
+            Array themes = Enum.GetValues(typeof(EMenuTheme));
+            MenuThemeController.ThemeSetup[] setups = new MenuThemeController.ThemeSetup[themes.Length];
+            for (int i = 0; i < setups.Length; i++)
+            {
+                setups[i].theme = (EMenuTheme)themes.GetValue(i);
+            }
+            Set(theme, "_setup", setups);
+            Set(ui, "_menuThemeController", theme);
             Set(ui, "_employeesProgressSystem", Fill(Child(canvas, "EmployeesProgress").AddComponent<EmployeesProgressSystem>()));
         }
 
@@ -143,7 +154,7 @@ namespace Host
                     }
                 }
             }
-            if (component is MarketButton && component.GetComponent<CanvasGroup>() == null)
+            if ((component is MarketButton || component is MarketPopup) && component.GetComponent<CanvasGroup>() == null)
             {
                 component.gameObject.AddComponent<CanvasGroup>();
             }

@@ -8,23 +8,29 @@ namespace Game.Tests
 {
     public class EndToEndTests
     {
-        [Fact(Skip = "Money comes from parked cars and from shoppers at the ticket booths: it waits for the cars and people of issue 8, and the level-up button for the UI of issue 10.")]
+        /// <summary>
+        /// Money does not grow yet (cars and shoppers, issue 8): the money is set as MarketTests
+        /// does, then the player levels a shop up through its screen and the header shows the spend.
+        /// </summary>
+        [Fact]
         public void TheHostRunsTheMarketFromTheFirstSceneAndARestartBringsItBack()
         {
             string dataPath = Boot.NewDataPath();
             Host.Game game = Boot.Start(dataPath);
             game.Wait(3f);
+            MarketModel market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
+            market.money = 100000;
+            game.Wait(0.1f);
             StringWriter screen = new StringWriter();
             game.Execute("show MoneyLabel", screen);
-            game.Wait(30f);
+            game.Execute("click FERRIS_WHEELButton", screen);
+            game.Execute("click LevelUpButton", screen);
+            game.Execute("wait 0.1", screen);
             game.Execute("show MoneyLabel", screen);
             string[] shown = screen.ToString().Trim().Split('\n');
-            Assert.NotEqual(shown[0], shown[1]);
-
-            MarketModel market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-            double money = market.money;
-            Assert.True(Object.FindObjectOfType<MarketSystem>().LevelUpGenerator("FERRIS_WHEEL"));
-            Assert.True(market.money < money);
+            Assert.Equal("clicked LevelUpButton", shown[2].Trim());
+            Assert.NotEqual(shown[0], shown[3]);
+            Assert.True(market.money < 100000);
             Object.FindObjectOfType<Zaltanix.IdleMarket.Saves.SaveSystem>().Save(false);
 
             Boot.Start(dataPath).Wait(3f);

@@ -6,6 +6,7 @@ using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.Messaging;
+using Zenject;
 
 namespace Game.Tests
 {
@@ -27,18 +28,70 @@ namespace Game.Tests
         public void TheMainMenuShowsTheMoneyAndAZoneTapOpensItsScreenWhoseButtonLevelsItUp()
         {
             Host.Game game = StartMarket();
-            Assert.True(GameObject.Find("EnterTasks").GetComponent<zaltanix.taskmanager.TaskManager>().bootCompleted);
-            Assert.NotNull(GameObject.Find("MainMenu"));
+            Assert.True(Object.FindObjectOfType<UISystem>().IsMainMenuActive);
             Market().money = 1000;
             game.Wait(0.1f);
-            System.Console.WriteLine(Host.Game.Show("UISystem"));
             Assert.Contains("\"1", Host.Game.Show("MoneyLabel"));
 
             Assert.True(game.Click("BAKERYButton"));
             game.Wait(0.5f);
+            Assert.Contains("LevelLabel \"0/", Host.Game.Show("SellingPointMenu"));
             Assert.True(game.Click("LevelUpButton"));
             Assert.Equal(1, Object.FindObjectOfType<MarketSystem>().GetGeneratorModel("BAKERY").level);
             Assert.True(Market().money < 1000);
+            Assert.Contains("LevelLabel \"1/", Host.Game.Show("SellingPointMenu"));
+        }
+
+        [Fact]
+        public void EachMainMenuButtonOpensItsScreenAndTheBarClosesItWithTheMenuEvents()
+        {
+            Host.Game game = StartMarket();
+            var events = new List<string>();
+            IMessageBus bus = ProjectContext.Instance.Container.Resolve<IMessageBus>();
+            bus.Subscribe<MenuOpentEvent>(e => events.Add("open " + ((MenuOpentEvent)e).Menu.name));
+            bus.Subscribe<MenuClosedEvent>(e => events.Add("close " + ((MenuClosedEvent)e).Menu.name));
+            UISystem ui = Object.FindObjectOfType<UISystem>();
+
+            var screens = new Dictionary<string, string>
+            {
+                { "QuestButton", "QuestsMenu" }, { "StatsButton", "OfficeManagerMenu" }, { "GeneralManagerOffButton", "GeneralManagerMenu" },
+                { "QualitySealButton", "QualitySealMenu" }, { "PrestigeButton", "EvolutionMenu" }, { "TOILETButton", "RestroomMenu" },
+            };
+            string previous = null;
+            foreach (var screen in screens)
+            {
+                Assert.True(game.Click(screen.Key));
+                game.Wait(0.5f);
+                Assert.Equal(screen.Value, ui.CurrentMenu.name);
+                Assert.NotNull(GameObject.Find(screen.Value));
+                Assert.Contains("open " + screen.Value, events);
+                if (previous != null)
+                {
+                    Assert.Null(GameObject.Find(previous));
+                    Assert.Contains("close " + previous, events);
+                }
+                previous = screen.Value;
+            }
+            Assert.True(game.Click("MainShopBtn"));
+            game.Wait(1f);
+            Assert.Null(ui.CurrentMenu);
+            Assert.Contains("close " + previous, events);
+            Assert.True(ui.IsMainMenuActive);
+        }
+
+        [Fact]
+        public void OnePopupAtATimeASecondIsDropped()
+        {
+            Host.Game game = StartMarket();
+            PopupsSystem popups = Object.FindObjectOfType<UISystem>().Popups;
+            Assert.Null(GameObject.Find("BinaryChoicePopup"));
+            popups.ShowLabelPopup("ERROR_TITLE", "ERROR_DESCRIPTION");
+            game.Wait(0.5f);
+            popups.ShowBinaryChoicePopup("A", "B");
+            game.Wait(0.5f);
+            Assert.NotNull(GameObject.Find("LabelPopup"));
+            Assert.Null(GameObject.Find("BinaryChoicePopup"));
+            Assert.True(popups.HasPopupVisible);
         }
     }
 }

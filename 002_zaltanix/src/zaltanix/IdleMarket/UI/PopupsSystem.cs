@@ -75,12 +75,18 @@ namespace Zaltanix.IdleMarket.UI
             _waitingServerResponsePopup.Initialize();
             _faqPopup.Initialize();
             _quantitiesPopup.Initialize();
+            _labelPopup.Initialize();
+            _binaryChoicePopup.Initialize();
+            _watchVideoForBoosterPopup.Initialize();
             
             HideBackground( 0.0f );
             HidePopup( _watchVIPVideoPopup, 0.0f );
             HidePopup( _waitingServerResponsePopup, 0.0f );
             HidePopup( _faqPopup, 0.0f );
             HidePopup( _quantitiesPopup, 0.0f );
+            HidePopup( _labelPopup, 0.0f );
+            HidePopup( _binaryChoicePopup, 0.0f );
+            HidePopup( _watchVideoForBoosterPopup, 0.0f );
         }
         
         #region Show Specific Popups
