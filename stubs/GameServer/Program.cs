@@ -22,6 +22,14 @@ class Player
     public List<string> Log = new List<string>();
     public HashSet<string> Friends = new HashSet<string>();
     public HashSet<string> Invited = new HashSet<string>();
+    public string ClanId;
+}
+
+class Clan
+{
+    public string Id, Name, Description = "", LeaderId;
+    public List<Player> Members = new List<Player>();
+    public JsonObject Visuals = new JsonObject();
 }
 
 class Failure : Exception
@@ -36,12 +44,15 @@ static class GameServer
     const int ResultOK = 1, ResultCallError = 2, UnexpectedException = 3, BadParameters = 11, SessionNotFound = 100;
     const int InAppInvalidReceipt = 803, UsedOrInvalidNick = 900, QuestsAlreadyClaimed = 1103, InBoxMessageNotFound = 1201;
     const int LinkAlreadyExists = 1901, LinkDoesNotExist = 1902;
+    const int ClanCreateInvalidName = 1701, ClanCreateNameAlreadyUsed = 1702, ClanUserAlreadyBelongsToAClan = 1705, ClanNotInClan = 1707, ClanNotEnoughtPermissions = 1708, ClanDoesNotExists = 1709, ClanJoinMemberLimitReached = 1710;
+    const int ClanMaxMembers = 30;
     const int FriendsInvalidUser = 1500, FriendsUserAlreadyFriend = 1502, FriendsUserAlreadyPending = 1503, FriendsUserNotPending = 1504, FriendsNotFriends = 1506;
 
     const string GameDataBundle = "gamedata";
 
     static readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
     static readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
+    static readonly Dictionary<string, Clan> clans = new Dictionary<string, Clan>();
     static readonly List<JsonObject> chat = new List<JsonObject>();
     static int clockOffset;
     static int nextId = 1;
@@ -178,6 +189,54 @@ static class GameServer
                 };
                 var suggested = players.Values.Where(p => p != player && !player.Friends.Contains(p.Id) && !player.Invited.Contains(p.Id)).Select(p => p.Id);
                 return new JsonObject { ["friends"] = friends, ["suggested_friends"] = new JsonObject { ["users"] = Ids(suggested) } };
+            case "clan/createclan":
+                string clanName = Param(request, "name").Trim();
+                if (player.ClanId != null) throw new Failure(ClanUserAlreadyBelongsToAClan);
+                if (clanName.Length == 0) throw new Failure(ClanCreateInvalidName);
+                if (clans.Values.Any(c => string.Equals(c.Name, clanName, StringComparison.OrdinalIgnoreCase))) throw new Failure(ClanCreateNameAlreadyUsed);
+                var created = new Clan { Id = Param(request, "clanId"), Name = clanName, Description = Param(request, "description", false) ?? "", LeaderId = player.Id };
+                if (request["visuals"] is JsonObject createdVisuals) created.Visuals = (JsonObject)createdVisuals.DeepClone();
+                clans[created.Id] = created;
+                created.Members.Add(player);
+                player.ClanId = created.Id;
+                return new JsonObject { ["clan"] = ClanJson(created) };
+            case "clan/findclan":
+                string fuzzyName = Param(request, "fuzzyName");
+                return ClansJson(clans.Values.Where(c => c.Name.Contains(fuzzyName, StringComparison.OrdinalIgnoreCase)));
+            case "clan/findsuggestions":
+                // The clans with room that the player is not in, the strongest first.
+                return ClansJson(clans.Values.Where(c => c.Id != player.ClanId && c.Members.Count < ClanMaxMembers).OrderByDescending(c => c.Members.Sum(m => m.Elo)).Take(10));
+            case "clan/getclaninfo":
+                return new JsonObject { ["clan"] = ClanJson(FindClan(request)) };
+            case "clan/joinclan":
+                var joined = FindClan(request);
+                if (player.ClanId != null) throw new Failure(ClanUserAlreadyBelongsToAClan);
+                if (joined.Members.Count >= ClanMaxMembers) throw new Failure(ClanJoinMemberLimitReached);
+                joined.Members.Add(player);
+                player.ClanId = joined.Id;
+                return new JsonObject { ["clan"] = ClanJson(joined) };
+            case "clan/leaveclan":
+                var left = OwnClan(player);
+                left.Members.Remove(player);
+                player.ClanId = null;
+                // The oldest member leads when the leader leaves; the last one out closes the clan.
+                if (left.Members.Count == 0) clans.Remove(left.Id);
+                else if (left.LeaderId == player.Id) left.LeaderId = left.Members[0].Id;
+                return new JsonObject();
+            case "clan/kickplayer":
+                var kicking = OwnClan(player);
+                if (kicking.LeaderId != player.Id) throw new Failure(ClanNotEnoughtPermissions);
+                var kicked = kicking.Members.FirstOrDefault(m => m.Id == Param(request, "memberId") && m != player);
+                if (kicked == null) throw new Failure(ClanNotInClan);
+                kicking.Members.Remove(kicked);
+                kicked.ClanId = null;
+                return new JsonObject();
+            case "clan/updateclanvisuals":
+                var updated = OwnClan(player);
+                if (updated.LeaderId != player.Id) throw new Failure(ClanNotEnoughtPermissions);
+                updated.Description = Param(request, "description", false) ?? updated.Description;
+                if (request["visuals"] is JsonObject newVisuals) updated.Visuals = (JsonObject)newVisuals.DeepClone();
+                return new JsonObject();
             case "save/savedata":
                 player.Saves[Param(request, "data_name")] = (Param(request, "body"), int.Parse(Param(request, "data_time", false) ?? Now.ToString()));
                 return new JsonObject();
@@ -240,6 +299,36 @@ static class GameServer
     {
         if (!players.TryGetValue(Param(request, "id_friend"), out Player other) || other == player) throw new Failure(FriendsInvalidUser);
         return other;
+    }
+
+    static Clan FindClan(JsonObject request)
+    {
+        if (!clans.TryGetValue(Param(request, "clanId"), out Clan clan)) throw new Failure(ClanDoesNotExists);
+        return clan;
+    }
+
+    static Clan OwnClan(Player player)
+    {
+        if (player.ClanId == null) throw new Failure(ClanNotInClan);
+        return clans[player.ClanId];
+    }
+
+    static JsonObject ClanJson(Clan clan)
+    {
+        var members = new JsonObject();
+        foreach (var m in clan.Members) members[m.Id] = new JsonObject { ["id"] = m.Id, ["nick"] = m.Nick, ["elo"] = m.Elo };
+        return new JsonObject
+        {
+            ["id"] = clan.Id, ["name"] = clan.Name, ["description"] = clan.Description, ["leaderId"] = clan.LeaderId,
+            ["members"] = members, ["visuals"] = clan.Visuals.DeepClone(), ["score"] = clan.Members.Sum(m => m.Elo),
+            ["maxMembers"] = ClanMaxMembers, ["membersCount"] = clan.Members.Count
+        };
+    }
+
+    static JsonObject ClansJson(IEnumerable<Clan> found)
+    {
+        var list = found.ToList();
+        return new JsonObject { ["clans"] = new JsonArray(list.Select(c => (JsonNode)ClanJson(c)).ToArray()), ["clanIds"] = Ids(list.Select(c => c.Id)) };
     }
 
     static JsonArray Ids(IEnumerable<string> ids) => new JsonArray(ids.Select(id => (JsonNode)id).ToArray());
