@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -18,6 +19,12 @@ namespace Host
 
         public static Game Start(string dataPath, int serverPort)
         {
+            // The previous run quits first: its objects are destroyed, so their OnDestroy let go
+            // of what outlives them (the static global bus), as when the app quits.
+            foreach (Transform transform in Object.FindObjectsOfType<Transform>(true))
+            {
+                if (transform.parent == null) Object.DestroyImmediate(transform.gameObject);
+            }
             Engine.Reset();
             Directory.CreateDirectory(dataPath);
             Engine.SetPersistentDataPath(dataPath);

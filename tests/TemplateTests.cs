@@ -50,9 +50,6 @@ namespace Game.Tests
         [Fact]
         public void ALoginErrorShowsOnTheSplashAndARefusedVersionOpensTheNewVersionPopup()
         {
-            // A new run of the app starts with an empty global bus: the earlier tests' splash
-            // screens are never destroyed, so their handlers would still be on it.
-            ProjectContext.Instance?.Container.Resolve<IMessageBusGlobalSubscriber>().ClearAll();
             Host.Game game = Host.Game.Start(Boot.NewDataPath(), Boot.FreePort());
             game.Wait(2f);
             Assert.True(GameObject.Find("PopupError").activeSelf);
