@@ -24,6 +24,7 @@ namespace Host
             LogControl logControl = new GameObject("LogControl").AddComponent<LogControl>();
             logControl.gameObject.AddComponent<DontDestroyMono>();
             new GameObject("USDKLinker").AddComponent<USDKLinker>();
+            AddServerCallback();
         }
     }
 }

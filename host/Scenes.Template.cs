@@ -30,5 +30,14 @@ namespace Host
             context.Installers.Add(editor);
             Child(project, "GameEditorRegister").AddComponent<GameEditorRegister>();
         }
+
+        /// <summary>
+        /// The first scene's listener for the orders the SDK reports paid outside the game; it
+        /// outlives the scene.
+        /// </summary>
+        private static void AddServerCallback()
+        {
+            new GameObject("ServerCallback").AddComponent<ServerCallback>();
+        }
     }
 }

@@ -17,6 +17,10 @@ using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.user;
 using zaltanix;
 using zaltanix.kernel;
+using zaltanix.coreserver.controllers;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Saves;
 using Zenject;
 
 namespace Game.Tests
@@ -98,6 +102,43 @@ namespace Game.Tests
             Assert.Equal(ErrorCodes.FriendsNotFriends, Answer(game, (ok, fail) => friends.Remove(other, ok, fail)));
             Assert.Equal(ErrorCodes.ResultOK, Answer(game, friends.Refresh));
             Assert.NotNull(friends.Friends);
+        }
+   
+        [Fact]
+        public void TimeAwayFakedByTheKernelSettingsIsSimulatedOnlyForASavedMarket()
+        {
+            string device = Boot.NewDataPath();
+            Host.Game game = Boot.Start(device);
+            Host.Scenes.kernelSettings.forceTimeElapsed = 1;
+            game.Wait(3f);
+            MarketModel market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
+            Assert.Equal(0, market.timestamp);
+            Object.FindObjectOfType<SaveSystem>().Save(false);
+
+            game = Boot.Start(device);
+            Host.Scenes.kernelSettings.forceTimeElapsed = 1;
+            game.Wait(3f);
+            market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
+            Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
+            Assert.InRange(Container.Resolve<ServerTimeController>().GetServerTimestamp() - market.timestamp, 3600, 3610);
+            // Nothing is earned until the market has checkouts and parked cars: no menu, nothing pending.
+            Assert.Equal(0, market.moneyPending);
+        }
+
+        [Fact]
+        public void OrdersPaidOutsideTheGameGrantTheirDiamondsAndItemsOnceAfterThreeSeconds()
+        {
+            Host.Game game = StartLoggedIn();
+            int diamonds = DataManager.GetCount(1);
+
+            GMGSDK.SendMissOrders(new System.Collections.Generic.Dictionary<string, int> { { "2", 1 }, { "6", 2 }, { "7", 1 } });
+            game.Wait(2.5f);
+            Assert.Equal(diamonds, DataManager.GetCount(1));
+            game.Wait(1f);
+            Assert.Equal(diamonds + 500 + 2 * 14000, DataManager.GetCount(1));
+            Assert.Equal(1, DataManager.GetCount(3));
+            game.Wait(3f);
+            Assert.Equal(diamonds + 28500, DataManager.GetCount(1));
         }
     }
 }
