@@ -13,6 +13,7 @@ using Zaltanix.IdleMarket.UI.GeneralManager;
 using Zaltanix.IdleMarket.UI.OfficeManager;
 using Zaltanix.IdleMarket.UI.Restroom;
 using Zaltanix.IdleMarket.UI.SellingPoint;
+using Zaltanix.IdleMarket.UI.Widgets;
 using Zaltanix.IdleMarket.Utils;
 using Object = UnityEngine.Object;
 
@@ -71,6 +72,7 @@ namespace Host
             Set(ui, "_officeManagerMenu", Fill(officeMenu));
             Set(ui, "_restroomMenu", Menu<RestroomMenu>(menus));
             Set(ui, "_sellingPointMenu", Menu<SellingPointMenu>(menus));
+            AddMarketUITabs(ui, menus);
 
             // The rows that lists clone are placed under their containers, as in the prefabs.
             OfficeManagerMenu office = (OfficeManagerMenu)Get(ui, "_officeManagerMenu");
@@ -94,6 +96,53 @@ namespace Host
             Set(theme, "_setup", setups);
             Set(ui, "_menuThemeController", theme);
             Set(ui, "_employeesProgressSystem", Fill(Child(canvas, "EmployeesProgress").AddComponent<EmployeesProgressSystem>()));
+        }
+
+        /// <summary>
+        /// The screens of the bottom bar's tabs and of the settings button, with the buttons that
+        /// their prefabs join to a widget's public handler.
+        /// </summary>
+        private static void AddMarketUITabs(UISystem ui, GameObject menus)
+        {
+            ShopMenu shop = Menu<ShopMenu>(menus);
+            Set(ui, "_shopMenu", shop);
+            List<ShopInAppWidget> packs = (List<ShopInAppWidget>)Get(shop, "_inAppWidgets");
+            packs.Add(Row<ShopInAppWidget>(packs[0].transform.parent));
+            for (int i = 0; i < packs.Count; i++)
+            {
+                Set(packs[i], "payConfig", Price(packs[i].gameObject));
+                Child(packs[i].gameObject, "PurchaseButton" + (i + 1)).AddComponent<MarketButton>().onClick.AddListener(packs[i].BuyInApp);
+            }
+
+            PremiumResearchesMenu researches = Menu<PremiumResearchesMenu>(menus);
+            Set(ui, "_premiumResearchesMenu", researches);
+            List<EpicResearchWidget> widgets = (List<EpicResearchWidget>)Get(researches, "_researchWidgets");
+            widgets.Add(Row<EpicResearchWidget>(widgets[0].transform.parent));
+            for (int i = 0; i < widgets.Count; i++)
+            {
+                Set(widgets[i], "payConfig", Price(widgets[i].gameObject));
+                Child(widgets[i].gameObject, "UpgradeButton" + (i + 1)).AddComponent<MarketButton>().onClick.AddListener(widgets[i].OnUpgradeButtonClick);
+            }
+
+            // The videos that the menus and the boosters play go through the scene's VideoUtil.
+            Child(ui.gameObject, "VideoUtil").AddComponent<VideoUtil>();
+            Set(ui, "_multiplierMenu", Menu<MultiplierMenu>(menus));
+            Set(ui, "_settingsMenu", Menu<SettingsMenu>(menus));
+        }
+
+        /// <summary>
+        /// The price area of a pay item: the diamond price or the real-money price.
+        /// </summary>
+        private static PayConfig Price(GameObject parent)
+        {
+            PayConfig price = new PayConfig();
+            GameObject diamond = Child(parent, "DiamondPrice");
+            GameObject money = Child(parent, "MoneyPrice");
+            Set(price, "diamondObj", diamond);
+            Set(price, "diamondPriceTxt", Child(diamond, "PriceLabel").AddComponent<TextMeshProUGUI>());
+            Set(price, "rmbObj", money);
+            Set(price, "rmbPriceTxt", Child(money, "PriceLabel").AddComponent<TextMeshProUGUI>());
+            return price;
         }
 
         private static T Row<T>(Transform container) where T : Component

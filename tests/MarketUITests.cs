@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Zaltanix.IdleMarket;
+using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.IdleMarket.Events;
+using Zaltanix.IdleMarket.Model;
+using zaltanix.inapp;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.Messaging;
@@ -92,6 +95,80 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("LabelPopup"));
             Assert.Null(GameObject.Find("BinaryChoicePopup"));
             Assert.True(popups.HasPopupVisible);
+        }
+        [Fact]
+        public void TheBarTabsOpenTheShopTheResearchesAndTheMultiplierWhoseButtonsBuyUpgradeAndWatch()
+        {
+            Host.Game game = StartMarket();
+            UISystem ui = Object.FindObjectOfType<UISystem>();
+
+            Assert.True(game.Click("ShopButton"));
+            game.Wait(1f);
+            Assert.Equal("ShopMenu", ui.CurrentMenu.name);
+            Assert.True(game.Click("PurchaseButton2"));
+            game.Wait(0.5f);
+            Assert.Equal(0, DataManager.GetCount(DataID.DIAMOND));
+
+            DataManager.SetCount(DataID.DIAMOND, 5);
+            Assert.True(game.Click("ToolsButton"));
+            game.Wait(1f);
+            Assert.Equal("PremiumResearchesMenu", ui.CurrentMenu.name);
+            Assert.Contains("LevelValueLabel \"0\"", Host.Game.Show("PremiumResearchesMenu"));
+            Assert.True(game.Click("UpgradeButton1"));
+            Assert.Equal(1, DataManager.GetLevel(6002));
+            Assert.Equal(0, DataManager.GetCount(DataID.DIAMOND));
+            Assert.Contains("LevelValueLabel \"1\"", Host.Game.Show("PremiumResearchesMenu"));
+
+            Assert.True(game.Click("MultiplyButton"));
+            game.Wait(1f);
+            Assert.Equal("MultiplierMenu", ui.CurrentMenu.name);
+            Assert.Contains("DurationLabel \"+4h\"", Host.Game.Show("MultiplierMenu"));
+        }
+
+        [Fact]
+        public void TheQualitySealForRealMoneyEndsUnpaidAndGivesNothing()
+        {
+            Host.Game game = StartMarket();
+            Assert.True(game.Click("QualitySealButton"));
+            game.Wait(0.5f);
+            Assert.True(game.Click("BuyButton"));
+            game.Wait(0.5f);
+            Assert.Contains(GMGSDK.Sent, sent => sent.StartsWith("charge 3 "));
+            Assert.Equal(0, DataManager.GetCount(DataID.GOLD_DOOR));
+            Assert.Equal(0, DataManager.GetCount(DataID.DIAMOND));
+            Assert.True(game.Click("MainShopBtn"));
+            game.Wait(1f);
+            Assert.NotNull(GameObject.Find("QualitySealButton"));
+        }
+
+        [Fact]
+        public void SettingsOpensTheFAQAndThePlayersSaleOpensFromItsButtonAndEndsUnpaid()
+        {
+            Host.Game game = StartMarket();
+            UISystem ui = Object.FindObjectOfType<UISystem>();
+            Assert.True(game.Click("SettingsButton"));
+            game.Wait(0.5f);
+            Assert.True(game.Click("FaqButton"));
+            game.Wait(0.5f);
+            Assert.NotNull(GameObject.Find("FaqPopup"));
+            ui.Popups.HideCurrentPopup();
+            Assert.True(game.Click("CloseButton"));
+            game.Wait(0.5f);
+            Assert.Null(GameObject.Find("SaleButton"));
+
+            DiContainer container = ProjectContext.Instance.Container;
+            container.Resolve<MarketGameDynamicModel>("localplayer").sales["SALE_1"] = new SaleDynamicModel { id = "SALE_1", in_app = "theme_park_sale_1", end_time = int.MaxValue };
+            container.Resolve<ISalesSystem>().RefreshWarehouses();
+            game.Wait(1.5f);
+            Assert.True(game.Click("SaleButton"));
+            game.Wait(0.5f);
+            Assert.Equal("SaleMenu", ui.CurrentMenu.name);
+            Assert.Contains("+200", Host.Game.Show("SaleMenu"));
+            Assert.True(game.Click("BuyButton"));
+            game.Wait(1f);
+            Assert.NotNull(GameObject.Find("LabelPopup"));
+            Assert.Equal(0, DataManager.GetCount(DataID.DIAMOND));
+            Assert.NotNull(container.Resolve<MarketGameDynamicModel>("localplayer").GetSale("SALE_1"));
         }
     }
 }

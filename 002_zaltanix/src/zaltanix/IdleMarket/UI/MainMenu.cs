@@ -102,6 +102,7 @@ namespace Zaltanix.IdleMarket.UI
         [TabGroup("Buttons"), SerializeField, DortanorInspectorLabel("指挥官未拥有按钮")] private Buttons.MarketButton _generalManagerOffButton;
         [TabGroup("Buttons"), SerializeField, DortanorInspectorLabel("营销按钮")] private Buttons.MarketButton _managementButton;
         [TabGroup("Buttons"), SerializeField, DortanorInspectorLabel("高级大门按钮")] private Button _qualitySealButton;
+        [TabGroup("Buttons"), SerializeField] private Buttons.SaleButton _saleButton;
 
         [TabGroup("Notifications"), SerializeField]
         private Widgets.QuestInfoWidget _questInfoWidget;
@@ -188,6 +189,24 @@ namespace Zaltanix.IdleMarket.UI
             RefreshBoostersButtons();
             RefreshBoostersTimers();
             RefreshMarketingButton();
+            RefreshSaleButton();
+        }
+
+        /// <summary>
+        /// Offers the player's first sale; without one the button stays hidden.
+        /// </summary>
+        private void RefreshSaleButton()
+        {
+            _currentSaleDynamicModel = null;
+            foreach (var id in _gameDynamicModel.Sales)
+            {
+                _currentSaleDynamicModel = _gameDynamicModel.GetSale(id);
+                break;
+            }
+
+            _saleButton.gameObject.SetActive(_currentSaleDynamicModel != null);
+            if (_currentSaleDynamicModel != null)
+                _saleButton.SetSale(_currentSaleDynamicModel, _gameStaticModel.GetSaleInfo(_currentSaleDynamicModel.id));
         }
 
         #region Boosters API
@@ -439,6 +458,7 @@ namespace Zaltanix.IdleMarket.UI
             _managementButton.onClick.AddListener(OnManagementButtonClicked);
             _qualitySealButton.onClick.AddListener(OnQualitySealClick);
             _statsButton.onClick.AddListener(OnStatsButtonClick);
+            _saleButton.onClick.AddListener(OnSaleButtonClick);
 
             _busBoosterButton.onClick.AddListener(OnBusBoosterButtonClicked);
             _shopsBoosterButton.onClick.AddListener(OnShopsBoosterButtonClicked);
@@ -466,6 +486,7 @@ namespace Zaltanix.IdleMarket.UI
             _managementButton.onClick.RemoveListener(OnManagementButtonClicked);
             _qualitySealButton.onClick.RemoveListener(OnQualitySealClick);
             _statsButton.onClick.RemoveListener(OnStatsButtonClick);
+            _saleButton.onClick.RemoveListener(OnSaleButtonClick);
 
             _busBoosterButton.onClick.RemoveListener(OnBusBoosterButtonClicked);
             _shopsBoosterButton.onClick.RemoveListener(OnShopsBoosterButtonClicked);

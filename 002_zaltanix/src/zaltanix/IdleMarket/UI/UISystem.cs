@@ -45,10 +45,10 @@ namespace Zaltanix.IdleMarket.UI
         [SerializeField] private OfficeManagerMenu _officeManagerMenu;
         [SerializeField] private RestroomMenu _restroomMenu;
         [SerializeField] private SellingPointMenu _sellingPointMenu;
-        [SerializeField] private MarketMenu _shopMenu;
-        [SerializeField] private MarketMenu _premiumResearchesMenu;
-        [SerializeField] private MarketMenu _multiplierMenu;
-        [SerializeField] private MarketMenu _settingsMenu;
+        [SerializeField] private ShopMenu _shopMenu;
+        [SerializeField] private PremiumResearchesMenu _premiumResearchesMenu;
+        [SerializeField] private MultiplierMenu _multiplierMenu;
+        [SerializeField] private SettingsMenu _settingsMenu;
         [SerializeField] private MarketMenu _tokenCDKeyMenu;
 
         [Header("Parameters")]
