@@ -1,9 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zaltanix.Frameworks.MVC;
+using Zaltanix.Game;
+using zaltanix.game.ui;
 using zaltanix.corebase.user;
 using zaltanix.game;
 using zaltanix.gameeditor;
 using zaltanix.kernel;
+using zaltanix.taskmanager;
 using Zenject;
 
 namespace Host
@@ -14,6 +22,8 @@ namespace Host
     /// </summary>
     public static partial class Scenes
     {
+        public const string TemplateLevel = "Template - Level";
+
         public static GameEditorSettings gameEditorSettings;
 
         private static void AddTemplate(GameObject project, ProjectContext context)
@@ -29,6 +39,46 @@ namespace Host
             editor.settings = gameEditorSettings;
             context.Installers.Add(editor);
             Child(project, "GameEditorRegister").AddComponent<GameEditorRegister>();
+
+            kernelSettings.scenes = kernelSettings.scenes.Concat(new[] { Scene(TemplateLevel, 2, "TemplateSceneController") }).ToArray();
+            SceneManager.Register(TemplateLevel, BuildTemplateLevel);
+        }
+
+        /// <summary>
+        /// The template's own scene (KernelSettings id 2, entered from a level cell): its context
+        /// holds the template's game data and the pools of its lists; the enter tasks set the
+        /// pools up. The level menu lists its levels from the "LevelCellView" pool.
+        /// </summary>
+        private static void BuildTemplateLevel()
+        {
+            SceneContext context = new GameObject("SceneContext").AddComponent<SceneContext>();
+            GameObject installers = new GameObject("TemplateInstallers");
+            DIControllerInstaller controllers = installers.AddComponent<DIControllerInstaller>();
+            controllers.pooledByTypeController = Child(installers, "PooledByTypeController").AddComponent<PooledByTypeController>();
+            GameObject levelCells = Child(controllers.pooledByTypeController.gameObject, "LevelCells");
+            levelCells.AddComponent<GenericPooledController>();
+            levelCells.GetComponent<Zaltanix.Core.Game.Utils.Pools.ObjectPool>().prefab = LevelCellPrefab();
+            controllers.pooledByTypeController.Pools = new[] { new PoolByTypeNode { Type = nameof(LevelCellView), Pool = levelCells.GetComponent<GenericPooledController>() } };
+            context.Installers = new List<MonoInstaller> { installers.AddComponent<DIGameDataInstaller>(), controllers };
+
+            SceneController controller = new GameObject("TemplateSceneController").AddComponent<SceneController>();
+            controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
+            AddTask<zaltanix.game.TaskInitControllers>(controller.enterTasks.gameObject, true);
+
+            GameObject menu = new GameObject("LevelMenu", typeof(RectTransform));
+            menu.AddComponent<LevelMenu>().scroller = Child(menu, "Scroller").AddComponent<EnhancedUI.EnhancedScroller.EnhancedScroller>();
+        }
+
+        /// <summary>
+        /// A row of the level list with its label; a click on it calls OnCellViewClick.
+        /// </summary>
+        private static GameObject LevelCellPrefab()
+        {
+            GameObject cell = new GameObject("LevelCellView", typeof(RectTransform));
+            LevelCellView view = cell.AddComponent<LevelCellView>();
+            view.text = Child(cell, "Label").AddComponent<TextMeshProUGUI>();
+            cell.SetActive(false);
+            return cell;
         }
 
         /// <summary>

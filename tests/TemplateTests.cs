@@ -140,5 +140,32 @@ namespace Game.Tests
             game.Wait(3f);
             Assert.Equal(diamonds + 28500, DataManager.GetCount(1));
         }
+   
+        [Fact]
+        public void ALevelEntersTheTemplatesSceneWhoseModelIsTheLocalPlayersAndTheEditorOpensItsMenus()
+        {
+            Host.Game game = StartLoggedIn();
+            Kernel kernel = Object.FindObjectOfType<Kernel>();
+            // What a level cell's click does.
+            kernel.EnterScene(kernel.settings.GetSceneById(2), (LoadingScreen)null);
+            game.Wait(1f);
+
+            Assert.Equal(Host.Scenes.TemplateLevel, kernel.currentScene.sceneName);
+            DiContainer level = Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == Host.Scenes.TemplateLevel).Container;
+            Assert.Same(level.Resolve<IGameDynamicModel>("localplayer"), level.Resolve<IGameDynamicModel>());
+            var cell = (zaltanix.game.ui.LevelCellView)level.Resolve<Zaltanix.Frameworks.MVC.PooledByTypeController>().FindPool("LevelCellView").Show(new zaltanix.game.LevelData { text = "Level 3" });
+            Assert.Equal("Level 3", cell.text.text);
+
+            zaltanix.gameeditor.GameEditor editor = zaltanix.gameeditor.GameEditor.instance;
+            Assert.Same(Host.Scenes.gameEditorSettings, editor.settings);
+            // The menu bar's tab, then what the TestUI menu's button and TestUI2's back button call.
+            editor.OpenMenu("TestUI");
+            zaltanix.game.ui.TestUIGameEditorMenu.instance.DrawEditor();
+            editor.PushMenu("TestUI2");
+            zaltanix.game.ui.TestUIGameEditorMenu2.instance.DrawEditor();
+            editor.PopMenu();
+            editor.OpenMenu("CoreServer");
+            zaltanix.game.ui.CoreServerGameEditorMenu.instance.DrawEditor();
+        }
     }
 }
