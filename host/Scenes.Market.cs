@@ -67,6 +67,7 @@ namespace Host
 
             Task statics = AddTask<TaskInjectStaticModels>(enterTasks.gameObject, true);
             Task save = AddTask<TaskLoadSave>(enterTasks.gameObject, true, statics);
+            AddModelTasks(enterTasks.gameObject, statics);
             AddMarketTasks(controller, AddTask<TaskStartGame>(enterTasks.gameObject, true, save));
             AddMarketCore(systems, gameplay, market, pool, ui);
         }

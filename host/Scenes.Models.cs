@@ -32,5 +32,15 @@ namespace Host
             installers.Add(project.AddComponent<DIBuildingInstaller>());
             installers.Add(project.AddComponent<DIBuildingsEventsDispatcher>());
         }
+
+        /// <summary>
+        /// The game's enter task that fills the warehouses from the player model once the static
+        /// models are in. Not a boot task: the market plays without them, and a fresh player's
+        /// model holds only an empty MAIN_PLAYER, with no template to build it from.
+        /// </summary>
+        private static void AddModelTasks(GameObject tasks, zaltanix.taskmanager.Task statics)
+        {
+            AddTask<TaskInitWarehouses>(tasks, false, statics);
+        }
     }
 }

@@ -19,6 +19,19 @@ namespace Game.Tests
             return container;
         }
 
+        /// <summary>
+        /// The player's main character as the server's player data gives it: the fresh model only
+        /// seeds an empty MAIN_PLAYER entry.
+        /// </summary>
+        internal static CharacterDynamicModel GiveTheMainCharacter(DiContainer container)
+        {
+            CharacterDynamicModel main = container.Resolve<IGameDynamicModel>("localplayer").GetMainCharacter();
+            main.id = "MAIN_PLAYER";
+            main.templateId = "HERO";
+            main.inventories = new string[0];
+            return main;
+        }
+
         private static Item NewItem(DiContainer container, string id, int quantity)
         {
             var data = new ItemDynamicModel { id = id, templateId = "SWORD", quantity = quantity, stats_modified = new[] { "MAX_HP" }, stats_modified_values = new[] { "10" } };

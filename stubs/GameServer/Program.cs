@@ -35,6 +35,7 @@ static class GameServer
     // Codes of ErrorCodesInverse.cs.
     const int ResultOK = 1, ResultCallError = 2, UnexpectedException = 3, BadParameters = 11, SessionNotFound = 100;
     const int InAppInvalidReceipt = 803, UsedOrInvalidNick = 900, QuestsAlreadyClaimed = 1103, InBoxMessageNotFound = 1201;
+    const int ChestsInvalidInstanceId = 1813;
     const int LinkAlreadyExists = 1901, LinkDoesNotExist = 1902;
     const int FriendsInvalidUser = 1500, FriendsUserAlreadyFriend = 1502, FriendsUserAlreadyPending = 1503, FriendsUserNotPending = 1504, FriendsNotFriends = 1506;
 
@@ -45,6 +46,7 @@ static class GameServer
     static readonly List<JsonObject> chat = new List<JsonObject>();
     static int clockOffset;
     static int nextId = 1;
+    static readonly Random random = new Random();
 
     static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + clockOffset;
 
@@ -222,13 +224,17 @@ static class GameServer
                 player.Inbox.Remove(message);
                 return new JsonObject { ["id"] = messageId };
             case "gacha/spinlaunch":
-            case "sales/purchase":
+                return new JsonObject { ["prizes"] = Spin(Param(request, "spin")) };
             case "chests/startopen":
+                Chest(Param(request, "id"));
+                return new JsonObject { ["prizes"] = new JsonArray() };
             case "chests/openinstantly":
             case "chests/finishopen":
             case "chests/finishopenfree":
             case "chests/finishopeninstantly":
-                // The server keeps no gacha tables: the prize list it draws from is empty.
+                return new JsonObject { ["prizes"] = Chest(Param(request, "id"))["prizes"].DeepClone() };
+            case "sales/purchase":
+                // The server keeps no sale tables: the prize list it draws from is empty.
                 return new JsonObject { ["prizes"] = new JsonArray() };
             default:
                 // Commands whose answer the client does not read: kept in the player's log.
@@ -240,6 +246,36 @@ static class GameServer
     {
         if (!players.TryGetValue(Param(request, "id_friend"), out Player other) || other == player) throw new Failure(FriendsInvalidUser);
         return other;
+    }
+
+    static JsonObject GameData(string table) =>
+        JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Bundles", GameDataBundle + ".json")))[table]?.AsObject() ?? new JsonObject();
+
+    // The chest named by the client's id: the game data's chest of that id, or of the id before
+    // an instance suffix ("WOODEN_2" is a WOODEN chest). Its prizes are {json, value} as the client reads them.
+    static JsonObject Chest(string id)
+    {
+        var chest = GameData("chests").FirstOrDefault(c => id == c.Key || id.StartsWith(c.Key + "_")).Value;
+        if (chest == null) throw new Failure(ChestsInvalidInstanceId);
+        return chest.AsObject();
+    }
+
+    // A spin draws, for each rarity, amount_by_rarity[rarity] premium researches of that tier,
+    // one fragment each: the prize's json is the research id.
+    static JsonArray Spin(string id)
+    {
+        var spin = GameData("spins")[id];
+        if (spin == null || !(bool)spin["active"]) throw new Failure(BadParameters);
+        var researches = GameData("premiumResearches").Select(r => r.Value).ToList();
+        var prizes = new JsonArray();
+        var amounts = spin["amount_by_rarity"].AsArray();
+        for (int tier = 0; tier < amounts.Count; tier++)
+        {
+            var pool = researches.Where(r => (int)r["tier"] == tier).ToList();
+            for (int i = 0; i < (int)amounts[tier] && pool.Count > 0; i++)
+                prizes.Add(new JsonObject { ["json"] = (string)pool[random.Next(pool.Count)]["id"], ["value"] = 1 });
+        }
+        return prizes;
     }
 
     static JsonArray Ids(IEnumerable<string> ids) => new JsonArray(ids.Select(id => (JsonNode)id).ToArray());

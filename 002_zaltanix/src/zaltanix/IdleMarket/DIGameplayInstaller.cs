@@ -88,6 +88,7 @@ namespace Zaltanix.IdleMarket
             Container.Bind<CallClaimVideoGacha>();
             Container.Bind<CallMultiplyEarnings>();
             Container.Bind<CallRefreshSession>();
+            Container.Bind<zaltanix.gacha.GachaSpinSystem>().AsSingle();
             
             //Arena related
             Container.Bind<CallArenaSpinLaunch>();

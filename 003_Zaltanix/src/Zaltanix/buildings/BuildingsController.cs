@@ -831,6 +831,13 @@ namespace zaltanix.buildings
 				
 			}
 			
+			// An upgrade first stores what the building has produced so far, while it is still
+			// idle.
+			if (level > 0)
+			{
+				this.ProduceResourcesInternal(id, default(object));
+			}
+			
 			// Construction restarts the production clock, and construction time does not accrue
 			// output.
 			data.lastProductionTime = this.time;
@@ -838,11 +845,6 @@ namespace zaltanix.buildings
 			data.bIsBuilding = 1;
 			// Starting construction clears any active boost, because bIsBuilding is already set.
 			this.UpdateBoostStateInternal(id, false);
-			if (level > 0)
-			{
-				this.ProduceResourcesInternal(id, default(object));
-			}
-			
 			if (flag)
 			{
 				zaltanix.buildings.records.BuildingOperationRecord record = new zaltanix.buildings.records.BuildingOperationRecord();
@@ -950,7 +952,8 @@ namespace zaltanix.buildings
 			if (this.RequiresWorker(bstm.id))
 			{
 				// This releases a worker ahead of BuildInternal, which takes one again via
-				// UseWorker, so the worker count is balanced across the two calls.
+				// UseWorker, so the worker count is balanced across the two calls. A zero-duration
+				// level has it freed again by FinishBuildInternal, so it is taken back below.
 				this.FreeWorker(bstm.worker_required);
 			}
 			
@@ -966,6 +969,10 @@ namespace zaltanix.buildings
 			{
 				data.bIsBuilding = 0;
 				data.level++;
+			}
+			else if (this.RequiresWorker(bstm.id))
+			{
+				this.UseWorker(bstm.worker_required);
 			}
 			
 			if (flag1)
@@ -1673,7 +1680,7 @@ namespace zaltanix.buildings
 			}
 			
 			int amount = 0;
-			if (bstm.resource_production[data.level] <= 0)
+			if (bstm.resource_production[level] <= 0)
 			{
 				this.lastOperation = this.GenerateNoProductionError(id, data.templateId, this.time);
 				return 0;
@@ -1803,10 +1810,8 @@ namespace zaltanix.buildings
 				record.errorCode = zaltanix.ErrorCodes.BuildingsNone;
 				record.buildingDataId = id;
 				record.buildingTemplateId = data.templateId;
-				// This early return indexes by the unclamped data.level, unlike the rest of the
-				// method.
-				record.resources.__set(0, bstm.resource_produced[data.level]);
-				record.amounts.__set(0, bstm.resource_production[data.level]);
+				record.resources.__set(0, bstm.resource_produced[level]);
+				record.amounts.__set(0, bstm.resource_production[level]);
 				this.lastOperation = record;
 				return 0;
 			}

@@ -32,6 +32,9 @@ namespace zaltanix.game.ui
         private IGameStaticModel _gameStaticModel;
 
         [Inject]
+        private Zaltanix.Core.Game.Base.Events.BuildingsEventsDispatcher _buildingsEventsDispatcher;
+
+        [Inject]
         private UserController _userController;
 
         [Inject(Id = "localUserView")]
@@ -50,6 +53,7 @@ namespace zaltanix.game.ui
             // The building system is initialized before the dropdown and scroller are filled,
             // because the scroller immediately asks it for the cell count.
             _buildingSystem.Init();
+            _buildingsEventsDispatcher.Enable();
 
             InitializeTemplateIdsDropdown();
 

@@ -125,7 +125,7 @@ namespace Zaltanix.Core.Game.Base.Events
             }
 
             // Las verificaciones en la siguiente linea se deben a que el cliente retorna el establecimiento de edificios en paquetes no persistidos, tarda medio segundo en refrescarse. Mientras tanto ademas reporta un tiempo de construcción negativo, asi que es necesaria esta verificación.
-            if (building.IsBuilding && _buildingSystem.CalculateBuildRemainingTime(building.Id, building.Level) <= 0)
+            if (building.IsBuilding && _buildingSystem.CalculateBuildRemainingTime(building.Id, building.Level + 1) <= 0)
             {
                 _buildingSystem.FinishBuild(building.Id, true);
                 _messageBus.Notify<BuildingFinishedEvent>(new BuildingFinishedEvent { building = building });
