@@ -1,4 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using zaltanix.chests;
+using zaltanix.coreserver.calls.gachas;
+using zaltanix.coreserver.controllers;
+using zaltanix.gacha;
 using zaltanix.core.model.character;
 using zaltanix.corebase;
 using Zaltanix.Core.Game.Base.Warehouses;
@@ -103,6 +109,93 @@ namespace Game.Tests
             Assert.Equal(200, buildings.Create("MAIN_BUILDING", "MAIN_BUILDING"));
             Assert.Equal(50, user.GetResourceAmount("gold"));
             Assert.NotNull(container.Resolve<IWarehouse<zaltanix.buildings.Building>>().Find("MAIN_BUILDING"));
+        }
+
+        [Fact]
+        public void EnteringTheGameFillsTheWarehousesFromThePlayerModel()
+        {
+            Host.Game game = Boot.Start();
+            DiContainer container = ProjectContext.Instance.Container;
+            GiveTheMainCharacter(container).inventories = new[] { "bag1" };
+            var player = container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            player.SetItem("i1", new ItemDynamicModel { id = "i1", templateId = "SWORD", quantity = 1, stats_modified = new string[0], stats_modified_values = new string[0] });
+            player.SetInventory("bag1", new InventoryDynamicModel { id = "bag1", templateId = "BAG", slots = new List<Slot> { new Slot { position = 0, itemId = "i1" } } });
+            player.SetBuilding("MAIN_BUILDING", new zaltanix.buildings.BuildingDynamicModel { id = "MAIN_BUILDING", templateId = "MAIN_BUILDING" });
+
+            game.Wait(3f);
+
+            Assert.NotNull(container.Resolve<IWarehouse<zaltanix.buildings.Building>>().Find("MAIN_BUILDING"));
+            Assert.Same(container.Resolve<IWarehouse<Item>>().Find("i1"), container.Resolve<IWarehouse<Inventory>>().Find("bag1").GetItemBySlotPosition(0));
+            Assert.Single(container.Resolve<IWarehouse<Character>>().Find("MAIN_PLAYER").equipedItems);
+        }
+
+        [Fact]
+        public void ChestsOpenByTheirTimeOrByPremiumAndTheServerGivesTheirPrizes()
+        {
+            Host.Game game = Boot.Start();
+            game.Wait(3f);
+            DiContainer container = ProjectContext.Instance.Container;
+            // The controller's resources, which the chests price against, as the buildings load them.
+            var buildings = container.Resolve<zaltanix.buildings.BuildingSystem>();
+            buildings.Init();
+            var user = container.Resolve<zaltanix.corebase.user.UserController>();
+            var player = container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            DateTime now = container.Resolve<ServerTimeController>().GetServerTime();
+            var held = new ChestDynamicModel { id = "WOODEN_1", templateId = "WOODEN" };
+            player.SetPlayerChest("WOODEN_1", held);
+            ChestModel model = container.Resolve<ChestFactory>().Create();
+            model.Init(held, container.Resolve<IGameStaticModel>().GetChest("WOODEN"));
+            container.Resolve<IWarehouse<ChestModel>>().Register("WOODEN_1", model);
+            player.SetFreeChest("WOODEN_2", new ChestDynamicModel { id = "WOODEN_2", templateId = "WOODEN", isOpening = true, startOpenTime = now.AddSeconds(-60), finishOpenTime = now });
+            player.SetFreeChest("WOODEN_3", new ChestDynamicModel { id = "WOODEN_3", templateId = "WOODEN" });
+
+            var chests = container.Resolve<ChestSystem>();
+            string results = "";
+            ChestSystem.OnChestError error = code => results += code + " ";
+            ChestSystem.OnChestSuccess prizes = given => results += string.Concat(given.Select(p => p.json + p.value)) + " ";
+            Action<Action> step = call => { call(); game.Wait(0.3f); };
+            step(() => chests.FinishOpen("WOODEN_1", "WOODEN_1", prizes, error));
+            step(() => chests.StartOpen("missing", null, error));
+            step(() => chests.StartOpen("WOODEN_1", () => results += "started ", error));
+            // The server's timer for it: a minute from now.
+            held.isOpening = true;
+            held.startOpenTime = now;
+            held.finishOpenTime = now.AddSeconds(60);
+            step(() => chests.StartOpen("WOODEN_1", null, error));
+            step(() => chests.FinishOpen("WOODEN_1", "WOODEN_1", prizes, error));
+            // A minute left costs 6 gems.
+            user.AddResourceAmount("gems", 5 - user.GetResourceAmount("gems"));
+            buildings.Update();
+            step(() => chests.FinishOpenInstantly("WOODEN_1", "WOODEN_1", prizes, error));
+            user.AddResourceAmount("gems", 1);
+            buildings.Update();
+            step(() => chests.FinishOpenInstantly("WOODEN_1", "WOODEN_1", prizes, error));
+            step(() => chests.FinishOpenFree("WOODEN_2", prizes, error));
+            step(() => chests.OpenInstantly("WOODEN_3", "WOODEN_3", prizes, error));
+
+            Assert.Equal("1816 1813 started 1816 1850 1801 gold50 gold50 gold50 ", results);
+            Assert.Null(player.GetPlayerChest("WOODEN_1"));
+            Assert.Null(container.Resolve<IWarehouse<ChestModel>>().Find("WOODEN_1"));
+            Assert.Equal(0, player.GetFreeChestsCount());
+        }
+
+        [Fact]
+        public void AGachaSpinIsDrawnByTheServerFromItsRaritiesAndAnUnknownSpinAsksNothing()
+        {
+            Host.Game game = Boot.Start();
+            game.Wait(3f);
+            DiContainer market = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(context => context.gameObject.scene.name == Host.Scenes.MarketGame).Container;
+            var gacha = market.Resolve<GachaSpinSystem>();
+            GachaPrizesModel[] prizes = null;
+            int calls = 0;
+
+            gacha.LaunchSpin("BASIC", given => { prizes = given; calls++; }, code => calls++);
+            gacha.LaunchSpin("UNKNOWN", given => calls++, code => calls++);
+            game.Wait(0.3f);
+
+            Assert.Equal(1, calls);
+            Assert.Equal("RESEARCH_1", prizes.Single().json);
+            Assert.Equal(1, prizes[0].value);
         }
     }
 }
