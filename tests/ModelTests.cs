@@ -194,7 +194,7 @@ namespace Game.Tests
             game.Wait(0.3f);
 
             Assert.Equal(1, calls);
-            Assert.Equal("RESEARCH_1", prizes.Single().json);
+            Assert.Equal("QUALITY_SEAL", prizes.Single().json);
             Assert.Equal(1, prizes[0].value);
         }
     }
