@@ -66,10 +66,12 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
         public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
+        // Of several, the last found: the one of the scene loaded last, which the game's callers want.
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
-            foreach (var o in Engine.FindAll(type, includeInactive)) return o;
-            return null;
+            Object found = null;
+            foreach (var o in Engine.FindAll(type, includeInactive)) found = o;
+            return found;
         }
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
