@@ -69,6 +69,7 @@ namespace Host
             Task save = AddTask<TaskLoadSave>(enterTasks.gameObject, true, statics);
             AddMarketTasks(controller, AddTask<TaskStartGame>(enterTasks.gameObject, true, save));
             AddMarketCore(systems, gameplay, market, pool, ui);
+            AddMarketFlow(pool);
         }
 
         /// <summary>

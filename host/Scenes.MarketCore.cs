@@ -58,7 +58,7 @@ namespace Host
             Set(timer, "_label", Child(timer.gameObject, "Label").AddComponent<TextMeshProUGUI>());
             Set(market, "_timer", timer);
             MarketVisualFeedbackSystem feedback = Child(systems, "VisualFeedback").AddComponent<MarketVisualFeedbackSystem>();
-            Set(feedback, "_moneyFeedbackPrefab", Prefab("Host/MoneyFeedback", () => new GameObject("MoneyFeedback").AddComponent<MoneyFeedback>().gameObject).GetComponent<MoneyFeedback>());
+            Set(feedback, "_moneyFeedbackPrefab", Prefab("Host/MoneyFeedback", () => Blank(new GameObject("MoneyFeedback").AddComponent<MoneyFeedback>()).gameObject).GetComponent<MoneyFeedback>());
             market.VisualFeedback = feedback;
             Set(market, "_buildAnimationController", Child(systems, "BuildAnimation").AddComponent<BuildAnimationController>());
 
@@ -110,7 +110,8 @@ namespace Host
             Task statistics = AddTask<TaskCheckStatistics>(tasks, true, welcomeBack);
             AddTask<TaskEnableInactivityCheck>(tasks, true, statistics);
             controller.exitTasks = Child(controller.gameObject, "ExitTasks").AddComponent<TaskManager>();
-            AddTask<TaskDisableSelectSystem>(controller.exitTasks.gameObject, true);
+            Task disableSelect = AddTask<TaskDisableSelectSystem>(controller.exitTasks.gameObject, true);
+            AddTask<TaskUnloadScene>(controller.exitTasks.gameObject, true, disableSelect).sceneName = MarketGame;
         }
 
         private static void AddMarketUI(UISystem ui)
@@ -245,6 +246,7 @@ namespace Host
             GameObject employee = Child(root, "Employee");
             EmployeeCabin cabin = employee.AddComponent<EmployeeCabin>();
             cabin.seats = new[] { Child(employee, "Seat1").transform, Child(employee, "Seat2").transform };
+            Child(employee, "ProgressWidgetPosition");
             model.employees = new[] { employee.transform };
             model.pointCustomer = new[] { Child(root, "Customer").transform };
             model.leaveCabinPosition = Child(root, "Leave").transform;
@@ -325,7 +327,7 @@ namespace Host
         /// </summary>
         private static void BuildDecorations()
         {
-            new GameObject("CustomCarVisuals").AddComponent<CustomCarVisuals>();
+            PlaneLooks(new GameObject("CustomCarVisuals").AddComponent<CustomCarVisuals>());
             new GameObject("cameraBound1");
             new GameObject("cameraBound2");
         }

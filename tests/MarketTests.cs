@@ -42,7 +42,7 @@ namespace Game.Tests
             Assert.InRange(Market().elapsedTime - elapsed, 0.9, 1.1);
         }
 
-        [Fact(Skip = "Money comes from parked cars and from shoppers at the ticket booths: it waits for the cars and people of issue 8 in the scene.")]
+        [Fact]
         public void MoneyGrowsFromTheMarketAndTheHeaderShowsIt()
         {
             Host.Game game = StartMarket();
