@@ -129,6 +129,7 @@ namespace Host
             GameObject eventSystem = Child(ui, "EventSystem");
             ZenjectBinding binding = eventSystem.AddComponent<ZenjectBinding>();
             Set(binding, "_components", new Component[] { eventSystem.AddComponent<FilteredInputModule>() });
+            eventSystem.AddComponent<UnityEngine.EventSystems.EventSystem>();
 
             context.Installers.Add(uiInstaller);
             context.Installers.Add(sceneUIInstaller);

@@ -93,7 +93,6 @@ namespace Host
             Blank((Component)Get(tutorials, "_pointer"));
             Blank((Component)Get(tutorials, "_floatingDialog"));
             Blank((Component)Get(tutorials, "_worldPointer"));
-            new GameObject("EventSystem").AddComponent<zaltanix.input.FilteredInputModule>();
             SceneManager.Register(Decorations, BuildDecorations);
         }
 
