@@ -73,10 +73,6 @@ namespace Host
             {
                 Engine.RegisterPrefab("ThemePark/" + zone, () => ZoneVisual(zone));
             }
-            for (int level = 1; level <= 9; level++)
-            {
-                Engine.RegisterPrefab("ThemePark/parking/parking_lvl_" + level, Parking);
-            }
 
             EvolutionAnimationController evolution = Child(systems, "EvolutionAnimation").AddComponent<EvolutionAnimationController>();
             Set(evolution, "_menu", Blank(Child(evolution.gameObject, "EvolutionAnimationMenu").AddComponent<EvolutionAnimationMenu>()));
@@ -237,58 +233,6 @@ namespace Host
             queueModel.ticketPosition = Child(queue, "Ticket").transform;
             model.queues = new[] { queueModel };
             return root;
-        }
-
-        /// <summary>
-        /// The parking: one lane of slots with the paths on foot, the cars' way in and out, the
-        /// VIP points and the usage sign.
-        /// </summary>
-        private static GameObject Parking()
-        {
-            GameObject root = new GameObject("Parking");
-            ParkingVisualModel model = root.AddComponent<ParkingVisualModel>();
-            model.CarSpawnPoint = Child(root, "CarSpawn").transform;
-            model.CarSpawnPoint.position = new Vector3(-30, 0, -10);
-            model.EntryPath = new[] { Child(root, "Entry").transform };
-            model.CarDespawnPoint = Child(root, "CarDespawn").transform;
-            model.CarDespawnPoint.position = new Vector3(30, 0, -10);
-            model.ExitPath = new[] { Child(root, "Exit").transform };
-            model.VipPoint = Child(root, "VipPoint").transform;
-            model.VipClientPoint = Child(root, "VipClientPoint").transform;
-            model.UsageDisplayer = Child(root, "Usage").AddComponent<ParkingUsageDisplayer>();
-            Set(model.UsageDisplayer, "_label", Child(model.UsageDisplayer.gameObject, "Label").AddComponent<TextMeshPro>());
-            model.SecurityCameras = Child(root, "SecurityCameras");
-            model.SecurityGuards = Child(root, "SecurityGuards");
-            model.ParkingCenter = Child(root, "ParkingCenter");
-            model.OnFootExitPathContainers = new Transform[0];
-            GameObject lane = Child(root, "Lane");
-            ParkingLane parkingLane = lane.AddComponent<ParkingLane>();
-            parkingLane.InPoint = Child(lane, "In").transform;
-            parkingLane.OutPoint = Child(lane, "Out").transform;
-            parkingLane.walkInWay = WalkPath(lane, "WalkIn", new Vector3(0, 0, 0), new Vector3(0, 0, 10));
-            parkingLane.walkWay_Out = new[] { Child(lane, "WalkOut").transform };
-            for (int i = 0; i < 8; i++)
-            {
-                GameObject slot = Child(lane, "Slot" + i);
-                slot.transform.position = new Vector3(i * 3, 0, -5);
-                ParkingSlot parkingSlot = slot.AddComponent<ParkingSlot>();
-                parkingSlot.inPath = WalkPath(slot, "In", slot.transform.position, new Vector3(0, 0, 0));
-                parkingSlot.outPath = WalkPath(slot, "Out", new Vector3(0, 0, 0), slot.transform.position);
-            }
-            return root;
-        }
-
-        private static WalkPathControl WalkPath(GameObject parent, string name, params Vector3[] points)
-        {
-            GameObject path = Child(parent, name);
-            WalkPathControl control = path.AddComponent<WalkPathControl>();
-            foreach (Vector3 point in points)
-            {
-                GameObject p = Child(path, "P");
-                p.transform.position = point;
-                control.pathPointList.Add(p.transform);
-            }
-            return control;
         }
 
         private static MonoInstaller ColorLibrary(GameObject systems)
