@@ -23,6 +23,7 @@ class Player
     public HashSet<string> Friends = new HashSet<string>();
     public HashSet<string> Invited = new HashSet<string>();
     public string ClanId;
+    public int DronePrize;
 }
 
 class Clan
@@ -292,6 +293,15 @@ static class GameServer
             case "chests/finishopenfree":
             case "chests/finishopeninstantly":
                 return new JsonObject { ["prizes"] = Chest(Param(request, "id"))["prizes"].DeepClone() };
+            case "user/dronekill":
+                // The VIP airship's prize: rolled here and kept until the player claims it.
+                player.DronePrize = random.Next(5, 21);
+                return new JsonObject { ["prizeGems"] = player.DronePrize };
+            case "user/droneclaim":
+                if (player.DronePrize <= 0) throw new Failure(BadParameters);
+                var claimed = new JsonObject { ["prizeGems"] = player.DronePrize };
+                player.DronePrize = 0;
+                return claimed;
             case "sales/purchase":
                 // The server keeps no sale tables: the prize list it draws from is empty.
                 return new JsonObject { ["prizes"] = new JsonArray() };

@@ -369,15 +369,14 @@ namespace Zaltanix.IdleMarket.VIP
             }
         }
         /// <summary>
-        /// Random.Range with ints gives 0 to 99, and the "&lt;=" comparison adds one extra value. A
-        /// cashProbability of 30 yields money on 31 of 100 rolls, and 0 still yields money 1 time
-        /// in 100.
+        /// Random.Range with ints gives 0 to 99: a cashProbability of 30 yields money on 30 of 100
+        /// rolls.
         /// </summary>
         static PeopleModel.RewardType SelectRandomReward(MoneyVanStaticModel vipTemplate)
         {
             float cashProbability = vipTemplate.cashProbability;
             int chance = Random.Range(0, 100);
-            if(chance <= cashProbability)
+            if(chance < cashProbability)
             {
                 return PeopleModel.RewardType.Money;
             }

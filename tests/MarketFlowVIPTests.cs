@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.VIP;
+
+namespace Game.Tests
+{
+    public class MarketFlowVIPTests
+    {
+        [Fact]
+        public void TheVIPAirshipArrivesOnItsTimerAndAfterAClickAndTheVideoPaysTheServersGemsAndLeaves()
+        {
+            Host.Game game = Boot.Start();
+            game.Wait(3f);
+            Object.FindObjectOfType<GameplaySystem>().TutorialSystem.UnlockInput();
+            game.Wait(50f);
+            Assert.Null(Object.FindObjectOfType<VIPHelicopter>());
+            // VIP_0: the first airship after start_time (60 s), then 21 s of flight and landing.
+            game.Wait(30f);
+            VIPHelicopter airship = Object.FindObjectOfType<VIPHelicopter>();
+            Assert.True(airship.HasGemsAsReward);
+            int gems = DataManager.GetCount((int)DataType.GEMS);
+
+            Assert.True(game.Click("VIPAirship"));
+            WatchVIPVideoPopup popup = Object.FindObjectOfType<WatchVIPVideoPopup>();
+            Assert.True(popup.IsVisible);
+            Assert.True(game.Click("WatchVideoButton"));
+            game.Wait(2f);
+            Assert.Equal(gems + airship.GemsRewardAmount, DataManager.GetCount((int)DataType.GEMS));
+            Assert.False(popup.IsVisible);
+            game.Wait(12f);
+            Assert.False(airship.gameObject.activeSelf);
+        }
+    }
+}
