@@ -61,6 +61,8 @@ namespace Host
                     else Show(shown.transform, "", output);
                     break;
                 case "quit":
+                    // The player leaves the app: it goes to the background first, as on a phone.
+                    Engine.SendPause(true);
                     return false;
                 case "":
                     break;
