@@ -149,6 +149,10 @@ namespace Game.Tests
             Assert.Equal(100, data.GetBuilding("MAIN_BUILDING").build_cost_1[0]);
             Assert.True(data.GetResource("gems").premium);
             Assert.Null(data.GetResource("wood"));
+            var market = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>();
+            Assert.Equal("GeneratorController", market.GetGeneratorStaticModel("BAKERY").controller);
+            Assert.Equal(100000, market.GetMarketEvolutionFor(1).price);
+            Assert.Equal(60, market.GetBooster("BUS").min_delay);
             Assert.Matches("^U[0-9]+$", Container.Resolve<UserModel>("localplayer").id_user);
         }
 
