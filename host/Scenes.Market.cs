@@ -60,6 +60,7 @@ namespace Host
                 systems.AddComponent<Zaltanix.Game.Installers.DIQuestsSystemInstaller>(), systems.AddComponent<UDataInstaller>(),
                 systems.AddComponent<Zaltanix.Frameworks.Statistics.DIStatisticsSystemInstaller>(),
                 systems.AddComponent<zaltanix.authentication.DIAuthenticationSystemInstaller>(), ColorLibrary(systems),
+                systems.AddComponent<DIBundleInstaller>(),
             };
             TutorialInstaller tutorials = ScriptableObject.CreateInstance<TutorialInstaller>();
             Set(tutorials, "_settings", new TutorialSystem.Settings { Tutorials = new Zaltanix.IdleMarket.Tutorial.Tutorial[0] });
@@ -69,6 +70,7 @@ namespace Host
             Task save = AddTask<TaskLoadSave>(enterTasks.gameObject, true, statics);
             AddMarketTasks(controller, AddTask<TaskStartGame>(enterTasks.gameObject, true, save));
             AddMarketCore(systems, gameplay, market, pool, ui);
+            AddMarketFeatures(context, systems, gameplay, ui);
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace Host
         /// <summary>
         /// The zones of the shipped data and the pool id of each one's controller.
         /// </summary>
-        public static readonly string[] Zones = { "PARKING", "SECURITY1", "TOILET", "FERRIS_WHEEL", "BAKERY", "FRUIT" };
+        public static readonly string[] Zones = { "PARKING", "SECURITY1", "TOILET", "FERRIS_WHEEL", "BAKERY", "FRUIT", "SHOOTING_GALLERY", "SECURITY2" };
 
         /// <summary>
         /// The market's own objects in "Market - Game": the market view with its island, the

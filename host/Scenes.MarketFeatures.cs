@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Zaltanix.IdleMarket.Gacha;
+using Zaltanix.IdleMarket.Tutorial;
+using Zaltanix.IdleMarket.UI;
+using Zaltanix.IdleMarket.UI.Popups;
+using Zaltanix.IdleMarket.Utils;
+using zaltanix.ui;
+using Zenject;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// The bus event (as the FSM event TutorialSystem sends) that each tutorial waits for after
+        /// its dialog and pointer.
+        /// </summary>
+        public static readonly Dictionary<ETutorial, string> TutorialAwaits = new Dictionary<ETutorial, string>
+        {
+            { ETutorial.Basic, "Ui/Open/QuestsMenu" },
+            { ETutorial.UpgradeShop, "Product/SHOOTING_GALLERY/UPGRADED" },
+            { ETutorial.UpgradeParking, "Parking/MARKETING_UPGRADED" },
+            { ETutorial.MarketingCampaign, "Marketing/CAMPAIGN_PURCHASED" },
+            { ETutorial.UpgradeCheckout, "Employee/HIRED" },
+            { ETutorial.BuildBackery, "Shop/BUILD" },
+            { ETutorial.Evolution, "Money Van/CLAIMED" },
+            { ETutorial.FinishEvolution, "People/SPAWNED_FROM_CAR" },
+        };
+
+        public const int TutorialSteps = 2;
+
+        /// <summary>
+        /// The premium researches the gacha can give: the figure of each is a prefab under
+        /// ThemePark/Figures.
+        /// </summary>
+        public static readonly string[] Researches = { "CLIENTS_SPEED", "PROFITS_MULT" };
+
+        /// <summary>
+        /// "Market - Game"'s features: the tutorials' settings and FSMs with their dialog, the gacha
+        /// machines and reveal FSM, the quests menu, the review popup and the world camera's
+        /// movement, pan and zoom.
+        /// </summary>
+        private static void AddMarketFeatures(SceneContext context, GameObject systems, Zaltanix.IdleMarket.GameplaySystem gameplay, UISystem ui)
+        {
+            var tutorials = new List<Zaltanix.IdleMarket.Tutorial.Tutorial>();
+            foreach (ETutorial id in TutorialAwaits.Keys)
+            {
+                tutorials.Add(new Zaltanix.IdleMarket.Tutorial.Tutorial { Id = id, Steps = TutorialSteps });
+            }
+            Set(context.ScriptableObjectInstallers.Find(installer => installer is TutorialInstaller), "_settings", new TutorialSystem.Settings { Tutorials = tutorials.ToArray() });
+
+            CameraMovementController camera = WorldCamera((Camera)Get(gameplay, "_gameCamera"));
+            ui.transform.Find("WorldCamera").gameObject.SetActive(false);
+            Set(ui, "_worldCameraMovement", camera);
+            TutorialsController controller = ui.GetComponentInChildren<TutorialsController>();
+            Set(controller, "_worldCamera", camera);
+            TutorialDialog((TutorialDialog)Get(controller, "_floatingDialog"));
+            var settings = new List<TutorialsController.Setting>();
+            foreach (KeyValuePair<ETutorial, string> tutorial in TutorialAwaits)
+            {
+                PlayMakerFSM fsm = Child(controller.gameObject, tutorial.Key + " Tutorial").AddComponent<PlayMakerFSM>();
+                fsm.Fsm = TutorialFsm(tutorial.Key, tutorial.Value);
+                fsm.gameObject.SetActive(false);
+                settings.Add(new TutorialsController.Setting { Tutorial = tutorial.Key, Controller = fsm });
+            }
+            Set(controller, "_settings", settings.ToArray());
+
+            GameObject canvas = ui.transform.Find("Canvas").gameObject;
+            Set(ui, "_questsMenu", Blank(Child(canvas, "QuestsMenu").AddComponent<QuestsMenu>()));
+            PopupsSystem popups = (PopupsSystem)Get(ui, "_popups");
+            BinaryChoicePopup review = Child(popups.gameObject, "BinaryChoicePopup").AddComponent<BinaryChoicePopup>();
+            Set(review, "_acceptButton", Child(review.gameObject, "AcceptButton").AddComponent<Zaltanix.IdleMarket.UI.Buttons.MarketButton>());
+            Set(review, "CloseButton", Child(review.gameObject, "CancelButton").AddComponent<Zaltanix.IdleMarket.UI.Buttons.MarketButton>());
+            Set(popups, "_binaryChoicePopup", Blank(review));
+
+            GachaMachines(systems.GetComponentInChildren<GachaAnimationController>());
+        }
+
+        /// <summary>
+        /// The main camera looks down at the island: the tutorials move and lock it, the player pans
+        /// and pinches it inside its bounds.
+        /// </summary>
+        private static CameraMovementController WorldCamera(Camera camera)
+        {
+            camera.orthographic = true;
+            camera.orthographicSize = 18;
+            camera.transform.position = new Vector3(30, 30, -20);
+            camera.transform.rotation = Quaternion.Euler(45, 0, 0);
+            CameraInputHandler input = camera.gameObject.AddComponent<CameraInputHandler>();
+            input.BottomLeftPoint = new GameObject("CameraBottomLeft").transform;
+            input.BottomLeftPoint.position = new Vector3(0, 0, -40);
+            input.TopRightPoint = new GameObject("CameraTopRight").transform;
+            input.TopRightPoint.position = new Vector3(70, 0, 10);
+            camera.gameObject.AddComponent<CameraZoomController>();
+            return camera.gameObject.AddComponent<CameraMovementController>();
+        }
+
+        /// <summary>
+        /// The floating dialog: its button is the one the tutorials leave clickable, and its label
+        /// is localised and typed out.
+        /// </summary>
+        private static void TutorialDialog(TutorialDialog dialog)
+        {
+            Set(dialog, "_charactersPerSecond", 40);
+            foreach (string blank in new[] { "_backgroundButton", "_messageLabel", "_label" })
+            {
+                dialog.transform.Find(blank)?.gameObject.SetActive(false);
+            }
+            Set(dialog, "_backgroundButton", Child(dialog.gameObject, "TutorialBackgroundButton").AddComponent<Button>());
+            GameObject message = Child(dialog.gameObject, "Message");
+            Set(dialog, "_label", message.AddComponent<TextMeshProUGUI>());
+            Set(dialog, "_messageLabel", message.AddComponent<TextLocalize>());
+            Blank(dialog);
+        }
+
+        /// <summary>
+        /// A tutorial's FSM in its plainest form: a second for the scene to settle, a dialog, a first step with the camera moved to
+        /// the parking and a pointer over it while the input is locked, a wait for its event, then
+        /// a covered pause and the last step that unlocks the input and finishes the tutorial.
+        /// </summary>
+        private static Fsm TutorialFsm(ETutorial tutorial, string awaited)
+        {
+            Fsm fsm = new Fsm { Name = tutorial.ToString() };
+            var variables = new Dictionary<string, FsmGameObject>();
+            foreach (string name in new[] { "PARKING_CENTER", "PARKING_DISPLAYER", "GENERAL_MANAGER", "SECURITY", "MONEY_VAN", "FERRIS_WHEEL_SHOP", "SHOOTING_GALLERY_SHOP", "Car", "People" })
+            {
+                variables[name] = fsm.Variables.Add(new FsmGameObject(name));
+            }
+            fsm.AddState("Start", new Wait { time = 1f }).AddTransition(FsmEvent.FinishedName, "Intro");
+            fsm.AddState("Intro", new ShowDialog { MessageKey = "TUTORIAL_" + tutorial.ToString().ToUpper(), MessageSheet = "TUTORIAL", HideOnExit = true })
+                .AddTransition(FsmEvent.FinishedName, "Point");
+            fsm.AddState("Point",
+                new CompleteTutorialStep { Tutorial = tutorial, Step = 1 },
+                new MoveCameraOverElement { SceneObject = variables["PARKING_CENTER"], Duration = 0.5f },
+                new ShowWorldPointerOverElement { SceneElement = variables["PARKING_CENTER"], Offset = new Vector3(0, 2, 0) },
+                new LockInputToElement { ElementName = "QuestsButton" })
+                .AddTransition(FsmEvent.FinishedName, "Wait");
+            fsm.AddState("Wait").AddTransition(awaited, "Cover");
+            fsm.AddState("Cover", new HideWorldPointer(), new PauseSystems(), new ShowBlackCover { Duration = 0.3f })
+                .AddTransition(FsmEvent.FinishedName, "Outro");
+            fsm.AddState("Outro",
+                new HideBlackCover { Duration = 0.3f },
+                new ResumeSystems(),
+                new UnlockInput(),
+                new CompleteTutorialStep { Tutorial = tutorial, Step = TutorialSteps },
+                new FinishTutorial { Tutorial = tutorial });
+            return fsm;
+        }
+
+        /// <summary>
+        /// The gacha reveal: the machines and figures as blank prefabs, one base, ball and particle
+        /// per tier, and the FSM that shows each prize (with its money when the research is at its
+        /// max), waits for a tap and goes on to the next one.
+        /// </summary>
+        private static void GachaMachines(GachaAnimationController gacha)
+        {
+            foreach (string machine in new[] { "gacha_machine", "gacha_machine_vip", "gacha_machine_legendary" })
+            {
+                Engine.RegisterPrefab("ThemePark/Machines/" + machine, () => new GameObject(machine));
+            }
+            foreach (string research in Researches)
+            {
+                Engine.RegisterPrefab("ThemePark/Figures/" + research.ToLower(), () => new GameObject("figure_" + research.ToLower()));
+            }
+            var particles = new List<ParticleSystem>();
+            var meshes = new List<Mesh>();
+            for (int tier = 0; tier < 3; tier++)
+            {
+                particles.Add(Child(gacha.gameObject, "Particles" + tier).AddComponent<ParticleSystem>());
+                meshes.Add(new Mesh { name = "tier" + tier });
+            }
+            Set(gacha, "_particlesByTier", particles.ToArray());
+            Set(gacha, "_baseMeshByTier", meshes.ToArray());
+            Set(gacha, "_ballMeshByTier", meshes.ToArray());
+
+            Fsm fsm = new Fsm { Name = "Gacha" };
+            FsmInt prize = fsm.Variables.Add(new FsmInt("PrizeIndex"));
+            fsm.AddState("Reveal", new ShowPrize { index = prize }, new ShowPrizeMenu { index = prize, duration = 0.2f, waitForAnimation = true })
+                .AddTransition(FsmEvent.FinishedName, "Money?");
+            fsm.AddState("Money?", new HasMoneyFromTokens()).AddTransition("Yes", "Money").AddTransition("No", "Wait");
+            fsm.AddState("Money", new ShowMoneyData { duration = 0.2f, waitForAnimation = true }).AddTransition(FsmEvent.FinishedName, "Wait");
+            fsm.AddState("Wait").AddTransition("Tap", "Hide");
+            fsm.AddState("Hide", new HidePrize(), new HidePrizeMenu { duration = 0.2f, waitForAnimation = true }, new IntAdd { intVariable = prize, add = 1 })
+                .AddTransition(FsmEvent.FinishedName, "Next?");
+            fsm.AddState("Next?", new HasPrize { index = prize }).AddTransition("Yes", "Reveal").AddTransition("No", "Finish");
+            fsm.AddState("Finish", new FinishGachaLastPrizeAnimation(), new FinishGachaAnimation());
+            PlayMakerFSM playMaker = (PlayMakerFSM)Get(gacha, "_playMaker");
+            playMaker.Fsm = fsm;
+            playMaker.gameObject.SetActive(false);
+        }
+    }
+}
