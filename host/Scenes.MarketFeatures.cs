@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Zaltanix.IdleMarket.Gacha;
 using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.UI;
-using Zaltanix.IdleMarket.UI.Popups;
 using Zaltanix.IdleMarket.Utils;
 using zaltanix.ui;
 using Zenject;
@@ -42,8 +41,7 @@ namespace Host
 
         /// <summary>
         /// "Market - Game"'s features: the tutorials' settings and FSMs with their dialog, the gacha
-        /// machines and reveal FSM, the quests menu, the review popup and the world camera's
-        /// movement, pan and zoom.
+        /// machines and reveal FSM, and the world camera's movement, pan and zoom.
         /// </summary>
         private static void AddMarketFeatures(SceneContext context, GameObject systems, Zaltanix.IdleMarket.GameplaySystem gameplay, UISystem ui)
         {
@@ -69,14 +67,6 @@ namespace Host
                 settings.Add(new TutorialsController.Setting { Tutorial = tutorial.Key, Controller = fsm });
             }
             Set(controller, "_settings", settings.ToArray());
-
-            GameObject canvas = ui.transform.Find("Canvas").gameObject;
-            Set(ui, "_questsMenu", Blank(Child(canvas, "QuestsMenu").AddComponent<QuestsMenu>()));
-            PopupsSystem popups = (PopupsSystem)Get(ui, "_popups");
-            BinaryChoicePopup review = Child(popups.gameObject, "BinaryChoicePopup").AddComponent<BinaryChoicePopup>();
-            Set(review, "_acceptButton", Child(review.gameObject, "AcceptButton").AddComponent<Zaltanix.IdleMarket.UI.Buttons.MarketButton>());
-            Set(review, "CloseButton", Child(review.gameObject, "CancelButton").AddComponent<Zaltanix.IdleMarket.UI.Buttons.MarketButton>());
-            Set(popups, "_binaryChoicePopup", Blank(review));
 
             GachaMachines(systems.GetComponentInChildren<GachaAnimationController>());
         }
