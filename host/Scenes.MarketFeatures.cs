@@ -69,6 +69,8 @@ namespace Host
             Set(controller, "_settings", settings.ToArray());
 
             GachaMachines(systems.GetComponentInChildren<GachaAnimationController>());
+            MoneyFeedback money = (MoneyFeedback)Get(gameplay.GetComponentInChildren<Zaltanix.IdleMarket.Market.MarketVisualFeedbackSystem>() ?? systems.GetComponentInChildren<Zaltanix.IdleMarket.Market.MarketVisualFeedbackSystem>(), "_moneyFeedbackPrefab");
+            Set(money, "_label", Child(money.gameObject, "Label").AddComponent<TextMeshPro>());
         }
 
         /// <summary>

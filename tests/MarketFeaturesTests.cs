@@ -150,5 +150,138 @@ namespace Game.Tests
             game.Click("TutorialBackgroundButton");
             Assert.True(WaitFor(game, () => !dialog.IsVisible && PlayerPrefs.GetInt("Basic") == 1));
         }
+
+        private static DiContainer Container => (DiContainer)Scenes.Get(Object.FindObjectOfType<GameplaySystem>(), "_container");
+
+        private static GameplaySystem StartWithoutTutorial(out Host.Game game)
+        {
+            game = StartMarket();
+            GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
+            gameplay.TutorialSystem.UnlockInput();
+            gameplay.TutorialSystem.FinishTutorial(ETutorial.Basic);
+            return gameplay;
+        }
+
+        [Fact]
+        public void TheGachaRevealShowsThePrizeOnTheMachineAndTheSpareTokensOfAResearchAtItsMaxBecomeMoney()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            dynamicModel.premiumResearches["CLIENTS_SPEED"] = new Zaltanix.IdleMarket.PremiumResearch.PremiumResearchDynamicModel { templateId = "CLIENTS_SPEED", level = 3 };
+            gameplay.MarketSystem.researchesBackup.TakeSnapshot();
+            double money = gameplay.GetMarketModel().money;
+            double perMinute = gameplay.GetMarketModel().TotalProductionPerMinute;
+            var gacha = Object.FindObjectOfType<Zaltanix.IdleMarket.Gacha.GachaAnimationController>();
+            Transform figures = (Transform)Scenes.Get(gacha, "_figureContainer");
+
+            gameplay.ShowGachaOpeningAnimation(new[] { new zaltanix.coreserver.calls.gachas.GachaPrizesModel { json = "CLIENTS_SPEED", value = 12 } }, Zaltanix.IdleMarket.Gacha.EGachaMachine.Premium);
+            Assert.True(gameplay.IsGachaAnimationActive);
+            Assert.True(WaitFor(game, () => figures.childCount == 1 && figures.GetChild(0).name.StartsWith("figure_clients_speed")));
+            Assert.Equal("gacha_machine_vip", ((Transform)Scenes.Get(gacha, "_machineContainer")).GetChild(0).name.Replace("(Clone)", ""));
+            Assert.Equal(money + 12 * perMinute * 1.5, gameplay.GetMarketModel().money, 3);
+        }
+
+        [Fact]
+        public void ResearchLevelsBecomeTheMarketsMultipliersAndTheBackupAndTheDescriptionReadThem()
+        {
+            StartWithoutTutorial(out Host.Game game);
+            DataManager.SetLevel(6001, 3);
+            DataManager.SetLevel(6002, 2);
+            Container.Resolve<Zaltanix.IdleMarket.PremiumResearch.PremiumResearchController>().RefreshAll();
+            var runtime = Container.Resolve<Zaltanix.IdleMarket.PremiumResearch.PremiumResearchRuntimeModel>();
+            Assert.Equal(1.3f, runtime.peopleSpeedMultiplier, 3);
+            Assert.Equal(1.5, runtime.profitsMultiplier, 3);
+
+            var statics = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>();
+            Assert.Equal("Customers walk 30% faster", statics.GetResearch("CLIENTS_SPEED").GetDescriptionBonus(3));
+
+            var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            var backup = Container.Resolve<Zaltanix.IdleMarket.PremiumResearch.PremiumResearchesBackup>();
+            dynamicModel.premiumResearches["CLIENTS_SPEED"] = new Zaltanix.IdleMarket.PremiumResearch.PremiumResearchDynamicModel { templateId = "CLIENTS_SPEED", level = 2, tokens = 4 };
+            backup.TakeSnapshot();
+            dynamicModel.premiumResearches["CLIENTS_SPEED"].level = 3;
+            Assert.Equal(2, backup.Get("CLIENTS_SPEED").level);
+            Assert.Null(backup.Get("PROFITS_MULT"));
+        }
+
+        [Fact]
+        public void TheReviewPromptAsksAtMostThreeTimesAndYesOpensTheStorePage()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            ReviewSystem review = Container.Resolve<ReviewSystem>();
+            review.AskForReview();
+            Assert.True(WaitFor(game, () => gameplay.UiSystem.HasPopupVisible));
+            Assert.Equal(1, review.AskCount);
+
+            PopupsSystem popups = gameplay.UiSystem.Popups;
+            ((UnityEngine.UI.Button)Scenes.Get(Scenes.Get(popups, "_binaryChoicePopup"), "_acceptButton")).onClick.Invoke();
+            Assert.Contains("jumpToGP", GMGSDK.Sent);
+            Assert.True(review.HasReviewed);
+
+            PlayerPrefs.SetInt("REVIEW_HAS_REVIEWED", 0);
+            PlayerPrefs.SetInt("REVIEW_ASK_COUNT", 3);
+            bool finished = false;
+            review.AskForReview(() => finished = true);
+            Assert.True(finished);
+            Assert.Equal(3, review.AskCount);
+        }
+
+        [Fact]
+        public void SwipesPanTheCameraInsideItsBoundsOnlyWhenUnlockedAndPinchesZoomBetweenItsLimits()
+        {
+            Host.Game game = StartMarket();
+            CameraInputHandler input = Object.FindObjectOfType<CameraInputHandler>();
+            Camera camera = input.GetComponent<Camera>();
+            Vector3 start = input.transform.position;
+            System.Action<HedgehogTeam.EasyTouch.EvtType, float> raise = (type, x) => HedgehogTeam.EasyTouch.EasyTouch.Raise(type, new HedgehogTeam.EasyTouch.Gesture { position = new Vector2(x, 0), deltaPinch = x });
+            Assert.True(WaitFor(game, () => Tutorials.Controller.IsCameraLocked));
+            raise(HedgehogTeam.EasyTouch.EvtType.On_SwipeStart, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Swipe, -100000);
+            Assert.Equal(start.x, input.transform.position.x);
+
+            Tutorials.UnlockInput();
+            raise(HedgehogTeam.EasyTouch.EvtType.On_SwipeStart, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Swipe, -100000);
+            Assert.Equal(70, input.transform.position.x);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_SwipeEnd, -100000);
+            game.Wait(1f);
+            Assert.Equal(70, input.transform.position.x);
+            Assert.Equal(start.y, input.transform.position.y);
+
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Pinch, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_PinchIn, 1e7f);
+            Assert.Equal(36, camera.orthographicSize);
+            game.Wait(0.5f);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Pinch, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_PinchOut, 1e7f);
+            Assert.Equal(9, camera.orthographicSize);
+        }
+
+        [Fact]
+        public void MoneyFeedbackShowsTheAmountAClickDetectorHonoursTheInputFilterAndTheTimerShowsTheElapsedTime()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            gameplay.MarketSystem.VisualFeedback.ShowMoneyFeedback(1500, Vector3.zero, 3);
+            game.Wait(0.1f);
+            Assert.Contains("1.5", Object.FindObjectOfType<MoneyFeedback>().GetComponentInChildren<TextMeshPro>().text);
+
+            int clicks = 0;
+            ClickDetector detector = new GameObject("Helicopter").AddComponent<ClickDetector>();
+            detector.OnClicked = new UnityEngine.UI.Button.ButtonClickedEvent();
+            detector.OnClicked.AddListener(() => clicks++);
+            Container.Inject(detector);
+            FilteredInputModule filter = Container.Resolve<FilteredInputModule>();
+            filter.clickableObject = "Other";
+            game.Click("Helicopter");
+            filter.clickableObject = "Helicopter";
+            game.Click("Helicopter");
+            Assert.Equal(filter.isFilterEnabled ? 1 : 2, clicks);
+
+            gameplay.GetMarketModel().elapsedTime = 2 * 86400 + 3 * 3600;
+            Timer timer = (Timer)Scenes.Get(gameplay.MarketSystem, "_timer");
+            timer.Show(gameplay.GetMarketModel());
+            timer.Refresh();
+            Assert.Equal("2d 3h", ((TextMeshProUGUI)Scenes.Get(timer, "_label")).text);
+        }
     }
 }
