@@ -283,5 +283,28 @@ namespace Game.Tests
             timer.Refresh();
             Assert.Equal("2d 3h", ((TextMeshProUGUI)Scenes.Get(timer, "_label")).text);
         }
+
+        [Fact]
+        public void ThreeActiveQuestsComeFromThePlayersQuestsAndTheirProgressFromTheMarketsStatistics()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            foreach (string template in new[] { "SERVE_CUSTOMERS", "REACH_MONEY", "BUILD_BAKERY", "COLLECT_TRUCKS" })
+            {
+                dynamicModel.SetQuest("q_" + template, new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_" + template, template_id = template, progress = new float[1], visual_progress = new string[1] });
+            }
+            gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 40);
+            var quests = Container.Resolve<Zaltanix.IdleMarket.Quests.QuestController>();
+            quests.RefreshActiveQuests();
+            Assert.Equal(new[] { "q_SERVE_CUSTOMERS", "q_REACH_MONEY", "q_BUILD_BAKERY" }, System.Array.ConvertAll(quests.ActiveQuests, q => q.currentQuestId));
+            Assert.Equal(50, quests.ActiveQuests[0].objective);
+
+            gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 45);
+            quests.RefreshActiveQuestsProgress();
+            Assert.Equal(0.5, quests.ActiveQuests[0].progress, 3);
+            Assert.False(quests.IsQuestCompleted(quests.FindQuest("q_SERVE_CUSTOMERS")));
+            gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 50);
+            Assert.True(quests.IsQuestCompleted(quests.FindQuest("q_SERVE_CUSTOMERS")));
+        }
     }
 }
