@@ -58,7 +58,7 @@ namespace Host
             Set(timer, "_label", Child(timer.gameObject, "Label").AddComponent<TextMeshProUGUI>());
             Set(market, "_timer", timer);
             MarketVisualFeedbackSystem feedback = Child(systems, "VisualFeedback").AddComponent<MarketVisualFeedbackSystem>();
-            Set(feedback, "_moneyFeedbackPrefab", Prefab("Host/MoneyFeedback", () => new GameObject("MoneyFeedback").AddComponent<MoneyFeedback>().gameObject).GetComponent<MoneyFeedback>());
+            Set(feedback, "_moneyFeedbackPrefab", Prefab("Host/MoneyFeedback", () => Blank(new GameObject("MoneyFeedback").AddComponent<MoneyFeedback>()).gameObject).GetComponent<MoneyFeedback>());
             market.VisualFeedback = feedback;
             Set(market, "_buildAnimationController", Child(systems, "BuildAnimation").AddComponent<BuildAnimationController>());
 
@@ -72,10 +72,6 @@ namespace Host
             foreach (string zone in Zones)
             {
                 Engine.RegisterPrefab("ThemePark/" + zone, () => ZoneVisual(zone));
-            }
-            for (int level = 1; level <= 9; level++)
-            {
-                Engine.RegisterPrefab("ThemePark/parking/parking_lvl_" + level, Parking);
             }
 
             EvolutionAnimationController evolution = Child(systems, "EvolutionAnimation").AddComponent<EvolutionAnimationController>();
@@ -93,7 +89,6 @@ namespace Host
             Blank((Component)Get(tutorials, "_pointer"));
             Blank((Component)Get(tutorials, "_floatingDialog"));
             Blank((Component)Get(tutorials, "_worldPointer"));
-            new GameObject("EventSystem").AddComponent<zaltanix.input.FilteredInputModule>();
             SceneManager.Register(Decorations, BuildDecorations);
         }
 
@@ -110,7 +105,8 @@ namespace Host
             Task statistics = AddTask<TaskCheckStatistics>(tasks, true, welcomeBack);
             AddTask<TaskEnableInactivityCheck>(tasks, true, statistics);
             controller.exitTasks = Child(controller.gameObject, "ExitTasks").AddComponent<TaskManager>();
-            AddTask<TaskDisableSelectSystem>(controller.exitTasks.gameObject, true);
+            Task disableSelect = AddTask<TaskDisableSelectSystem>(controller.exitTasks.gameObject, true);
+            AddTask<TaskUnloadScene>(controller.exitTasks.gameObject, true, disableSelect).sceneName = MarketGame;
         }
 
         /// <summary>
@@ -223,6 +219,7 @@ namespace Host
             GameObject employee = Child(root, "Employee");
             EmployeeCabin cabin = employee.AddComponent<EmployeeCabin>();
             cabin.seats = new[] { Child(employee, "Seat1").transform, Child(employee, "Seat2").transform };
+            Child(employee, "ProgressWidgetPosition");
             model.employees = new[] { employee.transform };
             model.pointCustomer = new[] { Child(root, "Customer").transform };
             model.leaveCabinPosition = Child(root, "Leave").transform;
@@ -238,58 +235,6 @@ namespace Host
             return root;
         }
 
-        /// <summary>
-        /// The parking: one lane of slots with the paths on foot, the cars' way in and out, the
-        /// VIP points and the usage sign.
-        /// </summary>
-        private static GameObject Parking()
-        {
-            GameObject root = new GameObject("Parking");
-            ParkingVisualModel model = root.AddComponent<ParkingVisualModel>();
-            model.CarSpawnPoint = Child(root, "CarSpawn").transform;
-            model.CarSpawnPoint.position = new Vector3(-30, 0, -10);
-            model.EntryPath = new[] { Child(root, "Entry").transform };
-            model.CarDespawnPoint = Child(root, "CarDespawn").transform;
-            model.CarDespawnPoint.position = new Vector3(30, 0, -10);
-            model.ExitPath = new[] { Child(root, "Exit").transform };
-            model.VipPoint = Child(root, "VipPoint").transform;
-            model.VipClientPoint = Child(root, "VipClientPoint").transform;
-            model.UsageDisplayer = Child(root, "Usage").AddComponent<ParkingUsageDisplayer>();
-            Set(model.UsageDisplayer, "_label", Child(model.UsageDisplayer.gameObject, "Label").AddComponent<TextMeshPro>());
-            model.SecurityCameras = Child(root, "SecurityCameras");
-            model.SecurityGuards = Child(root, "SecurityGuards");
-            model.ParkingCenter = Child(root, "ParkingCenter");
-            model.OnFootExitPathContainers = new Transform[0];
-            GameObject lane = Child(root, "Lane");
-            ParkingLane parkingLane = lane.AddComponent<ParkingLane>();
-            parkingLane.InPoint = Child(lane, "In").transform;
-            parkingLane.OutPoint = Child(lane, "Out").transform;
-            parkingLane.walkInWay = WalkPath(lane, "WalkIn", new Vector3(0, 0, 0), new Vector3(0, 0, 10));
-            parkingLane.walkWay_Out = new[] { Child(lane, "WalkOut").transform };
-            for (int i = 0; i < 8; i++)
-            {
-                GameObject slot = Child(lane, "Slot" + i);
-                slot.transform.position = new Vector3(i * 3, 0, -5);
-                ParkingSlot parkingSlot = slot.AddComponent<ParkingSlot>();
-                parkingSlot.inPath = WalkPath(slot, "In", slot.transform.position, new Vector3(0, 0, 0));
-                parkingSlot.outPath = WalkPath(slot, "Out", new Vector3(0, 0, 0), slot.transform.position);
-            }
-            return root;
-        }
-
-        private static WalkPathControl WalkPath(GameObject parent, string name, params Vector3[] points)
-        {
-            GameObject path = Child(parent, name);
-            WalkPathControl control = path.AddComponent<WalkPathControl>();
-            foreach (Vector3 point in points)
-            {
-                GameObject p = Child(path, "P");
-                p.transform.position = point;
-                control.pathPointList.Add(p.transform);
-            }
-            return control;
-        }
-
         private static MonoInstaller ColorLibrary(GameObject systems)
         {
             Zaltanix.Game.Installers.DIColorLibraryInstaller installer = systems.AddComponent<Zaltanix.Game.Installers.DIColorLibraryInstaller>();
@@ -303,7 +248,7 @@ namespace Host
         /// </summary>
         private static void BuildDecorations()
         {
-            new GameObject("CustomCarVisuals").AddComponent<CustomCarVisuals>();
+            PlaneLooks(new GameObject("CustomCarVisuals").AddComponent<CustomCarVisuals>());
             new GameObject("cameraBound1");
             new GameObject("cameraBound2");
         }

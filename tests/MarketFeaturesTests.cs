@@ -263,7 +263,7 @@ namespace Game.Tests
             GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
             gameplay.MarketSystem.VisualFeedback.ShowMoneyFeedback(1500, Vector3.zero, 3);
             game.Wait(0.1f);
-            Assert.Contains("1.5", Object.FindObjectOfType<MoneyFeedback>().GetComponentInChildren<TextMeshPro>().text);
+            Assert.Contains("1.5", ((TextMeshPro)Scenes.Get(Object.FindObjectOfType<MoneyFeedback>(), "_label")).text);
 
             int clicks = 0;
             ClickDetector detector = new GameObject("Helicopter").AddComponent<ClickDetector>();
