@@ -1,0 +1,310 @@
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using zaltanix.input;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Tutorial;
+using Zaltanix.IdleMarket.UI;
+using Zaltanix.IdleMarket.Utils;
+using Zaltanix.Kernel;
+using Zaltanix.Server.Engine.Events;
+using Zenject;
+using Host;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The market's features inside "Market - Game": tutorials, the gacha reveal, quests, premium
+    /// research, the review prompt, the camera and the feedback helpers.
+    /// </summary>
+    public class MarketFeaturesTests
+    {
+        private static Host.Game StartMarket(List<string> replies = null)
+        {
+            Host.Game game = Boot.Start();
+            if (replies != null)
+            {
+                ProjectContext.Instance.Container.Resolve<IMessageBusGlobalSubscriber>().SubscribeToGlobalBus<CallSuccessEvent>(e => replies.Add(((CallSuccessEvent)e).Reply));
+            }
+            Assert.True(WaitFor(game, () => Object.FindObjectOfType<GameplaySystem>()?.IsRunning == true));
+            return game;
+        }
+
+        private static bool WaitFor(Host.Game game, System.Func<bool> condition, float seconds = 10)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && clock.Elapsed.TotalSeconds < seconds)
+            {
+                game.Wait(0.05f);
+                System.Threading.Thread.Sleep(2);
+            }
+            return condition();
+        }
+
+        private static T Resolve<T>()
+        {
+            return Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
+        }
+
+        private static TutorialSystem Tutorials => Object.FindObjectOfType<GameplaySystem>().TutorialSystem;
+
+        [Fact]
+        public void ANewMarketStartsTheBasicTutorialKeepsEachStepAndSendsTheLastToTheServer()
+        {
+            var replies = new List<string>();
+            Host.Game game = StartMarket(replies);
+            TutorialSystem tutorials = Tutorials;
+
+            Assert.Equal(ETutorial.Basic, tutorials.Controller.CurrentTutorial);
+            Assert.True(tutorials.IsAnyTutorialRunning);
+            Assert.False(tutorials.ShouldStartTutorial(ETutorial.UpgradeParking));
+
+            tutorials.CompleteStep(ETutorial.Basic, 1);
+            Assert.Equal(1, PlayerPrefs.GetInt("Basic"));
+            game.Wait(0.5f);
+            Assert.DoesNotContain(replies, r => r.Contains("\"chapter\":\"Basic\""));
+
+            tutorials.FinishTutorial(ETutorial.Basic);
+            Assert.True(WaitFor(game, () => replies.Exists(r => r.Contains("\"chapter\":\"Basic\"") && r.Contains("\"level\":2"))));
+            Assert.False(tutorials.IsAnyTutorialRunning);
+            Assert.True(tutorials.ShouldStartTutorial(ETutorial.UpgradeShop));
+            Assert.False(tutorials.ShouldStartTutorial(ETutorial.UpgradeParking));
+        }
+
+        [Fact]
+        public void TheTutorialsFsmRunsItsDialogPointerCameraAndInputLocksAndPauseToItsEndThenUnlocksTheInput()
+        {
+            Host.Game game = StartMarket();
+            GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
+            TutorialsController controller = Tutorials.Controller;
+            FilteredInputModule input = Tutorials.Input;
+            PlayMakerFSM fsm = controller.CurrentController;
+            Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Intro"));
+            Assert.Equal("TutorialBackgroundButton", input.clickableObject);
+
+            Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Wait"));
+            Assert.Equal("QuestsButton", input.clickableObject);
+            Assert.True(controller.IsCameraLocked);
+            Vector3 parking = fsm.FsmVariables.GetFsmGameObject("PARKING_CENTER").Value.transform.position;
+            Vector3 focus = Object.FindObjectOfType<CameraInputHandler>().CalculateGroundPoint();
+            Assert.InRange(Vector3.Distance(new Vector3(parking.x, 0, parking.z), focus), 0, 0.01f);
+
+            gameplay.UiSystem.ShowQuestMenu();
+            Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Cover"));
+            Assert.False(gameplay.IsRunning);
+            Assert.True(WaitFor(game, () => !controller.IsPlayingAnyTutorial));
+            Assert.True(gameplay.IsRunning);
+            Assert.Null(input.clickableObject);
+            Assert.False(controller.IsCameraLocked);
+            Assert.True(Tutorials.IsCompleted(ETutorial.Basic));
+        }
+
+        [Fact]
+        public void BusEventsReachTheRunningTutorialsFsmAndMoneyPastTheEvolutionPriceStartsTheEvolutionTutorial()
+        {
+            Host.Game game = StartMarket();
+            TutorialSystem tutorials = Tutorials;
+            MarketSystem market = Object.FindObjectOfType<MarketSystem>();
+            market.GetModel().money = 5000;
+            tutorials.FinishTutorial(ETutorial.Basic);
+            var triggers = new (ETutorial, System.Action)[]
+            {
+                (ETutorial.UpgradeShop, () => market.LevelUpGenerator("SHOOTING_GALLERY")),
+                (ETutorial.UpgradeParking, () => market.LevelUpGenerator("PARKING")),
+                (ETutorial.MarketingCampaign, () => Object.FindObjectOfType<GameplaySystem>().MarketingSystem.StartMarketingCampaign(Zaltanix.IdleMarket.Marketing.MarketingStaticModel.MarketingType.NEWSPAPER)),
+                (ETutorial.UpgradeCheckout, () => market.LevelUpGenerator("SECURITY2")),
+            };
+            foreach ((ETutorial tutorial, System.Action trigger) in triggers)
+            {
+                tutorials.StartTutorial(tutorial);
+                Assert.True(WaitFor(game, () => tutorials.Controller.CurrentController?.ActiveStateName == "Wait"), tutorial.ToString());
+                trigger();
+                Assert.True(WaitFor(game, () => !tutorials.IsAnyTutorialRunning), tutorial.ToString());
+                Assert.True(tutorials.IsCompleted(tutorial));
+            }
+            Assert.True(tutorials.IsCompleted(ETutorial.BuildBackery));
+
+            market.AddMoneyAmount(1);
+            Assert.False(tutorials.IsAnyTutorialRunning);
+            market.AddMoneyAmount(100000);
+            Assert.Equal(ETutorial.Evolution, tutorials.Controller.CurrentTutorial);
+        }
+
+        [Fact]
+        public void TheTutorialDialogTypesItsTextAndTheFirstClickCompletesItAndTheNextDismissesIt()
+        {
+            Host.Game game = Boot.Start();
+            TutorialDialog dialog = null;
+            Assert.True(WaitFor(game, () => (dialog = Object.FindObjectOfType<TutorialDialog>()) != null && dialog.IsVisible));
+            TextMeshProUGUI label = GameObject.Find("Message").GetComponent<TextMeshProUGUI>();
+            Assert.Equal("Welcome! Your customers park here.", label.text);
+            Assert.InRange(label.maxVisibleCharacters, 0, label.text.Length - 1);
+
+            game.Click("TutorialBackgroundButton");
+            Assert.Equal(label.text.Length, label.maxVisibleCharacters);
+            Assert.Equal("Intro", Tutorials.Controller.CurrentController.ActiveStateName);
+
+            game.Click("TutorialBackgroundButton");
+            Assert.True(WaitFor(game, () => !dialog.IsVisible && PlayerPrefs.GetInt("Basic") == 1));
+        }
+
+        private static DiContainer Container => (DiContainer)Scenes.Get(Object.FindObjectOfType<GameplaySystem>(), "_container");
+
+        private static GameplaySystem StartWithoutTutorial(out Host.Game game)
+        {
+            game = StartMarket();
+            GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
+            gameplay.TutorialSystem.UnlockInput();
+            gameplay.TutorialSystem.FinishTutorial(ETutorial.Basic);
+            return gameplay;
+        }
+
+        [Fact]
+        public void TheGachaRevealShowsThePrizeOnTheMachineAndTheSpareTokensOfAResearchAtItsMaxBecomeMoney()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            dynamicModel.premiumResearches["CLIENTS_SPEED"] = new Zaltanix.IdleMarket.PremiumResearch.PremiumResearchDynamicModel { templateId = "CLIENTS_SPEED", level = 3 };
+            gameplay.MarketSystem.researchesBackup.TakeSnapshot();
+            double money = gameplay.GetMarketModel().money;
+            double perMinute = gameplay.GetMarketModel().TotalProductionPerMinute;
+            var gacha = Object.FindObjectOfType<Zaltanix.IdleMarket.Gacha.GachaAnimationController>();
+            Transform figures = (Transform)Scenes.Get(gacha, "_figureContainer");
+
+            gameplay.ShowGachaOpeningAnimation(new[] { new zaltanix.coreserver.calls.gachas.GachaPrizesModel { json = "CLIENTS_SPEED", value = 12 } }, Zaltanix.IdleMarket.Gacha.EGachaMachine.Premium);
+            Assert.True(gameplay.IsGachaAnimationActive);
+            Assert.True(WaitFor(game, () => figures.childCount == 1 && figures.GetChild(0).name.StartsWith("figure_clients_speed")));
+            Assert.Equal("gacha_machine_vip", ((Transform)Scenes.Get(gacha, "_machineContainer")).GetChild(0).name.Replace("(Clone)", ""));
+            Assert.Equal(money + 12 * perMinute * 1.5, gameplay.GetMarketModel().money, 3);
+        }
+
+        [Fact]
+        public void ResearchLevelsBecomeTheMarketsMultipliersAndTheBackupAndTheDescriptionReadThem()
+        {
+            StartWithoutTutorial(out Host.Game game);
+            DataManager.SetLevel(6001, 3);
+            DataManager.SetLevel(6002, 2);
+            Container.Resolve<Zaltanix.IdleMarket.PremiumResearch.PremiumResearchController>().RefreshAll();
+            var runtime = Container.Resolve<Zaltanix.IdleMarket.PremiumResearch.PremiumResearchRuntimeModel>();
+            Assert.Equal(1.3f, runtime.peopleSpeedMultiplier, 3);
+            Assert.Equal(1.5, runtime.profitsMultiplier, 3);
+
+            var statics = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>();
+            Assert.Equal("Customers walk 30% faster", statics.GetResearch("CLIENTS_SPEED").GetDescriptionBonus(3));
+
+            var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            var backup = Container.Resolve<Zaltanix.IdleMarket.PremiumResearch.PremiumResearchesBackup>();
+            dynamicModel.premiumResearches["CLIENTS_SPEED"] = new Zaltanix.IdleMarket.PremiumResearch.PremiumResearchDynamicModel { templateId = "CLIENTS_SPEED", level = 2, tokens = 4 };
+            backup.TakeSnapshot();
+            dynamicModel.premiumResearches["CLIENTS_SPEED"].level = 3;
+            Assert.Equal(2, backup.Get("CLIENTS_SPEED").level);
+            Assert.Null(backup.Get("PROFITS_MULT"));
+        }
+
+        [Fact]
+        public void TheReviewPromptAsksAtMostThreeTimesAndYesOpensTheStorePage()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            ReviewSystem review = Container.Resolve<ReviewSystem>();
+            review.AskForReview();
+            Assert.True(WaitFor(game, () => gameplay.UiSystem.HasPopupVisible));
+            Assert.Equal(1, review.AskCount);
+
+            PopupsSystem popups = gameplay.UiSystem.Popups;
+            ((UnityEngine.UI.Button)Scenes.Get(Scenes.Get(popups, "_binaryChoicePopup"), "_acceptButton")).onClick.Invoke();
+            Assert.Contains("jumpToGP", GMGSDK.Sent);
+            Assert.True(review.HasReviewed);
+
+            PlayerPrefs.SetInt("REVIEW_HAS_REVIEWED", 0);
+            PlayerPrefs.SetInt("REVIEW_ASK_COUNT", 3);
+            bool finished = false;
+            review.AskForReview(() => finished = true);
+            Assert.True(finished);
+            Assert.Equal(3, review.AskCount);
+        }
+
+        [Fact]
+        public void SwipesPanTheCameraInsideItsBoundsOnlyWhenUnlockedAndPinchesZoomBetweenItsLimits()
+        {
+            Host.Game game = StartMarket();
+            CameraInputHandler input = Object.FindObjectOfType<CameraInputHandler>();
+            Camera camera = input.GetComponent<Camera>();
+            Vector3 start = input.transform.position;
+            System.Action<HedgehogTeam.EasyTouch.EvtType, float> raise = (type, x) => HedgehogTeam.EasyTouch.EasyTouch.Raise(type, new HedgehogTeam.EasyTouch.Gesture { position = new Vector2(x, 0), deltaPinch = x });
+            Assert.True(WaitFor(game, () => Tutorials.Controller.IsCameraLocked));
+            raise(HedgehogTeam.EasyTouch.EvtType.On_SwipeStart, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Swipe, -100000);
+            Assert.Equal(start.x, input.transform.position.x);
+
+            Tutorials.UnlockInput();
+            raise(HedgehogTeam.EasyTouch.EvtType.On_SwipeStart, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Swipe, -100000);
+            Assert.Equal(70, input.transform.position.x);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_SwipeEnd, -100000);
+            game.Wait(1f);
+            Assert.Equal(70, input.transform.position.x);
+            Assert.Equal(start.y, input.transform.position.y);
+
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Pinch, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_PinchIn, 1e7f);
+            Assert.Equal(36, camera.orthographicSize);
+            game.Wait(0.5f);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_Pinch, 0);
+            raise(HedgehogTeam.EasyTouch.EvtType.On_PinchOut, 1e7f);
+            Assert.Equal(9, camera.orthographicSize);
+        }
+
+        [Fact]
+        public void MoneyFeedbackShowsTheAmountAClickDetectorHonoursTheInputFilterAndTheTimerShowsTheElapsedTime()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            gameplay.MarketSystem.VisualFeedback.ShowMoneyFeedback(1500, Vector3.zero, 3);
+            game.Wait(0.1f);
+            Assert.Contains("1.5", ((TextMeshPro)Scenes.Get(Object.FindObjectOfType<MoneyFeedback>(), "_label")).text);
+
+            int clicks = 0;
+            ClickDetector detector = new GameObject("Helicopter").AddComponent<ClickDetector>();
+            detector.OnClicked = new UnityEngine.UI.Button.ButtonClickedEvent();
+            detector.OnClicked.AddListener(() => clicks++);
+            Container.Inject(detector);
+            FilteredInputModule filter = Container.Resolve<FilteredInputModule>();
+            filter.clickableObject = "Other";
+            game.Click("Helicopter");
+            filter.clickableObject = "Helicopter";
+            game.Click("Helicopter");
+            Assert.Equal(filter.isFilterEnabled ? 1 : 2, clicks);
+
+            gameplay.GetMarketModel().elapsedTime = 2 * 86400 + 3 * 3600;
+            Timer timer = (Timer)Scenes.Get(gameplay.MarketSystem, "_timer");
+            timer.Show(gameplay.GetMarketModel());
+            timer.Refresh();
+            Assert.Equal("2d 3h", ((TextMeshProUGUI)Scenes.Get(timer, "_label")).text);
+        }
+
+        [Fact]
+        public void ThreeActiveQuestsComeFromThePlayersQuestsAndTheirProgressFromTheMarketsStatistics()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            foreach (string template in new[] { "SERVE_CUSTOMERS", "REACH_MONEY", "BUILD_BAKERY", "COLLECT_TRUCKS" })
+            {
+                dynamicModel.SetQuest("q_" + template, new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_" + template, template_id = template, progress = new float[1], visual_progress = new string[1] });
+            }
+            gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 40);
+            var quests = Container.Resolve<Zaltanix.IdleMarket.Quests.QuestController>();
+            quests.RefreshActiveQuests();
+            Assert.Equal(new[] { "q_SERVE_CUSTOMERS", "q_REACH_MONEY", "q_BUILD_BAKERY" }, System.Array.ConvertAll(quests.ActiveQuests, q => q.currentQuestId));
+            Assert.Equal(50, quests.ActiveQuests[0].objective);
+
+            gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 45);
+            quests.RefreshActiveQuestsProgress();
+            Assert.Equal(0.5, quests.ActiveQuests[0].progress, 3);
+            Assert.False(quests.IsQuestCompleted(quests.FindQuest("q_SERVE_CUSTOMERS")));
+            gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 50);
+            Assert.True(quests.IsQuestCompleted(quests.FindQuest("q_SERVE_CUSTOMERS")));
+        }
+    }
+}
