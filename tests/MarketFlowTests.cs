@@ -15,6 +15,8 @@ namespace Game.Tests
         {
             Host.Game game = Boot.Start();
             game.Wait(3f);
+            // The market's flow with no tutorial running: people walk faster during one.
+            Object.FindObjectOfType<Zaltanix.IdleMarket.GameplaySystem>().TutorialSystem.FinishTutorial(Zaltanix.IdleMarket.Tutorial.ETutorial.Basic);
             return game;
         }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.VIP;
 
 namespace Game.Tests
@@ -12,7 +13,10 @@ namespace Game.Tests
         {
             Host.Game game = Boot.Start();
             game.Wait(3f);
-            Object.FindObjectOfType<GameplaySystem>().TutorialSystem.UnlockInput();
+            // A player past the first tutorial, whose end unlocks the input.
+            TutorialSystem tutorials = Object.FindObjectOfType<GameplaySystem>().TutorialSystem;
+            tutorials.FinishTutorial(ETutorial.Basic);
+            tutorials.UnlockInput();
             game.Wait(50f);
             Assert.Null(Object.FindObjectOfType<VIPHelicopter>());
             // VIP_0: the first airship after start_time (60 s), then 21 s of flight and landing.

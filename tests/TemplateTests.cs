@@ -113,6 +113,8 @@ namespace Game.Tests
             game.Wait(3f);
             MarketModel market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
             Assert.Equal(0, market.timestamp);
+            // Time away is simulated only when no tutorial starts: the market's tutorials are done.
+            foreach (Zaltanix.IdleMarket.Tutorial.ETutorial tutorial in Host.Scenes.TutorialAwaits.Keys) Object.FindObjectOfType<GameplaySystem>().TutorialSystem.Complete(tutorial);
             Object.FindObjectOfType<SaveSystem>().Save(false);
 
             game = Boot.Start(device);
