@@ -21,26 +21,38 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlanesParkInFreeSlotsThenQueueThenDriveByAndTheirShoppersGetOut()
+        public void PlanesParkOnTheSurfaceThenUndergroundThenQueueThenDriveByAndAQueuedPlaneEntersOnTheServersSecond()
         {
             Host.Game game = StartMarket();
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
             ParkingController parking = market.parkingController;
             market.DisableCarSpawn();
+            market.GetModel().money = 1000;
+            // The fifth employee opens the underground level.
+            Assert.True(market.LevelUpGenerator("PARKING"));
             game.Wait(4f);
-            int parked = parking.SurfaceTotalSlotsCount - parking.SurfaceAvailableSlotsCount;
+            int slots = parking.SurfaceTotalSlotsCount + parking.UndergroundTotalSlotsCount;
+            Assert.Equal(6, parking.UndergroundTotalSlotsCount);
+            int parked = slots - parking.SurfaceAvailableSlotsCount - parking.UndergroundAvailableSlotsCount;
 
-            for (int car = parked; car < parking.SurfaceTotalSlotsCount + 3; car++)
+            for (int car = parked; car < slots + 3; car++)
             {
                 market.CreateNormalCarWithPeople(2);
             }
             game.Wait(4f);
 
-            Assert.Equal(0, parking.SurfaceAvailableSlotsCount);
-            Assert.Equal(parking.SurfaceTotalSlotsCount, Object.FindObjectOfType<CarSystem>().CarsParkedCount);
+            Assert.Equal(0, parking.SurfaceAvailableSlotsCount + parking.UndergroundAvailableSlotsCount);
             Assert.True(parking.HasCarsInQueue && !parking.HasAvailableQueueSlot);
-            Assert.Equal(parking.SurfaceTotalSlotsCount + 2, Object.FindObjectsOfType<CarView>().Length);
+            Assert.Equal(slots + 2, Object.FindObjectsOfType<CarView>().Length);
             Assert.NotEmpty(Object.FindObjectsOfType<Man>());
+
+            // A plane whose shoppers are back leaves, and a queued one takes its slot.
+            for (int second = 0; second < 60 && !parking.HasAvailableQueueSlot; second++)
+            {
+                game.Wait(1f);
+            }
+            Assert.True(parking.HasAvailableQueueSlot);
+            Assert.Equal(0, parking.SurfaceAvailableSlotsCount + parking.UndergroundAvailableSlotsCount);
         }
 
         [Fact]
