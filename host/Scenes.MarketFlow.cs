@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using Zaltanix.IdleMarket.Behaviours;
 using Zaltanix.IdleMarket.Cars;
+using Zaltanix.IdleMarket.Evolution;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Parking;
 using Zaltanix.IdleMarket.Parking.MoneyVans;
@@ -46,6 +47,18 @@ namespace Host
             items.Add(new GameObjectPool.PoolItem { id = "VIPHelicopter", prefab = Prefab("Host/Pool/VIPHelicopter", Airship) });
             // The till's register sound plays from the checkout's own audio source.
             Child(items.Find(item => item.id == "CheckoutController").prefab, "Register").AddComponent<AudioSource>();
+
+            // The evolution's animation: the game camera it carries, the point it follows and the
+            // prestige flight, which plays when it is shown.
+            EvolutionAnimationController evolution = pool.transform.parent.GetComponentInChildren<EvolutionAnimationController>();
+            Set(evolution, "_normalCamera", Get(pool.transform.parent.GetComponentInChildren<Zaltanix.IdleMarket.GameplaySystem>(), "_gameCamera"));
+            Set(evolution, "_evolutionCameraFollow", Child(evolution.gameObject, "EvolutionCameraFollow"));
+            GameObject prestige = Child(evolution.gameObject, "Prestige");
+            prestige.SetActive(false);
+            PrestigeControl flight = prestige.AddComponent<PrestigeControl>();
+            flight.planeObj = Child(prestige, "Plane");
+            flight.lineParList = new[] { Child(prestige, "Lines").AddComponent<ParticleSystem>() };
+            Set(evolution, "_prestigePrefab", flight);
 
             for (int level = 1; level <= 9; level++)
             {

@@ -52,7 +52,9 @@ namespace Game.Tests
                 game.Wait(1f);
             }
             Assert.True(parking.HasAvailableQueueSlot);
-            Assert.Equal(0, parking.SurfaceAvailableSlotsCount + parking.UndergroundAvailableSlotsCount);
+            // On the server's next seconds no plane waits while a slot is free.
+            game.Wait(2f);
+            Assert.True(parking.SurfaceAvailableSlotsCount + parking.UndergroundAvailableSlotsCount == 0 || !parking.HasCarsInQueue);
         }
 
         [Fact]

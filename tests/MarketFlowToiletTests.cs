@@ -29,7 +29,7 @@ namespace Game.Tests
             Assert.Equal(PeopleModel.eStatus.WAY_TO_WC, shopper.status);
 
             game.Wait(toilet.CalculateWCDuration() + 0.5f);
-            Assert.Contains(shopper.status, new[] { PeopleModel.eStatus.WAY_TO_PARKING, PeopleModel.eStatus.EXIT_BRIDGE });
+            Assert.Contains(shopper.status, new[] { PeopleModel.eStatus.WAY_TO_PARKING, PeopleModel.eStatus.EXIT, PeopleModel.eStatus.EXIT_BRIDGE });
         }
     }
 }

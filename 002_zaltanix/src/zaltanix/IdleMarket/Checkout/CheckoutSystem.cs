@@ -94,6 +94,11 @@ namespace Zaltanix.IdleMarket.Checkout
             _controllers.Add((CheckoutController)gen);
         }
 
+        public void RemoveAllCheckouts()
+        {
+            _controllers.Clear();
+        }
+
         #region Game Status
 
         // Devuelve los clientes/minut del total de las cajas, aunq segun el largo de la cola, puede ser mas cuello de botella

@@ -1212,6 +1212,7 @@ namespace Zaltanix.IdleMarket.Market
                 _gameplayPool.unloadObject(g.gameObject);
             }
             _model.generatorControllers = new Dictionary<string, GeneratorControllerBase>();
+            _checkoutSystem.RemoveAllCheckouts();
         }
 
         private void PlayRandomCheckout()
