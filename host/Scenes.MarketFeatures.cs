@@ -69,6 +69,9 @@ namespace Host
             Set(controller, "_settings", settings.ToArray());
 
             GachaMachines(systems.GetComponentInChildren<GachaAnimationController>());
+            EpicResearchPreview(systems.GetComponentInChildren<EpicResearchCamera>());
+            // The bakery's building site, its look until it is built (its level-0 product).
+            Engine.RegisterPrefab("ThemePark/BAKERY_SITE", () => ZoneVisual("BAKERY_SITE"));
         }
 
         /// <summary>
@@ -143,6 +146,33 @@ namespace Host
         }
 
         /// <summary>
+        /// The research preview's camera with a container (and its base's renderer) per tier, and
+        /// the toon and shadow materials in colour and grey.
+        /// </summary>
+        private static void EpicResearchPreview(EpicResearchCamera preview)
+        {
+            Set(preview, "_epicResearchCamera", Child(preview.gameObject, "Camera").AddComponent<Camera>());
+            var containers = new List<Animation>();
+            var renderers = new List<MeshRenderer>();
+            var colour = new List<Material>();
+            var grey = new List<Material>();
+            for (int tier = 0; tier < 3; tier++)
+            {
+                GameObject container = Child(preview.gameObject, "Tier" + tier);
+                containers.Add(container.AddComponent<Animation>());
+                renderers.Add(container.AddComponent<MeshRenderer>());
+                colour.Add(new Material((Shader)null) { name = "shadow_colour_" + tier });
+                grey.Add(new Material((Shader)null) { name = "shadow_grey_" + tier });
+            }
+            Set(preview, "_tierContainers", containers.ToArray());
+            Set(preview, "_tierContainersRenderers", renderers.ToArray());
+            Set(preview, "_shadowColorMaterials", colour.ToArray());
+            Set(preview, "_shadowGreyMaterials", grey.ToArray());
+            Set(preview, "_toonMaterialColor", new Material((Shader)null) { name = "toon_colour" });
+            Set(preview, "_toonMaterialGrey", new Material((Shader)null) { name = "toon_grey" });
+        }
+
+        /// <summary>
         /// The gacha reveal: the machines and figures as blank prefabs, one base, ball and particle
         /// per tier, and the FSM that shows each prize (with its money when the research is at its
         /// max), waits for a tap and goes on to the next one.
@@ -155,7 +185,13 @@ namespace Host
             }
             foreach (string research in Researches)
             {
-                Engine.RegisterPrefab("ThemePark/Figures/" + research.ToLower(), () => new GameObject("figure_" + research.ToLower()));
+                Engine.RegisterPrefab("ThemePark/Figures/" + research.ToLower(), () =>
+                {
+                    // A figure is drawn with its toon and shadow materials.
+                    GameObject figure = new GameObject("figure_" + research.ToLower());
+                    figure.AddComponent<MeshRenderer>().materials = new Material[2];
+                    return figure;
+                });
             }
             var particles = new List<ParticleSystem>();
             var meshes = new List<Mesh>();

@@ -179,6 +179,13 @@ namespace Game.Tests
             Assert.True(WaitFor(game, () => figures.childCount == 1 && figures.GetChild(0).name.StartsWith("figure_clients_speed")));
             Assert.Equal("gacha_machine_vip", ((Transform)Scenes.Get(gacha, "_machineContainer")).GetChild(0).name.Replace("(Clone)", ""));
             Assert.Equal(money + 12 * perMinute * 1.5, gameplay.GetMarketModel().money, 3);
+
+            PlayMakerFSM fsm = (PlayMakerFSM)Scenes.Get(gacha, "_playMaker");
+            Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Wait"));
+            Assert.True(game.Click("_backgroundButton"));
+            Assert.True(WaitFor(game, () => !gameplay.IsGachaAnimationActive));
+            Assert.Equal(0, figures.childCount);
+            Assert.False(fsm.gameObject.activeSelf);
         }
 
         [Fact]
@@ -205,11 +212,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheReviewPromptAsksAtMostThreeTimesAndYesOpensTheStorePage()
+        public void AShopsFirstBuildAsksForAReviewAtMostThreeTimesAndYesOpensTheStorePage()
         {
             GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
             ReviewSystem review = Container.Resolve<ReviewSystem>();
-            review.AskForReview();
+            gameplay.GetMarketModel().money = 1000;
+            Assert.True(gameplay.MarketSystem.LevelUpGenerator("BAKERY"));
+            Assert.False(gameplay.UiSystem.HasPopupVisible);
             Assert.True(WaitFor(game, () => gameplay.UiSystem.HasPopupVisible));
             Assert.Equal(1, review.AskCount);
 
@@ -258,7 +267,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MoneyFeedbackShowsTheAmountAClickDetectorHonoursTheInputFilterAndTheTimerShowsTheElapsedTime()
+        public void MoneyFeedbackShowsTheAmountATutorialsInputLockStopsAClickDetectorAndTheTimerShowsTheElapsedTime()
         {
             GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
             gameplay.MarketSystem.VisualFeedback.ShowMoneyFeedback(1500, Vector3.zero, 3);
@@ -270,18 +279,60 @@ namespace Game.Tests
             detector.OnClicked = new UnityEngine.UI.Button.ButtonClickedEvent();
             detector.OnClicked.AddListener(() => clicks++);
             Container.Inject(detector);
-            FilteredInputModule filter = Container.Resolve<FilteredInputModule>();
-            filter.clickableObject = "Other";
+            gameplay.TutorialSystem.LockInput("QuestsButton");
             game.Click("Helicopter");
-            filter.clickableObject = "Helicopter";
+            Assert.Equal(0, clicks);
+            gameplay.TutorialSystem.UnlockInput();
             game.Click("Helicopter");
-            Assert.Equal(filter.isFilterEnabled ? 1 : 2, clicks);
+            Assert.Equal(1, clicks);
 
             gameplay.GetMarketModel().elapsedTime = 2 * 86400 + 3 * 3600;
             Timer timer = (Timer)Scenes.Get(gameplay.MarketSystem, "_timer");
             timer.Show(gameplay.GetMarketModel());
             timer.Refresh();
             Assert.Equal("2d 3h", ((TextMeshProUGUI)Scenes.Get(timer, "_label")).text);
+        }
+
+        private class Plays : MonoBehaviour
+        {
+            public int count;
+            private void Played() => count++;
+        }
+
+        [Fact]
+        public void ARestartedAnimationLoopPlaysOnceAGreyPreviewGetsTheGreyShadowAndAQuestWithoutATemplateIsSkipped()
+        {
+            GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
+            GameObject looped = new GameObject("Looped");
+            Animation animation = looped.AddComponent<Animation>();
+            animation.clip = new AnimationClip { name = "wave", length = 0.5f };
+            animation.clip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "Played" });
+            Plays plays = looped.AddComponent<Plays>();
+            var loop = looped.AddComponent<Zaltanix.IdleMarket.Utils.Animations.AnimationLoopWithRandomDelay>();
+            Scenes.Set(loop, "_animation", animation);
+            Scenes.Set(loop, "_minTimeDelay", 1f);
+            Scenes.Set(loop, "_maxTimeDelay", 1f);
+            game.Wait(0.1f);
+            loop.ActivateLoop();
+            game.Wait(0.7f);
+            loop.StopLoop();
+            game.Wait(0.1f);
+            loop.ActivateLoop();
+            plays.count = 0;
+            game.Wait(2.9f);
+            Assert.Equal(2, plays.count);
+
+            EpicResearchCamera preview = Container.Resolve<EpicResearchCamera>();
+            preview.Show("CLIENTS_SPEED", true);
+            Material[] materials = ((Animation[])Scenes.Get(preview, "_tierContainers"))[1].transform.GetChild(0).GetComponent<MeshRenderer>().materials;
+            Assert.Equal(new[] { "toon_grey", "shadow_grey_1" }, System.Array.ConvertAll(materials, m => m.name));
+
+            var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            dynamicModel.SetQuest("q_RETIRED", new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_RETIRED", template_id = "RETIRED", progress = new float[1], visual_progress = new string[1] });
+            dynamicModel.SetQuest("q_SERVE_CUSTOMERS", new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_SERVE_CUSTOMERS", template_id = "SERVE_CUSTOMERS", progress = new float[1], visual_progress = new string[1] });
+            var quests = Container.Resolve<Zaltanix.IdleMarket.Quests.QuestController>();
+            quests.RefreshActiveQuests();
+            Assert.Equal("q_SERVE_CUSTOMERS", quests.ActiveQuests[0].currentQuestId);
         }
 
         [Fact]

@@ -298,7 +298,7 @@ namespace Zaltanix.IdleMarket.Quests
                     Debug.LogWarning("#Quests# No quest model for quest " + questId + " found. Creating it now.");
                     quest = CreateQuest(questId);
                 }
-                if (!quest.IsClaimed)
+                if (quest != null && !quest.IsClaimed)
                 {
                     if (IsActive(questId))
                     {

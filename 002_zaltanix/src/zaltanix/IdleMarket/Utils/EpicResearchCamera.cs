@@ -108,7 +108,7 @@ namespace Zaltanix.IdleMarket.Utils
                 materials[0] = _toonMaterialGrey;
                 if(materials.Length >= 2)
                 {
-                    materials[1] = _shadowColorMaterials[clampedTier];
+                    materials[1] = _shadowGreyMaterials[clampedTier];
                 }
             }
             else
@@ -116,7 +116,7 @@ namespace Zaltanix.IdleMarket.Utils
                 materials[0] = _toonMaterialColor;
                 if(materials.Length >= 2)
                 {
-                    materials[1] = _shadowGreyMaterials[clampedTier];
+                    materials[1] = _shadowColorMaterials[clampedTier];
 
                 }
             }

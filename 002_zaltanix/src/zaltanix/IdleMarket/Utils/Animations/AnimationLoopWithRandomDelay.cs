@@ -57,7 +57,7 @@ namespace Zaltanix.IdleMarket.Utils.Animations
         public void StopLoop()
         {
             _active = false;
-            StopCoroutine(OnAnimationFinished());
+            StopAllCoroutines();
         }
         
         /// <summary>
