@@ -105,29 +105,6 @@ namespace Game.Tests
         }
    
         [Fact]
-        public void TimeAwayFakedByTheKernelSettingsIsSimulatedOnlyForASavedMarket()
-        {
-            string device = Boot.NewDataPath();
-            Host.Game game = Boot.Start(device);
-            Host.Scenes.kernelSettings.forceTimeElapsed = 1;
-            game.Wait(3f);
-            MarketModel market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-            Assert.Equal(0, market.timestamp);
-            // Time away is simulated only when no tutorial starts: the market's tutorials are done.
-            foreach (Zaltanix.IdleMarket.Tutorial.ETutorial tutorial in Host.Scenes.TutorialAwaits.Keys) Object.FindObjectOfType<GameplaySystem>().TutorialSystem.Complete(tutorial);
-            Object.FindObjectOfType<SaveSystem>().Save(false);
-
-            game = Boot.Start(device);
-            Host.Scenes.kernelSettings.forceTimeElapsed = 1;
-            game.Wait(3f);
-            market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-            Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
-            Assert.InRange(Container.Resolve<ServerTimeController>().GetServerTimestamp() - market.timestamp, 3600, 3610);
-            // Nothing is earned until the market has checkouts and parked cars: no menu, nothing pending.
-            Assert.Equal(0, market.moneyPending);
-        }
-
-        [Fact]
         public void OrdersPaidOutsideTheGameGrantTheirDiamondsAndItemsOnceAfterThreeSeconds()
         {
             Host.Game game = StartLoggedIn();

@@ -12,7 +12,7 @@ namespace zaltanix.corebase
     /// </summary>
     public interface IGameStaticModel
     {
-        string LocalUserId { get; }
+        string LocalUserId { get; set; }
 
         IEnumerable<string> Arenas { get; }
         IEnumerable<string> Buildings { get; }

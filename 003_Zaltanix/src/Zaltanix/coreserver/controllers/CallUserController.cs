@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
+using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.user;
@@ -19,6 +20,7 @@ namespace zaltanix.coreserver.controllers
         [Inject] private ServerTimeController _serverTimeController;
         [Inject] private IJsonSystem _jsonSystem;
         [Inject(Id = "localplayer")] private UserModel _player;
+        [Inject] private IGameStaticModel _gameData;
 
         public void Login(Action ok, Action<int, int> fail, GeoIpResult geo)
         {
@@ -47,6 +49,8 @@ namespace zaltanix.coreserver.controllers
                 _jsonSystem.PopulateObject(user.ToString(), _player);
             }
             _player.Init();
+            // The splash and the analytics show the logged-in player's id as the local user id.
+            _gameData.LocalUserId = _player.id_user;
             ok();
         }
     }
