@@ -72,6 +72,7 @@ namespace Host
             AddMarketCore(systems, gameplay, market, pool, ui);
             AddMarketFeatures(context, systems, gameplay, ui);
             AddMarketFlow(pool);
+            AddGoldButton(ui);
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Game;
+using Zaltanix.IdleMarket.UI;
 using zaltanix.game.ui;
 using zaltanix.corebase.user;
 using zaltanix.game;
@@ -79,6 +80,17 @@ namespace Host
             view.text = Child(cell, "Label").AddComponent<TextMeshProUGUI>();
             cell.SetActive(false);
             return cell;
+        }
+
+        /// <summary>
+        /// The cheat buttons on the market's canvas; GoldButton takes itself away unless
+        /// LogControl opens it.
+        /// </summary>
+        private static void AddGoldButton(UISystem ui)
+        {
+            GoldButton gold = Child(ui.transform.Find("Canvas").gameObject, "GoldButton").AddComponent<GoldButton>();
+            Child(gold.gameObject, "AddMoneyButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(gold.OnAddMoneyDouble);
+            Child(gold.gameObject, "AddDiamondButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(gold.OnAddDiamondDouble);
         }
 
         /// <summary>

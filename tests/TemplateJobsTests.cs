@@ -106,5 +106,79 @@ namespace Game.Tests
             Assert.True(analytics.SendEvent(new ResourceEvent(ResourceEvent.EType.IN, "shop", "BAKERY", 10, "gems_1")));
             Assert.Equal(new[] { "design:Menu:Opened", "design:Videos:VIDEO_5:5", "resource:Source:gems:10:shop:BAKERY" }, GameAnalytics.SentEvents);
         }
+    
+        [Fact]
+        public void TheGoldButtonLeavesTheMarketUnlessLogControlOpensItAndThenGivesMoneyAndDiamonds()
+        {
+            Host.Game game = Boot.Start();
+            game.Wait(3f);
+            Assert.Null(GameObject.Find("GoldButton"));
+
+            game = Boot.Start();
+            LogControl.Instance.isOpenGold = true;
+            game.Wait(3f);
+            double money = Market().money;
+            int diamonds = DataManager.GetCount(1);
+            Assert.True(game.Click("AddMoneyButton"));
+            Assert.True(game.Click("AddDiamondButton"));
+            Assert.InRange(Market().money, money * 101, money * 101 + 1);
+            Assert.Equal(diamonds + 100, DataManager.GetCount(1));
+        }
+
+        /// <summary>
+        /// The scenery pieces that a scene places and no code names, on objects built here: a walk
+        /// path finds the point past the walker and bakes its curve through the last point, a
+        /// pulsing scale, the prestige flight and a particle delay set once.
+        /// </summary>
+        [Fact]
+        public void TheSceneryHelpersMoveWhatTheSceneGivesThem()
+        {
+            Host.Game game = Boot.Start();
+            WalkPathControl path = new GameObject("Path").AddComponent<WalkPathControl>();
+            path.pointPath = new[] { new Vector3(40, 0, 0), new Vector3(30, 0, 0), new Vector3(20, 0, 0), new Vector3(10, 0, 0), Vector3.zero };
+            Transform walker = new GameObject("Walker").transform;
+            walker.position = new Vector3(15, 0, 0);
+            Assert.Equal(4, path.GetNextPosX(walker, 1));
+            foreach (Vector3 point in new[] { Vector3.zero, new Vector3(5, 5, 0), new Vector3(10, 0, 0) })
+            {
+                path.AddPathPoint();
+                path.pathPointList[path.pathPointList.Count - 1].localPosition = point;
+            }
+            path.walkPathType = WalkPathType.Spline;
+            path.pathPrecision = 5;
+            // The inspector's context menu bakes the curve.
+            typeof(WalkPathControl).GetMethod("InitBeiSaiEr", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(path, null);
+            Assert.Equal(5, path.pointPath.Length);
+            Assert.Equal(Vector3.zero, path.pointPath[0]);
+            Assert.Equal(new Vector3(5, 2.5f, 0), path.pointPath[2]);
+            Assert.Equal(new Vector3(10, 0, 0), path.pointPath[4]);
+
+            GameObject pulse = new GameObject("Pulse");
+            pulse.AddComponent<DOTweenScale>();
+            game.Wait(0.5f);
+            Assert.InRange(pulse.transform.localScale.x, 1.19f, 1.2f);
+            pulse.SetActive(false);
+            pulse.SetActive(true);
+            Assert.Equal(Vector3.one, pulse.transform.localScale);
+
+            PrestigeControl prestige = new GameObject("Prestige").AddComponent<PrestigeControl>();
+            prestige.gameObject.SetActive(false);
+            prestige.planeObj = new GameObject("Plane");
+            prestige.lineParList = new[] { new GameObject("Line").AddComponent<ParticleSystem>() };
+            prestige.gameObject.SetActive(true);
+            Assert.Equal(-58f, prestige.planeObj.transform.localPosition.z);
+            Assert.True(prestige.lineParList[0].isPlaying);
+            game.Wait(8.1f);
+            Assert.Equal(1032f, prestige.planeObj.transform.localPosition.z);
+
+            GameObject effect = new GameObject("Effect");
+            effect.SetActive(false);
+            ParticleSystem sparks = Host.Scenes.Child(effect, "Sparks").AddComponent<ParticleSystem>();
+            effect.AddComponent<Delay>().delayTime = 2f;
+            effect.SetActive(true);
+            effect.SetActive(false);
+            effect.SetActive(true);
+            Assert.Equal(2f, sparks.main.startDelay.constant);
+        }
     }
 }

@@ -83,8 +83,8 @@ public class WalkPathControl : MonoBehaviour
         }
         for (int i = 0; i < precision; i++)
         {
-            // t runs from 0 to (precision-1)/precision, e.g. precision 4 gives 0, 0.25, 0.5, 0.75.
-            float t = (float)i / (float)precision;
+            // t runs from 0 to 1, e.g. precision 5 gives 0, 0.25, 0.5, 0.75, 1.
+            float t = (float)i / (float)(precision - 1);
             for (int j = 0; j < pointList.Length; j++)
             {
                 // Bernstein form: each control point is weighted by C(n-1,j)·(1-t)^(n-1-j)·t^j.
@@ -216,7 +216,7 @@ public class WalkPathControl : MonoBehaviour
         {
             DortanorLog.Error("超点位置:" + curIndex);
             curIndex += 1;
-            GetNextPosX(targetT, curIndex);
+            return GetNextPosX(targetT, curIndex);
         }
         else
         {
