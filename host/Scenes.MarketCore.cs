@@ -68,6 +68,7 @@ namespace Host
                 PoolItem<CheckoutController, GeneratorView>("CheckoutController"),
                 PoolItem<ToiletController, GeneratorView>("ToiletController"),
                 PoolItem<GeneratorController, GeneratorView>("GeneratorController"),
+                PoolItem<GeneratorControllerShootingGallery, GeneratorView>("GeneratorControllerShootingGallery"),
             });
             foreach (string zone in Zones)
             {
@@ -216,11 +217,16 @@ namespace Host
             GameObject root = new GameObject(zone);
             GeneratorVisualModel model = root.AddComponent<GeneratorVisualModel>();
             model.animator = null;
-            GameObject employee = Child(root, "Employee");
-            EmployeeCabin cabin = employee.AddComponent<EmployeeCabin>();
-            cabin.seats = new[] { Child(employee, "Seat1").transform, Child(employee, "Seat2").transform };
-            Child(employee, "ProgressWidgetPosition");
-            model.employees = new[] { employee.transform };
+            // A cabin for each employee a shop of the data can hire (three), two seats each.
+            model.employees = new Transform[3];
+            for (int i = 0; i < model.employees.Length; i++)
+            {
+                GameObject employee = Child(root, "Employee" + (i + 1));
+                EmployeeCabin cabin = employee.AddComponent<EmployeeCabin>();
+                cabin.seats = new[] { Child(employee, "Seat1").transform, Child(employee, "Seat2").transform };
+                Child(employee, "ProgressWidgetPosition");
+                model.employees[i] = employee.transform;
+            }
             model.pointCustomer = new[] { Child(root, "Customer").transform };
             model.leaveCabinPosition = Child(root, "Leave").transform;
             model.progressWidgetPosition = Child(root, "ProgressWidgetPosition").transform;

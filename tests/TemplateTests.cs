@@ -121,10 +121,16 @@ namespace Game.Tests
             Host.Scenes.kernelSettings.forceTimeElapsed = 1;
             game.Wait(3f);
             market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-            Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
             Assert.InRange(Container.Resolve<ServerTimeController>().GetServerTimestamp() - market.timestamp, 3600, 3610);
-            // Nothing is earned until the market has checkouts and parked cars: no menu, nothing pending.
+            // The hour's earnings wait in the welcome-back popup until it is closed.
+            double money = market.money, pending = market.moneyPending;
+            Assert.True(pending > 0);
+            Assert.False(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
+            Assert.True(game.Click("CloseButton"));
+            game.Wait(3f);
+            Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
             Assert.Equal(0, market.moneyPending);
+            Assert.True(market.money >= money + pending);
         }
 
         [Fact]

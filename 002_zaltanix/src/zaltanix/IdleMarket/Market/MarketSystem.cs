@@ -574,7 +574,7 @@ namespace Zaltanix.IdleMarket.Market
         }
 
         /// <summary>
-        /// Money is added to REACH_MONEY twice: once in AddMoneyAmount and once here.
+        /// AddMoneyAmount adds the money to REACH_MONEY.
         /// </summary>
         public void AddMoney(int peopleId)
         {
@@ -583,7 +583,6 @@ namespace Zaltanix.IdleMarket.Market
 
             Vector3 worldPosition = PeopleSystem.GetWorldPosition(peopleId);
             VisualFeedback.ShowMoneyFeedback(v, worldPosition, 3);
-            AddToStatistic("REACH_MONEY", v);
         }
 
         public void AddMoneyAmount(double money)
