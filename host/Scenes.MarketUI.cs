@@ -5,7 +5,9 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Boosters.Bus;
 using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Pool;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.IdleMarket.UI.Buttons;
 using Zaltanix.IdleMarket.UI.Evolution;
@@ -96,6 +98,71 @@ namespace Host
             Set(theme, "_setup", setups);
             Set(ui, "_menuThemeController", theme);
             Set(ui, "_employeesProgressSystem", Fill(Child(canvas, "EmployeesProgress").AddComponent<EmployeesProgressSystem>()));
+            AddMarketUIScreens(ui, office, evolution);
+        }
+
+        /// <summary>
+        /// What the screens' prefabs join or hold beyond their fields: the campaign toggles in the
+        /// enum's order (NONE is no campaign), each island's buy button, and the bus that the bus booster's video calls in.
+        /// </summary>
+        private static void AddMarketUIScreens(UISystem ui, OfficeManagerMenu office, EvolutionMenu evolution)
+        {
+            OfficeManagerMarketingTab marketing = (OfficeManagerMarketingTab)Get(office, "_marketingTab");
+            GameObject toggles = Child(marketing.gameObject, "CampaignToggles");
+            Array campaigns = Enum.GetValues(typeof(Zaltanix.IdleMarket.Marketing.MarketingStaticModel.MarketingType));
+            MarketToggleButton[] tabButtons = new MarketToggleButton[campaigns.Length - 1];
+            for (int i = 0; i < tabButtons.Length; i++)
+            {
+                tabButtons[i] = Fill(UIChild(toggles, campaigns.GetValue(i) + "TabButton").AddComponent<MarketToggleButton>());
+            }
+            Object.DestroyImmediate(Find(marketing.gameObject, "TabButtons"));
+            Set(marketing, "_tabButtons", tabButtons);
+
+            foreach (EvolutionWidget widget in (List<EvolutionWidget>)Get(evolution, "widgets"))
+            {
+                ((UnityEngine.UI.Button)Get(widget, "buyButton")).onClick.AddListener(widget.OnEvolutionButtonClick);
+            }
+
+            // The evolution's transition: the world camera it carries along and the fly-through.
+            Zaltanix.IdleMarket.Evolution.EvolutionAnimationController transition = ui.transform.parent.GetComponentInChildren<Zaltanix.IdleMarket.Evolution.EvolutionAnimationController>();
+            Camera worldCamera = ((CameraMovementController)Get(ui, "_worldCameraMovement")).GetComponent<Camera>();
+            worldCamera.gameObject.AddComponent<CameraZoomController>();
+            Set(transition, "_normalCamera", worldCamera);
+            Set(transition, "_evolutionCameraFollow", Child(transition.gameObject, "EvolutionCameraFollow"));
+            GameObject prestige = Child(transition.gameObject, "Prestige");
+            prestige.SetActive(false);
+            PrestigeControl flight = prestige.AddComponent<PrestigeControl>();
+            flight.planeObj = Child(prestige, "Plane");
+            flight.lineParList = new[] { Child(prestige, "Lines").AddComponent<ParticleSystem>() };
+            Set(transition, "_prestigePrefab", flight);
+
+            GameObjectPool pool = ui.transform.parent.GetComponentInChildren<GameObjectPool>();
+            ((List<GameObjectPool.PoolItem>)Get(pool, "_items")).Add(new GameObjectPool.PoolItem { id = "BusBoosterView", prefab = Prefab("Host/Pool/BusBoosterView", Bus) });
+        }
+
+        /// <summary>
+        /// The bus: its moving body, the animator whose landing and take-off end in the view's
+        /// AniEvent, the way in and out, and the flight effect.
+        /// </summary>
+        private static GameObject Bus()
+        {
+            GameObject root = new GameObject("BusBoosterView");
+            BusBoosterView view = root.AddComponent<BusBoosterView>();
+            Set(view, "_movable", Child(root, "Movable").transform);
+            Animator animator = root.AddComponent<Animator>();
+            animator.AddState("Flying", 1, true);
+            animator.AddState("Down", 1f).Event(1f, "AniEvent", true).Then("Landed");
+            animator.AddState("Landed", 1, true);
+            animator.AddState("Fly", 1f).Event(1f, "AniEvent", false).Then("Flying");
+            animator.AddTransition("isDown", "Down");
+            animator.AddTransition("isFly", "Fly");
+            Set(view, "_animator", animator);
+            view.inPath = Child(root, "InPath").AddComponent<WalkPathControl>();
+            view.inPath.pointPath = new[] { new Vector3(0f, 10f, -20f), Vector3.zero };
+            view.outPath = Child(root, "OutPath").AddComponent<WalkPathControl>();
+            view.outPath.pointPath = new[] { Vector3.zero, new Vector3(0f, 10f, 20f) };
+            view.moveEffect = Child(root, "MoveEffect");
+            return root;
         }
 
         /// <summary>
@@ -210,6 +277,11 @@ namespace Host
             if (component is MarketButton && component.name.Contains("Buy") && component.GetComponent<ButtonPriceReactive>() == null)
             {
                 component.gameObject.AddComponent<ButtonPriceReactive>();
+            }
+            if (component is zaltanix.ui.TextLocalize && component.GetComponent<TextMeshProUGUI>() == null)
+            {
+                // A localized label is a text that the component fills with its key's text.
+                component.gameObject.AddComponent<TextMeshProUGUI>();
             }
             if (component is MarketRepeatableButton)
             {

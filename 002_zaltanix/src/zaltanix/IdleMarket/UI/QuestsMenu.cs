@@ -174,8 +174,7 @@ namespace Zaltanix.IdleMarket.UI
             else if (task.rewardId == 2)
             {
                 double coins = task.rewardCount;
-                // Coins are added to the model directly; the animation call only shows them.
-                _marketSystem.GetModel().money += coins;
+                // The money effect adds the coins when its fly-in ends.
                 UiSystem.Effects.ShowMoneyExplosion();
                 UiSystem.Effects.AddMoneyAnimated(coins, Vector2.zero);
             }
