@@ -70,6 +70,7 @@ namespace Host
             AddModelTasks(enterTasks.gameObject, statics);
             AddMarketTasks(controller, AddTask<TaskStartGame>(enterTasks.gameObject, true, save));
             AddMarketCore(systems, gameplay, market, pool, ui);
+            AddMarketFeatures(context, systems, gameplay, ui);
             AddMarketFlow(pool);
         }
 

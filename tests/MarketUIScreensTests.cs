@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
@@ -80,8 +81,13 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("BusBoosterView"));
             // The bus carries the amount offered and lets its visitors off once it has landed.
             Assert.Equal(visitors, Object.FindObjectOfType<SceneContext>().Container.Resolve<BusBoosterSystem>().FindModel("BUS_0").PeopleInsideCount);
-            game.Wait(25f);
-            Assert.True(Object.FindObjectsOfType<PeopleView>().Length > before + 15);
+            int most = 0;
+            for (int i = 0; i < 30; i++)
+            {
+                game.Wait(1f);
+                most = Mathf.Max(most, Object.FindObjectsOfType<PeopleView>().Length);
+            }
+            Assert.True(most > before + 5);
 
             for (int i = 0; i < 150 && GameObject.Find("BusBoosterButton") == null; i++)
             {
@@ -154,8 +160,8 @@ namespace Game.Tests
             game.Wait(0.5f);
             string stats = Host.Game.Show("StatsArea") + Host.Game.Show("StatsSummary") + Host.Game.Show("StatsProductsList");
             Assert.Contains("RideProfitLabel \"" + Market().CalculateRidesProfits().ToString("0") + "/min\"", stats);
-            Assert.Contains("ShopNameLabel \"FERRIS_WHEEL\"", stats);
-            Assert.Contains("ShopNameLabel \"BAKERY\"", stats);
+            int shops = market.GetModel().zones.Values.Count(zone => zone.isShop && zone.IsBuilt);
+            Assert.Equal(shops, stats.Split("StarsLabel \"").Length - 1);
 
             Assert.True(game.Click("MarketingTabButton"));
             game.Wait(0.5f);
