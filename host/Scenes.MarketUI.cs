@@ -123,11 +123,9 @@ namespace Host
                 ((UnityEngine.UI.Button)Get(widget, "buyButton")).onClick.AddListener(widget.OnEvolutionButtonClick);
             }
 
-            // The evolution's transition: the world camera it carries along and the fly-through.
+            // The evolution's transition: the main camera it carries along and the fly-through.
             Zaltanix.IdleMarket.Evolution.EvolutionAnimationController transition = ui.transform.parent.GetComponentInChildren<Zaltanix.IdleMarket.Evolution.EvolutionAnimationController>();
-            Camera worldCamera = ((CameraMovementController)Get(ui, "_worldCameraMovement")).GetComponent<Camera>();
-            worldCamera.gameObject.AddComponent<CameraZoomController>();
-            Set(transition, "_normalCamera", worldCamera);
+            Set(transition, "_normalCamera", Get(ui.transform.parent.GetComponentInChildren<GameplaySystem>(), "_gameCamera"));
             Set(transition, "_evolutionCameraFollow", Child(transition.gameObject, "EvolutionCameraFollow"));
             GameObject prestige = Child(transition.gameObject, "Prestige");
             prestige.SetActive(false);
