@@ -103,7 +103,8 @@ namespace Host
 
         /// <summary>
         /// What the screens' prefabs join or hold beyond their fields: the campaign toggles in the
-        /// enum's order (NONE is no campaign), each island's buy button, and the bus that the bus booster's video calls in.
+        /// enum's order (NONE is no campaign), each island's buy button, the evolution's
+        /// transition, and the bus that the bus booster's video calls in.
         /// </summary>
         private static void AddMarketUIScreens(UISystem ui, OfficeManagerMenu office, EvolutionMenu evolution)
         {
