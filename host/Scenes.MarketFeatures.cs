@@ -70,6 +70,7 @@ namespace Host
 
             GachaMachines(systems.GetComponentInChildren<GachaAnimationController>());
             EpicResearchPreview(systems.GetComponentInChildren<EpicResearchCamera>());
+            GachaShopPreview(systems.GetComponentInChildren<GachaShopCamera>(), ui);
             // The bakery's building site, its look until it is built (its level-0 product).
             Engine.RegisterPrefab("ThemePark/BAKERY_SITE", () => ZoneVisual("BAKERY_SITE"));
         }
@@ -170,6 +171,18 @@ namespace Host
             Set(preview, "_shadowGreyMaterials", grey.ToArray());
             Set(preview, "_toonMaterialColor", new Material((Shader)null) { name = "toon_colour" });
             Set(preview, "_toonMaterialGrey", new Material((Shader)null) { name = "toon_grey" });
+        }
+
+        /// <summary>
+        /// The shop's gacha machine preview (its camera, the machine's place and its animator with the
+        /// "Shop" state) and the two panels that show the previews: a machine's detail panel and a
+        /// research's 3D view, hidden until shown.
+        /// </summary>
+        private static void GachaShopPreview(GachaShopCamera preview, UISystem ui)
+        {
+            ((Animator)Get(Blank(preview), "_machineAnimator")).AddState("Shop");
+            Fill(UIChild(ui.gameObject, "ShopGachaInfoView").AddComponent<Zaltanix.IdleMarket.UI.Widgets.ShopGachaInfoView>()).gameObject.SetActive(false);
+            Fill(UIChild(ui.gameObject, "EpicResearch3DView").AddComponent<Zaltanix.IdleMarket.UI.Widgets.EpicResearch3DView>()).gameObject.SetActive(false);
         }
 
         /// <summary>

@@ -198,6 +198,8 @@ namespace Game.Tests
             var runtime = Container.Resolve<Zaltanix.IdleMarket.PremiumResearch.PremiumResearchRuntimeModel>();
             Assert.Equal(1.3f, runtime.peopleSpeedMultiplier, 3);
             Assert.Equal(1.5, runtime.profitsMultiplier, 3);
+            Assert.True(runtime.generalManagerAvaiable);
+            Assert.True(runtime.qualitySeal);
 
             var statics = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>();
             Assert.Equal("Customers walk 30% faster", statics.GetResearch("CLIENTS_SPEED").GetDescriptionBonus(3));
@@ -291,6 +293,20 @@ namespace Game.Tests
             timer.Show(gameplay.GetMarketModel());
             timer.Refresh();
             Assert.Equal("2d 3h", ((TextMeshProUGUI)Scenes.Get(timer, "_label")).text);
+
+            GameObject bus = new GameObject("Bus");
+            Animator animator = bus.AddComponent<Animator>();
+            animator.AddState("Down", 0.5f).Behaviour(ScriptableObject.CreateInstance<Zaltanix.IdleMarket.Utils.Animations.StateMachineBehaviours.FinishReporter>()).Then("Parked");
+            animator.AddState("Parked");
+            var view = bus.AddComponent<Zaltanix.IdleMarket.Boosters.Bus.BusBoosterView>();
+            Scenes.Set(view, "_animator", animator);
+            view.Initialize();
+            int landed = 0;
+            view.EnterParking(() => landed++);
+            game.Wait(0.3f);
+            Assert.Equal(0, landed);
+            game.Wait(1f);
+            Assert.Equal(1, landed);
         }
 
         private class Plays : MonoBehaviour
@@ -300,7 +316,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARestartedAnimationLoopPlaysOnceAGreyPreviewGetsTheGreyShadowAndAQuestWithoutATemplateIsSkipped()
+        public void ARestartedAnimationLoopPlaysOnceAndAQuestWithoutATemplateIsSkipped()
         {
             GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
             GameObject looped = new GameObject("Looped");
@@ -322,17 +338,37 @@ namespace Game.Tests
             game.Wait(2.9f);
             Assert.Equal(2, plays.count);
 
-            EpicResearchCamera preview = Container.Resolve<EpicResearchCamera>();
-            preview.Show("CLIENTS_SPEED", true);
-            Material[] materials = ((Animation[])Scenes.Get(preview, "_tierContainers"))[1].transform.GetChild(0).GetComponent<MeshRenderer>().materials;
-            Assert.Equal(new[] { "toon_grey", "shadow_grey_1" }, System.Array.ConvertAll(materials, m => m.name));
-
             var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
             dynamicModel.SetQuest("q_RETIRED", new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_RETIRED", template_id = "RETIRED", progress = new float[1], visual_progress = new string[1] });
             dynamicModel.SetQuest("q_SERVE_CUSTOMERS", new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_SERVE_CUSTOMERS", template_id = "SERVE_CUSTOMERS", progress = new float[1], visual_progress = new string[1] });
             var quests = Container.Resolve<Zaltanix.IdleMarket.Quests.QuestController>();
             quests.RefreshActiveQuests();
             Assert.Equal("q_SERVE_CUSTOMERS", quests.ActiveQuests[0].currentQuestId);
+        }
+
+        [Fact]
+        public void AResearchsViewShowsItsFigureGreyUntilOwnedAndAGachaPanelShowsItsMachinePlayingItsShopAnimation()
+        {
+            StartWithoutTutorial(out Host.Game game);
+            var research = Object.FindObjectOfType<Zaltanix.IdleMarket.UI.Widgets.EpicResearch3DView>(true);
+            research.SetResearch("CLIENTS_SPEED");
+            research.RefreshVisuals();
+            Transform tier = ((Animation[])Scenes.Get(Container.Resolve<EpicResearchCamera>(), "_tierContainers"))[1].transform;
+            Assert.True(tier.gameObject.activeSelf);
+            Assert.StartsWith("figure_clients_speed", tier.GetChild(0).name);
+            Material[] materials = tier.GetChild(0).GetComponent<MeshRenderer>().materials;
+            Assert.Equal(new[] { "toon_grey", "shadow_grey_1" }, System.Array.ConvertAll(materials, m => m.name));
+
+            var panel = Object.FindObjectOfType<Zaltanix.IdleMarket.UI.Widgets.ShopGachaInfoView>(true);
+            GachaShopCamera machine = Container.Resolve<GachaShopCamera>();
+            panel.Show(Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>().GetGachaSpin("BASIC"), 0.2f, null);
+            Transform place = (Transform)Scenes.Get(machine, "_machineContainer");
+            Assert.Equal("gacha_machine(Clone)", place.GetChild(0).name);
+            Assert.True(((Animator)Scenes.Get(machine, "_machineAnimator")).GetCurrentAnimatorStateInfo(0).IsName("Shop"));
+            ((UnityEngine.UI.Button)Scenes.Get(panel, "_backgroundButton")).onClick.Invoke();
+            game.Wait(0.5f);
+            Assert.False(panel.gameObject.activeSelf);
+            Assert.Equal(0, place.childCount);
         }
 
         [Fact]

@@ -43,7 +43,7 @@ namespace Game.Tests
             Assert.Null(new UMgrShop().GetDataForId(5002));
             List<int> shown = new List<int>();
             new UMgrResearch().LoopData((research, i, n) => { shown.Add(research.id); return false; });
-            Assert.Equal(new[] { 6002, 6001 }, shown);
+            Assert.Equal(new[] { 6002, 6001, 6003, 6004 }, shown);
         }
 
         [Fact]
