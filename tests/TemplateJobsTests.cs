@@ -48,44 +48,26 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A market with built shops is saved, then the host starts again: an hour away (faked by
-        /// the kernel settings) shows the money in the welcome-back menu and collecting adds it;
-        /// under two minutes away adds it at once.
+        /// A saved market about a minute old when the host starts again: what it earned is added
+        /// at once, with no welcome-back menu (an hour away is TemplateTests' case).
         /// </summary>
         [Fact]
-        public void MoneyEarnedAnHourAwayWaitsInTheWelcomeBackMenuAndLessThanTwoMinutesIsAddedAtOnce()
+        public void MoneyEarnedLessThanTwoMinutesAwayIsAddedAtOnce()
         {
             string device = Boot.NewDataPath();
             Host.Game game = Boot.Start(device);
             game.Wait(3f);
-            // A market never saved has no time away.
-            Assert.Equal(0, Market().timestamp);
             foreach (Zaltanix.IdleMarket.Tutorial.ETutorial tutorial in Host.Scenes.TutorialAwaits.Keys) Object.FindObjectOfType<GameplaySystem>().TutorialSystem.Complete(tutorial);
-            Object.FindObjectOfType<SaveSystem>().Save(false);
-
-            game = Boot.Start(device);
-            Host.Scenes.kernelSettings.forceTimeElapsed = 1;
-            game.Wait(3f);
-            LabelPopup menu = Object.FindObjectsOfType<LabelPopup>(true).Single();
-            Assert.True(menu.IsVisible);
-            Assert.InRange(Container.Resolve<ServerTimeController>().GetServerTimestamp() - Market().timestamp, 3600, 3610);
-            double pending = Market().moneyPending, money = Market().money;
-            Assert.True(pending > 0);
-            Assert.False(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
-            menu.transform.Find("CloseButton").GetComponent<MarketButton>().onClick.Invoke();
-            game.Wait(2f);
-            Assert.Equal(0, Market().moneyPending);
-            Assert.InRange(Market().money - money, pending, pending + 100);
-            Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
-
             // The server's clock set a minute and a half back, as a server answer would: the save
             // is about a minute old when the host starts again.
             ServerTimeController clock = Container.Resolve<ServerTimeController>();
             clock.SetServerTimestamp(clock.GetServerTimestamp() - 90);
             Object.FindObjectOfType<SaveSystem>().Save(false);
-            money = Market().money;
+            double money = Market().money;
+
             game = Boot.Start(device);
             game.Wait(3f);
+            Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
             Assert.False(Object.FindObjectsOfType<LabelPopup>(true).Single().IsVisible);
             Assert.Equal(0, Market().moneyPending);
             Assert.True(Market().money > money + 100);

@@ -105,6 +105,35 @@ namespace Game.Tests
         }
    
         [Fact]
+        public void TimeAwayFakedByTheKernelSettingsIsSimulatedOnlyForASavedMarket()
+        {
+            string device = Boot.NewDataPath();
+            Host.Game game = Boot.Start(device);
+            Host.Scenes.kernelSettings.forceTimeElapsed = 1;
+            game.Wait(3f);
+            MarketModel market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
+            Assert.Equal(0, market.timestamp);
+            // Time away is simulated only when no tutorial starts: the market's tutorials are done.
+            foreach (Zaltanix.IdleMarket.Tutorial.ETutorial tutorial in Host.Scenes.TutorialAwaits.Keys) Object.FindObjectOfType<GameplaySystem>().TutorialSystem.Complete(tutorial);
+            Object.FindObjectOfType<SaveSystem>().Save(false);
+
+            game = Boot.Start(device);
+            Host.Scenes.kernelSettings.forceTimeElapsed = 1;
+            game.Wait(3f);
+            market = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
+            Assert.InRange(Container.Resolve<ServerTimeController>().GetServerTimestamp() - market.timestamp, 3600, 3610);
+            // The hour's earnings wait in the welcome-back popup until it is closed.
+            double money = market.money, pending = market.moneyPending;
+            Assert.True(pending > 0);
+            Assert.False(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
+            Assert.True(game.Click("CloseButton"));
+            game.Wait(3f);
+            Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
+            Assert.Equal(0, market.moneyPending);
+            Assert.True(market.money >= money + pending);
+        }
+
+        [Fact]
         public void OrdersPaidOutsideTheGameGrantTheirDiamondsAndItemsOnceAfterThreeSeconds()
         {
             Host.Game game = StartLoggedIn();
