@@ -48,7 +48,7 @@ namespace Host
         /// <summary>
         /// The template's own scene (KernelSettings id 2, entered from a level cell): its context
         /// holds the template's game data and the pools of its lists; the enter tasks set the
-        /// pools up. The level menu lists its levels from the "LevelCellView" pool.
+        /// pools up and fill its static model from the server's game data. The level menu lists its levels from the "LevelCellView" pool.
         /// </summary>
         private static void BuildTemplateLevel()
         {
@@ -65,6 +65,8 @@ namespace Host
             SceneController controller = new GameObject("TemplateSceneController").AddComponent<SceneController>();
             controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
             AddTask<zaltanix.game.TaskInitControllers>(controller.enterTasks.gameObject, true);
+            // The template's own static model (the menus read its building and resource keys).
+            AddTask<TaskRefreshGameData>(controller.enterTasks.gameObject, true);
 
             GameObject menu = new GameObject("LevelMenu", typeof(RectTransform));
             menu.AddComponent<LevelMenu>().scroller = Child(menu, "Scroller").AddComponent<EnhancedUI.EnhancedScroller.EnhancedScroller>();

@@ -137,8 +137,7 @@ namespace zaltanix.game.ui
 
                 InventorySlotWidget inventorySlot = null;
 
-                // When the drop lands on no object at all, the widget is left under the dragging
-                // transform.
+                // When the drop lands on no object at all, the widget goes back to its slot.
                 if (eventData.pointerEnter != null)
                 {
                     inventorySlot = eventData.pointerEnter.GetComponent<InventorySlotWidget>();
@@ -155,6 +154,10 @@ namespace zaltanix.game.ui
                     {
                         ResetPosition();
                     }
+                }
+                else
+                {
+                    ResetPosition();
                 }
             }
         }

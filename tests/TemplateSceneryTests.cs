@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Object = UnityEngine.Object;
+using Xunit;
+using zaltanix.buildings;
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using zaltanix.game.ui;
+using zaltanix.kernel;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zenject;
+using static Host.Scenes;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 002's template menus that only its scene would hold, built here over the template's scene
+    /// "Template - Level": the city-building menu and the inventory's drag and drop.
+    /// </summary>
+    public class TemplateSceneryTests
+    {
+        private static DiContainer Container => ProjectContext.Instance.Container;
+
+        private static T Text<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+
+        private static DiContainer EnterTemplateLevel(Host.Game game)
+        {
+            Kernel kernel = Object.FindObjectOfType<Kernel>();
+            kernel.EnterScene(kernel.settings.GetSceneById(2), (LoadingScreen)null);
+            game.Wait(1f);
+            return Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == TemplateLevel).Container;
+        }
+
+        [Fact]
+        public void TheCityBuildingMenuCreatesAFarmListsItAndBuildsItsNextLevelInstantly()
+        {
+            Host.Game game = Boot.Start();
+            ModelTests.GiveTheMainCharacter(Container);
+            game.Wait(3f);
+            DiContainer level = EnterTemplateLevel(game);
+            UserController user = Container.Resolve<UserController>();
+            user.AddResourceAmount("gold", 1000 - user.GetResourceAmount("gold"));
+            user.AddResourceAmount("gems", 100 - user.GetResourceAmount("gems"));
+
+            GameObject root = new GameObject("CityBuildingMenu");
+            root.SetActive(false);
+            CityBuildingMenu menu = root.AddComponent<CityBuildingMenu>();
+            GameObject scroller = Child(root, "Scroller");
+            scroller.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 600);
+            menu.buildingsScroller = scroller.AddComponent<EnhancedUI.EnhancedScroller.EnhancedScroller>();
+            GameObject cell = new GameObject("BuildingCellView");
+            menu.buildingsCellViewPrefab = cell.AddComponent<BuildingCellView>();
+            menu.buildingsCellViewPrefab.text = Text<TextMeshProUGUI>(cell, "Label");
+            menu.templateIdDropdown = Text<TMP_Dropdown>(root, "TemplateId");
+            menu.timeLeftLabel = Text<TextMeshProUGUI>(root, "TimeLeft");
+            menu.statsLabel = Text<TextMeshProUGUI>(root, "Stats");
+            menu.resultLabel = Text<TextMeshProUGUI>(root, "Result");
+            menu.resourcesLabel = Text<TextMeshProUGUI>(root, "Resources");
+            level.Inject(menu);
+            root.SetActive(true);
+            menu.Initialize();
+            Assert.Contains("gold: 1000", menu.resourcesLabel.text);
+
+            // What the create button calls with the template picked in the dropdown: a farm
+            // needs the main building first.
+            menu.templateIdDropdown.value = menu.templateIdDropdown.options.FindIndex(o => o.text == "FARM");
+            menu.OnCreateButtonClick();
+            Assert.Equal("ERROR: " + zaltanix.ErrorCodes.BuildingsMainBuildingMissing, menu.resultLabel.text);
+            menu.templateIdDropdown.value = menu.templateIdDropdown.options.FindIndex(o => o.text == "MAIN_BUILDING");
+            menu.OnCreateButtonClick();
+            menu.templateIdDropdown.value = menu.templateIdDropdown.options.FindIndex(o => o.text == "FARM");
+            menu.OnCreateButtonClick();
+            Assert.Equal("SUCCESS", menu.resultLabel.text);
+            Assert.Contains("gold: 890", menu.resourcesLabel.text);
+            // The menu names each cell by its building's place in the list.
+            BuildingCellView shown = menu.buildingsScroller.ActiveCellViews.Cast<BuildingCellView>().Single(c => c.name == "Cell 1");
+            Building farm = Container.Resolve<BuildingSystem>().buildings[1];
+            Assert.Equal("FARM", farm.TemplateId);
+            Assert.Equal("Building " + farm.Id, shown.text.text);
+
+            shown.OnCellViewClick();
+            menu.OnBuildInstantlyButtonClick();
+            Assert.Equal("SUCCESS", menu.resultLabel.text);
+            Assert.Equal(1, farm.Level);
+            Assert.Equal(farm.Id + ", template: FARM, level: 1", menu.statsLabel.text);
+            game.Wait(0.1f);
+            Assert.Equal("BUILD TIME LEFT: 0s, BOOST TIME LEFT: 0s", menu.timeLeftLabel.text);
+        }
+
+        /// <summary>
+        /// A bag of two slots holding two items: dragging the first onto the second swaps them in
+        /// the inventory and on screen; dropping it onto nothing puts it back in its slot.
+        /// </summary>
+        [Fact]
+        public void DraggingAnItemOntoAnotherSwapsThemAndADropOntoNothingPutsItBack()
+        {
+            Host.Game game = Boot.Start();
+            ModelTests.GiveTheMainCharacter(Container).inventories = new[] { "bag1" };
+            var player = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            foreach (string id in new[] { "i1", "i2" })
+            {
+                player.SetItem(id, new ItemDynamicModel { id = id, templateId = "SWORD", quantity = 1, stats_modified = new string[0], stats_modified_values = new string[0] });
+            }
+            player.SetInventory("bag1", new InventoryDynamicModel { id = "bag1", templateId = "BAG", slots = new List<Slot> { new Slot { position = 0, itemId = "i1" }, new Slot { position = 1, itemId = "i2" } } });
+            game.Wait(3f);
+            Inventory bag = Container.Resolve<IWarehouse<Inventory>>().Find("bag1");
+
+            GameObject root = new GameObject("Inventory", typeof(RectTransform));
+            InventoryWidget widget = root.AddComponent<InventoryWidget>();
+            widget.draggingItemTransform = (RectTransform)new GameObject("Dragging", typeof(RectTransform)).transform;
+            widget.slotsContainer = Child(root, "Slots").transform;
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject slot = Child(widget.slotsContainer.gameObject, "Slot" + i);
+                slot.AddComponent<RectTransform>();
+                slot.AddComponent<InventorySlotWidget>();
+            }
+            GameObject item = new GameObject("ItemWidget", typeof(RectTransform), typeof(CanvasGroup));
+            item.AddComponent<InventoryItemWidget>().quantityLabel = Text<TextMeshProUGUI>(item, "Quantity");
+            widget.itemPrefab = item;
+            widget.itemInfoWidget = Child(root, "ItemInfo").AddComponent<ItemInfoWidget>();
+            widget.SetInventory(bag);
+            widget.Enable();
+
+            InventorySlotWidget first = widget.slotWidgets[0], second = widget.slotWidgets[1];
+            InventoryItemWidget dragged = first.itemWidget;
+            Assert.Same(bag.GetItemBySlotPosition(0), dragged.item);
+            PointerEventData pointer = new PointerEventData(null) { button = PointerEventData.InputButton.Left };
+            dragged.OnPointerDown(pointer);
+            dragged.OnDrag(pointer);
+            Assert.Same(widget.draggingItemTransform, dragged.transform.parent);
+            pointer.pointerEnter = second.gameObject;
+            dragged.OnEndDrag(pointer);
+            Assert.Equal("i2", bag.GetItemBySlotPosition(0).Id);
+            Assert.Equal("i1", bag.GetItemBySlotPosition(1).Id);
+            Assert.Same(dragged, second.itemWidget);
+            Assert.Same(second.transform, dragged.transform.parent);
+            Assert.Same(first.transform, first.itemWidget.transform.parent);
+
+            dragged.OnPointerDown(pointer);
+            dragged.OnDrag(pointer);
+            pointer.pointerEnter = null;
+            dragged.OnEndDrag(pointer);
+            Assert.Same(second.transform, dragged.transform.parent);
+            Assert.Equal("i1", bag.GetItemBySlotPosition(1).Id);
+        }
+    }
+}
