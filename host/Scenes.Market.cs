@@ -51,14 +51,10 @@ namespace Host
 
             DIAudioSystemInstaller audioInstaller = systems.AddComponent<DIAudioSystemInstaller>();
             audioInstaller.audioSystem = Child(systems, "AudioSystem").AddComponent<AudioSystem>();
-            DIVideoAdInstaller videoInstaller = systems.AddComponent<DIVideoAdInstaller>();
-            videoInstaller.videoAdSystem = Child(systems, "VideoAdSystem").AddComponent<VideoAdSystem>();
 
             context.Installers = new List<MonoInstaller>
             {
-                gameplayInstaller, audioInstaller, videoInstaller, systems.AddComponent<DiPremiumResearchesInstaller>(),
-                systems.AddComponent<Zaltanix.Game.Installers.DIQuestsSystemInstaller>(), systems.AddComponent<UDataInstaller>(),
-                systems.AddComponent<Zaltanix.Frameworks.Statistics.DIStatisticsSystemInstaller>(),
+                gameplayInstaller, audioInstaller, systems.AddComponent<DiPremiumResearchesInstaller>(), systems.AddComponent<UDataInstaller>(),
                 systems.AddComponent<zaltanix.authentication.DIAuthenticationSystemInstaller>(), ColorLibrary(systems), systems.AddComponent<DIBundleInstaller>(),
             };
             TutorialInstaller tutorials = ScriptableObject.CreateInstance<TutorialInstaller>();

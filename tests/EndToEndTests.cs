@@ -1,8 +1,12 @@
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Zaltanix.IdleMarket;
 using Zaltanix.IdleMarket.Market;
+using Zenject;
 
 namespace Game.Tests
 {
@@ -40,6 +44,43 @@ namespace Game.Tests
             MarketModel loaded = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
             Assert.Equal(2, loaded.zones["FERRIS_WHEEL"].level);
             Assert.True(loaded.money >= market.money - 1);
+        }
+
+        /// <summary>
+        /// In every context of the chain into the market, each binding's contract resolves under
+        /// its id (a transient one has a class to make), and no contract is bound twice under one
+        /// id (conditional bindings aside).
+        /// </summary>
+        [Fact]
+        public void EveryBindingOfEveryContextInTheChainResolves()
+        {
+            Boot.Start().Wait(5f);
+            FieldInfo bindings = typeof(DiContainer).GetField("_bindings", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo resolve = typeof(DiContainer).GetMethods().Single(m => m.Name == "Resolve" && m.GetParameters().Length == 1);
+            Context[] contexts = Object.FindObjectsOfType<Context>(true);
+            Assert.Contains(contexts, c => c.gameObject.scene.name == Host.Scenes.MarketGame);
+            foreach (Context context in contexts)
+            {
+                var plain = ((IEnumerable)bindings.GetValue(context.Container)).Cast<BindInfo>().Where(b => b.WhenInjectedInto == null).ToList();
+                foreach (BindInfo binding in plain)
+                {
+                    // The .NET and life-cycle interfaces that BindAllInterfaces adds are bound once
+                    // per class, for lists.
+                    foreach (System.Type contract in binding.ContractTypes.Where(t => t.Namespace == null || !t.Namespace.StartsWith("System") && t.Namespace != "Zenject"))
+                    {
+                        string name = context.gameObject.scene.name + ": " + contract + " " + binding.Identifier;
+                        // A transient binding is made with the arguments its factory gives; it
+                        // needs a class that can be made.
+                        if (binding.Scope == ScopeTypes.Transient && !binding.HasInstance && !binding.FromResolve)
+                        {
+                            Assert.False(binding.ToType.IsAbstract || binding.ToType.IsInterface, name);
+                            continue;
+                        }
+                        Assert.True(resolve.MakeGenericMethod(contract).Invoke(context.Container, new[] { binding.Identifier }) != null, name);
+                        Assert.Single(plain, b => b.ContractTypes.Contains(contract) && Equals(b.Identifier, binding.Identifier) && b.ToType == binding.ToType);
+                    }
+                }
+            }
         }
     }
 }

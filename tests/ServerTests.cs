@@ -180,25 +180,5 @@ namespace Game.Tests
             Assert.NotEqual(firstSession, Container.Resolve<CoreServerSettings>().session);
             Assert.Equal("{\"money\":5}", load.body);
         }
-
-        [Fact]
-        public void EachBindingOfTheCoreServerInstallerResolvesFromTheStart()
-        {
-            Boot.Start();
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.csproj")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
-            }
-            string installer = File.ReadAllText(Path.Combine(root, "003_Zaltanix/src/DICoreServerInstaller.cs"));
-            MethodInfo resolve = Array.Find(typeof(DiContainer).GetMethods(), m => m.Name == "Resolve" && m.GetParameters().Length == 1);
-            foreach (Match bind in Regex.Matches(installer, @"Bind(?:AllInterfacesAndSelf|Factory)?<(?:\w+, )?([\w.]+)>\(\)(?:\.WithId\(""(\w+)""\))?"))
-            {
-                string name = "." + bind.Groups[1].Value.Replace(".", "+");
-                Type contract = Array.Find(typeof(CallBase).Assembly.GetTypes(), t => t.FullName.EndsWith(name));
-                object id = bind.Groups[2].Success ? bind.Groups[2].Value : null;
-                Assert.True(resolve.MakeGenericMethod(contract).Invoke(Container, new[] { id }) != null, name);
-            }
-        }
     }
 }

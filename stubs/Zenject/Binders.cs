@@ -15,6 +15,7 @@ namespace Zenject
         public bool HasInstance;
         public object Instance;
         public bool FromResolve;
+        public object FromResolveId;
         public Type WhenInjectedInto;
         public bool NonLazy;
         public List<TypeValuePair> Arguments = new List<TypeValuePair>();
@@ -49,6 +50,7 @@ namespace Zenject
         public ConcreteBinder To<TConcrete>() => To(typeof(TConcrete));
         public ConcreteBinder To(Type concreteType) { BindInfo.ToType = concreteType; return this; }
         public ConcreteBinder FromResolve() { BindInfo.FromResolve = true; return this; }
+        public ConcreteBinder FromResolve(object subIdentifier) { BindInfo.FromResolve = true; BindInfo.FromResolveId = subIdentifier; return this; }
         public ConcreteBinder AsSingle() { BindInfo.Scope = ScopeTypes.Singleton; return this; }
         public ConcreteBinder AsCached() { BindInfo.Scope = ScopeTypes.Cached; return this; }
 

@@ -109,7 +109,7 @@ namespace Zenject
                 }
                 if (binding.FromResolve)
                 {
-                    TryResolve(new InjectContext { Container = this, MemberType = binding.ToType, Optional = context.Optional, ObjectType = context.ObjectType, ObjectInstance = context.ObjectInstance, MemberName = context.MemberName }, out object resolved);
+                    TryResolve(new InjectContext { Container = this, MemberType = binding.ToType, Identifier = binding.FromResolveId, Optional = context.Optional, ObjectType = context.ObjectType, ObjectInstance = context.ObjectInstance, MemberName = context.MemberName }, out object resolved);
                     return resolved;
                 }
                 if (binding.Scope == ScopeTypes.Cached && binding.CachedInstance != null) return binding.CachedInstance;

@@ -24,7 +24,7 @@ namespace Zaltanix.IdleMarket.Model
       // This unnamed binding for consumers that don't ask for the "localplayer" id is served
       // through FromResolve rather than creating its own instance.
       Container.BindAllInterfacesAndSelf<MarketGameDynamicModel>()
-        .To<MarketGameDynamicModel>().FromResolve();
+        .To<MarketGameDynamicModel>().FromResolve("localplayer");
 
       // Uses the instance assigned in the inspector, so it must be set in the scene.
       Container
