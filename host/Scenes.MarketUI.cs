@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using Zaltanix.IdleMarket;
 using Zaltanix.IdleMarket.Boosters.Bus;
+using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Pool;
 using Zaltanix.IdleMarket.UI;
@@ -94,11 +95,34 @@ namespace Host
             for (int i = 0; i < setups.Length; i++)
             {
                 setups[i].theme = (EMenuTheme)themes.GetValue(i);
+                setups[i].backgroundImage = Sprite.Create(null, new Rect(), Vector2.zero);
+                setups[i].backgroundImage.name = "gradient_" + setups[i].theme.ToString().ToLower();
             }
             Set(theme, "_setup", setups);
             Set(ui, "_menuThemeController", theme);
             Set(ui, "_employeesProgressSystem", Fill(Child(canvas, "EmployeesProgress").AddComponent<EmployeesProgressSystem>()));
             AddMarketUIScreens(ui, office, evolution);
+
+            // The zones whose data hires more staff have a cabin for each employee, as their prefabs do.
+            foreach (var zone in new[] { ("BAKERY", 3), ("TOILET", 2) })
+            {
+                Engine.RegisterPrefab("ThemePark/" + zone.Item1, () => Cabins(ZoneVisual(zone.Item1), zone.Item2));
+            }
+        }
+
+        private static GameObject Cabins(GameObject zone, int count)
+        {
+            GeneratorVisualModel model = zone.GetComponent<GeneratorVisualModel>();
+            var employees = new List<Transform>(model.employees);
+            while (employees.Count < count)
+            {
+                GameObject employee = Child(zone, "Employee" + (employees.Count + 1));
+                employee.AddComponent<EmployeeCabin>().seats = new[] { Child(employee, "Seat1").transform, Child(employee, "Seat2").transform };
+                Child(employee, "ProgressWidgetPosition");
+                employees.Add(employee.transform);
+            }
+            model.employees = employees.ToArray();
+            return zone;
         }
 
         /// <summary>
@@ -188,6 +212,27 @@ namespace Host
             {
                 Set(widgets[i], "payConfig", Price(widgets[i].gameObject));
                 Child(widgets[i].gameObject, "UpgradeButton" + (i + 1)).AddComponent<MarketButton>().onClick.AddListener(widgets[i].OnUpgradeButtonClick);
+            }
+
+            // Each gacha machine's button opens its info view, which waits hidden under the shop.
+            List<ShopGachaWidget> machines = (List<ShopGachaWidget>)Get(shop, "_gachaWidgets");
+            for (int i = 0; i < machines.Count; i++)
+            {
+                int index = i;
+                Child(machines[i].gameObject, "GachaButton" + (i + 1)).AddComponent<MarketButton>().onClick.AddListener(() => shop.ShowGachaInfo(index));
+            }
+            ((Component)Get(shop, "_gachaInfoView")).gameObject.SetActive(false);
+            GachaShopCamera gachaCamera = ui.transform.parent.GetComponentInChildren<GachaShopCamera>();
+            Set(gachaCamera, "_gachaShopCamera", Child(gachaCamera.gameObject, "Camera").AddComponent<Camera>());
+            Set(gachaCamera, "_machineContainer", Child(gachaCamera.gameObject, "Machine").transform);
+            Animator machineAnimator = gachaCamera.gameObject.AddComponent<Animator>();
+            machineAnimator.AddState("Shop", 1f);
+            Set(gachaCamera, "_machineAnimator", machineAnimator);
+
+            // The menus' backgrounds as their prefabs set them; a sale's comes from its colour.
+            foreach (var themed in new (MarketMenu menu, EMenuTheme theme)[] { (shop, EMenuTheme.PURPLE), (researches, EMenuTheme.GREEN), ((MarketMenu)Get(ui, "_questsMenu"), EMenuTheme.BLUE), ((MarketMenu)Get(ui, "_officeManagerMenu"), EMenuTheme.RED) })
+            {
+                Set(themed.menu, "_theme", themed.theme);
             }
 
             // The videos that the menus and the boosters play go through the scene's VideoUtil.

@@ -101,7 +101,7 @@ namespace Game.Tests
 
             UPayItem buy = USDKUtils.UPay.GetPayConfigItem(3, 1, UDealPayReason.Count, false);
             Assert.Equal(50, buy.priceInCoin);
-            Assert.Equal("购买 1个需要50金币;   ", buy.ToString());
+            Assert.Equal("购买 1个需要50金币;   ￥18(计费点4)", buy.ToString());
             Assert.Equal(5, USDKUtils.UPay.GetPayConfigItem(3, 2, UDealPayReason.Level, false).priceInDiamond);
             UPayItem max = USDKUtils.UPay.GetPayConfigItem(3, 5, UDealPayReason.MaxLevel, false);
             Assert.Equal(12f, max.priceInRMB);

@@ -293,8 +293,10 @@ static class GameServer
             case "chests/finishopeninstantly":
                 return new JsonObject { ["prizes"] = Chest(Param(request, "id"))["prizes"].DeepClone() };
             case "sales/purchase":
-                // The server keeps no sale tables: the prize list it draws from is empty.
-                return new JsonObject { ["prizes"] = new JsonArray() };
+                // A sale gives card_amounts[rarity] cards of each rarity, drawn as a spin's are.
+                var sale = GameData("salesInfo")[Param(request, "sale")];
+                if (sale == null) throw new Failure(BadParameters);
+                return new JsonObject { ["prizes"] = Draw(sale["card_amounts"].AsArray()) };
             default:
                 // Commands whose answer the client does not read: kept in the player's log.
                 return new JsonObject { ["command"] = command };
@@ -325,9 +327,13 @@ static class GameServer
     {
         var spin = GameData("spins")[id];
         if (spin == null || !(bool)spin["active"]) throw new Failure(BadParameters);
+        return Draw(spin["amount_by_rarity"].AsArray());
+    }
+
+    static JsonArray Draw(JsonArray amounts)
+    {
         var researches = GameData("premiumResearches").Select(r => r.Value).ToList();
         var prizes = new JsonArray();
-        var amounts = spin["amount_by_rarity"].AsArray();
         for (int tier = 0; tier < amounts.Count; tier++)
         {
             var pool = researches.Where(r => (int)r["tier"] == tier).ToList();

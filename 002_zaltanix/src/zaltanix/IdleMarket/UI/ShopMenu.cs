@@ -8,19 +8,23 @@ namespace Zaltanix.IdleMarket.UI
 {
     /// <summary>
     /// The shop tab: one widget per visible row of the shop table, the gacha machines (eggs) in the
-    /// gacha widgets and every other row as a pack bought through DataManager.Pay.
+    /// gacha widgets and every other row as a pack bought through DataManager.Pay. A machine's
+    /// button opens its info view, whose spin is the one shown with the row's tag.
     /// </summary>
     public class ShopMenu : MarketMenu
     {
         [Inject] private UMgrShop _mgrShop;
+        [Inject] private Zaltanix.IdleMarket.Model.MarketGameStaticModel _gameStaticModel;
 
         [SerializeField] private CanvasGroup _headerArea;
         [SerializeField] private CanvasGroup _contentArea;
         [SerializeField] private List<ShopInAppWidget> _inAppWidgets;
         [SerializeField] private List<ShopGachaWidget> _gachaWidgets;
+        [SerializeField] private ShopGachaInfoView _gachaInfoView;
 
         private int _inAppCount;
         private int _gachaCount;
+        private readonly List<UDataShop> _gachaRows = new List<UDataShop>();
 
         protected override void InitializeInternal()
         {
@@ -31,7 +35,10 @@ namespace Zaltanix.IdleMarket.UI
                 if (dataShop.goodsId == DataID.NORMALEGG || dataShop.goodsId == DataID.EPICEGG)
                 {
                     if (_gachaCount < _gachaWidgets.Count)
+                    {
+                        _gachaRows.Add(dataShop);
                         _gachaWidgets[_gachaCount++].SetGacha(dataShop);
+                    }
                 }
                 else if (_inAppCount < _inAppWidgets.Count)
                 {
@@ -45,6 +52,19 @@ namespace Zaltanix.IdleMarket.UI
                 _inAppWidgets[i].gameObject.SetActive(false);
             for (int i = _gachaCount; i < _gachaWidgets.Count; i++)
                 _gachaWidgets[i].gameObject.SetActive(false);
+        }
+
+        public void ShowGachaInfo(int index)
+        {
+            foreach (string id in _gameStaticModel.GachaSpins)
+            {
+                var spin = _gameStaticModel.GetGachaSpin(id);
+                if (spin.visual_index == _gachaRows[index].tag)
+                {
+                    _gachaInfoView.Show(spin, 0.2f, _gachaRows[index]);
+                    return;
+                }
+            }
         }
 
         protected override void Refresh()
