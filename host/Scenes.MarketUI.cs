@@ -6,7 +6,6 @@ using TMPro;
 using UnityEngine;
 using Zaltanix.IdleMarket;
 using Zaltanix.IdleMarket.Boosters.Bus;
-using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Pool;
 using Zaltanix.IdleMarket.UI;
@@ -102,27 +101,6 @@ namespace Host
             Set(ui, "_menuThemeController", theme);
             Set(ui, "_employeesProgressSystem", Fill(Child(canvas, "EmployeesProgress").AddComponent<EmployeesProgressSystem>()));
             AddMarketUIScreens(ui, office, evolution);
-
-            // The zones whose data hires more staff have a cabin for each employee, as their prefabs do.
-            foreach (var zone in new[] { ("BAKERY", 3), ("TOILET", 2) })
-            {
-                Engine.RegisterPrefab("ThemePark/" + zone.Item1, () => Cabins(ZoneVisual(zone.Item1), zone.Item2));
-            }
-        }
-
-        private static GameObject Cabins(GameObject zone, int count)
-        {
-            GeneratorVisualModel model = zone.GetComponent<GeneratorVisualModel>();
-            var employees = new List<Transform>(model.employees);
-            while (employees.Count < count)
-            {
-                GameObject employee = Child(zone, "Employee" + (employees.Count + 1));
-                employee.AddComponent<EmployeeCabin>().seats = new[] { Child(employee, "Seat1").transform, Child(employee, "Seat2").transform };
-                Child(employee, "ProgressWidgetPosition");
-                employees.Add(employee.transform);
-            }
-            model.employees = employees.ToArray();
-            return zone;
         }
 
         /// <summary>

@@ -40,10 +40,10 @@ namespace Game.Tests
             Assert.Equal(1.5f, hero.attackInc);
             Assert.Equal(UDataType.未定义, UDataUtils.GetDataTypeById(1000));
             Assert.Equal(5001, new UMgrShop().GetDataForId(5001).id);
-            Assert.Null(new UMgrShop().GetDataForId(5002));
+            Assert.Null(new UMgrShop().GetDataForId(5003));
             List<int> shown = new List<int>();
             new UMgrResearch().LoopData((research, i, n) => { shown.Add(research.id); return false; });
-            Assert.Equal(new[] { 6002, 6001 }, shown);
+            Assert.Equal(new[] { 6002, 6001, 6003, 6004 }, shown);
         }
 
         [Fact]
