@@ -24,6 +24,21 @@ namespace Game.Tests
             return Host.Game.Start(dataPath, ServerPort);
         }
 
+        /// <summary>
+        /// Starts the host and waits until the splash has entered the market.
+        /// </summary>
+        public static Host.Game StartMarket(string dataPath = null)
+        {
+            Host.Game game = Start(dataPath);
+            game.Wait(3f);
+            return game;
+        }
+
+        public static Zaltanix.IdleMarket.Market.MarketModel Market()
+        {
+            return UnityEngine.Object.FindObjectOfType<Zaltanix.IdleMarket.GameplaySystem>().GetMarketModel();
+        }
+
         public static string NewDataPath()
         {
             return Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());

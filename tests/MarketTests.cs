@@ -21,60 +21,48 @@ namespace Game.Tests
         /// <summary>
         /// The host from its first scene through the splash into "Market - Game".
         /// </summary>
-        private static Host.Game StartMarket(string dataPath = null)
-        {
-            Host.Game game = Boot.Start(dataPath);
-            game.Wait(3f);
-            return game;
-        }
-
-        private static MarketModel Market()
-        {
-            return Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-        }
-
         [Fact]
         public void TheSplashEntersTheGameWhereInitBootsEverySystemAndUpdateTicksThem()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             Assert.Equal(Scenes.MarketGame, Object.FindObjectOfType<Kernel>().currentScene.sceneName);
             Assert.False(SceneManager.GetSceneByName(Scenes.Splash).isLoaded);
             GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
             Assert.True(gameplay.IsRunning);
-            Assert.Equal(Scenes.Zones.Length, Market().generatorControllers.Count);
+            Assert.Equal(Scenes.Zones.Length, Boot.Market().generatorControllers.Count);
             Assert.True(GameObject.Find("EnterTasks").GetComponent<zaltanix.taskmanager.TaskManager>().bootCompleted);
 
-            float elapsed = (float)Market().elapsedTime;
+            float elapsed = (float)Boot.Market().elapsedTime;
             game.Wait(1f);
-            Assert.InRange(Market().elapsedTime - elapsed, 0.9, 1.1);
+            Assert.InRange(Boot.Market().elapsedTime - elapsed, 0.9, 1.1);
         }
 
         [Fact]
         public void MoneyGrowsFromTheMarketAndTheHeaderShowsIt()
         {
-            Host.Game game = StartMarket();
-            double money = Market().money;
+            Host.Game game = Boot.StartMarket();
+            double money = Boot.Market().money;
             string shown = Host.Game.Show("MoneyLabel");
             game.Wait(10f);
-            Assert.True(Market().money > money);
+            Assert.True(Boot.Market().money > money);
             Assert.NotEqual(shown, Host.Game.Show("MoneyLabel"));
         }
 
         [Fact]
         public void ALevelUpSpendsItsCostBuildsTheShopAndSavesAndTooLittleMoneyRefuses()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
-            Market().money = 1000;
+            Boot.Market().money = 1000;
             double cost = market.GetGeneratorModel("BAKERY").BuildCost;
 
             Assert.True(market.LevelUpGenerator("BAKERY"));
-            Assert.Equal(1000 - cost, Market().money);
+            Assert.Equal(1000 - cost, Boot.Market().money);
             Assert.Equal(1, market.GetGeneratorModel("BAKERY").level);
-            Assert.Equal(1, Market().shopsBuilded);
+            Assert.Equal(1, Boot.Market().shopsBuilded);
             Assert.Contains("\"shopsBuilded\":1", PlayerPrefs.GetString(SaveSystem.SAVE_KEY));
 
-            Market().money = 0;
+            Boot.Market().money = 0;
             Assert.False(market.LevelUpGenerator("BAKERY"));
             Assert.Equal(1, market.GetGeneratorModel("BAKERY").level);
         }
@@ -83,14 +71,14 @@ namespace Game.Tests
         public void TheSavedMarketComesBackAfterARestartOfTheHost()
         {
             string dataPath = Boot.NewDataPath();
-            StartMarket(dataPath);
-            Market().money = 1234;
-            Market().zones["FERRIS_WHEEL"].level = 7;
+            Boot.StartMarket(dataPath);
+            Boot.Market().money = 1234;
+            Boot.Market().zones["FERRIS_WHEEL"].level = 7;
             Object.FindObjectOfType<SaveSystem>().Save(false);
 
-            StartMarket(dataPath);
-            Assert.Equal(7, Market().zones["FERRIS_WHEEL"].level);
-            Assert.True(Market().money >= 1234);
+            Boot.StartMarket(dataPath);
+            Assert.Equal(7, Boot.Market().zones["FERRIS_WHEEL"].level);
+            Assert.True(Boot.Market().money >= 1234);
         }
 
         private static MarketSystem MarketSystem => Object.FindObjectOfType<MarketSystem>();
@@ -100,35 +88,35 @@ namespace Game.Tests
         [Fact]
         public void ThePauseButtonStopsTheMarketAndASecondClickResumesIt()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             Assert.True(game.Click("PauseButton"));
-            double elapsed = Market().elapsedTime;
-            double money = Market().money;
+            double elapsed = Boot.Market().elapsedTime;
+            double money = Boot.Market().money;
             game.Wait(5f);
-            Assert.Equal(elapsed, Market().elapsedTime);
-            Assert.Equal(money, Market().money);
+            Assert.Equal(elapsed, Boot.Market().elapsedTime);
+            Assert.Equal(money, Boot.Market().money);
 
             Assert.True(game.Click("PauseButton"));
             game.Wait(5f);
-            Assert.True(Market().elapsedTime > elapsed && Market().money > money);
+            Assert.True(Boot.Market().elapsedTime > elapsed && Boot.Market().money > money);
         }
 
         [Fact]
         public void HiringResearchAndTheParkingsCamerasAndSecurityPayApplyTheirBonusAndRefuseWhenShort()
         {
-            StartMarket();
+            Boot.StartMarket();
             MarketSystem market = MarketSystem;
             GeneratorModel wheel = market.GetGeneratorModel("FERRIS_WHEEL");
-            Market().money = 10000;
+            Boot.Market().money = 10000;
             double hire = wheel.GetCostNextEmployee();
             market.BuyEmployeeToGenerator("FERRIS_WHEEL");
-            Assert.Equal(10000 - hire, Market().money);
+            Assert.Equal(10000 - hire, Boot.Market().money);
             Assert.Equal(2, wheel.TotalEmployees);
 
             double research = wheel.NextLevelResearchCost;
             int queue = wheel.MaxQueue;
             Assert.True(market.LevelUpResearch("FERRIS_WHEEL"));
-            Assert.Equal(10000 - hire - research, Market().money);
+            Assert.Equal(10000 - hire - research, Boot.Market().money);
             Assert.Equal(queue + 2, wheel.MaxQueue);
 
             // Level 10 of the wheel gives its production bonus of 2.
@@ -137,14 +125,14 @@ namespace Game.Tests
             Assert.Equal(production * System.Math.Pow(1.1, 9) * 2, wheel.GetCurrentProduction(), 6);
 
             double price = market.parkingController.GetParkingPrice();
-            double money = Market().money;
+            double money = Boot.Market().money;
             Assert.True(market.BuyParkingCameras());
             Assert.False(market.BuyParkingCameras());
             Assert.True(market.BuyParkingSecurity());
-            Assert.Equal(money - 500 - 800, Market().money);
+            Assert.Equal(money - 500 - 800, Boot.Market().money);
             Assert.Equal(price * 1.3, market.parkingController.GetParkingPrice(), 6);
 
-            Market().money = 0;
+            Boot.Market().money = 0;
             Assert.False(market.LevelUpResearch("FERRIS_WHEEL"));
             market.BuyEmployeeToGenerator("FERRIS_WHEEL");
             Assert.Equal(1, wheel.researchLevel);
@@ -163,9 +151,9 @@ namespace Game.Tests
         [Fact]
         public void ARideSellsItsTicketsSeatsItsQueueRunsAndUnloadsAndTheShootingGallerysEmployeesServeOnTheirOwn()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             MarketSystem market = MarketSystem;
-            Market().money = 1000;
+            Boot.Market().money = 1000;
             // A built shop: from now on each shopper visits one shop before the checkout.
             Assert.True(market.LevelUpGenerator("BAKERY"));
             EmployeeModel wheel = market.GetGeneratorModel("FERRIS_WHEEL").shopEmployees[0];
@@ -185,14 +173,14 @@ namespace Game.Tests
         [Fact]
         public void TimeAwayEarnsTheShopsRidesInTheManagersWindowAndTwiceInTheVideoWindow()
         {
-            StartMarket();
+            Boot.StartMarket();
             MarketSystem market = MarketSystem;
             int now = Container.Resolve<ServerTimeController>().GetServerTimestamp();
             double hour = market.SimulateMarketProduction(now - 3600, now);
             double threeHours = market.SimulateMarketProduction(now - 3 * 3600, now);
             SaveDataManager.SaveData("HIREVIDEOCIUNT", 5 * 3600);
             double threeHoursManaged = market.SimulateMarketProduction(now - 3 * 3600, now);
-            Market().finishVideoPowerUpTimestamp = now;
+            Boot.Market().finishVideoPowerUpTimestamp = now;
             double hourWithVideo = market.SimulateMarketProduction(now - 3600, now);
             // Past the manager's two hours each of the two rides earns one customer's 5 more.
             Assert.True(hour > 0);
@@ -204,7 +192,7 @@ namespace Game.Tests
         [Fact]
         public void ShopsRateOneToFiveStarsByLevelStaffAndResearchAndTheGeneralRatingAveragesTheMarket()
         {
-            StartMarket();
+            Boot.StartMarket();
             MarketSystem market = MarketSystem;
             GeneratorModel wheel = market.GetGeneratorModel("FERRIS_WHEEL");
             float general = market.GetGeneralRating();
@@ -226,11 +214,11 @@ namespace Game.Tests
         [Fact]
         public void ABuildCountsItsStatisticUnlocksItsAchievementSendsItsProgressOnceAndACheckoutCountsItsMoneyOnce()
         {
-            StartMarket();
+            Boot.StartMarket();
             MarketSystem market = MarketSystem;
             Social.localUser.Authenticate(signedIn => { });
             GameAnalytics.SentEvents.Clear();
-            Market().money = 1000;
+            Boot.Market().money = 1000;
             Assert.True(market.LevelUpGenerator("BAKERY"));
             Assert.Equal(1, market.GetStatistic("BUILD_BAKERY"));
             Assert.True(Container.Resolve<IAchievementSystem>().IsUnlocked("BAKERY"));
@@ -245,20 +233,20 @@ namespace Game.Tests
             int shopper = market.CreateNewCarWithPeopleParked(1)[0].GetModel().id;
             market.PeopleDispatched(shopper, 10, false);
             double value = market.PeopleSystem.GetValueFor(shopper);
-            double money = Market().money;
+            double money = Boot.Market().money;
             int reached = market.GetStatistic("REACH_MONEY");
             market.Checkout(shopper);
-            Assert.Equal(money + value, Market().money);
+            Assert.Equal(money + value, Boot.Market().money);
             Assert.Equal((int)(reached + value), market.GetStatistic("REACH_MONEY"));
         }
 
         [Fact]
         public void TheLocalNotificationsRemindOfTheManagerTheVideoMultiplierAndTheCampaignWhenEachEnds()
         {
-            StartMarket();
+            Boot.StartMarket();
             int now = Container.Resolve<ServerTimeController>().GetServerTimestamp();
-            Market().finishVideoPowerUpTimestamp = now + 600;
-            Market().finishMarketingTimestamp = now + 300;
+            Boot.Market().finishVideoPowerUpTimestamp = now + 600;
+            Boot.Market().finishMarketingTimestamp = now + 300;
             var notifications = Container.Instantiate<MarketLocalNotificationGenerator>().GenerateNotifications();
 
             Assert.Equal(new[] { "MANAGER", "VIDEO_MULTIPLIER", "MARKETING_TITLE" }, notifications.Select(n => n.trackingType));

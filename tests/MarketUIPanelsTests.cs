@@ -20,18 +20,6 @@ namespace Game.Tests
     public class MarketUIPanelsTests
     {
         private const string Menus = "/Gameplay/UISystem/Canvas/Menus/";
-        private static Host.Game StartMarket()
-        {
-            Host.Game game = Boot.Start();
-            game.Wait(3f);
-            return game;
-        }
-
-        private static MarketModel Market()
-        {
-            return Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-        }
-
         private static bool WaitFor(Host.Game game, System.Func<bool> condition, float seconds = 10)
         {
             for (float waited = 0; waited < seconds && !condition(); waited += 0.1f)
@@ -46,18 +34,18 @@ namespace Game.Tests
         /// </summary>
         private static double Spent(Host.Game game, string button)
         {
-            double money = Market().money;
+            double money = Boot.Market().money;
             Assert.True(game.Click(Menus + button));
-            return money - Market().money;
+            return money - Boot.Market().money;
         }
 
         [Fact]
         public void AShopsPanelsHireUpgradeTheQueueAndShowItsProductsAndTheRestroomsHireAndUpgrade()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
             GeneratorModel bakery = market.GetGeneratorModel("BAKERY");
-            Market().money = 5000;
+            Boot.Market().money = 5000;
             Assert.True(game.Click("BAKERYButton"));
             game.Wait(0.5f);
             Assert.Contains("DescriptionLabel \"UI_CAPACITY_UPGRADE_LEVEL_REQUERIMENT\"", Host.Game.Show("HireDisplayer"));
@@ -96,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void TheUIActionsOfAnFsmHideAndDisableTheMenusAndEachMenuOpensOverItsTheme()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             UISystem ui = Object.FindObjectOfType<UISystem>();
             Image background = GameObject.Find("PrimaryBackgroundImage").GetComponent<Image>();
             Assert.True(game.Click("QuestButton"));
@@ -176,7 +164,7 @@ namespace Game.Tests
         [Fact]
         public void TheFifthDoorVideoEarnsTheQualitySealItsGemsAndTheGoldDoor()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             Assert.Null(GameObject.Find("GoldDoor"));
             Assert.True(game.Click("QualitySealButton"));
             game.Wait(0.5f);
@@ -198,7 +186,7 @@ namespace Game.Tests
         [Fact]
         public void TheShopsMachineSpinsThroughTheServerAndItsPrizeGoesToTheReveal()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
             DataManager.SetCount(DataID.DIAMOND, 10);
             Assert.True(game.Click("ShopButton"));

@@ -24,22 +24,10 @@ namespace Game.Tests
     {
         private const string Menus = "/Gameplay/UISystem/Canvas/Menus/";
 
-        private static Host.Game StartMarket()
-        {
-            Host.Game game = Boot.Start();
-            game.Wait(3f);
-            return game;
-        }
-
-        private static MarketModel Market()
-        {
-            return Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-        }
-
         [Fact]
         public void TheMultipliersVideoStartsTheX2TimeOnTheMainMenuAndMoreVideosStackUpToTheCap()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
             Assert.Null(GameObject.Find("MultiplierMarkerActive"));
             Assert.True(game.Click("MultiplyButton"));
@@ -60,7 +48,7 @@ namespace Game.Tests
         [Fact]
         public void TheBusOfferComesAfterItsDelayItsVideoBringsTheBusAndClosingTheNextOfferDismissesIt()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             var events = new List<string>();
             IMessageBus bus = ProjectContext.Instance.Container.Resolve<IMessageBus>();
             bus.Subscribe<BoosterStartedEvent>(e => events.Add("started " + ((BoosterStartedEvent)e).BoosterType));
@@ -105,7 +93,7 @@ namespace Game.Tests
         [Fact]
         public void EachManagerVideoAddsTwoHoursOfOfflineTimeUpToTen()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
             Assert.True(game.Click("GeneralManagerOffButton"));
             game.Wait(0.5f);
@@ -126,40 +114,40 @@ namespace Game.Tests
         [Fact]
         public void TheNextIslandIsBoughtOnlyWithItsPriceAndEvolvesTheMarketFromAFreshStart()
         {
-            Host.Game game = StartMarket();
-            Market().money = 99000;
+            Host.Game game = Boot.StartMarket();
+            Boot.Market().money = 99000;
             Assert.True(game.Click("PrestigeButton"));
             game.Wait(0.5f);
             Assert.Contains("EarnsMultiplierLabel \"+100%\"", Host.Game.Show("EvolutionWidget"));
             Assert.Contains("BuyPrice \"100K\"", Host.Game.Show("EvolutionWidget"));
             Assert.True(game.Click("BuyButton"));
             game.Wait(0.5f);
-            Assert.Equal(0, Market().evolution);
+            Assert.Equal(0, Boot.Market().evolution);
 
             Assert.True(game.Click("MainShopBtn"));
             game.Wait(0.5f);
-            Market().money = 150000;
+            Boot.Market().money = 150000;
             Assert.True(game.Click("PrestigeButton"));
             game.Wait(0.5f);
             Assert.True(game.Click("BuyButton"));
             game.Wait(12f);
-            Assert.Equal(1, Market().evolution);
-            Assert.True(Market().money < 1000);
-            Assert.Equal(2, Market().evolutionMultiplier);
+            Assert.Equal(1, Boot.Market().evolution);
+            Assert.True(Boot.Market().money < 1000);
+            Assert.Equal(2, Boot.Market().evolutionMultiplier);
             Assert.True(Object.FindObjectOfType<UISystem>().IsMainMenuActive);
         }
 
         [Fact]
         public void TheOfficeShowsTheStatsStartsTheFreeCampaignPickedAndLevelsAShopsResearchItsMoneyAffords()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
-            Market().money = 1000;
+            Boot.Market().money = 1000;
             market.LevelUpGenerator("BAKERY", true);
             Assert.True(game.Click("StatsButton"));
             game.Wait(0.5f);
             string stats = Host.Game.Show("StatsArea") + Host.Game.Show("StatsSummary") + Host.Game.Show("StatsProductsList");
-            Assert.Contains("RideProfitLabel \"" + Market().CalculateRidesProfits().ToString("0") + "/min\"", stats);
+            Assert.Contains("RideProfitLabel \"" + Boot.Market().CalculateRidesProfits().ToString("0") + "/min\"", stats);
             int shops = market.GetModel().zones.Values.Count(zone => zone.isShop && zone.IsBuilt);
             Assert.Equal(shops, stats.Split("StarsLabel \"").Length - 1);
 
@@ -167,34 +155,34 @@ namespace Game.Tests
             game.Wait(0.5f);
             Assert.True(game.Click("RADIOTabButton"));
             Assert.Contains("BonusVisitorsLabel \"+50%\"", Host.Game.Show("MarketingTab"));
-            double money = Market().money;
+            double money = Boot.Market().money;
             Assert.True(game.Click("FreeCampaignButton"));
             game.Wait(1.5f);
-            Assert.Equal(MarketingStaticModel.MarketingType.RADIO, Market().lastMarketingId);
-            Assert.True(Market().money >= money);
+            Assert.Equal(MarketingStaticModel.MarketingType.RADIO, Boot.Market().lastMarketingId);
+            Assert.True(Boot.Market().money >= money);
             Assert.Contains("MarketingTimerLabel \"00:29:5", Host.Game.Show("MainMenu"));
 
             Assert.True(game.Click("ImprovementsTabButton"));
             game.Wait(0.5f);
             string upgrade = Menus + "OfficeManagerMenu/ImprovementsTab/BackeryResearch/UpgradeButton";
-            money = Market().money;
+            money = Boot.Market().money;
             Assert.True(game.Click(upgrade));
             Assert.Equal(1, market.GetGeneratorModel("BAKERY").researchLevel);
-            Assert.InRange(Market().money - (money - 500), 0, 5);
+            Assert.InRange(Boot.Market().money - (money - 500), 0, 5);
             Assert.Contains("LevelLabel \"1\"", Host.Game.Show("BackeryResearch"));
 
             // The next level costs 1000: without it the button changes nothing.
-            Market().money = 990;
+            Boot.Market().money = 990;
             Assert.True(game.Click(upgrade));
             Assert.Equal(1, market.GetGeneratorModel("BAKERY").researchLevel);
-            Assert.True(Market().money >= 990);
+            Assert.True(Boot.Market().money >= 990);
         }
 
         [Fact]
         public void AClaimedQuestsRewardFliesToTheHeaderAndIsPaidOnceThenTheNextTaskShows()
         {
-            Host.Game game = StartMarket();
-            Market().money = 1000;
+            Host.Game game = Boot.StartMarket();
+            Boot.Market().money = 1000;
             Assert.True(game.Click("BAKERYButton"));
             game.Wait(0.5f);
             Assert.True(game.Click("LevelUpButton"));
@@ -217,12 +205,12 @@ namespace Game.Tests
             game.Wait(0.5f);
             Assert.Contains("QuestTitle \"QUEST_2\"", Host.Game.Show("QuestsMenu"));
             Assert.Contains("QuestRewardLabel \"100\"", Host.Game.Show("QuestsMenu"));
-            double money = Market().money;
+            double money = Boot.Market().money;
             Assert.True(game.Click(Menus + "QuestsMenu/ClaimButton"));
             game.Wait(1.5f);
             // The shops earn a little meanwhile; the 100 coins come once.
-            Assert.InRange(Market().money - money, 100, 150);
-            Assert.Contains("MoneyLabel \"" + Market().money.ToShortUnitWithUnits() + "\"", Host.Game.Show("Header"));
+            Assert.InRange(Boot.Market().money - money, 100, 150);
+            Assert.Contains("MoneyLabel \"" + Boot.Market().money.ToShortUnitWithUnits() + "\"", Host.Game.Show("Header"));
         }
     }
 }

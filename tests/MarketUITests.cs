@@ -15,24 +15,12 @@ namespace Game.Tests
 {
     public class MarketUITests
     {
-        private static Host.Game StartMarket()
-        {
-            Host.Game game = Boot.Start();
-            game.Wait(3f);
-            return game;
-        }
-
-        private static MarketModel Market()
-        {
-            return Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-        }
-
         [Fact]
         public void TheMainMenuShowsTheMoneyAndAZoneTapOpensItsScreenWhoseButtonLevelsItUp()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             Assert.True(Object.FindObjectOfType<UISystem>().IsMainMenuActive);
-            Market().money = 1000;
+            Boot.Market().money = 1000;
             game.Wait(0.1f);
             Assert.Contains("\"1", Host.Game.Show("MoneyLabel"));
 
@@ -41,14 +29,14 @@ namespace Game.Tests
             Assert.Contains("LevelLabel \"0/", Host.Game.Show("SellingPointMenu"));
             Assert.True(game.Click("LevelUpButton"));
             Assert.Equal(1, Object.FindObjectOfType<MarketSystem>().GetGeneratorModel("BAKERY").level);
-            Assert.True(Market().money < 1000);
+            Assert.True(Boot.Market().money < 1000);
             Assert.Contains("LevelLabel \"1/", Host.Game.Show("SellingPointMenu"));
         }
 
         [Fact]
         public void EachMainMenuButtonOpensItsScreenAndTheBarClosesItWithTheMenuEvents()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             var events = new List<string>();
             IMessageBus bus = ProjectContext.Instance.Container.Resolve<IMessageBus>();
             bus.Subscribe<MenuOpentEvent>(e => events.Add("open " + ((MenuOpentEvent)e).Menu.name));
@@ -85,7 +73,7 @@ namespace Game.Tests
         [Fact]
         public void OnePopupAtATimeASecondIsDropped()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             PopupsSystem popups = Object.FindObjectOfType<UISystem>().Popups;
             Assert.Null(GameObject.Find("BinaryChoicePopup"));
             popups.ShowLabelPopup("ERROR_TITLE", "ERROR_DESCRIPTION");
@@ -99,7 +87,7 @@ namespace Game.Tests
         [Fact]
         public void TheBarTabsOpenTheShopTheResearchesAndTheMultiplierWhoseButtonsBuyUpgradeAndWatch()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             UISystem ui = Object.FindObjectOfType<UISystem>();
 
             Assert.True(game.Click("ShopButton"));
@@ -128,7 +116,7 @@ namespace Game.Tests
         [Fact]
         public void TheQualitySealForRealMoneyEndsUnpaidAndGivesNothing()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             Assert.True(game.Click("QualitySealButton"));
             game.Wait(0.5f);
             Assert.True(game.Click("BuyButton"));
@@ -144,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsOpensTheFAQAndThePlayersSaleOpensFromItsButtonAndEndsUnpaid()
         {
-            Host.Game game = StartMarket();
+            Host.Game game = Boot.StartMarket();
             UISystem ui = Object.FindObjectOfType<UISystem>();
             Assert.True(game.Click("SettingsButton"));
             game.Wait(0.5f);
