@@ -94,6 +94,8 @@ namespace Host
             for (int i = 0; i < setups.Length; i++)
             {
                 setups[i].theme = (EMenuTheme)themes.GetValue(i);
+                setups[i].backgroundImage = Sprite.Create(null, new Rect(), Vector2.zero);
+                setups[i].backgroundImage.name = "gradient_" + setups[i].theme.ToString().ToLower();
             }
             Set(theme, "_setup", setups);
             Set(ui, "_menuThemeController", theme);
@@ -188,6 +190,27 @@ namespace Host
             {
                 Set(widgets[i], "payConfig", Price(widgets[i].gameObject));
                 Child(widgets[i].gameObject, "UpgradeButton" + (i + 1)).AddComponent<MarketButton>().onClick.AddListener(widgets[i].OnUpgradeButtonClick);
+            }
+
+            // Each gacha machine's button opens its info view, which waits hidden under the shop.
+            List<ShopGachaWidget> machines = (List<ShopGachaWidget>)Get(shop, "_gachaWidgets");
+            for (int i = 0; i < machines.Count; i++)
+            {
+                int index = i;
+                Child(machines[i].gameObject, "GachaButton" + (i + 1)).AddComponent<MarketButton>().onClick.AddListener(() => shop.ShowGachaInfo(index));
+            }
+            ((Component)Get(shop, "_gachaInfoView")).gameObject.SetActive(false);
+            GachaShopCamera gachaCamera = ui.transform.parent.GetComponentInChildren<GachaShopCamera>();
+            Set(gachaCamera, "_gachaShopCamera", Child(gachaCamera.gameObject, "Camera").AddComponent<Camera>());
+            Set(gachaCamera, "_machineContainer", Child(gachaCamera.gameObject, "Machine").transform);
+            Animator machineAnimator = gachaCamera.gameObject.AddComponent<Animator>();
+            machineAnimator.AddState("Shop", 1f);
+            Set(gachaCamera, "_machineAnimator", machineAnimator);
+
+            // The menus' backgrounds as their prefabs set them; a sale's comes from its colour.
+            foreach (var themed in new (MarketMenu menu, EMenuTheme theme)[] { (shop, EMenuTheme.PURPLE), (researches, EMenuTheme.GREEN), ((MarketMenu)Get(ui, "_questsMenu"), EMenuTheme.BLUE), ((MarketMenu)Get(ui, "_officeManagerMenu"), EMenuTheme.RED) })
+            {
+                Set(themed.menu, "_theme", themed.theme);
             }
 
             // The videos that the menus and the boosters play go through the scene's VideoUtil.
