@@ -150,5 +150,31 @@ namespace Game.Tests
             Assert.Same(second.transform, dragged.transform.parent);
             Assert.Equal("i1", bag.GetItemBySlotPosition(1).Id);
         }
+    
+        /// <summary>
+        /// A quest task counts the statistic gained since it began, also after the game starts again.
+        /// </summary>
+        [Fact]
+        public void AQuestTaskCountsFromItsStartAcrossARestart()
+        {
+            const string attended = "ATTENDEDCUSTOMERS_FRUIT";
+            string device = Boot.NewDataPath();
+            Boot.Start(device).Wait(3f);
+            Zaltanix.IdleMarket.Market.MarketSystem market = Object.FindObjectOfType<Zaltanix.IdleMarket.Market.MarketSystem>();
+            UMgrTask tasks = Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == MarketGame).Container.Resolve<UMgrTask>();
+            market.SetStatistic(attended, 100);
+            tasks.NextTask();
+            tasks.NextTask();
+            Assert.Equal(8003, tasks.currTask.id);
+            int start = market.GetStatistic(attended);
+            market.AddToStatistic(attended, 5);
+            Assert.Equal(market.GetStatistic(attended) - start + "/1000", tasks.progressLabel);
+
+            Boot.Start(device).Wait(3f);
+            market = Object.FindObjectOfType<Zaltanix.IdleMarket.Market.MarketSystem>();
+            tasks = Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == MarketGame).Container.Resolve<UMgrTask>();
+            Assert.Equal(8003, tasks.currTask.id);
+            Assert.Equal(market.GetStatistic(attended) - start + "/1000", tasks.progressLabel);
+        }
     }
 }

@@ -125,11 +125,12 @@ public class UMgrTask
         }
         var tc = (TaskContext)currTask.checkContext;
         // QUEST progress counts from a baseline: the saved start value on load, the current
-        // statistic when a new task begins.
+        // statistic when a new task begins (saved for the next load).
         if (tc == TaskContext.QUEST)
         {
             //任务统计更新
             startValue = isInit ? UPlayerUtils.GetInt(TASK_START_KEY, 0) : marketSystem.GetStatistic(currTask.checkType);
+            if (!isInit) UPlayerUtils.Save(TASK_START_KEY, startValue);
         }
 
        
