@@ -176,5 +176,76 @@ namespace Game.Tests
             Assert.Equal(8003, tasks.currTask.id);
             Assert.Equal(market.GetStatistic(attended) - start + "/1000", tasks.progressLabel);
         }
+    
+        /// <summary>
+        /// Scenery and timeline pieces that a scene places, on objects built here: a path walked
+        /// to its end and back, a tween to its end point, the train's run in, the light and
+        /// agent tracks' mixers and a body turned by physics.
+        /// </summary>
+        [Fact]
+        public void TheSceneryAndTimelineHelpersMoveAndBlendWhatTheyAreGiven()
+        {
+            Host.Game game = Boot.Start();
+            PathDefine path = new GameObject("Path").AddComponent<PathDefine>();
+            path.pathPoints = new[] { Vector3.zero, new Vector3(2, 0, 0) }.Select(p => { Transform t = new GameObject("Point").transform; t.position = p; return t; }).ToArray();
+            GameObject walker = new GameObject("Walker");
+            walker.SetActive(false);
+            FollowPath follow = walker.AddComponent<FollowPath>();
+            follow.path = path;
+            follow.moveSpeed = 4f;
+            int ends = 0;
+            follow.OnMoveEnd = go => ends++;
+            walker.SetActive(true);
+            // Two units at four a second: at the far end after half a second, then on the way back.
+            game.Wait(0.7f);
+            Assert.Equal(1, ends);
+            float x = walker.transform.position.x;
+            Assert.InRange(x, 0.5f, 1.9f);
+            game.Wait(0.1f);
+            Assert.True(walker.transform.position.x < x);
+
+            GameObject tweened = new GameObject("Tweened");
+            tweened.SetActive(false);
+            DG.Tweening.DOTweenAnimation animation = tweened.AddComponent<DG.Tweening.DOTweenAnimation>();
+            animation.endVec3 = new Vector3(0, 5, 0);
+            tweened.SetActive(true);
+            CustomTrainAni train = new GameObject("Train").AddComponent<CustomTrainAni>();
+            train.isStartMove = true;
+            game.Wait(2f);
+            Assert.Equal(new Vector3(0, 5, 0), tweened.transform.position);
+            Assert.Equal(new Vector3(-15, -17, -50), train.transform.localPosition);
+            Assert.Equal(0f, train.transform.localScale.y);
+
+            var graph = UnityEngine.Playables.PlayableGraph.Create();
+            Light light = new GameObject("Light").AddComponent<Light>();
+            light.intensity = 2f;
+            var lights = ScriptableObject.CreateInstance<LightControlTrack>().CreateTrackMixer(graph, null, 1);
+            LightControlClip dim = ScriptableObject.CreateInstance<LightControlClip>();
+            dim.template.intensity = 0f;
+            lights.ConnectInput(0, dim.CreatePlayable(graph, null), 0, 0.5f);
+            var mixer = ((UnityEngine.Playables.ScriptPlayable<LightControlMixerBehaviour>)lights).GetBehaviour();
+            mixer.ProcessFrame(lights, default, light);
+            Assert.Equal(1f, light.intensity);
+            mixer.OnPlayableDestroy(lights);
+            Assert.Equal(2f, light.intensity);
+
+            UnityEngine.AI.NavMeshAgent agent = new GameObject("Agent").AddComponent<UnityEngine.AI.NavMeshAgent>();
+            var director = new GameObject("Director").AddComponent<UnityEngine.Playables.PlayableDirector>();
+            director.SetReferenceValue("target", new GameObject("Target") { transform = { position = new Vector3(3, 0, 3) } }.transform);
+            NavMeshAgentControlClip go = ScriptableObject.CreateInstance<NavMeshAgentControlClip>();
+            go.destination.exposedName = "target";
+            var agents = ScriptableObject.CreateInstance<NavMeshAgentControlTrack>().CreateTrackMixer(director.playableGraph, null, 1);
+            agents.ConnectInput(0, go.CreatePlayable(director.playableGraph, null), 0, 1f);
+            ((UnityEngine.Playables.ScriptPlayable<NavMeshAgentControlMixerBehaviour>)agents).GetBehaviour().ProcessFrame(agents, default, agent);
+            Assert.Equal(new Vector3(3, 0, 3), agent.destination);
+
+            GameObject body = new GameObject("Body");
+            body.AddComponent<Rigidbody>();
+            Zaltanix.Core.ImageEffects.Example.Rotate rotate = body.AddComponent<Zaltanix.Core.ImageEffects.Example.Rotate>();
+            typeof(Zaltanix.Core.ImageEffects.Example.Rotate).GetField("RotationSpeed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(rotate, 90f);
+            typeof(Zaltanix.Core.ImageEffects.Example.Rotate).GetField("Axis", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(rotate, Vector3.up);
+            game.Wait(1f);
+            Assert.InRange(body.transform.eulerAngles.y, 85f, 95f);
+        }
     }
 }
