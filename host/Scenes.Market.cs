@@ -54,9 +54,7 @@ namespace Host
 
             context.Installers = new List<MonoInstaller>
             {
-                gameplayInstaller, audioInstaller, systems.AddComponent<DiPremiumResearchesInstaller>(),
-                systems.AddComponent<Zaltanix.Game.Installers.DIQuestsSystemInstaller>(), systems.AddComponent<UDataInstaller>(),
-                systems.AddComponent<Zaltanix.Frameworks.Statistics.DIStatisticsSystemInstaller>(),
+                gameplayInstaller, audioInstaller, systems.AddComponent<DiPremiumResearchesInstaller>(), systems.AddComponent<UDataInstaller>(),
                 systems.AddComponent<zaltanix.authentication.DIAuthenticationSystemInstaller>(), ColorLibrary(systems), systems.AddComponent<DIBundleInstaller>(),
             };
             TutorialInstaller tutorials = ScriptableObject.CreateInstance<TutorialInstaller>();
@@ -70,6 +68,7 @@ namespace Host
             AddMarketCore(systems, gameplay, market, pool, ui);
             AddMarketFeatures(context, systems, gameplay, ui);
             AddMarketFlow(pool);
+            AddGoldButton(ui);
         }
 
         /// <summary>

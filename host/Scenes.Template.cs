@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Game;
+using Zaltanix.IdleMarket.UI;
 using zaltanix.game.ui;
 using zaltanix.corebase.user;
 using zaltanix.game;
@@ -47,7 +48,7 @@ namespace Host
         /// <summary>
         /// The template's own scene (KernelSettings id 2, entered from a level cell): its context
         /// holds the template's game data and the pools of its lists; the enter tasks set the
-        /// pools up. The level menu lists its levels from the "LevelCellView" pool.
+        /// pools up and fill its static model from the server's game data. The level menu lists its levels from the "LevelCellView" pool.
         /// </summary>
         private static void BuildTemplateLevel()
         {
@@ -64,6 +65,8 @@ namespace Host
             SceneController controller = new GameObject("TemplateSceneController").AddComponent<SceneController>();
             controller.enterTasks = Child(controller.gameObject, "EnterTasks").AddComponent<TaskManager>();
             AddTask<zaltanix.game.TaskInitControllers>(controller.enterTasks.gameObject, true);
+            // The template's own static model (the menus read its building and resource keys).
+            AddTask<TaskRefreshGameData>(controller.enterTasks.gameObject, true);
 
             GameObject menu = new GameObject("LevelMenu", typeof(RectTransform));
             menu.AddComponent<LevelMenu>().scroller = Child(menu, "Scroller").AddComponent<EnhancedUI.EnhancedScroller.EnhancedScroller>();
@@ -79,6 +82,17 @@ namespace Host
             view.text = Child(cell, "Label").AddComponent<TextMeshProUGUI>();
             cell.SetActive(false);
             return cell;
+        }
+
+        /// <summary>
+        /// The cheat buttons on the market's canvas; GoldButton takes itself away unless
+        /// LogControl opens it.
+        /// </summary>
+        private static void AddGoldButton(UISystem ui)
+        {
+            GoldButton gold = Child(ui.transform.Find("Canvas").gameObject, "GoldButton").AddComponent<GoldButton>();
+            Child(gold.gameObject, "AddMoneyButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(gold.OnAddMoneyDouble);
+            Child(gold.gameObject, "AddDiamondButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(gold.OnAddDiamondDouble);
         }
 
         /// <summary>

@@ -17,8 +17,6 @@ namespace Game.Tests
             game.Wait(3f);
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
             Object.FindObjectOfType<GameplaySystem>().TutorialSystem.FinishTutorial(ETutorial.Basic);
-            // A checkout that serves 30 customers a minute.
-            market.GetGeneratorModel("SECURITY1").staticModel.base_production = 30;
             CarSystem cars = Object.FindObjectOfType<CarSystem>();
             market.CreateNormalCarWithPeople(2);
             game.Wait(4f);

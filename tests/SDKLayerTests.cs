@@ -40,10 +40,10 @@ namespace Game.Tests
             Assert.Equal(1.5f, hero.attackInc);
             Assert.Equal(UDataType.未定义, UDataUtils.GetDataTypeById(1000));
             Assert.Equal(5001, new UMgrShop().GetDataForId(5001).id);
-            Assert.Null(new UMgrShop().GetDataForId(5002));
+            Assert.Null(new UMgrShop().GetDataForId(5003));
             List<int> shown = new List<int>();
             new UMgrResearch().LoopData((research, i, n) => { shown.Add(research.id); return false; });
-            Assert.Equal(new[] { 6002, 6001 }, shown);
+            Assert.Equal(new[] { 6002, 6001, 6003, 6004 }, shown);
         }
 
         [Fact]
@@ -101,7 +101,7 @@ namespace Game.Tests
 
             UPayItem buy = USDKUtils.UPay.GetPayConfigItem(3, 1, UDealPayReason.Count, false);
             Assert.Equal(50, buy.priceInCoin);
-            Assert.Equal("购买 1个需要50金币;   ", buy.ToString());
+            Assert.Equal("购买 1个需要50金币;   ￥18(计费点4)", buy.ToString());
             Assert.Equal(5, USDKUtils.UPay.GetPayConfigItem(3, 2, UDealPayReason.Level, false).priceInDiamond);
             UPayItem max = USDKUtils.UPay.GetPayConfigItem(3, 5, UDealPayReason.MaxLevel, false);
             Assert.Equal(12f, max.priceInRMB);
