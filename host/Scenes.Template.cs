@@ -40,6 +40,8 @@ namespace Host
             editor.settings = gameEditorSettings;
             context.Installers.Add(editor);
             Child(project, "GameEditorRegister").AddComponent<GameEditorRegister>();
+            // The toast that TipUtil loads and moves for each tip it shows.
+            Engine.RegisterPrefab("UIPrefabs/TipObj", () => new GameObject("TipObj", typeof(RectTransform), typeof(TextMeshProUGUI)));
 
             kernelSettings.scenes = kernelSettings.scenes.Concat(new[] { Scene(TemplateLevel, 2, "TemplateSceneController") }).ToArray();
             SceneManager.Register(TemplateLevel, BuildTemplateLevel);

@@ -247,5 +247,143 @@ namespace Game.Tests
             game.Wait(1f);
             Assert.InRange(body.transform.eulerAngles.y, 85f, 95f);
         }
+
+        /// <summary>
+        /// The rest of the scenery helpers on objects built here: an effect's particles started, a
+        /// mesh picked from the list, a ride's turn slowed, the bus's landing and take-off events,
+        /// the blur and the snapshot camera, a toast, the logo by language, the objects kept on
+        /// this platform and the channel's login button.
+        /// </summary>
+        [Fact]
+        public void TheSceneryHelpersPlayPickSlowSignalBlurShowAndHideWhatTheyAreGiven()
+        {
+            Host.Game game = Boot.Start();
+            game.Wait(3f);
+            AniWithEffect effect = new GameObject("Ride").AddComponent<AniWithEffect>();
+            effect.effectTranA = Child(effect.gameObject, "Effect").transform;
+            ParticleSystem sparks = Child(effect.effectTranA.gameObject, "Sparks").AddComponent<ParticleSystem>();
+            var main = sparks.main;
+            main.playOnAwake = false;
+            game.Wait(0.1f);
+            Assert.False(sparks.isPlaying);
+            effect.PlayEffect_A();
+            Assert.True(sparks.isPlaying);
+
+            // Either mesh of two can be picked.
+            Mesh[] meshes = { new Mesh(), new Mesh() };
+            List<MeshFilter> filters = Enumerable.Range(0, 20).Select(i =>
+            {
+                GameObject tree = new GameObject("Tree");
+                tree.SetActive(false);
+                tree.AddComponent<RandomMesh>().meshs = meshes;
+                MeshFilter filter = tree.AddComponent<MeshFilter>();
+                tree.SetActive(true);
+                return filter;
+            }).ToList();
+            Animation ride = new GameObject("Rollercoaster").AddComponent<Animation>();
+            ride.clip = new AnimationClip { name = "rollercoaster@turn" };
+            ride.gameObject.AddComponent<animspeed>().anim = ride;
+            game.Wait(0.1f);
+            Assert.Equal(meshes, filters.Select(f => f.mesh).Distinct().OrderBy(m => System.Array.IndexOf(meshes, m)));
+            Assert.Equal(0.5f, ride["rollercoaster@turn"].speed);
+
+            // The bus's animation events: its landing ends the arrival, its take-off flies it out.
+            GameObject bus = Object.Instantiate(Resources.Load<GameObject>("Host/Pool/BusBoosterView"));
+            Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == MarketGame).Container.InjectGameObject(bus);
+            Zaltanix.IdleMarket.Boosters.Bus.BusBoosterView view = bus.GetComponent<Zaltanix.IdleMarket.Boosters.Bus.BusBoosterView>();
+            SpecialAniEvent events = Child(bus, "Body").AddComponent<SpecialAniEvent>();
+            typeof(SpecialAniEvent).GetField("specialT", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(events, view);
+            int finished = 0;
+            view.MoveThroughPath(() => finished++);
+            events.OnDownEnd();
+            Assert.Equal(1, finished);
+            events.OnFlyEnd();
+            Assert.True(view.moveEffect.activeSelf);
+            game.Wait(view.moveTime + 0.5f);
+            Assert.False(view.moveEffect.activeSelf);
+            Assert.Equal(2, finished);
+
+            Zaltanix.Core.ImageEffects.BlurEffect blur = new GameObject("Blur").AddComponent<Zaltanix.Core.ImageEffects.BlurEffect>();
+            blur.iterations = 2;
+            blur.downResolution = 2;
+            RenderTexture screen = new RenderTexture(1920, 1080, 0);
+            typeof(Zaltanix.Core.ImageEffects.BlurEffect).GetMethod("OnRenderImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(blur, new object[] { new RenderTexture(1920, 1080, 0), screen });
+            Assert.Same(screen, RenderTexture.active);
+
+            GameObject snapshot = new GameObject("SnapshotCamera");
+            snapshot.SetActive(false);
+            Camera camera = snapshot.AddComponent<Camera>();
+            Zaltanix.Core.Utils.SnapshotCamera shot = snapshot.AddComponent<Zaltanix.Core.Utils.SnapshotCamera>();
+            shot.resolutionDownsampling = 2;
+            shot.exposureTime = 0.5f;
+            shot.targetTexture = new RenderTexture(1, 1, 0);
+            snapshot.SetActive(true);
+            Assert.Equal(Screen.width / 2, shot.targetTexture.width);
+            Assert.Equal(Screen.height / 2, shot.targetTexture.height);
+            Assert.Same(shot.targetTexture, camera.targetTexture);
+            Assert.False(camera.enabled);
+            shot.TakeSnapshot();
+            game.Wait(0.3f);
+            Assert.True(camera.enabled);
+            game.Wait(0.5f);
+            Assert.False(camera.enabled);
+
+            // A toast rises with its text and hides at the end, to be used again by the next.
+            GameObject tips = new GameObject("Tips", typeof(RectTransform));
+            TipUtil toast = tips.AddComponent<TipUtil>();
+            toast.endPos = new Vector2(0, 100);
+            toast.duration = 0.5f;
+            TipUtil.Show("UI_LOADING");
+            GameObject tip = tips.transform.GetChild(0).gameObject;
+            Assert.Equal("Loading...", tip.GetComponent<TextMeshProUGUI>().text);
+            Assert.True(tip.activeSelf);
+            game.Wait(1f);
+            Assert.Equal(new Vector2(0, 100), tip.GetComponent<RectTransform>().anchoredPosition);
+            Assert.False(tip.activeSelf);
+            TipUtil.Show("UI_CONFIRM");
+            Assert.Equal(1, tips.transform.childCount);
+            Assert.Equal("Confirm", tip.GetComponent<TextMeshProUGUI>().text);
+
+            Sprite english = Sprite.Create(null, new Rect(0, 0, 300, 80), Vector2.zero), chinese = Sprite.Create(null, new Rect(0, 0, 200, 80), Vector2.zero);
+            GameObject title = new GameObject("Logo", typeof(RectTransform));
+            LogoChange logo = title.AddComponent<LogoChange>();
+            logo.logo = title.AddComponent<UnityEngine.UI.Image>();
+            logo.title_en = english;
+            logo.title_cn = chinese;
+
+            // This build is Google Play's: what is shown only in China goes.
+            GameObject playOnly = new GameObject("PlayOnly");
+            playOnly.SetActive(false);
+            playOnly.AddComponent<PlatformObject>().isGP = true;
+            playOnly.SetActive(true);
+            GameObject chinaOnly = new GameObject("ChinaOnly");
+            chinaOnly.SetActive(false);
+            chinaOnly.AddComponent<PlatformObject>().isCN = true;
+            chinaOnly.SetActive(true);
+
+            // The login button shows only on the TapTap channel, and hides after a 360 login.
+            ChannelButton other = new GameObject("Login").AddComponent<ChannelButton>();
+            game.Wait(0.1f);
+            Assert.Same(english, logo.logo.sprite);
+            Assert.True(playOnly.activeSelf);
+            Assert.False(chinaOnly.activeSelf);
+            Assert.False(other.gameObject.activeSelf);
+            USDKUtils.curChannel = UGameChannel.TapTap;
+            try
+            {
+                GameObject login = new GameObject("TapTapLogin");
+                login.SetActive(false);
+                login.AddComponent<ChannelButton>().m_type = TypeChannel.Login;
+                login.SetActive(true);
+                Assert.True(login.activeSelf);
+                UTools.UPlayerUtils.Save("Is360Login", 1);
+                ChannelButton.RefreshButton();
+                Assert.False(login.activeSelf);
+            }
+            finally
+            {
+                USDKUtils.curChannel = UGameChannel.默认;
+            }
+        }
     }
 }
