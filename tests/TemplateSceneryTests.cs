@@ -385,5 +385,47 @@ namespace Game.Tests
                 USDKUtils.curChannel = UGameChannel.默认;
             }
         }
+
+        private class WalkEvents : Zaltanix.UnitWalk.IUnitWalkEvents
+        {
+            public int completed;
+            public void OnPathCompleted() => completed++;
+            public void OnSegmentCompleted(Vector3 newDirection) { }
+        }
+
+        /// <summary>
+        /// A named route is walked from the cache the second time: its transfer (a jump of more
+        /// than 50 along z) stays a jump, and finishing it at once lands at its own end.
+        /// </summary>
+        [Fact]
+        public void ACachedRouteKeepsItsJumpAndFinishesAtItsOwnEnd()
+        {
+            Host.Game game = Boot.Start();
+            game.Wait(3f);
+            var system = Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == MarketGame).Container.Resolve<Zaltanix.UnitWalk.UnitWalkSystem>();
+            GameObject walker = new GameObject("Walker");
+            Zaltanix.UnitWalk.UnitWalkController walk = walker.AddComponent<Zaltanix.UnitWalk.UnitWalkController>();
+            typeof(Zaltanix.UnitWalk.UnitWalkController).GetField("_seeker", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(walk, walker.AddComponent<Pathfinding.Seeker>());
+            walk.speedForPath = 1f;
+            WalkEvents events = new WalkEvents();
+            walk.Initialize(system, walker.transform, events);
+            Vector3 gate = Vector3.zero, far = new Vector3(0, 0, 100);
+
+            walk.MoveWithPathfinding(gate, far, "Gate", "Far");
+            game.Wait(0.5f);
+            Assert.Equal(1, events.completed);
+            walk.MoveWithPathfinding(gate, far, "Gate", "Far");
+            game.Wait(0.5f);
+            Assert.Equal(2, events.completed);
+            Assert.Equal(far, walker.transform.position);
+
+            walk.MoveWithPathfinding(far, far + Vector3.right * 3);
+            game.Wait(5f);
+            Assert.Equal(3, events.completed);
+            walk.MoveWithPathfinding(gate, far, "Gate", "Far");
+            walk.FinishInstantly(true);
+            Assert.Equal(far, walker.transform.position);
+            Assert.Equal(4, events.completed);
+        }
     }
 }

@@ -221,8 +221,8 @@ namespace Zaltanix.UnitWalk
         /// <summary>
         /// Copies the cached segments and retimes them from Time.time, which is a different clock
         /// from the system's GetCurrentTime. The copy stops at the first slot that is not in use.
-        /// Each slot only gets its duration recomputed as distance / speedForPath, so transfer
-        /// segments lose their 0.01 s jump.
+        /// Transfer segments keep their 0.01 s jump; the others are retimed as distance /
+        /// speedForPath. The route's end is kept for FinishInstantly.
         /// </summary>
         private void OnPathcompleteFromCache(UnitWalkModel cacheModel)
         {
@@ -239,7 +239,7 @@ namespace Zaltanix.UnitWalk
                     break;
                 }
 
-                float movementDuration = (originalSegment.End - originalSegment.Start).magnitude / speedForPath;
+                float movementDuration = originalSegment.isTransferPoitnt == 1 ? (float)originalSegment.MaxTimeToReachEnd : (originalSegment.End - originalSegment.Start).magnitude / speedForPath;
                 float exitTime = lastExitTime + movementDuration;
 
                 originalSegment.StartTime = lastExitTime;
@@ -247,6 +247,8 @@ namespace Zaltanix.UnitWalk
                 originalSegment.MaxTimeToReachEnd = exitTime - lastExitTime;
                 lastExitTime = exitTime;
                 _model.Segments[i] = originalSegment;
+                _lastPointInPath = originalSegment.End;
+                _lastDirectionInPath = originalSegment.Direction;
                 _model.CurrentWriterSegment = (_model.CurrentWriterSegment + 1) % UnitWalkModel.MAX_SEGMENTS;
             }
             
@@ -542,8 +544,7 @@ namespace Zaltanix.UnitWalk
 
         public void FinishInstantly(bool fireEvents)
         {
-            // Moves straight to the end of the last resolved path. A cached walk leaves this from
-            // the earlier path.
+            // Moves straight to the end of the last path, resolved or taken from the cache.
             _visualUnit.position = _lastPointInPath;
             ForceStopWalk();
             if (_eventReceiver != null)
