@@ -32,6 +32,9 @@ namespace Host
         {
             GameObject canvas = Child(ui.gameObject, "Canvas");
             canvas.AddComponent<Canvas>();
+            GameObject tips = new GameObject("Tips", typeof(RectTransform));
+            tips.transform.SetParent(canvas.transform, false);
+            tips.AddComponent<TipUtil>();
             Set(ui, "_header", Child(canvas, "Header").AddComponent<CanvasGroup>());
             Set(ui, "_moneyLabel", Child(Find(canvas, "Header"), "MoneyLabel").AddComponent<TextMeshProUGUI>());
             Set(ui, "_gemsLabel", Child(Find(canvas, "Header"), "GemsLabel").AddComponent<TextMeshProUGUI>());
