@@ -3,24 +3,12 @@ using Zenject;
 
 namespace zaltanix.coreserver.calls.buildingservice
 {
-    public class CallCreate : CallSessionBinded
+    public class CallCreate : CallBuilding
     {
         [JsonIgnore]
         public string StaticId
         {
             set { AddParameter("staticId", value); }
-        }
-
-        [JsonIgnore]
-        public string Id
-        {
-            set { AddParameter("id", value); }
-        }
-
-        [JsonIgnore]
-        public int Time
-        {
-            set { AddParameter("time", value); }
         }
 
         [Inject]

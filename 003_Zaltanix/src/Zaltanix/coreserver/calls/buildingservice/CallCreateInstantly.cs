@@ -3,24 +3,12 @@ using Zenject;
 
 namespace zaltanix.coreserver.calls.buildingservice
 {
-    public class CallCreateInstantly : CallSessionBinded
+    public class CallCreateInstantly : CallBuilding
     {
         [JsonIgnore]
         public string StaticId
         {
             set { AddParameter("staticId", value); }
-        }
-
-        [JsonIgnore]
-        public string Id
-        {
-            set { AddParameter("id", value); }
-        }
-
-        [JsonIgnore]
-        public int Time
-        {
-            set { AddParameter("time", value); }
         }
 
         [Inject]

@@ -1,22 +1,9 @@
-using Newtonsoft.Json;
 using Zenject;
 
 namespace zaltanix.coreserver.calls.buildingservice
 {
-    public class CallFinishLevelUpInstantly : CallSessionBinded
+    public class CallFinishLevelUpInstantly : CallBuilding
     {
-        [JsonIgnore]
-        public string Id
-        {
-            set { AddParameter("id", value); }
-        }
-
-        [JsonIgnore]
-        public int Time
-        {
-            set { AddParameter("time", value); }
-        }
-
         [Inject]
         public void OnInject()
         {
