@@ -73,12 +73,15 @@ namespace Host
             return true;
         }
 
+        /// <summary>
+        /// Clicks the active object of that name; with none, the immediate-mode (OnGUI) button of that label.
+        /// </summary>
         public bool Click(string name)
         {
             GameObject target = GameObject.Find(name);
             if (target == null)
             {
-                return false;
+                return Engine.PressGUIButton(name, FrameTime);
             }
             Button button = target.GetComponent<Button>();
             if (button != null)

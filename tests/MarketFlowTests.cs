@@ -1,8 +1,11 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Zaltanix.IdleMarket;
 using Zaltanix.IdleMarket.Cars;
+using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.Parking;
 using Zaltanix.IdleMarket.Parking.MoneyVans;
 using Zaltanix.IdleMarket.People;
@@ -67,6 +70,51 @@ namespace Game.Tests
             Assert.True(market.GetModel().customersServed > 0);
             Assert.True(market.parkingController.usedSlots > 0);
             Assert.Equal(market.parkingController.usedSlots * market.parkingController.GetParkingPrice(), market.parkingController.GetGoldPerSec());
+        }
+
+        [Fact]
+        public void AShopperWhoWaitsPastTheLimitWithNoShopVisitedLeavesAngry()
+        {
+            Host.Game game = StartMarket();
+            MarketSystem market = Object.FindObjectOfType<MarketSystem>();
+            market.GetModel().money = 1000;
+            Assert.True(market.LevelUpGenerator("BAKERY"));
+            // Shops whose queues are full take nobody from the waiting zone.
+            foreach (GeneratorModel zone in market.GetModel().zones.Values.Where(zone => !zone.isCheckout))
+            {
+                zone.maxPeopleInQueue = 0;
+            }
+            PeopleController waiting = null;
+            for (int second = 0; second < 60 && waiting == null; second++)
+            {
+                game.Wait(1f);
+                waiting = Object.FindObjectsOfType<PeopleView>().Select(view => market.PeopleSystem.GetControllerFor(view.Id))
+                    .FirstOrDefault(p => p != null && p.GetModel().status == PeopleModel.eStatus.WAITING);
+            }
+            Assert.NotNull(waiting);
+            Assert.False(waiting.GetPeopleView().isAngle);
+
+            game.Wait(MarketConfigurationStaticModel.maxTimeInWaitingZone + 1f);
+            Assert.True(waiting.GetPeopleView().isAngle);
+            Assert.Contains(waiting.GetModel().status, new[] { PeopleModel.eStatus.WAY_TO_PARKING, PeopleModel.eStatus.EXIT, PeopleModel.eStatus.EXIT_BRIDGE });
+        }
+
+        [Fact]
+        public void NoShopperIsCreatedPastTheCapOnLiveShoppers()
+        {
+            Host.Game game = StartMarket();
+            MarketSystem market = Object.FindObjectOfType<MarketSystem>();
+            market.DisableCarSpawn();
+            PeopleSystem people = market.PeopleSystem;
+            int created = 0;
+            while (people.CreateNormalClient() != null)
+            {
+                created++;
+            }
+            Assert.InRange(created, 1, people.MAX_SIMULATENOUS_PEOPLE);
+            Assert.Null(people.CreateNormalClient());
+            // The market plays on: the next frame runs with the cap reached.
+            game.Wait(0.1f);
         }
 
         [Fact]

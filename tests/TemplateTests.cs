@@ -175,5 +175,29 @@ namespace Game.Tests
             editor.OpenMenu("CoreServer");
             zaltanix.game.ui.CoreServerGameEditorMenu.instance.DrawEditor();
         }
+
+        [Fact]
+        public void TheEditorsPlayerMenuRegistersANewUserAndReloginsTheOneItOpenedWith()
+        {
+            Host.Game game = StartLoggedIn();
+            Kernel kernel = Object.FindObjectOfType<Kernel>();
+            kernel.EnterScene(kernel.settings.GetSceneById(2), (LoadingScreen)null);
+            game.Wait(1f);
+            UserModel player = Container.Resolve<UserModel>("localplayer");
+            string first = player.id_user;
+            Assert.False(string.IsNullOrEmpty(first));
+
+            // The editor's tab, then the menu's buttons, as the finger presses them.
+            Assert.True(game.Click("Player"));
+            Assert.True(game.Click("Register"));
+            game.Wait(3f);
+            string registered = player.id_user;
+            Assert.False(string.IsNullOrEmpty(registered));
+            Assert.NotEqual(first, registered);
+
+            Assert.True(game.Click("Relogin"));
+            game.Wait(3f);
+            Assert.Equal(first, player.id_user);
+        }
     }
 }

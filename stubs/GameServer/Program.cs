@@ -121,8 +121,9 @@ static class GameServer
         switch (command.ToLowerInvariant())
         {
             case "user/login":
+                // The player of the local user id that the client sends; without one, a new player.
                 string device = Param(request, "device");
-                var known = players.Values.FirstOrDefault(p => p.Device == device);
+                players.TryGetValue(Param(request, "id_user", false) ?? "", out Player known);
                 return Login(known ?? Register(device));
             case "user/register":
                 return Login(Register(Param(request, "device")));

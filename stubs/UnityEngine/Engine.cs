@@ -43,6 +43,24 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
         public static void SetMousePosition(Vector3 position) => Input.s_mousePosition = position;
 
+        // An immediate-mode button has no object: the one drawn with this label in the next frame's OnGUI is pressed.
+        static string s_guiPress;
+        internal static bool GUIPressed(string label)
+        {
+            if (label == null || label != s_guiPress) return false;
+            s_guiPress = null;
+            return true;
+        }
+
+        public static bool PressGUIButton(string label, float deltaTime)
+        {
+            s_guiPress = label;
+            Frame(deltaTime);
+            bool pressed = s_guiPress == null;
+            s_guiPress = null;
+            return pressed;
+        }
+
         public static void SendPause(bool paused)
         {
             foreach (var mb in Snapshot())
@@ -100,6 +118,7 @@ namespace UnityEngine
                 RunInvokes();
                 s_phase = Phase.Late;
                 RunAll("LateUpdate");
+                RunAll("OnGUI");
                 s_phase = Phase.EndOfFrame;
                 RunCoroutines();
                 RunDestroys();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) (engine not available here): nothing is drawn and no button is ever pressed.
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) (engine not available here): nothing is drawn; a button is pressed when the host clicks its label (Engine.PressGUIButton).
 namespace UnityEngine
 {
     public sealed class GUIContent
@@ -62,9 +62,9 @@ namespace UnityEngine
         public static void Label(Rect position, GUIContent content) { }
         public static void Box(Rect position, string text) { }
         public static void Box(Rect position, string text, GUIStyle style) { }
-        public static bool Button(Rect position, string text) => false;
-        public static bool Button(Rect position, string text, GUIStyle style) => false;
-        public static bool Button(Rect position, GUIContent content) => false;
+        public static bool Button(Rect position, string text) => Engine.GUIPressed(text);
+        public static bool Button(Rect position, string text, GUIStyle style) => Engine.GUIPressed(text);
+        public static bool Button(Rect position, GUIContent content) => Engine.GUIPressed(content?.text);
         public static bool Toggle(Rect position, bool value, string text) => value;
         public static string TextField(Rect position, string text) => text;
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => value;
@@ -97,8 +97,8 @@ namespace UnityEngine
         public static void Box(string text, params GUILayoutOption[] options) { }
         public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
         public static void Box(Texture image, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
+        public static bool Button(string text, params GUILayoutOption[] options) => Engine.GUIPressed(text);
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => Engine.GUIPressed(text);
         public static bool Button(Texture image, params GUILayoutOption[] options) => false;
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
         public static string TextField(string text, params GUILayoutOption[] options) => text;

@@ -7,8 +7,9 @@ using Zenject;
 namespace zaltanix.coreserver.calls.user
 {
     /// <summary>
-    /// Sent without a session: logs in the device's player; the server registers a new one for a new device. The answer gives the new session, the server's time and
-    /// the player's model.
+    /// Sent without a session: logs in the player of the local user id; with no id kept, the server
+    /// registers a new one. The answer gives the new session, the server's time and the player's
+    /// model.
     /// </summary>
     public class CallUserLogin : CallBase
     {
@@ -29,9 +30,13 @@ namespace zaltanix.coreserver.calls.user
         }
 
         [Inject]
-        public void OnInject()
+        public void OnInject(zaltanix.corebase.IGameStaticModel gameData)
         {
             AddParameter("device", SystemInfo.deviceUniqueIdentifier);
+            if (!string.IsNullOrEmpty(gameData.LocalUserId))
+            {
+                AddParameter("id_user", gameData.LocalUserId);
+            }
             command = "/User/Login";
         }
 
