@@ -68,9 +68,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheUserViewShowsTheFirstSessionOfTheDayAndTheChatTakesTheDeviceRegion()
+        public void TheDaysFirstSessionIsTrackedAtLaunchAndTheChatTakesTheDeviceRegion()
         {
-            StartLoggedIn();
+            Host.Game game = Boot.Start();
+            TaskTrackAppLaunch appLaunch = null;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => appLaunch = appLaunch ?? Object.FindObjectOfType<TaskTrackAppLaunch>(true);
+            // The splash's app launch, on the day's first session, builds its resource snapshot for its event and goes on.
+            bool launched = false;
+            for (int frame = 0; frame < 60 && !launched; frame++)
+            {
+                game.Wait(Host.Game.FrameTime);
+                launched = appLaunch != null && appLaunch.completed;
+            }
+            Assert.True(launched);
             Assert.True(Container.Resolve<UserController>().View.Model.isfirstSessionOfDay);
             Assert.Equal(Application.systemLanguage.ToString(), Container.Resolve<ChatController>().chatRegion);
         }
