@@ -235,12 +235,6 @@ static class GameServer
                 kicking.Members.Remove(kicked);
                 kicked.ClanId = null;
                 return new JsonObject();
-            case "clan/updateclanvisuals":
-                var updated = OwnClan(player);
-                if (updated.LeaderId != player.Id) throw new Failure(ClanNotEnoughtPermissions);
-                updated.Description = Param(request, "description", false) ?? updated.Description;
-                if (request["visuals"] is JsonObject newVisuals) updated.Visuals = (JsonObject)newVisuals.DeepClone();
-                return new JsonObject();
             case "save/savedata":
                 player.Saves[Param(request, "data_name")] = (Param(request, "body"), int.Parse(Param(request, "data_time", false) ?? Now.ToString()));
                 return new JsonObject();

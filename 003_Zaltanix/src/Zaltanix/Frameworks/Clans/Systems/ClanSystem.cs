@@ -49,7 +49,6 @@ namespace Zaltanix.Frameworks.Clans.Systems {
         [Inject] private CallJoinClan.Factory _joinClanFactory;
         [Inject] private CallLeaveClan.Factory _leaveClanFactory;
         [Inject] private CallKickPlayerFromClan.Factory _kickPlayerFactory;
-        [Inject] private CallUpdateClanDetails.Factory _updateClanDetailsFactory;
 
         private readonly Dictionary<CallBase, List<IClan>> _repliedClans = new Dictionary<CallBase, List<IClan>>();
 
@@ -102,13 +101,6 @@ namespace Zaltanix.Frameworks.Clans.Systems {
             var call = _kickPlayerFactory.Create();
             call.ClanId = CurrentClanId;
             call.MemberId = memberId;
-            Send(call, callback, null);
-        }
-
-        public void UpdateClanDetails(string description, Dictionary<string, string> visuals, Action<ClanResponse> callback) {
-            var call = _updateClanDetailsFactory.Create();
-            call.Description = description;
-            call.Visuals = visuals;
             Send(call, callback, null);
         }
 

@@ -1,25 +1,9 @@
-using zaltanix.coreserver.calls.gachas;
-using Newtonsoft.Json;
 using Zenject;
 
 namespace zaltanix.coreserver.calls.chests
 {
-    public class CallOpenInstantly : CallSessionBinded
+    public class CallOpenInstantly : CallChest
     {
-        public GachaPrizesModel[] prizes;
-
-        [JsonIgnore]
-        public string Id
-        {
-            set { AddParameter("id", value); }
-        }
-
-        [JsonIgnore]
-        public int Time
-        {
-            set { AddParameter("time", value); }
-        }
-
         [Inject]
         public void OnInject()
         {
