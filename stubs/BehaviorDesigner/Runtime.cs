@@ -8,7 +8,6 @@ namespace BehaviorDesigner.Runtime
     public abstract class SharedVariable
     {
         public string Name { get; set; }
-        public bool IsShared { get; set; }
         public abstract object GetValue();
         public abstract void SetValue(object value);
     }

@@ -107,8 +107,6 @@ namespace DG.Tweening
             Lerp(getter, setter, endValue, duration, Color.LerpUnclamped);
         public static TweenerCore<float> To(DOSetter<float> setter, float startValue, float endValue, float duration) =>
             Lerp(() => startValue, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
-        public static TweenerCore<float> ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration) =>
-            Make<float>(() => { Color start = getter(); return (loop, f) => { var c = getter(); c.a = start.a + (endValue - start.a) * f; setter(c); }; }, duration);
 
         // ---- control by id or target -----------------------------------------------------------
 
@@ -117,19 +115,13 @@ namespace DG.Tweening
         public static int KillAll(bool complete, params object[] idsOrTargetsToExclude) =>
             ForEach(null, t => { foreach (var x in idsOrTargetsToExclude) if (Matches(t, x)) return; t.Kill(complete); });
         public static int Complete(object targetOrId, bool withCallbacks = false) => ForEach(targetOrId, t => t.Complete(withCallbacks));
-        public static int CompleteAll(bool withCallbacks = false) => ForEach(null, t => t.Complete(withCallbacks));
         public static int Pause(object targetOrId) => ForEach(targetOrId, t => t.DoPause());
         public static int PauseAll() => ForEach(null, t => t.DoPause());
         public static int Play(object targetOrId) => ForEach(targetOrId, t => t.DoPlay());
-        public static int PlayAll() => ForEach(null, t => t.DoPlay());
         public static int PlayForward(object targetOrId) => ForEach(targetOrId, t => t.PlayForward());
         public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1f) => ForEach(targetOrId, t => t.Restart(includeDelay, changeDelayTo));
         public static int Rewind(object targetOrId, bool includeDelay = true) => ForEach(targetOrId, t => t.Rewind());
         public static int TogglePause(object targetOrId) => ForEach(targetOrId, t => t.TogglePause());
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false) => Find(targetOrId).Exists(t => !alsoCheckIfIsPlaying || t.m_playing);
-        public static int TotalPlayingTweens() => Find(null).FindAll(t => t.m_playing).Count;
-        public static List<Tween> TweensById(object id, bool playingOnly = false) { var l = Find(null).FindAll(t => Equals(t.id, id) && (!playingOnly || t.m_playing)); return l.Count > 0 ? l : null; }
-        public static List<Tween> TweensByTarget(object target, bool playingOnly = false) { var l = Find(null).FindAll(t => Equals(t.target, target) && (!playingOnly || t.m_playing)); return l.Count > 0 ? l : null; }
 
         public static void Init() => EnsureRunner();
         public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }

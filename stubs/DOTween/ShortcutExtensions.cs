@@ -21,11 +21,8 @@ namespace DG.Tweening
         // ---- Transform -------------------------------------------------------------------------
 
         public static TweenerCore<Vector3> DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) => V3(t, () => t.position, v => t.position = v, endValue, duration);
-        public static TweenerCore<Vector3> DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) => AxisMove(t, 0, endValue, duration, false);
         public static TweenerCore<Vector3> DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) => AxisMove(t, 1, endValue, duration, false);
         public static TweenerCore<Vector3> DOMoveZ(this Transform t, float endValue, float duration, bool snapping = false) => AxisMove(t, 2, endValue, duration, false);
-        public static TweenerCore<Vector3> DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) => V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
-        public static TweenerCore<Vector3> DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) => AxisMove(t, 0, endValue, duration, true);
         public static TweenerCore<Vector3> DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) => AxisMove(t, 1, endValue, duration, true);
         public static TweenerCore<Vector3> DOLocalMoveZ(this Transform t, float endValue, float duration, bool snapping = false) => AxisMove(t, 2, endValue, duration, true);
         static TweenerCore<Vector3> AxisMove(Transform t, int axis, float end, float duration, bool local) =>
@@ -37,16 +34,11 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3> DOScale(this Transform t, Vector3 endValue, float duration) => V3(t, () => t.localScale, v => t.localScale = v, endValue, duration);
         public static TweenerCore<Vector3> DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        public static TweenerCore<Vector3> DOScaleX(this Transform t, float endValue, float duration) => AxisScale(t, 0, endValue, duration);
         public static TweenerCore<Vector3> DOScaleY(this Transform t, float endValue, float duration) => AxisScale(t, 1, endValue, duration);
-        public static TweenerCore<Vector3> DOScaleZ(this Transform t, float endValue, float duration) => AxisScale(t, 2, endValue, duration);
         static TweenerCore<Vector3> AxisScale(Transform t, int axis, float end, float duration) =>
             DOTween.Make<Vector3>(() => { float a0 = t.localScale[axis]; return (loop, f) => t.localScale = With(t.localScale, axis, a0 + (end - a0) * f); }, duration, t);
 
         public static TweenerCore<Quaternion> DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, endValue, duration, mode, false);
-        public static TweenerCore<Quaternion> DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, endValue, duration, mode, true);
-        public static TweenerCore<Quaternion> DORotateQuaternion(this Transform t, Quaternion endValue, float duration) =>
-            To(t, () => t.rotation, q => t.rotation = q, endValue, duration, Quaternion.SlerpUnclamped);
         static TweenerCore<Quaternion> Rotate(Transform t, Vector3 end, float duration, RotateMode mode, bool local) =>
             DOTween.Make<Quaternion>(() =>
             {
@@ -89,8 +81,6 @@ namespace DG.Tweening
         // Moves along the points at constant speed from where the transform stands (path type and mode are ignored: straight segments).
         public static TweenerCore<Vector3> DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null) =>
             Path(t, path, duration, false);
-        public static TweenerCore<Vector3> DOLocalPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null) =>
-            Path(t, path, duration, true);
         static TweenerCore<Vector3> Path(Transform t, Vector3[] path, float duration, bool local)
         {
             TweenerCore<Vector3> tween = null;
@@ -118,18 +108,12 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f) => Punch(t, punch, duration, vibrato, () => t.localScale, v => t.localScale = v);
-        public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f, bool snapping = false) => Punch(t, punch, duration, vibrato, () => t.localPosition, v => t.localPosition = v);
         static Tweener Punch(Transform t, Vector3 punch, float duration, int vibrato, Func<Vector3> get, Action<Vector3> set) =>
             DOTween.Make<Vector3>(() =>
             {
                 Vector3 v0 = get();
                 return (loop, f) => set(v0 + punch * ((1f - f) * (float)Math.Sin(f * Math.PI * Math.Max(1, vibrato))));
             }, duration, t).SetEase(Ease.Linear);
-        public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true) =>
-            Punch(t, new Vector3(strength, strength, 0f), duration, vibrato, () => t.localPosition, v => t.localPosition = v);
-        public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true) =>
-            Punch(t, new Vector3(strength, strength, strength), duration, vibrato, () => t.localScale, v => t.localScale = v);
 
         // ---- RectTransform and UI ---------------------------------------------------------------
 
@@ -138,40 +122,26 @@ namespace DG.Tweening
             DOTween.Make<Vector2>(() => { float a0 = t.anchoredPosition.x; return (loop, f) => t.anchoredPosition = new Vector2(a0 + (endValue - a0) * f, t.anchoredPosition.y); }, duration, t);
         public static TweenerCore<Vector2> DOAnchorPosY(this RectTransform t, float endValue, float duration, bool snapping = false) =>
             DOTween.Make<Vector2>(() => { float a0 = t.anchoredPosition.y; return (loop, f) => t.anchoredPosition = new Vector2(t.anchoredPosition.x, a0 + (endValue - a0) * f); }, duration, t);
-        public static TweenerCore<Vector3> DOAnchorPos3D(this RectTransform t, Vector3 endValue, float duration, bool snapping = false) => V3(t, () => t.anchoredPosition3D, v => t.anchoredPosition3D = v, endValue, duration);
         public static TweenerCore<Vector2> DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false) => V2(t, () => t.sizeDelta, v => t.sizeDelta = v, endValue, duration);
 
         public static TweenerCore<Color> DOColor(this Graphic g, Color endValue, float duration) => C(g, () => g.color, c => g.color = c, endValue, duration);
         public static TweenerCore<float> DOFade(this Graphic g, float endValue, float duration) => Alpha(g, () => g.color, c => g.color = c, endValue, duration);
         public static TweenerCore<float> DOFade(this CanvasGroup g, float endValue, float duration) => F(g, () => g.alpha, a => g.alpha = a, endValue, duration);
-        public static TweenerCore<float> DOFillAmount(this Image i, float endValue, float duration) => F(i, () => i.fillAmount, a => i.fillAmount = a, Mathf.Clamp01(endValue), duration);
-        public static TweenerCore<float> DOValue(this Slider s, float endValue, float duration, bool snapping = false) => F(s, () => s.value, v => s.value = v, endValue, duration);
-        public static TweenerCore<string> DOText(this Text t, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) =>
-            DOTween.Make<string>(() => { string s0 = t.text; return (loop, f) => t.text = f >= 1f ? endValue : endValue.Substring(0, (int)(endValue.Length * f)); }, duration, t);
         public static TweenerCore<Vector2> DOPreferredSize(this LayoutElement e, Vector2 endValue, float duration, bool snapping = false) =>
             V2(e, () => new Vector2(e.preferredWidth, e.preferredHeight), v => { e.preferredWidth = v.x; e.preferredHeight = v.y; }, endValue, duration);
         public static TweenerCore<float> DOHorizontalNormalizedPos(this ScrollRect s, float endValue, float duration, bool snapping = false) => F(s, () => s.horizontalNormalizedPosition, v => s.horizontalNormalizedPosition = v, endValue, duration);
-        public static TweenerCore<float> DOVerticalNormalizedPos(this ScrollRect s, float endValue, float duration, bool snapping = false) => F(s, () => s.verticalNormalizedPosition, v => s.verticalNormalizedPosition = v, endValue, duration);
-        public static TweenerCore<Vector2> DONormalizedPos(this ScrollRect s, Vector2 endValue, float duration, bool snapping = false) => V2(s, () => s.normalizedPosition, v => s.normalizedPosition = v, endValue, duration);
 
         public static TweenerCore<Color> DOColor(this SpriteRenderer r, Color endValue, float duration) => C(r, () => r.color, c => r.color = c, endValue, duration);
         public static TweenerCore<float> DOFade(this SpriteRenderer r, float endValue, float duration) => Alpha(r, () => r.color, c => r.color = c, endValue, duration);
         public static TweenerCore<Color> DOColor(this Material m, Color endValue, float duration) => C(m, () => m.color, c => m.color = c, endValue, duration);
         public static TweenerCore<float> DOFade(this Material m, float endValue, float duration) => Alpha(m, () => m.color, c => m.color = c, endValue, duration);
         public static TweenerCore<float> DOFloat(this Material m, float endValue, string property, float duration) => F(m, () => m.GetFloat(property), v => m.SetFloat(property, v), endValue, duration);
-        public static TweenerCore<float> DOOrthoSize(this Camera c, float endValue, float duration) => F(c, () => c.orthographicSize, v => c.orthographicSize = v, endValue, duration);
-        public static TweenerCore<float> DOFieldOfView(this Camera c, float endValue, float duration) => F(c, () => c.fieldOfView, v => c.fieldOfView = v, endValue, duration);
 
         // ---- control by target ------------------------------------------------------------------
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
         public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOComplete(this Component target, bool withCallbacks = false) => DOTween.Complete(target, withCallbacks);
-        public static int DOPause(this Component target) => DOTween.Pause(target);
-        public static int DOPlay(this Component target) => DOTween.Play(target);
         public static int DORestart(this Component target, bool includeDelay = true) => DOTween.Restart(target, includeDelay);
-        public static int DORewind(this Component target, bool includeDelay = true) => DOTween.Rewind(target, includeDelay);
-        public static int DOTogglePause(this Component target) => DOTween.TogglePause(target);
     }
 
     public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }

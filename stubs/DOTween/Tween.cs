@@ -12,7 +12,6 @@ namespace DG.Tweening
     public enum PathType { Linear = 0, CatmullRom = 1, CubicBezier = 2 }
     public enum PathMode { Ignore = 0, Full3D = 1, TopDown2D = 2, Sidescroller2D = 3 }
     public enum UpdateType { Normal = 0, Late = 1, Fixed = 2, Manual = 3 }
-    public enum ScrambleMode { None = 0, All = 1, Uppercase = 2, Lowercase = 3, Numerals = 4, Custom = 5 }
 
     // Time runs from 0 (delay included) to FullDuration; Seek renders that moment and fires what it passes.
     public abstract class Tween
@@ -20,7 +19,6 @@ namespace DG.Tweening
         public object id;
         public object target;
         public float timeScale = 1f;
-        public string stringId => id as string;
 
         internal float m_delay, m_duration;
         internal int m_loops = 1;
@@ -147,19 +145,15 @@ namespace DG.Tweening
             m_playing = true;
         }
         public void Rewind() { if (!m_active) return; Rewind(true); m_playing = false; onRewind?.Invoke(); }
-        public void Goto(float to, bool andPlay = false) { if (!m_active) return; Rewind(true); Seek(to, false); m_playing = andPlay && !m_complete; }
 
         public bool IsActive() => m_active;
         public bool IsPlaying() => m_active && m_playing;
         public bool IsComplete() => m_complete;
         public float Duration(bool includeLoops = true) => includeLoops && m_loops != 1 ? (m_loops < 0 ? float.PositiveInfinity : m_duration * m_loops) : m_duration;
         public float Elapsed(bool includeLoops = true) => Math.Max(0f, m_time - m_delay) - (includeLoops ? 0f : m_completedLoops * m_duration);
-        public float ElapsedPercentage(bool includeLoops = true) { float d = Duration(includeLoops); return d <= 0f || float.IsInfinity(d) ? 1f : Mathf.Clamp01(Elapsed(includeLoops) / d); }
-        public int CompletedLoops() => m_completedLoops;
         public int Loops() => m_loops;
         public float Delay() => m_delay;
 
-        public Coroutine WaitForCompletion() => null;
     }
 
     // Play and Pause hand the tween back, for chaining.

@@ -54,7 +54,6 @@ namespace DoozyUI
             if (shouldDisable && gameObject.activeSelf) gameObject.SetActive(false);
         }
 
-        public float GetInAnimationsFinishTime() => 0f;
         public float GetOutAnimationsFinishTime() => 0f;
     }
 
@@ -77,7 +76,6 @@ namespace DoozyUI
         }
 
         public string buttonName = "";
-        public string buttonCategory = "Uncategorized";
     }
 
     public class UIAnimator

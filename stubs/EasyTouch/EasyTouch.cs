@@ -7,18 +7,12 @@ namespace HedgehogTeam.EasyTouch
 
     public class Gesture
     {
-        public int fingerIndex;
         public int touchCount = 1;
         public Vector2 startPosition;
         public Vector2 position;
         public Vector2 deltaPosition;
-        public float actionTime;
         public float deltaTime;
         public float deltaPinch;
-        public float twistAngle;
-        public GameObject pickedObject;
-        public Vector2 swipeVector => position - startPosition;
-        public float swipeLength => (position - startPosition).magnitude;
     }
 
     public class EasyTouch : MonoBehaviour

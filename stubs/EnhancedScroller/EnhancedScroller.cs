@@ -35,7 +35,6 @@ namespace EnhancedUI.EnhancedScroller
         public float spacing;
         public IEnhancedScrollerDelegate Delegate { get; set; }
         public float ScrollPosition { get; set; }
-        public int NumberOfCells => Delegate?.GetNumberOfCells(this) ?? 0;
         public IEnumerable<IEnhancedScrollerCellView> ActiveCellViews => m_active.ToArray();
 
         RectTransform Container
@@ -101,9 +100,7 @@ namespace EnhancedUI.EnhancedScroller
             Layout(count);
         }
 
-        public void RefreshActiveCellViews() { foreach (var v in m_active) v.RefreshCellView(); }
         public void ClearAll() { foreach (var v in m_active) Recycle(v); m_active.Clear(); }
-        public void JumpToDataIndex(int dataIndex) { if (Delegate == null) return; float p = 0f; for (int i = 0; i < dataIndex; i++) p += Delegate.GetCellViewSize(this, i) + spacing; ScrollPosition = p; foreach (var v in m_active) Recycle(v); m_active.Clear(); Layout(Delegate.GetNumberOfCells(this)); }
 
         // Cells from the scroll position until the view is full (at least one).
         void Layout(int count)

@@ -16,9 +16,6 @@ public class IronSourcePlacement
         _rewardAmount = rewardAmount;
     }
 
-    public string getPlacementName() => _name;
-    public string getRewardName() => _rewardName;
-    public int getRewardAmount() => _rewardAmount;
 }
 
 public class IronSourceError
@@ -33,7 +30,6 @@ public class IronSourceError
     }
 
     public int getErrorCode() => _code;
-    public string getDescription() => _description;
 }
 
 public class IronSourceConfig

@@ -15,14 +15,7 @@ namespace Pathfinding
         public List<Vector3> vectorPath = new List<Vector3>();
         public PathCompleteState CompleteState { get; internal set; }
         public bool error => CompleteState == PathCompleteState.Error;
-        public string errorLog { get; internal set; } = "";
         public OnPathDelegate callback;
-        public float GetTotalLength()
-        {
-            float d = 0f;
-            for (int i = 1; i < vectorPath.Count; i++) d += Vector3.Distance(vectorPath[i - 1], vectorPath[i]);
-            return d;
-        }
         public void Claim(object o) => m_claims.Add(o);
         public void Release(object o, bool silent = false) => m_claims.Remove(o);
         public bool IsDone() => CompleteState != PathCompleteState.NotCalculated;
@@ -41,12 +34,8 @@ namespace Pathfinding
     public class GraphUpdateObject
     {
         public Bounds bounds;
-        public bool updatePhysics = true;
-        public bool modifyWalkability;
-        public bool setWalkability;
         public bool modifyTag;
         public int setTag;
-        public int addPenalty;
         public GraphUpdateObject() { }
         public GraphUpdateObject(Bounds b) { bounds = b; }
     }
@@ -59,7 +48,6 @@ namespace Pathfinding
         Path m_pending;
         Path m_last;
 
-        public Path GetCurrentPath() => m_last;
         public bool IsDone() => m_pending == null;
 
         public Path StartPath(Vector3 start, Vector3 end) => StartPath(start, end, null);
@@ -123,5 +111,4 @@ public class AstarPath : MonoBehaviour
     }
     public void UpdateGraphs(Pathfinding.GraphUpdateObject ob) { }
     public void UpdateGraphs(Bounds bounds) { }
-    public void FlushGraphUpdates() { }
 }

@@ -75,7 +75,6 @@ namespace HutongGames.PlayMaker
         public Fsm Fsm { get; internal set; }
         public FsmState State { get; internal set; }
         public GameObject Owner => Fsm?.GameObject;
-        public PlayMakerFSM Fsm_Component => Fsm?.Owner as PlayMakerFSM;
 
         public virtual void Reset() { }
         public virtual void Awake() { }
@@ -84,7 +83,6 @@ namespace HutongGames.PlayMaker
         public virtual void OnUpdate() { }
         public virtual void OnLateUpdate() { }
         public virtual void OnFixedUpdate() { }
-        public virtual string ErrorCheck() => null;
 
         public void Finish()
         {
@@ -129,12 +127,6 @@ namespace HutongGames.PlayMaker
             m_states = l.ToArray();
             Bind(s);
             return s;
-        }
-        public Fsm AddGlobalTransition(string eventName, string toState)
-        {
-            var l = new List<FsmTransition>(GlobalTransitions) { new FsmTransition(eventName, toState) };
-            GlobalTransitions = l.ToArray();
-            return this;
         }
 
         internal void Bind(FsmState s)

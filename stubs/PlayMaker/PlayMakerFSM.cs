@@ -10,7 +10,6 @@ public class PlayMakerFSM : MonoBehaviour
     public Fsm Fsm { get { m_fsm.Owner = this; return m_fsm; } set { m_fsm = value ?? new Fsm(); m_fsm.Init(this); } }
     public string FsmName { get => m_fsm.Name; set => m_fsm.Name = value; }
     public FsmVariables FsmVariables => m_fsm.Variables;
-    public FsmState[] FsmStates => m_fsm.States;
     public string ActiveStateName => m_fsm.ActiveStateName;
 
     public void SendEvent(string eventName) => Fsm.Event(eventName);

@@ -9,8 +9,6 @@ namespace HutongGames.PlayMaker
     public abstract class NamedVariable : IDeepCopied
     {
         public string Name { get; set; } = "";
-        public bool UseVariable { get; set; }
-        public bool IsNone { get; set; }
         public abstract object RawValue { get; set; }
         public override string ToString() => RawValue?.ToString() ?? "None";
     }
@@ -33,13 +31,10 @@ namespace HutongGames.PlayMaker
     [Serializable] public sealed class FsmMaterial : FsmVar<Material> { public FsmMaterial() { } public FsmMaterial(string name) { Name = name; } public static implicit operator FsmMaterial(Material v) => new FsmMaterial { Value = v }; }
     [Serializable] public sealed class FsmObject : FsmVar<UnityEngine.Object> { public FsmObject() { } public FsmObject(string name) { Name = name; } }
 
-    public enum OwnerDefaultOption { UseOwner = 0, SpecifyGameObject = 1 }
-
     // A GameObject parameter that is the FSM's own object unless one is specified.
     [Serializable]
     public sealed class FsmOwnerDefault : IDeepCopied
     {
-        public OwnerDefaultOption OwnerOption { get; set; }
         public FsmGameObject GameObject { get; set; } = new FsmGameObject();
     }
 
@@ -48,10 +43,8 @@ namespace HutongGames.PlayMaker
     {
         List<NamedVariable> m_variables = new List<NamedVariable>();
 
-        public NamedVariable[] GetAllNamedVariables() => m_variables.ToArray();
         public T Add<T>(T variable) where T : NamedVariable { m_variables.Add(variable); return variable; }
         public bool Contains(string name) => Find<NamedVariable>(name) != null;
-        public NamedVariable GetVariable(string name) => Find<NamedVariable>(name);
         T Find<T>(string name) where T : NamedVariable
         {
             foreach (var v in m_variables) if (v is T t && v.Name == name) return t;
@@ -64,9 +57,7 @@ namespace HutongGames.PlayMaker
         public FsmString GetFsmString(string name) => Find<FsmString>(name);
         public FsmVector2 GetFsmVector2(string name) => Find<FsmVector2>(name);
         public FsmVector3 GetFsmVector3(string name) => Find<FsmVector3>(name);
-        public FsmColor GetFsmColor(string name) => Find<FsmColor>(name);
         public FsmGameObject GetFsmGameObject(string name) => Find<FsmGameObject>(name);
         public FsmMaterial GetFsmMaterial(string name) => Find<FsmMaterial>(name);
-        public FsmObject GetFsmObject(string name) => Find<FsmObject>(name);
     }
 }

@@ -15,7 +15,6 @@ namespace TMPro
         BaselineLeft = 2049, Baseline = 2050, MidlineLeft = 4097, Midline = 4098, CaplineLeft = 8193, Capline = 8194
     }
     [Flags] public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32, Strikethrough = 64, Superscript = 128, Subscript = 256, Highlight = 512 }
-    public enum TextOverflowModes { Overflow = 0, Ellipsis = 1, Masking = 2, Truncate = 3, ScrollRect = 4, Page = 5, Linked = 6 }
 
     public class TMP_Asset : ScriptableObject { }
     public class TMP_FontAsset : TMP_Asset { }
@@ -28,34 +27,17 @@ namespace TMPro
         public void SetText(string sourceText) => text = sourceText;
         public void SetText(string sourceText, bool syncTextInputBox) => text = sourceText;
         public TMP_FontAsset font { get; set; }
-        public Material fontSharedMaterial { get; set; }
-        public Material fontMaterial { get; set; }
-        public TMP_SpriteAsset spriteAsset { get; set; }
         public float fontSize { get; set; } = 36f;
-        public float fontSizeMin { get; set; } = 18f;
-        public float fontSizeMax { get; set; } = 72f;
-        public bool enableAutoSizing { get; set; }
         public FontStyles fontStyle { get; set; }
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
-        public bool enableWordWrapping { get; set; } = true;
         public bool richText { get; set; } = true;
-        public TextOverflowModes overflowMode { get; set; }
         public int maxVisibleCharacters { get; set; } = 99999;
-        public int maxVisibleLines { get; set; } = 99999;
-        public float characterSpacing { get; set; }
         public float lineSpacing { get; set; }
-        public Vector4 margin { get; set; }
-        public Color32 faceColor { get; set; } = new Color32(255, 255, 255, 255);
-        public Color outlineColor { get; set; } = Color.black;
-        public float outlineWidth { get; set; }
-        public bool isRightToLeftText { get; set; }
         public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
         public float preferredWidth => m_text.Length * fontSize * 0.5f;
         public float preferredHeight => fontSize * 1.2f;
         public Vector2 GetPreferredValues() => new Vector2(preferredWidth, preferredHeight);
         public Vector2 GetPreferredValues(string s) => new Vector2((s ?? "").Length * fontSize * 0.5f, preferredHeight);
-        public string GetParsedText() => m_text;
-        public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) { }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -88,7 +70,6 @@ namespace TMPro
                 onValueChanged.Invoke(v);
             }
         }
-        public void SetTextWithoutNotify(string input) { m_text = input ?? ""; if (textComponent != null) textComponent.text = m_text; }
         public TMP_Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
         public int characterLimit { get; set; }
@@ -96,12 +77,6 @@ namespace TMPro
         public bool readOnly { get; set; }
         public bool isFocused { get; private set; }
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
-        public SelectionEvent onSelect { get; set; } = new SelectionEvent();
-        public SelectionEvent onDeselect { get; set; } = new SelectionEvent();
-        public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(m_text); }
     }
 
     public class TMP_Dropdown : Selectable
@@ -121,7 +96,6 @@ namespace TMPro
         public List<OptionData> options { get; set; } = new List<OptionData>();
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         public TMP_Text captionText { get; set; }
-        public Image captionImage { get; set; }
         public int value
         {
             get => m_value;

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
 
     [Serializable]
     public sealed class AnimationEvent
@@ -28,7 +27,6 @@ namespace UnityEngine
         List<AnimationEvent> m_events = new List<AnimationEvent>();
         public AnimationClip() { }
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
         public bool legacy { get; set; }
@@ -61,7 +59,6 @@ namespace UnityEngine
         internal string m_name;
         public int shortNameHash { get; internal set; }
         public int fullPathHash { get; internal set; }
-        [Obsolete] public int nameHash => fullPathHash;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public float speed { get; internal set; }
@@ -69,10 +66,7 @@ namespace UnityEngine
         public bool loop { get; internal set; }
         public int tagHash { get; internal set; }
         public bool IsName(string name) => name == m_name || name == "Base Layer." + m_name || Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash;
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == tagHash;
     }
-
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
     public sealed class Animator : Behaviour, ITicked
     {
@@ -114,14 +108,8 @@ namespace UnityEngine
         public Animator() { Ticker.Add(this); }
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
         public Object avatar { get; set; }
-        public bool isInitialized => true;
-        public int layerCount => 1;
-        public bool hasBoundPlayables => m_controller != null || m_states.Count > 0;
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get
@@ -181,7 +169,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => m_params[name] = value;
         public float GetFloat(string name) => m_params.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void SetInteger(string name, int value) => m_params[name] = value;
-        public int GetInteger(string name) => m_params.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetTrigger(string name) { m_params[name] = true; if (Follow(name, true)) m_params.Remove(name); }
         public void ResetTrigger(string name) => m_params.Remove(name);
         public void SetBool(int id, bool value) => SetBool(ParamName(id), value);
@@ -207,10 +194,7 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(FindState(stateName), normalizedTime);
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(FindState(stateNameHash), normalizedTime);
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) =>
-            Play(FindState(stateName), float.IsNegativeInfinity(fixedTime) ? fixedTime : 0f);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) => Play(stateName, layer, 0f);
         void Play(State s, float normalizedTime)
         {
             if (s == null) return;
@@ -219,8 +203,6 @@ namespace UnityEngine
         }
 
         public void Rebind() { m_current = null; m_entered = false; m_time = 0f; m_params.Clear(); }
-        public void StopPlayback() { }
-        public void StartPlayback() { }
 
         void Enter(State s, float time)
         {
@@ -251,9 +233,6 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => m_current == null ? default : Info(m_current, m_time);
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => FindState(stateID) != null;
         public T GetBehaviour<T>() where T : StateMachineBehaviour { var a = GetBehaviours<T>(); return a.Length > 0 ? a[0] : null; }
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour
         {
@@ -261,9 +240,6 @@ namespace UnityEngine
             foreach (var s in m_states) foreach (var b in s.behaviours) if (b is T t && !l.Contains(t)) l.Add(t);
             return l.ToArray();
         }
-        public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public float GetLayerWeight(int layerIndex) => layerIndex == 0 ? 1f : 0f;
 
         // Advances the machine by deltaTime (the engine calls this each frame; scripts may too).
         public void Update(float deltaTime)
@@ -320,12 +296,9 @@ namespace UnityEngine
         public Animation() { Ticker.Add(this); }
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
         public bool isPlaying => m_playing != null;
         public AnimationState this[string name] => GetState(name);
-        public int GetClipCount() => m_states.Count;
         public System.Collections.IEnumerator GetEnumerator() => m_states.ToArray().GetEnumerator();
 
         AnimationState GetState(string name)
@@ -340,9 +313,6 @@ namespace UnityEngine
             m_states.Add(s);
             return s;
         }
-        public void AddClip(AnimationClip c, string newName) { RemoveClip(newName); AddState(c, newName); }
-        public void RemoveClip(string clipName) => m_states.RemoveAll(s => s.name == clipName);
-        public AnimationClip GetClip(string name) => GetState(name)?.clip;
 
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(PlayMode mode) => Play();
@@ -363,7 +333,6 @@ namespace UnityEngine
         public void Stop(string name) { if (m_playing != null && m_playing.name == name) Stop(); }
         public bool IsPlaying(string name) => m_playing != null && m_playing.name == name;
         public void Rewind() { if (m_playing != null) { m_playing.time = 0f; m_fired = -1f; } }
-        public void Sample() { }
 
         void ITicked.Tick(float deltaTime, float unscaledDeltaTime)
         {

@@ -38,23 +38,14 @@ namespace UnityEngine
 
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => true;
         public static bool isFocused => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static SystemLanguage systemLanguage => Engine.SystemLanguage;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string identifier => "com.example.game";
-        public static string bundleIdentifier => identifier;
         public static string version => "1.0";
-        public static string productName => "Game";
-        public static string companyName => "Company";
-        public static string unityVersion => "2018.4.0f1";
-        public static string installerName => "com.android.vending";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string dataPath => Path.Combine(Resources.RepoRoot, "Assets");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "unity-stand-in-cache");
         public static string persistentDataPath
         {
             get

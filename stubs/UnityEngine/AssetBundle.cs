@@ -41,11 +41,7 @@ namespace UnityEngine
             }
             catch (InvalidDataException) { Debug.LogError("AssetBundle: the data is not a bundle."); return null; }
         }
-        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null;
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => s_loaded.ToArray();
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) => s_loaded.Clear();
 
-        public bool isStreamedSceneAssetBundle => false;
         public string[] GetAllAssetNames() { var l = new List<string>(m_assets.Keys); return l.ToArray(); }
         public bool Contains(string name) => Find(name) != null;
 
@@ -59,7 +55,6 @@ namespace UnityEngine
         public Object LoadAsset(string name) => Find(name);
         public Object LoadAsset(string name, Type type) { var o = Find(name); return o != null && type.IsInstanceOfType(o) ? o : null; }
         public T LoadAsset<T>(string name) where T : Object => Find(name) as T;
-        public Object[] LoadAllAssets() => new List<Object>(m_assets.Values).ToArray();
         public void Unload(bool unloadAllLoadedObjects) => s_loaded.Remove(this);
     }
 }

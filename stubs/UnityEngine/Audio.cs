@@ -4,17 +4,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
 
     public sealed class AudioClip : Object
     {
         public float length { get; set; } = 1f;
-        public int samples => (int)(length * frequency);
         public int frequency { get; set; } = 44100;
         public int channels { get; set; } = 2;
-        public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
-        public bool LoadAudioData() => true;
-        public bool UnloadAudioData() => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
@@ -39,35 +34,25 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
-        public float panStereo { get; set; }
         public float spatialBlend { get; set; }
         public float dopplerLevel { get; set; } = 1f;
         public float spread { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
         public AudioRolloffMode rolloffMode { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public bool bypassEffects { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying => m_playing && !m_paused;
-        public bool isVirtual => false;
         public float time { get => m_time; set => m_time = value; }
-        public int timeSamples { get => clip == null ? 0 : (int)(m_time * clip.frequency); set => m_time = clip == null ? 0f : (float)value / clip.frequency; }
 
         // What was played (clip names, one-shots included), for checks.
         public List<string> PlayedClips { get; } = new List<string>();
 
         public void Play() { if (clip == null) return; m_playing = true; m_paused = false; m_time = 0f; PlayedClips.Add(clip.name); }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void PlayScheduled(double time) => Play();
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) PlayedClips.Add(clip.name); }
         public void Stop() { m_playing = false; m_paused = false; m_time = 0f; }
         public void Pause() { if (m_playing) m_paused = true; }
-        public void UnPause() => m_paused = false;
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
 
         void ITicked.Tick(float deltaTime, float unscaledDeltaTime)
         {
@@ -91,7 +76,6 @@ namespace UnityEngine.Audio
     public class AudioMixerSnapshot : Object
     {
         public AudioMixer audioMixer { get; set; }
-        public void TransitionTo(float timeToReach) { }
     }
 
     public class AudioMixer : Object
@@ -100,8 +84,5 @@ namespace UnityEngine.Audio
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool SetFloat(string name, float value) { m_values[name] = value; return true; }
         public bool GetFloat(string name, out float value) => m_values.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => m_values.Remove(name);
-        public AudioMixerGroup[] FindMatchingGroups(string subPath) => new[] { new AudioMixerGroup { name = subPath, audioMixer = this } };
-        public AudioMixerSnapshot FindSnapshot(string name) => new AudioMixerSnapshot { name = name, audioMixer = this };
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public sealed class Camera : Behaviour
     {
@@ -19,31 +18,18 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var l = new List<Camera>();
-                foreach (var o in Engine.FindAll(typeof(Camera), false)) if (((Camera)o).m_enabled) l.Add((Camera)o);
-                return l.ToArray();
-            }
-        }
-        public static int allCamerasCount => allCameras.Length;
 
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public Rect pixelRect => new Rect(0f, 0f, pixelWidth, pixelHeight);
         public float aspect { get; set; } = (float)Screen.width / Screen.height;
 
         // Half extents of the view at distance z in front of the camera.
@@ -66,10 +52,7 @@ namespace UnityEngine
             float sx = he.x == 0f ? 0f : local.x / he.x, sy = he.y == 0f ? 0f : local.y / he.y;
             return new Vector3((sx + 1f) * 0.5f * pixelWidth, (sy + 1f) * 0.5f * pixelHeight, local.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z));
         public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z);
         public Ray ScreenPointToRay(Vector3 p)
         {
             if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward);
@@ -86,17 +69,8 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static float dpi => 420f;
         public static Rect safeArea => new Rect(0f, 0f, width, height);
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; } = -2;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static bool autorotateToPortrait { get; set; } = true;
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static void SetResolution(int width, int height, bool fullscreen) { }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
 
         public static ILogger unityLogger => s_logger;
         public static bool isDebugBuild => false;
-        public static bool developerConsoleVisible { get; set; }
 
         internal static string Str(object o) => o == null ? "Null" : o.ToString();
 
@@ -70,7 +69,6 @@ namespace UnityEngine
         public static void LogWarningFormat(Object context, string format, params object[] args) => s_logger.LogFormat(LogType.Warning, format, args);
         public static void LogErrorFormat(string format, params object[] args) => s_logger.LogFormat(LogType.Error, format, args);
         public static void LogErrorFormat(Object context, string format, params object[] args) => s_logger.LogFormat(LogType.Error, format, args);
-        public static void LogAssertion(object message) => s_logger.Log(LogType.Assert, message);
 
         public static void Assert(bool condition) { if (!condition) s_logger.Log(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) s_logger.Log(LogType.Assert, message); }
@@ -86,7 +84,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void Break() { }
-        public static void ClearDeveloperConsole() { }
 
         internal static void ResetState() { s_logger = new Logger(); s_inHandler = false; }
     }

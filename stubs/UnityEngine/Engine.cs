@@ -41,7 +41,6 @@ namespace UnityEngine
 
         public static void SetMouseButton(int button, bool down) => Input.SetMouseButton(button, down);
         public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
-        public static void SetMousePosition(Vector3 position) => Input.s_mousePosition = position;
 
         // An immediate-mode button has no object: the one drawn with this label in the next frame's OnGUI is pressed.
         static string s_guiPress;

@@ -24,9 +24,6 @@ namespace UnityEngine
         public UI.TextAnchor alignment { get; set; }
         public bool wordWrap { get; set; }
         public bool richText { get; set; } = true;
-        public float fixedWidth { get; set; }
-        public float fixedHeight { get; set; }
-        public Vector2 CalcSize(GUIContent content) => new Vector2((content?.text ?? "").Length * 8f, 16f);
         public static implicit operator GUIStyle(string str) => new GUIStyle(str);
         public static GUIStyle none => new GUIStyle();
     }
@@ -36,7 +33,6 @@ namespace UnityEngine
         public GUIStyle label { get; set; } = new GUIStyle("label");
         public GUIStyle button { get; set; } = new GUIStyle("button");
         public GUIStyle box { get; set; } = new GUIStyle("box");
-        public GUIStyle textField { get; set; } = new GUIStyle("textfield");
         public GUIStyle toggle { get; set; } = new GUIStyle("toggle");
         public GUIStyle window { get; set; } = new GUIStyle("window");
     }
@@ -52,10 +48,8 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
         public static int depth { get; set; }
-        public static GUISkin skin { get; set; }
         public static bool changed { get; set; }
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
@@ -71,24 +65,14 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
-        public static void BeginGroup(Rect position) { }
-        public static void EndGroup() { }
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) => scrollPosition;
         public static void EndScrollView() { }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
-        public delegate void WindowFunction(int id);
     }
 
     public class GUILayout
     {
         public static GUILayoutOption Width(float width) => new GUILayoutOption();
         public static GUILayoutOption Height(float height) => new GUILayoutOption();
-        public static GUILayoutOption MinWidth(float minWidth) => new GUILayoutOption();
-        public static GUILayoutOption MaxWidth(float maxWidth) => new GUILayoutOption();
-        public static GUILayoutOption MinHeight(float minHeight) => new GUILayoutOption();
-        public static GUILayoutOption MaxHeight(float maxHeight) => new GUILayoutOption();
-        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption();
-        public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption();
 
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
@@ -105,7 +89,6 @@ namespace UnityEngine
         public static string TextArea(string text, params GUILayoutOption[] options) => text;
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => value;
         public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }

@@ -34,7 +34,6 @@ namespace UnityEngine
         public Transform transform => m_transform;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy
         {
@@ -206,21 +205,7 @@ namespace UnityEngine
             foreach (var ch in g.m_transform.m_children) { var f = FindIn(ch.m_gameObject, match); if (f != null) return f; }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var root in Engine.Roots()) { var f = root.activeInHierarchy ? FindIn(root, g => g.tag == tag) : null; if (f != null) return f; }
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject g in Engine.FindAll(typeof(GameObject), false)) if (g.tag == tag) list.Add(g);
-            return list.ToArray();
-        }
 
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

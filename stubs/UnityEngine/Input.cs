@@ -7,11 +7,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -40,28 +38,9 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => s_mouse.TryGetValue(button, out var s) && s.upFrame == Time.frameCount;
         public static bool GetKey(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.held;
         public static bool GetKeyDown(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.downFrame == Time.frameCount;
-        public static bool GetKeyUp(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.upFrame == Time.frameCount;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
-        public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
-        public static bool anyKey
-        {
-            get { foreach (var s in s_keys.Values) if (s.held) return true; foreach (var s in s_mouse.Values) if (s.held) return true; return false; }
-        }
-        public static bool anyKeyDown
-        {
-            get { foreach (var s in s_keys.Values) if (s.downFrame == Time.frameCount) return true; foreach (var s in s_mouse.Values) if (s.downFrame == Time.frameCount) return true; return false; }
-        }
         public static Vector3 mousePosition => s_mousePosition;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
-        public static Touch GetTouch(int index) => throw new System.ArgumentOutOfRangeException(nameof(index));
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool mousePresent => false;
         public static Vector3 acceleration => Vector3.zero;
     }
 

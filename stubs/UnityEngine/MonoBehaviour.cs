@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         internal bool m_started;
 
-        public bool useGUILayout { get; set; } = true;
         public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
@@ -23,7 +22,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking() => Engine.IsInvoking(this, null);

@@ -19,7 +19,6 @@ namespace UnityEngine
         public HideFlags hideFlags { get; set; }
         internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.m_id = ++s_nextId; return o; }
 
-        public int GetInstanceID() => m_id;
         public override int GetHashCode() => m_id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
         public override string ToString() => m_destroyed ? "null" : $"{name} ({GetType().FullName})";

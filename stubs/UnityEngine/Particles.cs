@@ -4,7 +4,6 @@ using System;
 namespace UnityEngine
 {
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
 
     public struct MinMaxCurve
@@ -37,50 +36,35 @@ namespace UnityEngine
             public bool playOnAwake { get => m_ps.m_playOnAwake; set => m_ps.m_playOnAwake = value; }
             public MinMaxCurve startDelay { get => m_ps.m_startDelay; set => m_ps.m_startDelay = value; }
             public MinMaxCurve startLifetime { get => m_ps.m_startLifetime; set => m_ps.m_startLifetime = value; }
-            public MinMaxCurve startSpeed { get => m_ps.m_startSpeed; set => m_ps.m_startSpeed = value; }
             public MinMaxCurve startSize { get => m_ps.m_startSize; set => m_ps.m_startSize = value; }
-            public MinMaxCurve startRotation { get => m_ps.m_startRotation; set => m_ps.m_startRotation = value; }
             public MinMaxGradient startColor { get => m_ps.m_startColor; set => m_ps.m_startColor = value; }
-            public float simulationSpeed { get => m_ps.m_simulationSpeed; set => m_ps.m_simulationSpeed = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get => m_ps.m_space; set => m_ps.m_space = value; }
-            public int maxParticles { get => m_ps.m_maxParticles; set => m_ps.m_maxParticles = value; }
-            public bool useUnscaledTime { get => m_ps.m_unscaled; set => m_ps.m_unscaled = value; }
         }
         public struct EmissionModule
         {
             readonly ParticleSystem m_ps;
             internal EmissionModule(ParticleSystem ps) { m_ps = ps; }
             public bool enabled { get => m_ps.m_emission; set => m_ps.m_emission = value; }
-            public MinMaxCurve rateOverTime { get => m_ps.m_rate; set => m_ps.m_rate = value; }
-            public float rateOverTimeMultiplier { get => m_ps.m_rate.constant; set => m_ps.m_rate = value; }
         }
 
         internal float m_duration = 5f, m_simulationSpeed = 1f;
         internal bool m_loop = true, m_playOnAwake = true, m_emission = true, m_unscaled;
         internal MinMaxCurve m_startDelay, m_startLifetime = 5f, m_startSpeed = 5f, m_startSize = 1f, m_startRotation, m_rate = 10f;
         internal MinMaxGradient m_startColor = Color.white;
-        internal ParticleSystemSimulationSpace m_space;
-        internal int m_maxParticles = 1000;
         bool m_playing, m_paused, m_woke;
         float m_time;
 
         public ParticleSystem() { Ticker.Add(this); }
 
         public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
         [Obsolete] public float startDelay { get => m_startDelay.constant; set => m_startDelay = value; }
         [Obsolete] public float startLifetime { get => m_startLifetime.constant; set => m_startLifetime = value; }
         [Obsolete] public Color startColor { get => m_startColor.color; set => m_startColor = value; }
         [Obsolete] public float startSize { get => m_startSize.constant; set => m_startSize = value; }
         [Obsolete] public bool loop { get => m_loop; set => m_loop = value; }
-        [Obsolete] public float playbackSpeed { get => m_simulationSpeed; set => m_simulationSpeed = value; }
-        [Obsolete] public bool enableEmission { get => m_emission; set => m_emission = value; }
         public bool isPlaying => m_playing && !m_paused;
         public bool isPaused => m_paused;
         public bool isStopped => !m_playing;
-        public bool isEmitting => m_playing && !m_paused && m_emission;
         public float time { get => m_time; set => m_time = value; }
-        public int particleCount => 0;
 
         ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         public void Play() => Play(true);
@@ -89,9 +73,6 @@ namespace UnityEngine
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Family(withChildren)) { p.m_playing = false; p.m_paused = false; p.m_time = 0f; } }
         public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) if (p.m_playing) p.m_paused = true; }
         public void Clear(bool withChildren = true) { }
-        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true) { foreach (var p in Family(withChildren)) p.m_time = restart ? t : p.m_time + t; }
-        public void Emit(int count) { }
-        public bool IsAlive(bool withChildren = true) { foreach (var p in Family(withChildren)) if (p.m_playing) return true; return false; }
 
         void ITicked.Tick(float deltaTime, float unscaledDeltaTime)
         {

@@ -23,10 +23,6 @@ namespace UnityEngine
         public Plane(Vector3 a, Vector3 b, Vector3 c) { m_normal = Vector3.Cross(b - a, c - a).normalized; m_distance = -Vector3.Dot(m_normal, a); }
         public Vector3 normal { get => m_normal; set => m_normal = value; }
         public float distance { get => m_distance; set => m_distance = value; }
-        public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_normal, point) + m_distance;
-        public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
-        public Vector3 ClosestPointOnPlane(Vector3 point) => point - m_normal * GetDistanceToPoint(point);
-        public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) => this = new Plane(inNormal, inPoint);
         public bool Raycast(Ray ray, out float enter)
         {
             float vdot = Vector3.Dot(ray.direction, m_normal), ndot = -Vector3.Dot(ray.origin, m_normal) - m_distance;
@@ -43,21 +39,16 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Material sharedMaterial { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.one);
         public Bounds bounds
         {
@@ -72,7 +63,6 @@ namespace UnityEngine
             }
         }
         public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
@@ -108,7 +98,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
     }
 
@@ -118,32 +107,18 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public Vector3 centerOfMass { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public void MovePosition(Vector3 position) => transform.position = position;
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (mode == ForceMode.VelocityChange) velocity += force; else if (mode == ForceMode.Impulse) velocity += force / Math.Max(mass, 1e-6f); }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
         public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
-        public bool IsSleeping() => velocity == Vector3.zero;
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
 
         // Slab test of a ray against an axis-aligned box; distance 0 when the ray starts inside.
@@ -192,15 +167,6 @@ namespace UnityEngine
             Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
             Raycast(new Ray(origin, direction), out _, maxDistance, layerMask, q);
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            var list = new List<Collider>();
-            foreach (var c in Colliders(layerMask, q)) if ((c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius) list.Add(c);
-            return list.ToArray();
-        }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => OverlapSphere(position, radius, layerMask, q).Length > 0;
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
     }
 
 }

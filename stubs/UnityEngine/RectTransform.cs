@@ -5,7 +5,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 
         Vector2 m_anchorMin = new Vector2(0.5f, 0.5f), m_anchorMax = new Vector2(0.5f, 0.5f), m_pivot = new Vector2(0.5f, 0.5f);
         Vector2 m_sizeDelta = new Vector2(100f, 100f);
@@ -21,11 +20,6 @@ namespace UnityEngine
         {
             get => (Vector2)m_localPosition - AnchorRef(m_anchorMin, m_anchorMax);
             set { Vector2 p = AnchorRef(m_anchorMin, m_anchorMax) + value; m_localPosition = new Vector3(p.x, p.y, m_localPosition.z); }
-        }
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, m_localPosition.z); }
-            set { anchoredPosition = value; m_localPosition.z = value.z; }
         }
         public Vector2 anchorMin { get => m_anchorMin; set => SetAnchors(value, m_anchorMax, m_pivot); }
         public Vector2 anchorMax { get => m_anchorMax; set => SetAnchors(m_anchorMin, value, m_pivot); }
@@ -57,24 +51,5 @@ namespace UnityEngine
             set { Vector2 d = value - offsetMax; m_sizeDelta += d; anchoredPosition += Vector2.Scale(d, m_pivot); }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 sd = m_sizeDelta;
-            sd[i] = size - ParentRect.size[i] * (m_anchorMax[i] - m_anchorMin[i]);
-            m_sizeDelta = sd;
-        }
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
-            corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
-        }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
-        }
-        public void ForceUpdateRectTransforms() { }
     }
 }

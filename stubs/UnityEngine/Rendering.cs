@@ -15,38 +15,21 @@ namespace UnityEngine
         public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set => m_materials = (Material[])(value ?? new Material[0]).Clone(); }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
-        public bool receiveShadows { get; set; } = true;
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
     }
-
-    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
-        public SpriteDrawMode drawMode { get; set; }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
 
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
-        public bool pixelPerfect { get; set; }
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-        public Canvas rootCanvas { get { Canvas c = this; for (var t = transform.parent; t != null; t = t.parent) { var p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -69,22 +52,14 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? m_pixels[y * width + x] : Color.clear;
-        public void SetPixels(Color[] colors) { if (colors != null) Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
-        public Color[] GetPixels() => (Color[])m_pixels.Clone();
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
         public bool Resize(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; return true; }
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public static Texture2D whiteTexture => new Texture2D(4, 4);
-        public static Texture2D blackTexture => new Texture2D(4, 4);
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public sealed class Sprite : Object
@@ -103,7 +78,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
 }
 
 namespace UnityEngine
@@ -111,7 +85,6 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     public class Material : Object
@@ -121,9 +94,6 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; foreach (var kv in source.m_values) m_values[kv.Key] = kv.Value; name = source.name; }
         public Shader shader { get; set; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public int renderQueue { get; set; } = 2000;
-        public bool HasProperty(string name) => m_values.ContainsKey(name);
         public void SetFloat(string name, float value) => m_values[name] = value;
         public float GetFloat(string name) => m_values.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void SetInt(string name, int value) => m_values[name] = (float)value;
@@ -131,10 +101,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => m_values[name] = value;
         public Color GetColor(string name) => m_values.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetVector(string name, Vector4 value) => m_values[name] = value;
-        public Vector4 GetVector(string name) => m_values.TryGetValue(name, out var v) && v is Vector4 c ? c : Vector4.zero;
         public void SetTexture(string name, Texture value) => m_values[name] = value;
-        public Texture GetTexture(string name) => m_values.TryGetValue(name, out var v) ? v as Texture : null;
-        public void EnableKeyword(string keyword) { }
-        public void DisableKeyword(string keyword) { }
     }
 }

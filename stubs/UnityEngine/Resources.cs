@@ -21,7 +21,6 @@ namespace UnityEngine
             }
         }
         public byte[] bytes => m_bytes;
-        public long dataSize => m_bytes.Length;
         public override string ToString() => text;
     }
 
@@ -166,6 +165,5 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

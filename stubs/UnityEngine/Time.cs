@@ -11,20 +11,10 @@ namespace UnityEngine
 
         public static float time => (float)s_time;
         public static float deltaTime => s_inFixed ? fixedDeltaTime : s_deltaTime;
-        public static float unscaledTime => (float)s_unscaledTime;
         public static float unscaledDeltaTime => s_unscaledDeltaTime;
         public static float realtimeSinceStartup => (float)s_realtime;
-        public static double realtimeSinceStartupAsDouble => s_realtime;
-        public static double timeAsDouble => s_time;
-        public static float smoothDeltaTime => s_deltaTime;
-        public static float fixedTime => (float)s_fixedTime;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float timeSinceLevelLoad => (float)(s_time - s_levelLoadTime);
         public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep => s_inFixed;
         public static float timeScale
         {
             get => s_timeScale;

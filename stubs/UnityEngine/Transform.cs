@@ -21,7 +21,6 @@ namespace UnityEngine
         public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value.normalized; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
         public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
-        public bool hasChanged { get; set; }
 
         public Vector3 position
         {
@@ -53,13 +52,9 @@ namespace UnityEngine
         }
         public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
-        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
 
         static Vector3 Div(Vector3 a, Vector3 s) => new Vector3(s.x == 0f ? 0f : a.x / s.x, s.y == 0f ? 0f : a.y / s.y, s.z == 0f ? 0f : a.z / s.z);
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
         public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
@@ -75,12 +70,6 @@ namespace UnityEngine
         {
             if (relativeTo == Space.Self) localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
@@ -123,7 +112,6 @@ namespace UnityEngine
             }
             if (wasActive != go.activeInHierarchy) Engine.RefreshTree(go);
         }
-        public void DetachChildren() { foreach (var c in m_children.ToArray()) c.SetParent(null, true); }
 
         public Transform Find(string n)
         {
@@ -138,17 +126,9 @@ namespace UnityEngine
             }
             return t;
         }
-        [Obsolete] public Transform FindChild(string n) => Find(n);
 
         List<Transform> Siblings() => m_parent != null ? m_parent.m_children : null;
         List<GameObject> RootSiblings() => m_gameObject.m_scene?.roots;
-        public int GetSiblingIndex()
-        {
-            var s = Siblings();
-            if (s != null) return s.IndexOf(this);
-            var r = RootSiblings();
-            return r == null ? 0 : r.IndexOf(m_gameObject);
-        }
         public void SetSiblingIndex(int index)
         {
             var s = Siblings();

@@ -10,7 +10,6 @@ namespace UnityEngine
         readonly Dictionary<string, string> m_fields = new Dictionary<string, string>();
         public void AddField(string fieldName, string value) => m_fields[fieldName] = value;
         public void AddField(string fieldName, int i) => m_fields[fieldName] = i.ToString();
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) => m_fields[fieldName] = Convert.ToBase64String(contents ?? new byte[0]);
         public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
         public byte[] data => System.Text.Encoding.UTF8.GetBytes(string.Join("&", ListFields()));
         IEnumerable<string> ListFields() { foreach (var kv in m_fields) yield return Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value); }
@@ -42,7 +41,6 @@ namespace UnityEngine
         public float uploadProgress => 1f;
         public byte[] bytes => m_bytes;
         public string text => System.Text.Encoding.UTF8.GetString(m_bytes);
-        public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
         public Texture2D texture => new Texture2D(2, 2);
         public override bool keepWaiting => false;
         public void Dispose() { }

@@ -22,12 +22,6 @@ namespace Zenject
 
         protected abstract GameObject GetGameObject(InjectContext context);
 
-        public object GetInstance(InjectContext context)
-        {
-            Component component = GetGameObject(context).AddComponent(ComponentType);
-            Container.Inject(component, ExtraArguments);
-            return component;
-        }
     }
 }
 

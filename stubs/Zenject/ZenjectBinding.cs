@@ -11,9 +11,7 @@ namespace Zenject
         [SerializeField] string _identifier = string.Empty;
         [SerializeField] BindTypes _bindType = BindTypes.Self;
 
-        public Component[] Components => _components;
         public string Identifier => _identifier;
-        public BindTypes BindType => _bindType;
 
         // Each component under its own type (or its interfaces), with the identifier if one is set.
         internal void Install(DiContainer container)

@@ -19,17 +19,11 @@ namespace UnityEngine.AI
         internal Vector3[] m_corners = new Vector3[0];
         public Vector3[] corners => (Vector3[])m_corners.Clone();
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() { m_corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
     }
 
     public static class NavMesh
     {
         public const int AllAreas = -1;
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = 1, hit = true };
-            return true;
-        }
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.m_corners = new[] { sourcePosition, targetPosition };
@@ -51,28 +45,19 @@ namespace UnityEngine.AI
         public NavMeshAgent() { Ticker.Add(this); }
 
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
         public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public bool autoBraking { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
         public int areaMask { get; set; } = NavMesh.AllAreas;
         public bool isOnNavMesh => isActiveAndEnabled;
-        public bool hasPath => m_hasPath;
-        public bool pathPending => false;
         public Vector3 destination { get => m_destination; set => SetDestination(value); }
-        public Vector3 nextPosition { get => transform.position; set => transform.position = value; }
         public Vector3 velocity { get; set; }
-        public float remainingDistance => m_hasPath ? Vector3.Distance(transform.position, m_destination) : 0f;
-        public Vector3 steeringTarget => m_destination;
 
         public bool SetDestination(Vector3 target) { m_destination = target; m_hasPath = true; return true; }
-        public void ResetPath() { m_hasPath = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_hasPath = false; return true; }
         public void Move(Vector3 offset) => transform.position += offset;
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) => NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path);
 

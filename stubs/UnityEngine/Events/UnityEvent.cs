@@ -19,10 +19,6 @@ namespace UnityEngine.Events
         protected void Remove(Delegate d) { int i = m_calls.LastIndexOf(d); if (i >= 0) m_calls.RemoveAt(i); }
         protected Delegate[] Calls => m_calls.ToArray();
         public void RemoveAllListeners() => m_calls.Clear();
-        public int GetPersistentEventCount() => 0;
-        public string GetPersistentMethodName(int index) => "";
-        public Object GetPersistentTarget(int index) => null;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 
         // A copy with its own listener list (used when a component holding it is instantiated).
         internal UnityEventBase Copy()
@@ -32,8 +28,6 @@ namespace UnityEngine.Events
             return c;
         }
     }
-
-    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
 
     [Serializable]
     public class UnityEvent : UnityEventBase

@@ -36,8 +36,6 @@ namespace Unity.Jobs
     {
         public bool IsCompleted => true;
         public void Complete() { }
-        public static void ScheduleBatchedJobs() { }
-        public static JobHandle CombineDependencies(JobHandle job0, JobHandle job1) => default;
     }
 
     public interface IJob { void Execute(); }
@@ -78,11 +76,8 @@ namespace UnityEngine.Jobs
         public TransformAccessArray(Transform[] transforms, int desiredJobCount = -1) { m_transforms = new List<Transform>(transforms); }
         public int length => m_transforms?.Count ?? 0;
         public int capacity { get => m_transforms.Capacity; set => m_transforms.Capacity = value; }
-        public bool isCreated => m_transforms != null;
         public Transform this[int index] { get => m_transforms[index]; set => m_transforms[index] = value; }
         public void Add(Transform transform) => m_transforms.Add(transform);
-        public void RemoveAtSwapBack(int index) { int last = m_transforms.Count - 1; m_transforms[index] = m_transforms[last]; m_transforms.RemoveAt(last); }
-        public void SetTransforms(Transform[] transforms) { m_transforms.Clear(); m_transforms.AddRange(transforms); }
         public void Dispose() { m_transforms = null; }
     }
 

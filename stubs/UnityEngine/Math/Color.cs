@@ -18,7 +18,6 @@ namespace UnityEngine
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
         public static Color cyan => new Color(0f, 1f, 1f, 1f);
-        public static Color magenta => new Color(1f, 0f, 1f, 1f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
         public static Color grey => gray;
         public static Color clear => new Color(0f, 0f, 0f, 0f);
@@ -29,40 +28,9 @@ namespace UnityEngine
             set { if (i == 0) r = value; else if (i == 1) g = value; else if (i == 2) b = value; else if (i == 3) a = value; else throw new IndexOutOfRangeException(); }
         }
 
-        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-        public float maxColorComponent => Math.Max(r, Math.Max(g, b));
-
         public static Color Lerp(Color x, Color y, float t) => LerpUnclamped(x, y, Mathf.Clamp01(t));
         public static Color LerpUnclamped(Color x, Color y, float t) =>
             new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-
-        public static Color HSVToRGB(float h, float s, float v)
-        {
-            if (s == 0f) return new Color(v, v, v);
-            float hh = (h - Mathf.Floor(h)) * 6f;
-            int i = (int)hh;
-            float f = hh - i, p = v * (1f - s), q = v * (1f - s * f), t = v * (1f - s * (1f - f));
-            switch (i)
-            {
-                case 0: return new Color(v, t, p);
-                case 1: return new Color(q, v, p);
-                case 2: return new Color(p, v, t);
-                case 3: return new Color(p, q, v);
-                case 4: return new Color(t, p, v);
-                default: return new Color(v, p, q);
-            }
-        }
-        public static void RGBToHSV(Color c, out float h, out float s, out float v)
-        {
-            float max = Math.Max(c.r, Math.Max(c.g, c.b)), min = Math.Min(c.r, Math.Min(c.g, c.b)), d = max - min;
-            v = max; s = max > 0f ? d / max : 0f;
-            if (d == 0f) { h = 0f; return; }
-            if (max == c.r) h = (c.g - c.b) / d;
-            else if (max == c.g) h = 2f + (c.b - c.r) / d;
-            else h = 4f + (c.r - c.g) / d;
-            h /= 6f;
-            if (h < 0f) h += 1f;
-        }
 
         public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
         public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);

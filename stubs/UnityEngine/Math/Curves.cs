@@ -25,8 +25,6 @@ namespace UnityEngine
         public Keyframe[] keys { get => _keys.ToArray(); set { _keys.Clear(); if (value != null) foreach (var k in value) AddKey(k); } }
         public int length => _keys.Count;
         public Keyframe this[int i] => _keys[i];
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
 
         public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
         public int AddKey(Keyframe key)
@@ -37,7 +35,6 @@ namespace UnityEngine
             _keys.Insert(i, key);
             return i;
         }
-        public void RemoveKey(int index) => _keys.RemoveAt(index);
 
         public float Evaluate(float time)
         {
@@ -53,8 +50,6 @@ namespace UnityEngine
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            Linear(timeStart, valueStart, timeEnd, valueEnd);
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
     }
 
@@ -67,13 +62,5 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { _mask = v };
 
         static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-        public static int NameToLayer(string name) => Array.IndexOf(builtIn, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < builtIn.Length ? builtIn[layer] ?? "" : "";
-        public static int GetMask(params string[] names)
-        {
-            int m = 0;
-            foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public Rect(Rect source) : this(source._x, source._y, source._w, source._h) { }
 
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
 
         public float x { get => _x; set => _x = value; }
         public float y { get => _y; set => _y = value; }
@@ -31,7 +30,6 @@ namespace UnityEngine
 
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => Contains((Vector2)p);
-        public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
         public void Set(float x, float y, float width, float height) { _x = x; _y = y; _w = width; _h = height; }
 
         public static bool operator ==(Rect a, Rect b) => a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h;
@@ -60,7 +58,6 @@ namespace UnityEngine
         public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
         public void Expand(float amount) { _extents += new Vector3(amount, amount, amount) * 0.5f; }
         public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z; }
-        public bool Intersects(Bounds o) { Vector3 a = min, b = max, c = o.min, d = o.max; return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z; }
         public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
 
         public static bool operator ==(Bounds a, Bounds b) => a._center == b._center && a._extents == b._extents;

@@ -46,13 +46,9 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
         public long responseCode { get; private set; }
         public ulong downloadedBytes => (ulong)(downloadHandler?.data.Length ?? 0);
-        public float downloadProgress => isDone ? 1f : 0f;
         public float uploadProgress => isDone ? 1f : 0f;
-        public void SetRequestHeader(string name, string value) { }
-        public string GetResponseHeader(string name) => null;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -62,7 +58,6 @@ namespace UnityEngine.Networking
             return op;
         }
         [Obsolete] public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-        public void Abort() { }
         public void Dispose() { }
 
         void Run()

@@ -39,11 +39,6 @@ namespace UnityEngine.Playables
     {
         public float deltaTime { get; internal set; }
         public float weight { get; internal set; }
-        public float effectiveSpeed { get; internal set; }
-        public bool seekOccurred { get; internal set; }
-        public bool timeHeld { get; internal set; }
-        public bool timeLooped { get; internal set; }
-        public ulong frameId { get; internal set; }
     }
 
     // One node of a graph: its behaviour, inputs and their weights.
@@ -68,16 +63,9 @@ namespace UnityEngine.Playables
         public void SetInputCount(int value) { while (m_node.inputs.Count < value) { m_node.inputs.Add(Null); m_node.weights.Add(0f); } while (m_node.inputs.Count > value) { m_node.inputs.RemoveAt(m_node.inputs.Count - 1); m_node.weights.RemoveAt(m_node.weights.Count - 1); } }
         public Playable GetInput(int inputPort) => m_node.inputs[inputPort];
         public float GetInputWeight(int inputIndex) => m_node.weights[inputIndex];
-        public void SetInputWeight(int inputIndex, float weight) => m_node.weights[inputIndex] = weight;
         public void ConnectInput(int inputIndex, Playable source, int sourceOutputIndex, float weight = 0f) { if (GetInputCount() <= inputIndex) SetInputCount(inputIndex + 1); m_node.inputs[inputIndex] = source; m_node.weights[inputIndex] = weight; }
-        public double GetTime() => m_node?.time ?? 0d;
-        public void SetTime(double value) { if (m_node != null) m_node.time = value; }
-        public double GetDuration() => m_node?.duration ?? 0d;
-        public void SetDuration(double value) { if (m_node != null) m_node.duration = value; }
-        public PlayState GetPlayState() => m_node?.state ?? PlayState.Paused;
         public void Play() { if (m_node != null) m_node.state = PlayState.Playing; }
         public void Pause() { if (m_node != null) m_node.state = PlayState.Paused; }
-        public PlayableGraph GetGraph() => m_node?.graph ?? default;
         public bool Equals(Playable other) => m_node == other.m_node;
         public override bool Equals(object obj) => obj is Playable p && Equals(p);
         public override int GetHashCode() => m_node?.GetHashCode() ?? 0;
@@ -107,13 +95,8 @@ namespace UnityEngine.Playables
 
     public abstract class PlayableBehaviour : IPlayableBehaviour, ICloneable
     {
-        public virtual void OnGraphStart(Playable playable) { }
-        public virtual void OnGraphStop(Playable playable) { }
         public virtual void OnPlayableCreate(Playable playable) { }
         public virtual void OnPlayableDestroy(Playable playable) { }
-        public virtual void OnBehaviourPlay(Playable playable, FrameData info) { }
-        public virtual void OnBehaviourPause(Playable playable, FrameData info) { }
-        public virtual void PrepareFrame(Playable playable, FrameData info) { }
         public virtual void ProcessFrame(Playable playable, FrameData info, object playerData) { }
         public virtual object Clone() => MemberwiseClone();
         internal object CloneBehaviour() => Clone();
@@ -171,12 +154,8 @@ namespace UnityEngine.Playables
         public void Resume() => state = PlayState.Playing;
         public void Stop() { state = PlayState.Paused; time = initialTime; stopped?.Invoke(this); }
         public void Evaluate() { }
-        public void RebuildGraph() { }
-        public void SetGenericBinding(Object key, Object value) => m_bindings[key] = value;
-        public Object GetGenericBinding(Object key) => m_bindings.TryGetValue(key, out var v) ? v : null;
         public Object GetReferenceValue(PropertyName id, out bool idValid) { idValid = m_references.TryGetValue(id.ToString(), out var v); return v; }
         public void SetReferenceValue(PropertyName id, Object value) => m_references[id.ToString()] = value;
-        public void ClearReferenceValue(PropertyName id) => m_references.Remove(id.ToString());
 
         void ITicked.Tick(float deltaTime, float unscaledDeltaTime)
         {

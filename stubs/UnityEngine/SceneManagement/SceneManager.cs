@@ -29,8 +29,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => m_data?.buildIndex ?? -1;
         public int handle => m_data?.handle ?? 0;
         public bool isLoaded => m_data != null && m_data.isLoaded;
-        public bool isDirty => false;
-        public int rootCount => m_data?.roots.Count ?? 0;
         public bool IsValid() => m_data != null;
         public GameObject[] GetRootGameObjects() => m_data == null ? new GameObject[0] : m_data.roots.ToArray();
         public void GetRootGameObjects(List<GameObject> rootGameObjects)
@@ -68,10 +66,7 @@ namespace UnityEngine.SceneManagement
             s_builders[name] = build;
         }
 
-        public static int sceneCount => s_loaded.Count;
-        public static int sceneCountInBuildSettings => s_buildOrder.Count;
         public static Scene GetActiveScene() => new Scene(s_active);
-        public static Scene GetSceneAt(int index) => new Scene(s_loaded[index]);
         public static Scene GetSceneByName(string name)
         {
             name = Short(name);
@@ -141,21 +136,6 @@ namespace UnityEngine.SceneManagement
             if (scene.m_data == null || !s_loaded.Contains(scene.m_data)) return false;
             Unload(scene.m_data);
             return true;
-        }
-
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go.m_transform.m_parent != null || scene.m_data == null) return;
-            go.m_scene?.roots.Remove(go);
-            go.m_scene = scene.m_data;
-            scene.m_data.roots.Add(go);
-        }
-
-        public static Scene CreateScene(string sceneName)
-        {
-            var sd = new SceneData { name = sceneName, isLoaded = true };
-            s_loaded.Add(sd);
-            return new Scene(sd);
         }
 
         // ---- engine side ---------------------------------------------------------------------

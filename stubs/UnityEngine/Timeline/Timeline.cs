@@ -35,15 +35,12 @@ namespace UnityEngine.Timeline
         public double start { get; set; }
         public double duration { get; set; } = 1d;
         public double end => start + duration;
-        public string displayName { get; set; } = "";
     }
 
     public abstract class TrackAsset : PlayableAsset
     {
         readonly List<TimelineClip> m_clips = new List<TimelineClip>();
         public bool muted { get; set; }
-        public IEnumerable<TimelineClip> GetClips() => m_clips.ToArray();
-        public TimelineClip CreateDefaultClip() { var c = new TimelineClip(); m_clips.Add(c); return c; }
         public override double duration { get { double d = 0d; foreach (var c in m_clips) d = Math.Max(d, c.end); return d; } }
         public virtual Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount) => Playable.Create(graph, inputCount);
         public virtual void GatherProperties(PlayableDirector director, IPropertyCollector driver) { }
@@ -53,9 +50,6 @@ namespace UnityEngine.Timeline
     public class TimelineAsset : PlayableAsset
     {
         readonly List<TrackAsset> m_tracks = new List<TrackAsset>();
-        public IEnumerable<TrackAsset> GetOutputTracks() => m_tracks.ToArray();
-        public int outputTrackCount => m_tracks.Count;
-        public void AddTrack(TrackAsset track) => m_tracks.Add(track);
         public override double duration { get { double d = 0d; foreach (var t in m_tracks) d = Math.Max(d, t.duration); return d; } }
         public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Create(graph, m_tracks.Count);
     }

@@ -4,20 +4,14 @@ namespace UnityEngine.UI
     public class CanvasScaler : EventSystems.UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
-        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
 
-        public ScaleMode uiScaleMode { get; set; }
-        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
-        public ScreenMatchMode screenMatchMode { get; set; }
         public float matchWidthOrHeight { get; set; }
         public float scaleFactor { get; set; } = 1f;
-        public float referencePixelsPerUnit { get; set; } = 100f;
     }
 
     public static class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }
 
@@ -55,10 +49,7 @@ namespace UnityEngine.U2D
     public class SpriteAtlas : Object
     {
         public Sprite[] sprites { get; set; } = new Sprite[0];
-        public int spriteCount => sprites.Length;
-        public bool isVariant { get; set; }
         public string tag { get; set; } = "";
         public Sprite GetSprite(string name) { foreach (var s in sprites) if (s != null && s.name == name) return s; return null; }
-        public int GetSprites(Sprite[] result) { int n = System.Math.Min(result.Length, sprites.Length); System.Array.Copy(sprites, result, n); return n; }
     }
 }
