@@ -7,7 +7,6 @@ namespace BehaviorDesigner.Runtime
     [Serializable]
     public abstract class SharedVariable
     {
-        public string Name { get; set; }
         public abstract object GetValue();
         public abstract void SetValue(object value);
     }
@@ -32,6 +31,5 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public TooltipAttribute(string tooltip) { mTooltip = tooltip; }
         public readonly string mTooltip;
-        public string Tooltip => mTooltip;
     }
 }

@@ -93,20 +93,8 @@ namespace DG.Tweening
 
         public static TweenerCore<float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
             Lerp(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
-        public static TweenerCore<double> To(DOGetter<double> getter, DOSetter<double> setter, double endValue, float duration) =>
-            Lerp(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
         public static TweenerCore<int> To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
             Lerp(getter, setter, endValue, duration, (a, b, f) => (int)Math.Round(a + (b - a) * (double)f));
-        public static TweenerCore<long> To(DOGetter<long> getter, DOSetter<long> setter, long endValue, float duration) =>
-            Lerp(getter, setter, endValue, duration, (a, b, f) => (long)Math.Round(a + (b - a) * (double)f));
-        public static TweenerCore<Vector2> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
-            Lerp(getter, setter, endValue, duration, Vector2.LerpUnclamped);
-        public static TweenerCore<Vector3> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            Lerp(getter, setter, endValue, duration, Vector3.LerpUnclamped);
-        public static TweenerCore<Color> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
-            Lerp(getter, setter, endValue, duration, Color.LerpUnclamped);
-        public static TweenerCore<float> To(DOSetter<float> setter, float startValue, float endValue, float duration) =>
-            Lerp(() => startValue, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
 
         // ---- control by id or target -----------------------------------------------------------
 
@@ -114,18 +102,12 @@ namespace DG.Tweening
         public static int KillAll(bool complete = false) => ForEach(null, t => t.Kill(complete));
         public static int KillAll(bool complete, params object[] idsOrTargetsToExclude) =>
             ForEach(null, t => { foreach (var x in idsOrTargetsToExclude) if (Matches(t, x)) return; t.Kill(complete); });
-        public static int Complete(object targetOrId, bool withCallbacks = false) => ForEach(targetOrId, t => t.Complete(withCallbacks));
         public static int Pause(object targetOrId) => ForEach(targetOrId, t => t.DoPause());
-        public static int PauseAll() => ForEach(null, t => t.DoPause());
         public static int Play(object targetOrId) => ForEach(targetOrId, t => t.DoPlay());
         public static int PlayForward(object targetOrId) => ForEach(targetOrId, t => t.PlayForward());
         public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1f) => ForEach(targetOrId, t => t.Restart(includeDelay, changeDelayTo));
-        public static int Rewind(object targetOrId, bool includeDelay = true) => ForEach(targetOrId, t => t.Rewind());
-        public static int TogglePause(object targetOrId) => ForEach(targetOrId, t => t.TogglePause());
 
-        public static void Init() => EnsureRunner();
         public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }
-        public static void Clear(bool destroy = false) { foreach (var t in s_tweens.ToArray()) { t.m_active = false; } s_tweens.Clear(); }
     }
 
     // Hidden object that advances the tweens once per frame.

@@ -71,13 +71,6 @@ namespace DG.Tweening
         public Sequence Append(Tween t) { m_lastInsert = m_duration; return Add(m_duration, t); }
         public Sequence Join(Tween t) => Add(m_lastInsert, t);
         public Sequence Insert(float atPosition, Tween t) { m_lastInsert = atPosition; return Add(atPosition, t); }
-        public Sequence Prepend(Tween t)
-        {
-            if (t == null || t.m_parent != null) return this;
-            Shift(t.NestedDuration);
-            m_lastInsert = 0f;
-            return Add(0f, t);
-        }
         public Sequence AppendInterval(float interval) { m_lastInsert = m_duration; m_duration += Math.Max(0f, interval); return this; }
         public Sequence PrependInterval(float interval) { Shift(Math.Max(0f, interval)); return this; }
         public Sequence AppendCallback(TweenCallback callback) => InsertCallback(m_duration, callback);

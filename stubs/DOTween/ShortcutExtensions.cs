@@ -13,7 +13,6 @@ namespace DG.Tweening
         static TweenerCore<Vector3> V3(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration) => To(target, get, set, end, duration, Vector3.LerpUnclamped);
         static TweenerCore<Vector2> V2(object target, Func<Vector2> get, Action<Vector2> set, Vector2 end, float duration) => To(target, get, set, end, duration, Vector2.LerpUnclamped);
         static TweenerCore<float> F(object target, Func<float> get, Action<float> set, float end, float duration) => To(target, get, set, end, duration, Mathf.LerpUnclamped);
-        static TweenerCore<Color> C(object target, Func<Color> get, Action<Color> set, Color end, float duration) => To(target, get, set, end, duration, Color.LerpUnclamped);
         static TweenerCore<float> Alpha(object target, Func<Color> get, Action<Color> set, float end, float duration) =>
             DOTween.Make<float>(() => { float a0 = get().a; return (loop, f) => { var c = get(); c.a = a0 + (end - a0) * f; set(c); }; }, duration, target);
         static Vector3 With(Vector3 v, int axis, float value) { v[axis] = value; return v; }
@@ -124,23 +123,17 @@ namespace DG.Tweening
             DOTween.Make<Vector2>(() => { float a0 = t.anchoredPosition.y; return (loop, f) => t.anchoredPosition = new Vector2(t.anchoredPosition.x, a0 + (endValue - a0) * f); }, duration, t);
         public static TweenerCore<Vector2> DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false) => V2(t, () => t.sizeDelta, v => t.sizeDelta = v, endValue, duration);
 
-        public static TweenerCore<Color> DOColor(this Graphic g, Color endValue, float duration) => C(g, () => g.color, c => g.color = c, endValue, duration);
         public static TweenerCore<float> DOFade(this Graphic g, float endValue, float duration) => Alpha(g, () => g.color, c => g.color = c, endValue, duration);
         public static TweenerCore<float> DOFade(this CanvasGroup g, float endValue, float duration) => F(g, () => g.alpha, a => g.alpha = a, endValue, duration);
         public static TweenerCore<Vector2> DOPreferredSize(this LayoutElement e, Vector2 endValue, float duration, bool snapping = false) =>
             V2(e, () => new Vector2(e.preferredWidth, e.preferredHeight), v => { e.preferredWidth = v.x; e.preferredHeight = v.y; }, endValue, duration);
         public static TweenerCore<float> DOHorizontalNormalizedPos(this ScrollRect s, float endValue, float duration, bool snapping = false) => F(s, () => s.horizontalNormalizedPosition, v => s.horizontalNormalizedPosition = v, endValue, duration);
 
-        public static TweenerCore<Color> DOColor(this SpriteRenderer r, Color endValue, float duration) => C(r, () => r.color, c => r.color = c, endValue, duration);
-        public static TweenerCore<float> DOFade(this SpriteRenderer r, float endValue, float duration) => Alpha(r, () => r.color, c => r.color = c, endValue, duration);
-        public static TweenerCore<Color> DOColor(this Material m, Color endValue, float duration) => C(m, () => m.color, c => m.color = c, endValue, duration);
-        public static TweenerCore<float> DOFade(this Material m, float endValue, float duration) => Alpha(m, () => m.color, c => m.color = c, endValue, duration);
         public static TweenerCore<float> DOFloat(this Material m, float endValue, string property, float duration) => F(m, () => m.GetFloat(property), v => m.SetFloat(property, v), endValue, duration);
 
         // ---- control by target ------------------------------------------------------------------
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
         public static int DORestart(this Component target, bool includeDelay = true) => DOTween.Restart(target, includeDelay);
     }
 

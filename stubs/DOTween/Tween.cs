@@ -11,7 +11,6 @@ namespace DG.Tweening
     public enum RotateMode { Fast = 0, FastBeyond360 = 1, WorldAxisAdd = 2, LocalAxisAdd = 3 }
     public enum PathType { Linear = 0, CatmullRom = 1, CubicBezier = 2 }
     public enum PathMode { Ignore = 0, Full3D = 1, TopDown2D = 2, Sidescroller2D = 3 }
-    public enum UpdateType { Normal = 0, Late = 1, Fixed = 2, Manual = 3 }
 
     // Time runs from 0 (delay included) to FullDuration; Seek renders that moment and fires what it passes.
     public abstract class Tween
@@ -136,7 +135,6 @@ namespace DG.Tweening
             m_playing = false;
             onPause?.Invoke();
         }
-        public void TogglePause() { if (m_playing) DoPause(); else DoPlay(); }
         public void Restart(bool includeDelay = true, float changeDelayTo = -1f)
         {
             if (!m_active) return;
@@ -144,16 +142,8 @@ namespace DG.Tweening
             Rewind(includeDelay);
             m_playing = true;
         }
-        public void Rewind() { if (!m_active) return; Rewind(true); m_playing = false; onRewind?.Invoke(); }
 
-        public bool IsActive() => m_active;
-        public bool IsPlaying() => m_active && m_playing;
         public bool IsComplete() => m_complete;
-        public float Duration(bool includeLoops = true) => includeLoops && m_loops != 1 ? (m_loops < 0 ? float.PositiveInfinity : m_duration * m_loops) : m_duration;
-        public float Elapsed(bool includeLoops = true) => Math.Max(0f, m_time - m_delay) - (includeLoops ? 0f : m_completedLoops * m_duration);
-        public int Loops() => m_loops;
-        public float Delay() => m_delay;
-
     }
 
     // Play and Pause hand the tween back, for chaining.

@@ -8,26 +8,10 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (t != null) t.m_autoKill = autoKillOnCompletion; return t; }
-        public static T SetRecyclable<T>(this T t, bool recyclable = true) where T : Tween => t;
-        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween => t;
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null && !t.m_started) t.m_delay = Mathf.Max(0f, delay); return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { if (t != null) t.m_loops = loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { if (t != null) { t.m_loops = loops == 0 ? 1 : loops; t.m_loopType = loopType; } return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) { t.m_ease = ease; t.m_curve = null; } return t; }
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween => t.SetEase(ease);
-        public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween => t.SetEase(ease);
-        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween { if (t != null) { t.m_ease = Ease.INTERNAL_Custom; t.m_curve = animCurve; } return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.m_unscaled = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween => t.SetUpdate(isIndependentUpdate);
-        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween => t;
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween => t;
 
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPause = action; return t; }
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onRewind = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
 

@@ -11,9 +11,7 @@ namespace DoozyUI
         [Serializable]
         public class ElementName
         {
-            public string elementName = "";
             public ElementName() { }
-            public ElementName(string name) { elementName = name; }
         }
 
         public string elementName = "";
@@ -62,20 +60,14 @@ namespace DoozyUI
         [Serializable]
         public class ButtonName
         {
-            public string buttonName = "";
             public ButtonName() { }
-            public ButtonName(string name) { buttonName = name; }
         }
 
         [Serializable]
         public class ButtonSound
         {
-            public string onClickSound = "";
             public ButtonSound() { }
-            public ButtonSound(string sound) { onClickSound = sound; }
         }
-
-        public string buttonName = "";
     }
 
     public class UIAnimator
@@ -83,9 +75,7 @@ namespace DoozyUI
         [Serializable]
         public class SoundDetails
         {
-            public string soundName = "";
             public SoundDetails() { }
-            public SoundDetails(string name) { soundName = name; }
         }
     }
 }

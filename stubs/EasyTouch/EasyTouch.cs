@@ -7,11 +7,8 @@ namespace HedgehogTeam.EasyTouch
 
     public class Gesture
     {
-        public int touchCount = 1;
         public Vector2 startPosition;
         public Vector2 position;
-        public Vector2 deltaPosition;
-        public float deltaTime;
         public float deltaPinch;
     }
 

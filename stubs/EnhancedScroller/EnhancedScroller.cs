@@ -13,7 +13,6 @@ namespace EnhancedUI.EnhancedScroller
         int cellIndex { get; set; }
         int dataIndex { get; set; }
         bool active { get; set; }
-        void RefreshCellView();
     }
 
     public interface IEnhancedScrollerDelegate
@@ -99,8 +98,6 @@ namespace EnhancedUI.EnhancedScroller
             ScrollPosition = Mathf.Max(0f, total - ViewSize) * Mathf.Clamp01(scrollPositionFactor);
             Layout(count);
         }
-
-        public void ClearAll() { foreach (var v in m_active) Recycle(v); m_active.Clear(); }
 
         // Cells from the scroll position until the view is full (at least one).
         void Layout(int count)

@@ -45,16 +45,6 @@ namespace haxe.ds
         {
             return values.TryGetValue(key, out var value) ? value : null;
         }
-
-        public bool exists(int key)
-        {
-            return values.ContainsKey(key);
-        }
-
-        public bool remove(int key)
-        {
-            return values.Remove(key);
-        }
     }
 }
 

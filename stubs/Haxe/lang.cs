@@ -14,10 +14,6 @@ namespace haxe.lang
         {
         }
 
-        public HxObject(EmptyObject empty)
-        {
-        }
-
         public virtual object __hx_getField(string field, int hash, bool throwErrors, bool isCheck, bool handleProperties)
         {
             if (throwErrors) throw new Exception("Field not found: " + field);

@@ -10,7 +10,6 @@ namespace Sirenix.OdinInspector
     public class TabGroupAttribute : Attribute
     {
         public TabGroupAttribute(string tab) { GroupName = "_DefaultTabGroup"; TabName = tab; }
-        public TabGroupAttribute(string group, string tab) { GroupName = group; TabName = tab; }
         public string GroupName { get; }
         public string TabName { get; }
     }
@@ -20,8 +19,6 @@ namespace Sirenix.OdinInspector
     public class PreviewFieldAttribute : Attribute
     {
         public PreviewFieldAttribute() { }
-        public PreviewFieldAttribute(float height) { Height = height; }
-        public float Height { get; }
     }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class ValidateInputAttribute : Attribute

@@ -18,7 +18,6 @@ namespace Pathfinding
         public OnPathDelegate callback;
         public void Claim(object o) => m_claims.Add(o);
         public void Release(object o, bool silent = false) => m_claims.Remove(o);
-        public bool IsDone() => CompleteState != PathCompleteState.NotCalculated;
     }
 
     public class ABPath : Path
@@ -47,8 +46,6 @@ namespace Pathfinding
         public OnPathDelegate postProcessPath;
         Path m_pending;
         Path m_last;
-
-        public bool IsDone() => m_pending == null;
 
         public Path StartPath(Vector3 start, Vector3 end) => StartPath(start, end, null);
         public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback) => StartPath(ABPath.Construct(start, end, callback));
@@ -109,6 +106,4 @@ public class AstarPath : MonoBehaviour
         OnPostScan?.Invoke(this);
         OnLatePostScan?.Invoke(this);
     }
-    public void UpdateGraphs(Pathfinding.GraphUpdateObject ob) { }
-    public void UpdateGraphs(Bounds bounds) { }
 }

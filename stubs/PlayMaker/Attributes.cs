@@ -27,7 +27,5 @@ namespace HutongGames.PlayMaker
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class UIHintAttribute : Attribute
     {
-        public UIHintAttribute(UIHint hint) { Hint = hint; }
-        public UIHint Hint { get; }
     }
 }

@@ -14,7 +14,6 @@ namespace HutongGames.PlayMaker
 
         public FsmEvent(string name) { Name = name; }
         public string Name { get; }
-        public static FsmEvent Finished => GetFsmEvent(FinishedName);
         public static FsmEvent GetFsmEvent(string name)
         {
             if (!s_events.TryGetValue(name, out var e)) s_events[name] = e = new FsmEvent(name);
@@ -30,7 +29,6 @@ namespace HutongGames.PlayMaker
         public FsmTransition(string eventName, string toState) { EventName = eventName; ToState = toState; }
         public string EventName { get; set; }
         public string ToState { get; set; }
-        public FsmEvent FsmEvent { get => FsmEvent.GetFsmEvent(EventName); set => EventName = value?.Name; }
     }
 
     [Serializable]
@@ -71,7 +69,6 @@ namespace HutongGames.PlayMaker
         public string Name { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Finished { get; set; }
-        public bool Active => State != null && State.Active;
         public Fsm Fsm { get; internal set; }
         public FsmState State { get; internal set; }
         public GameObject Owner => Fsm?.GameObject;
@@ -89,7 +86,6 @@ namespace HutongGames.PlayMaker
             Finished = true;
             if (Fsm != null && State != null && State.Active) Fsm.CheckFinished();
         }
-        public void Event(FsmEvent fsmEvent) => Fsm?.Event(fsmEvent);
     }
 
     [Serializable]
@@ -110,7 +106,6 @@ namespace HutongGames.PlayMaker
         public FsmState PreviousActiveState { get; private set; }
         public FsmEvent LastTransition { get; private set; }
         public bool Started { get; private set; }
-        public bool Active => Started && ActiveState != null;
         public bool IsSwitchingState { get; private set; }
 
         public FsmState[] States
@@ -164,14 +159,7 @@ namespace HutongGames.PlayMaker
             return null;
         }
 
-        public FsmFloat GetFsmFloat(string name) => Variables.GetFsmFloat(name);
         public FsmInt GetFsmInt(string name) => Variables.GetFsmInt(name);
-        public FsmBool GetFsmBool(string name) => Variables.GetFsmBool(name);
-        public FsmString GetFsmString(string name) => Variables.GetFsmString(name);
-        public FsmVector2 GetFsmVector2(string name) => Variables.GetFsmVector2(name);
-        public FsmVector3 GetFsmVector3(string name) => Variables.GetFsmVector3(name);
-        public FsmGameObject GetFsmGameObject(string name) => Variables.GetFsmGameObject(name);
-        public FsmMaterial GetFsmMaterial(string name) => Variables.GetFsmMaterial(name);
 
         // ---- running ---------------------------------------------------------------------------
 

@@ -8,12 +8,10 @@ public class PlayMakerFSM : MonoBehaviour
     bool m_startCalled, m_restart;
 
     public Fsm Fsm { get { m_fsm.Owner = this; return m_fsm; } set { m_fsm = value ?? new Fsm(); m_fsm.Init(this); } }
-    public string FsmName { get => m_fsm.Name; set => m_fsm.Name = value; }
     public FsmVariables FsmVariables => m_fsm.Variables;
     public string ActiveStateName => m_fsm.ActiveStateName;
 
     public void SendEvent(string eventName) => Fsm.Event(eventName);
-    public void SetState(string stateName) => Fsm.SwitchState(m_fsm.GetState(stateName));
 
     void Awake() { m_fsm.ForgetRun(); m_fsm.Init(this); }
     void OnEnable() { if (m_startCalled) m_restart = true; }

@@ -35,7 +35,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public sealed class FsmOwnerDefault : IDeepCopied
     {
-        public FsmGameObject GameObject { get; set; } = new FsmGameObject();
     }
 
     [Serializable]
@@ -44,20 +43,13 @@ namespace HutongGames.PlayMaker
         List<NamedVariable> m_variables = new List<NamedVariable>();
 
         public T Add<T>(T variable) where T : NamedVariable { m_variables.Add(variable); return variable; }
-        public bool Contains(string name) => Find<NamedVariable>(name) != null;
         T Find<T>(string name) where T : NamedVariable
         {
             foreach (var v in m_variables) if (v is T t && v.Name == name) return t;
             return null;
         }
 
-        public FsmFloat GetFsmFloat(string name) => Find<FsmFloat>(name);
         public FsmInt GetFsmInt(string name) => Find<FsmInt>(name);
-        public FsmBool GetFsmBool(string name) => Find<FsmBool>(name);
-        public FsmString GetFsmString(string name) => Find<FsmString>(name);
-        public FsmVector2 GetFsmVector2(string name) => Find<FsmVector2>(name);
-        public FsmVector3 GetFsmVector3(string name) => Find<FsmVector3>(name);
         public FsmGameObject GetFsmGameObject(string name) => Find<FsmGameObject>(name);
-        public FsmMaterial GetFsmMaterial(string name) => Find<FsmMaterial>(name);
     }
 }

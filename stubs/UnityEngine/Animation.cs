@@ -29,8 +29,6 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
         public bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
-        public bool legacy { get; set; }
-        public AnimationEvent[] events { get => m_events.ToArray(); set => m_events = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
         public void AddEvent(AnimationEvent evt) { m_events.Add(evt); m_events.Sort((a, b) => a.time.CompareTo(b.time)); }
 
         // Sends the events between two moments of one pass (from exclusive, to inclusive) to the object.
@@ -62,7 +60,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public float speed { get; internal set; }
-        public float speedMultiplier => 1f;
         public bool loop { get; internal set; }
         public int tagHash { get; internal set; }
         public bool IsName(string name) => name == m_name || name == "Base Layer." + m_name || Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash;
@@ -109,7 +106,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
-        public Object avatar { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get
@@ -144,8 +140,6 @@ namespace UnityEngine
             return s;
         }
         // Attaches an animation event: when the state has played `time` seconds, SendMessage(methodName) on this object.
-        public State AddEvent(string stateName, float time, string methodName, object parameter = null) =>
-            (FindState(stateName) ?? AddState(stateName)).Event(time, methodName, parameter);
         // A trigger (or a bool set to `value`) moves the machine to that state.
         public void AddTransition(string parameter, string toState, bool value = true) =>
             m_transitions.Add(new Transition { parameter = parameter, to = toState, value = value });
@@ -155,34 +149,13 @@ namespace UnityEngine
             foreach (var s in m_states) if (s.name == stateName || "Base Layer." + s.name == stateName) return s;
             return null;
         }
-        State FindState(int hash)
-        {
-            foreach (var s in m_states) if (StringToHash(s.name) == hash || StringToHash("Base Layer." + s.name) == hash) return s;
-            return null;
-        }
 
         // ---- parameters ------------------------------------------------------------------------
 
         public void SetBool(string name, bool value) { m_params[name] = value; Follow(name, value); }
         public bool GetBool(string name) => m_params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_params[name] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => m_params[name] = value;
-        public float GetFloat(string name) => m_params.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => m_params[name] = value;
         public void SetTrigger(string name) { m_params[name] = true; if (Follow(name, true)) m_params.Remove(name); }
-        public void ResetTrigger(string name) => m_params.Remove(name);
-        public void SetBool(int id, bool value) => SetBool(ParamName(id), value);
-        public void SetFloat(int id, float value) => SetFloat(ParamName(id), value);
-        public void SetInteger(int id, int value) => SetInteger(ParamName(id), value);
-        public void SetTrigger(int id) => SetTrigger(ParamName(id));
-        public void ResetTrigger(int id) => ResetTrigger(ParamName(id));
-        public bool GetBool(int id) => GetBool(ParamName(id));
-        string ParamName(int id)
-        {
-            foreach (var k in m_params.Keys) if (StringToHash(k) == id) return k;
-            foreach (var t in m_transitions) if (StringToHash(t.parameter) == id) return t.parameter;
-            return id.ToString();
-        }
         bool Follow(string parameter, bool value)
         {
             foreach (var t in m_transitions)
@@ -193,8 +166,6 @@ namespace UnityEngine
         // ---- playing ---------------------------------------------------------------------------
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(FindState(stateName), normalizedTime);
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(FindState(stateNameHash), normalizedTime);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
         void Play(State s, float normalizedTime)
         {
             if (s == null) return;
@@ -233,7 +204,6 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => m_current == null ? default : Info(m_current, m_time);
-        public T GetBehaviour<T>() where T : StateMachineBehaviour { var a = GetBehaviours<T>(); return a.Length > 0 ? a[0] : null; }
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour
         {
             var l = new List<T>();
@@ -280,10 +250,8 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public float length => m_clip != null ? m_clip.length : 0f;
-        public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
         public WrapMode wrapMode { get; set; }
         public bool enabled { get; set; }
-        public float weight { get; set; } = 1f;
     }
 
     // The legacy animation component: one clip plays at a time and fires its events.
@@ -297,7 +265,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool isPlaying => m_playing != null;
         public AnimationState this[string name] => GetState(name);
         public System.Collections.IEnumerator GetEnumerator() => m_states.ToArray().GetEnumerator();
 
@@ -315,7 +282,6 @@ namespace UnityEngine
         }
 
         public bool Play() => clip != null && Play(clip.name);
-        public bool Play(PlayMode mode) => Play();
         public bool Play(string name) => Play(name, PlayMode.StopSameLayer);
         public bool Play(string name, PlayMode mode)
         {
@@ -328,11 +294,7 @@ namespace UnityEngine
             m_fired = -1f;
             return true;
         }
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(animation, mode);
         public void Stop() { if (m_playing != null) { m_playing.enabled = false; m_playing.time = 0f; } m_playing = null; }
-        public void Stop(string name) { if (m_playing != null && m_playing.name == name) Stop(); }
-        public bool IsPlaying(string name) => m_playing != null && m_playing.name == name;
-        public void Rewind() { if (m_playing != null) { m_playing.time = 0f; m_fired = -1f; } }
 
         void ITicked.Tick(float deltaTime, float unscaledDeltaTime)
         {

@@ -38,12 +38,10 @@ namespace UnityEngine
 
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isFocused => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static SystemLanguage systemLanguage => Engine.SystemLanguage;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string identifier => "com.example.game";
-        public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
         public static string dataPath => Path.Combine(Resources.RepoRoot, "Assets");
         public static string persistentDataPath
@@ -57,14 +55,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
-        public static void Quit() => Quit(0);
-        public static void Quit(int exitCode)
-        {
-            if (Engine.QuitRequested) return;
-            Engine.QuitRequested = true;
-            Engine.Guard(() => quitting?.Invoke());
-            foreach (var mb in Object.FindObjectsOfType<MonoBehaviour>()) Engine.CallLife(mb, "OnApplicationQuit");
-        }
 
         internal static void Raise(string condition, string stackTrace, LogType type)
         {

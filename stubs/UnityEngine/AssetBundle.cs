@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's AssetBundle (engine not available here): a bundle's bytes are read as a zip archive whose entries are its assets (TextAssets); the host may also register bundles built in code.
+// Stand-in for UnityEngine's AssetBundle (engine not available here): a bundle's bytes are read as a zip archive whose entries are its assets (TextAssets).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,15 +10,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Object> m_assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly List<AssetBundle> s_loaded = new List<AssetBundle>();
-
-        // Host-facing: a bundle holding these assets by name (paths as the game names them).
-        public static AssetBundle Create(string name, IDictionary<string, Object> assets)
-        {
-            var b = new AssetBundle { name = name };
-            foreach (var kv in assets) b.m_assets[kv.Key] = kv.Value;
-            s_loaded.Add(b);
-            return b;
-        }
 
         public static AssetBundle LoadFromMemory(byte[] binary) => LoadFromMemory(binary, 0);
         public static AssetBundle LoadFromMemory(byte[] binary, uint crc)
@@ -43,7 +34,6 @@ namespace UnityEngine
         }
 
         public string[] GetAllAssetNames() { var l = new List<string>(m_assets.Keys); return l.ToArray(); }
-        public bool Contains(string name) => Find(name) != null;
 
         Object Find(string name)
         {
@@ -52,8 +42,6 @@ namespace UnityEngine
                 if (Path.GetFileNameWithoutExtension(kv.Key).Equals(name, StringComparison.OrdinalIgnoreCase) || Path.GetFileName(kv.Key).Equals(name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
             return null;
         }
-        public Object LoadAsset(string name) => Find(name);
-        public Object LoadAsset(string name, Type type) { var o = Find(name); return o != null && type.IsInstanceOfType(o) ? o : null; }
         public T LoadAsset<T>(string name) where T : Object => Find(name) as T;
         public void Unload(bool unloadAllLoadedObjects) => s_loaded.Remove(this);
     }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public sealed class AudioSource : Behaviour, ITicked
@@ -33,14 +31,11 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public int priority { get; set; } = 128;
         public float spatialBlend { get; set; }
         public float dopplerLevel { get; set; } = 1f;
-        public float spread { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
         public AudioRolloffMode rolloffMode { get; set; }
-        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying => m_playing && !m_paused;
         public float time { get => m_time; set => m_time = value; }
 
@@ -48,7 +43,6 @@ namespace UnityEngine
         public List<string> PlayedClips { get; } = new List<string>();
 
         public void Play() { if (clip == null) return; m_playing = true; m_paused = false; m_time = 0f; PlayedClips.Add(clip.name); }
-        public void Play(ulong delay) => Play();
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) PlayedClips.Add(clip.name); }
         public void Stop() { m_playing = false; m_paused = false; m_time = 0f; }
@@ -68,21 +62,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer { get; set; }
-    }
-
-    public class AudioMixerSnapshot : Object
-    {
-        public AudioMixer audioMixer { get; set; }
-    }
-
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> m_values = new Dictionary<string, float>();
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool SetFloat(string name, float value) { m_values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => m_values.TryGetValue(name, out value);
     }
 }

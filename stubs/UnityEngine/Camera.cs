@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
     public sealed class Camera : Behaviour
     {
         public static Camera main
@@ -23,10 +22,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -60,17 +55,12 @@ namespace UnityEngine
             return new Ray(transform.position, far - transform.position);
         }
         public Ray ViewportPointToRay(Vector3 p) => ScreenPointToRay(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z));
-        public void Render() { }
     }
-
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public static class Screen
     {
         public static int width => 1080;
         public static int height => 1920;
         public static Rect safeArea => new Rect(0f, 0f, width, height);
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
-
 }

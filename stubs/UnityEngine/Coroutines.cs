@@ -40,37 +40,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_until = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_until < 0) m_until = Time.s_realtime + waitTime;
-                if (Time.s_realtime + 1e-5 < m_until) return true;
-                m_until = -1;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => !m_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => m_predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal Func<AsyncOperation, bool> m_step;   // called once a frame until it returns true
@@ -78,7 +47,6 @@ namespace UnityEngine
 
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed
         {
@@ -95,11 +63,5 @@ namespace UnityEngine
             m_completed = null;
             if (c != null) Engine.Guard(() => c(this));
         }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_asset;
-        public Object asset => m_asset;
     }
 }

@@ -6,15 +6,6 @@ namespace UnityEngine
     public interface ILogger
     {
         bool logEnabled { get; set; }
-        LogType filterLogType { get; set; }
-        bool IsLogTypeAllowed(LogType logType);
-        void Log(LogType logType, object message);
-        void Log(object message);
-        void Log(string tag, object message);
-        void LogWarning(string tag, object message);
-        void LogError(string tag, object message);
-        void LogException(Exception exception);
-        void LogFormat(LogType logType, string format, params object[] args);
     }
 
     public class Logger : ILogger
@@ -23,10 +14,6 @@ namespace UnityEngine
         public LogType filterLogType { get; set; } = LogType.Log;
         public bool IsLogTypeAllowed(LogType logType) => logEnabled && (logType == LogType.Exception || filterLogType == LogType.Log || logType <= filterLogType);
         public void Log(LogType logType, object message) { if (IsLogTypeAllowed(logType)) Debug.Write(logType, Debug.Str(message), ""); }
-        public void Log(object message) => Log(LogType.Log, message);
-        public void Log(string tag, object message) => Log(LogType.Log, tag + ": " + Debug.Str(message));
-        public void LogWarning(string tag, object message) => Log(LogType.Warning, tag + ": " + Debug.Str(message));
-        public void LogError(string tag, object message) => Log(LogType.Error, tag + ": " + Debug.Str(message));
         public void LogException(Exception e)
         {
             if (IsLogTypeAllowed(LogType.Exception)) Debug.Write(LogType.Exception, $"{e.GetType().Name}: {e.Message}", e.ToString());
@@ -64,26 +51,11 @@ namespace UnityEngine
         public static void LogException(Exception exception) => s_logger.LogException(exception);
         public static void LogException(Exception exception, Object context) => s_logger.LogException(exception);
         public static void LogFormat(string format, params object[] args) => s_logger.LogFormat(LogType.Log, format, args);
-        public static void LogFormat(Object context, string format, params object[] args) => s_logger.LogFormat(LogType.Log, format, args);
         public static void LogWarningFormat(string format, params object[] args) => s_logger.LogFormat(LogType.Warning, format, args);
-        public static void LogWarningFormat(Object context, string format, params object[] args) => s_logger.LogFormat(LogType.Warning, format, args);
         public static void LogErrorFormat(string format, params object[] args) => s_logger.LogFormat(LogType.Error, format, args);
-        public static void LogErrorFormat(Object context, string format, params object[] args) => s_logger.LogFormat(LogType.Error, format, args);
-
-        public static void Assert(bool condition) { if (!condition) s_logger.Log(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) s_logger.Log(LogType.Assert, message); }
-        public static void Assert(bool condition, string message) { if (!condition) s_logger.Log(LogType.Assert, message); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) s_logger.Log(LogType.Assert, message); }
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) s_logger.LogFormat(LogType.Assert, format, args); }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
 
         internal static void ResetState() { s_logger = new Logger(); s_inHandler = false; }
     }

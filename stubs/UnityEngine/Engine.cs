@@ -39,9 +39,6 @@ namespace UnityEngine
 
         public static void RegisterPrefab(string resourcesPath, Func<GameObject> build) => Resources.RegisterPrefab(resourcesPath, build);
 
-        public static void SetMouseButton(int button, bool down) => Input.SetMouseButton(button, down);
-        public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
-
         // An immediate-mode button has no object: the one drawn with this label in the next frame's OnGUI is pressed.
         static string s_guiPress;
         internal static bool GUIPressed(string label)
@@ -420,9 +417,6 @@ namespace UnityEngine
         {
             foreach (var e in s_invokes) if (e.mb == (object)mb && (name == null || e.name == name)) e.cancelled = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name) =>
-            s_invokes.Exists(e => !e.cancelled && e.mb == (object)mb && (name == null || e.name == name));
 
         static void RunInvokes()
         {

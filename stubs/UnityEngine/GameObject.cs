@@ -48,7 +48,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
         public Scene scene => new Scene(m_transform.root.m_gameObject.m_scene);
 
         public void SetActive(bool value)
@@ -58,8 +57,6 @@ namespace UnityEngine
             m_activeSelf = value;
             if (was != activeInHierarchy) Engine.RefreshTree(this);
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -92,34 +89,21 @@ namespace UnityEngine
             foreach (var c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_components) if (!c.m_destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (var c in m_components) if (!c.m_destroyed && c is T t) list.Add(t);
             return list.ToArray();
         }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-        public Component[] GetComponents(Type type) => Collect(type, false, true).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             var l = Collect(type, true, includeInactive, true);
             return l.Count > 0 ? l[0] : null;
         }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect(typeof(T), true, includeInactive).ConvertAll(c => (T)(object)c).ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect(type, true, includeInactive).ToArray();
 
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
         public Component GetComponentInParent(Type type)
@@ -127,13 +111,6 @@ namespace UnityEngine
             for (Transform t = m_transform; t != null; t = t.m_parent)
                 if (t.m_gameObject.activeInHierarchy) { var c = t.m_gameObject.GetComponent(type); if (c != null) return c; }
             return null;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.m_gameObject.activeInHierarchy) list.AddRange(t.m_gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         internal List<Component> Collect(Type type, bool children, bool includeInactive, bool firstOnly = false)
@@ -155,26 +132,12 @@ namespace UnityEngine
             return list;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Engine.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (Transform t = m_transform; t != null; t = t.m_parent) any |= Engine.SendMessageTo(t.m_gameObject, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            void Walk(GameObject g) { if (!g.activeInHierarchy) return; any |= Engine.SendMessageTo(g, methodName, value); foreach (var ch in g.m_transform.m_children.ToArray()) Walk(ch.m_gameObject); }
-            Walk(this);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"BroadcastMessage {methodName} has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -205,7 +168,5 @@ namespace UnityEngine
             foreach (var ch in g.m_transform.m_children) { var f = FindIn(ch.m_gameObject, match); if (f != null) return f; }
             return null;
         }
-
     }
-
 }

@@ -3,14 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
     public struct Touch
     {
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -21,16 +15,6 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, State> s_keys = new Dictionary<KeyCode, State>();
         internal static Vector3 s_mousePosition;
 
-        static int ChangeFrame => Engine.s_inFrame ? Time.frameCount : Time.frameCount + 1;
-        static void Set(State s, bool down)
-        {
-            if (down && !s.held) { s.held = true; s.downFrame = ChangeFrame; }
-            else if (!down && s.held) { s.held = false; s.upFrame = ChangeFrame; }
-        }
-        static State Get<K>(Dictionary<K, State> d, K k) { if (!d.TryGetValue(k, out var s)) d[k] = s = new State(); return s; }
-
-        internal static void SetMouseButton(int button, bool down) => Set(Get(s_mouse, button), down);
-        internal static void SetKey(KeyCode key, bool down) => Set(Get(s_keys, key), down);
         internal static void Reset() { s_mouse.Clear(); s_keys.Clear(); s_mousePosition = Vector3.zero; }
 
         public static bool GetMouseButton(int button) => s_mouse.TryGetValue(button, out var s) && s.held;
@@ -39,9 +23,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.held;
         public static bool GetKeyDown(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.downFrame == Time.frameCount;
         public static Vector3 mousePosition => s_mousePosition;
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
-        public static Vector3 acceleration => Vector3.zero;
     }
 
     public enum KeyCode

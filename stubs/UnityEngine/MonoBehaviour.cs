@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         internal bool m_started;
 
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -17,14 +15,7 @@ namespace UnityEngine
             return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
         }
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.m_routine == routine);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.m_method == methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
     }
 }

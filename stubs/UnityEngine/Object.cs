@@ -40,10 +40,7 @@ namespace UnityEngine
         }
         [Obsolete("use Object.Destroy instead.")]
         public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-        [Obsolete("use Object.Destroy instead.")]
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -51,20 +48,12 @@ namespace UnityEngine
             if (!IsNull(go)) SceneManagement.SceneManager.MoveToDontDestroy(go.transform.root.gameObject);
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
         // Of several, the last found: the one of the scene loaded last, which the game's callers want.
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
@@ -79,7 +68,5 @@ namespace UnityEngine
             foreach (var o in Engine.FindAll(typeof(T), includeInactive)) list.Add((T)o);
             return list.ToArray();
         }
-        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => new List<Object>(Engine.FindAll(type, includeInactive)).ToArray();
     }
 }

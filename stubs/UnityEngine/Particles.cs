@@ -11,16 +11,13 @@ namespace UnityEngine
         public ParticleSystemCurveMode mode;
         public float constant, constantMin, constantMax;
         public MinMaxCurve(float constant) { mode = ParticleSystemCurveMode.Constant; this.constant = constantMin = constantMax = constant; }
-        public MinMaxCurve(float min, float max) { mode = ParticleSystemCurveMode.TwoConstants; constant = max; constantMin = min; constantMax = max; }
         public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
-        public float Evaluate(float time) => mode == ParticleSystemCurveMode.TwoConstants ? (constantMin + constantMax) * 0.5f : constant;
     }
 
     public struct MinMaxGradient
     {
         public Color color, colorMin, colorMax;
         public MinMaxGradient(Color color) { this.color = colorMin = colorMax = color; }
-        public MinMaxGradient(Color min, Color max) { color = max; colorMin = min; colorMax = max; }
         public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
     }
 
@@ -31,25 +28,13 @@ namespace UnityEngine
         {
             readonly ParticleSystem m_ps;
             internal MainModule(ParticleSystem ps) { m_ps = ps; }
-            public float duration { get => m_ps.m_duration; set => m_ps.m_duration = value; }
-            public bool loop { get => m_ps.m_loop; set => m_ps.m_loop = value; }
             public bool playOnAwake { get => m_ps.m_playOnAwake; set => m_ps.m_playOnAwake = value; }
             public MinMaxCurve startDelay { get => m_ps.m_startDelay; set => m_ps.m_startDelay = value; }
-            public MinMaxCurve startLifetime { get => m_ps.m_startLifetime; set => m_ps.m_startLifetime = value; }
-            public MinMaxCurve startSize { get => m_ps.m_startSize; set => m_ps.m_startSize = value; }
-            public MinMaxGradient startColor { get => m_ps.m_startColor; set => m_ps.m_startColor = value; }
-        }
-        public struct EmissionModule
-        {
-            readonly ParticleSystem m_ps;
-            internal EmissionModule(ParticleSystem ps) { m_ps = ps; }
-            public bool enabled { get => m_ps.m_emission; set => m_ps.m_emission = value; }
         }
 
         internal float m_duration = 5f, m_simulationSpeed = 1f;
         internal bool m_loop = true, m_playOnAwake = true, m_emission = true, m_unscaled;
         internal MinMaxCurve m_startDelay, m_startLifetime = 5f, m_startSpeed = 5f, m_startSize = 1f, m_startRotation, m_rate = 10f;
-        internal MinMaxGradient m_startColor = Color.white;
         bool m_playing, m_paused, m_woke;
         float m_time;
 
@@ -57,22 +42,13 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
         [Obsolete] public float startDelay { get => m_startDelay.constant; set => m_startDelay = value; }
-        [Obsolete] public float startLifetime { get => m_startLifetime.constant; set => m_startLifetime = value; }
-        [Obsolete] public Color startColor { get => m_startColor.color; set => m_startColor = value; }
-        [Obsolete] public float startSize { get => m_startSize.constant; set => m_startSize = value; }
-        [Obsolete] public bool loop { get => m_loop; set => m_loop = value; }
         public bool isPlaying => m_playing && !m_paused;
-        public bool isPaused => m_paused;
-        public bool isStopped => !m_playing;
-        public float time { get => m_time; set => m_time = value; }
 
         ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         public void Play() => Play(true);
         public void Play(bool withChildren) { foreach (var p in Family(withChildren)) { if (!p.m_playing) p.m_time = 0f; p.m_playing = true; p.m_paused = false; } }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Family(withChildren)) { p.m_playing = false; p.m_paused = false; p.m_time = 0f; } }
-        public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) if (p.m_playing) p.m_paused = true; }
-        public void Clear(bool withChildren = true) { }
 
         void ITicked.Tick(float deltaTime, float unscaledDeltaTime)
         {

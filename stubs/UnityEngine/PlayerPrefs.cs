@@ -36,17 +36,13 @@ namespace UnityEngine
         static void Remove(Store d, string key) { d.ints.Remove(key); d.floats.Remove(key); d.strings.Remove(key); }
 
         public static void SetInt(string key, int value) { var d = Data; Remove(d, key); d.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { var d = Data; Remove(d, key); d.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { var d = Data; Remove(d, key); d.strings[key] = value ?? ""; Save(); }
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) { var d = Data; return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key); }
         public static void DeleteKey(string key) { Remove(Data, key); Save(); }
-        public static void DeleteAll() { s_store = new Store(); s_path = FilePath; Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data, Formatting.Indented));
 
         internal static void ResetCache() { s_store = null; s_path = null; }

@@ -5,11 +5,6 @@ namespace UnityEngine
 {
     public class Renderer : Behaviour
     {
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public bool isVisible => isActiveAndEnabled;
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
         Material[] m_materials = new Material[0];
         public Material sharedMaterial { get => m_materials.Length > 0 ? m_materials[0] : null; set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
         public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set => m_materials = (Material[])(value ?? new Material[0]).Clone(); }
@@ -20,16 +15,11 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Vector2 size { get; set; } = Vector2.one;
     }
 
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -50,17 +40,9 @@ namespace UnityEngine
     {
         Color[] m_pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-        public TextureWrapMode wrapMode { get; set; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public bool Resize(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(0, width * height)]; return true; }
     }
-
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public sealed class Sprite : Object
     {
@@ -68,7 +50,6 @@ namespace UnityEngine
         public Vector2 pivot { get; set; }
         public Texture2D texture { get; set; }
         public float pixelsPerUnit { get; set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
@@ -91,15 +72,9 @@ namespace UnityEngine
     {
         readonly System.Collections.Generic.Dictionary<string, object> m_values = new System.Collections.Generic.Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var kv in source.m_values) m_values[kv.Key] = kv.Value; name = source.name; }
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetFloat(string name, float value) => m_values[name] = value;
         public float GetFloat(string name) => m_values.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetInt(string name, int value) => m_values[name] = (float)value;
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetColor(string name, Color value) => m_values[name] = value;
-        public Color GetColor(string name) => m_values.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetVector(string name, Vector4 value) => m_values[name] = value;
         public void SetTexture(string name, Texture value) => m_values[name] = value;
     }

@@ -20,7 +20,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-        public byte[] bytes => m_bytes;
         public override string ToString() => text;
     }
 
@@ -127,17 +126,7 @@ namespace UnityEngine
             return Pick(Prefab(path), systemTypeInstance) ?? Pick(Text(path), systemTypeInstance);
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { m_asset = Load(path, type) };
-            r.Complete();
-            return r;
-        }
-
         public static T[] LoadAll<T>(string path) where T : Object => Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             string dir = Norm(path ?? "");

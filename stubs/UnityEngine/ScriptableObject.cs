@@ -13,12 +13,5 @@ namespace UnityEngine
             Engine.Register(so);
             return so;
         }
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (var t in asm.GetTypes())
-                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-            return null;
-        }
     }
 }

@@ -10,15 +10,11 @@ namespace UnityEngine.SocialPlatforms
         string id { get; set; }
         double percentCompleted { get; set; }
         bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
-        void ReportProgress(Action<bool> callback);
     }
 
     public interface ILocalUser
     {
         string id { get; }
-        string userName { get; }
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
@@ -28,7 +24,6 @@ namespace UnityEngine.SocialPlatforms
         ILocalUser localUser { get; }
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
         void LoadAchievements(Action<IAchievement[]> callback);
-        IAchievement CreateAchievement();
     }
 
     /// <summary>
@@ -39,7 +34,6 @@ namespace UnityEngine.SocialPlatforms
         private class LocalUser : ILocalUser
         {
             public string id { get; private set; } = "0";
-            public string userName { get; private set; } = "Lerpz";
             public bool authenticated { get; private set; }
 
             public void Authenticate(Action<bool> callback)
@@ -55,13 +49,7 @@ namespace UnityEngine.SocialPlatforms
             public string id { get; set; }
             public double percentCompleted { get; set; }
             public bool completed => percentCompleted >= 100d;
-            public bool hidden => false;
             public DateTime lastReportedDate { get; set; }
-
-            public void ReportProgress(Action<bool> callback)
-            {
-                platform.ReportProgress(id, percentCompleted, callback);
-            }
         }
 
         private readonly LocalUser _localUser = new LocalUser();
@@ -125,7 +113,5 @@ namespace UnityEngine
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
 
         public static void LoadAchievements(Action<IAchievement[]> callback) => Active.LoadAchievements(callback);
-
-        public static IAchievement CreateAchievement() => Active.CreateAchievement();
     }
 }

@@ -15,11 +15,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup => (float)s_realtime;
         public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale
-        {
-            get => s_timeScale;
-            set => s_timeScale = value < 0f ? 0f : value;
-        }
 
         internal static void Advance(float dt)
         {

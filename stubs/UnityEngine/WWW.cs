@@ -11,8 +11,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) => m_fields[fieldName] = value;
         public void AddField(string fieldName, int i) => m_fields[fieldName] = i.ToString();
         public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
-        public byte[] data => System.Text.Encoding.UTF8.GetBytes(string.Join("&", ListFields()));
-        IEnumerable<string> ListFields() { foreach (var kv in m_fields) yield return Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value); }
     }
 
     public sealed class WWW : CustomYieldInstruction, IDisposable
@@ -31,20 +29,13 @@ namespace UnityEngine
             else error = "Cannot connect to destination host";
         }
         public WWW(string url, WWWForm form) : this(url) { }
-        public WWW(string url, byte[] postData) : this(url) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) { }
 
         public string url { get; }
         public string error { get; private set; }
-        public bool isDone => true;
         public float progress => 1f;
-        public float uploadProgress => 1f;
         public byte[] bytes => m_bytes;
         public string text => System.Text.Encoding.UTF8.GetString(m_bytes);
-        public Texture2D texture => new Texture2D(2, 2);
         public override bool keepWaiting => false;
         public void Dispose() { }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? "");
     }
 }

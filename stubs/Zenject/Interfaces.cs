@@ -13,6 +13,5 @@ namespace Zenject
 
     public interface IFactory<TValue>
     {
-        TValue Create();
     }
 }

@@ -11,8 +11,6 @@ namespace Zenject
         [SerializeField] string _identifier = string.Empty;
         [SerializeField] BindTypes _bindType = BindTypes.Self;
 
-        public string Identifier => _identifier;
-
         // Each component under its own type (or its interfaces), with the identifier if one is set.
         internal void Install(DiContainer container)
         {

@@ -7,9 +7,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -33,9 +30,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance;
-        public Vector3 worldPosition;
-        public bool isValid => gameObject != null;
     }
 
     public class PointerEventData : BaseEventData
@@ -46,10 +40,8 @@ namespace UnityEngine.EventSystems
 
         public GameObject pointerEnter { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public int pointerId { get; set; } = -1;
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public bool dragging { get; set; }
         public InputButton button { get; set; }
         public Camera enterEventCamera => pointerCurrentRaycast.gameObject == null ? null : Camera.main;
         public Camera pressEventCamera => enterEventCamera;
@@ -77,13 +69,9 @@ namespace UnityEngine.EventSystems
         }
 
         public void SetSelectedGameObject(GameObject selected) { m_selected = selected; }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { m_selected = selected; }
         public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
-        public void RaycastAll(PointerEventData eventDataCurrentPosition, List<RaycastResult> raycastResults) => raycastResults.Clear();
 
         protected override void OnEnable() { base.OnEnable(); current = this; }
         protected override void OnDisable() { s_systems.Remove(this); base.OnDisable(); }
     }
-
 }

@@ -48,24 +48,15 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Calls) c(arg0, arg1); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> c in Calls) c(arg0, arg1, arg2); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (UnityAction<T0, T1, T2, T3> c in Calls) c(arg0, arg1, arg2, arg3); }
     }
 }

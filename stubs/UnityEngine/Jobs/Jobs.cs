@@ -14,16 +14,9 @@ namespace Unity.Collections
     {
         T[] m_items;
         public NativeArray(int length, Allocator allocator, NativeArrayOptions options = NativeArrayOptions.ClearMemory) { m_items = new T[length]; }
-        public NativeArray(T[] array, Allocator allocator) { m_items = (T[])array.Clone(); }
-        public NativeArray(NativeArray<T> array, Allocator allocator) { m_items = array.ToArray(); }
         public int Length => m_items?.Length ?? 0;
-        public bool IsCreated => m_items != null;
         public T this[int index] { get => m_items[index]; set => m_items[index] = value; }
         public void CopyTo(NativeArray<T> array) => Array.Copy(m_items, array.m_items, Length);
-        public void CopyTo(T[] array) => Array.Copy(m_items, array, Length);
-        public void CopyFrom(T[] array) => Array.Copy(array, m_items, Length);
-        public void CopyFrom(NativeArray<T> array) => Array.Copy(array.m_items, m_items, Length);
-        public T[] ToArray() => (T[])(m_items ?? new T[0]).Clone();
         public void Dispose() { m_items = null; }
         public IEnumerator<T> GetEnumerator() => ((IEnumerable<T>)(m_items ?? new T[0])).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -38,21 +31,11 @@ namespace Unity.Jobs
         public void Complete() { }
     }
 
-    public interface IJob { void Execute(); }
-    public interface IJobParallelFor { void Execute(int index); }
-
     public static class IJobExtensions
     {
-        public static JobHandle Schedule<T>(this T jobData, JobHandle dependsOn = default) where T : struct, IJob { jobData.Execute(); return default; }
-        public static void Run<T>(this T jobData) where T : struct, IJob => jobData.Execute();
     }
     public static class IJobParallelForExtensions
     {
-        public static JobHandle Schedule<T>(this T jobData, int arrayLength, int innerloopBatchCount, JobHandle dependsOn = default) where T : struct, IJobParallelFor
-        {
-            for (int i = 0; i < arrayLength; i++) jobData.Execute(i);
-            return default;
-        }
     }
 }
 
@@ -64,18 +47,13 @@ namespace UnityEngine.Jobs
         internal Transform m_transform;
         public Vector3 position { get => m_transform.position; set => m_transform.position = value; }
         public Quaternion rotation { get => m_transform.rotation; set => m_transform.rotation = value; }
-        public Vector3 localPosition { get => m_transform.localPosition; set => m_transform.localPosition = value; }
-        public Quaternion localRotation { get => m_transform.localRotation; set => m_transform.localRotation = value; }
-        public Vector3 localScale { get => m_transform.localScale; set => m_transform.localScale = value; }
     }
 
     public struct TransformAccessArray : IDisposable
     {
         List<Transform> m_transforms;
         public TransformAccessArray(int capacity, int desiredJobCount = -1) { m_transforms = new List<Transform>(capacity); }
-        public TransformAccessArray(Transform[] transforms, int desiredJobCount = -1) { m_transforms = new List<Transform>(transforms); }
         public int length => m_transforms?.Count ?? 0;
-        public int capacity { get => m_transforms.Capacity; set => m_transforms.Capacity = value; }
         public Transform this[int index] { get => m_transforms[index]; set => m_transforms[index] = value; }
         public void Add(Transform transform) => m_transforms.Add(transform);
         public void Dispose() { m_transforms = null; }

@@ -12,25 +12,14 @@ namespace UnityEngine
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
         public Rect(Rect source) : this(source._x, source._y, source._w, source._h) { }
 
-        public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
-        public float x { get => _x; set => _x = value; }
-        public float y { get => _y; set => _y = value; }
         public float width { get => _w; set => _w = value; }
         public float height { get => _h; set => _h = value; }
-        public Vector2 position { get => new Vector2(_x, _y); set { _x = value.x; _y = value.y; } }
         public Vector2 size { get => new Vector2(_w, _h); set { _w = value.x; _h = value.y; } }
-        public Vector2 center { get => new Vector2(_x + _w / 2f, _y + _h / 2f); set { _x = value.x - _w / 2f; _y = value.y - _h / 2f; } }
         public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
-        public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
         public float xMin { get => Math.Min(_x, _x + _w); set { float m = xMax; _x = value; _w = m - value; } }
         public float yMin { get => Math.Min(_y, _y + _h); set { float m = yMax; _y = value; _h = m - value; } }
         public float xMax { get => Math.Max(_x, _x + _w); set => _w = value - _x; }
         public float yMax { get => Math.Max(_y, _y + _h); set => _h = value - _y; }
-
-        public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-        public bool Contains(Vector3 p) => Contains((Vector2)p);
-        public void Set(float x, float y, float width, float height) { _x = x; _y = y; _w = width; _h = height; }
 
         public static bool operator ==(Rect a, Rect b) => a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h;
         public static bool operator !=(Rect a, Rect b) => !(a == b);
@@ -47,18 +36,10 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
 
-        public Vector3 center { get => _center; set => _center = value; }
-        public Vector3 size { get => _extents * 2f; set => _extents = value * 0.5f; }
-        public Vector3 extents { get => _extents; set => _extents = value; }
         public Vector3 min { get => _center - _extents; set => SetMinMax(value, max); }
         public Vector3 max { get => _center + _extents; set => SetMinMax(min, value); }
 
         public void SetMinMax(Vector3 mn, Vector3 mx) { _extents = (mx - mn) * 0.5f; _center = mn + _extents; }
-        public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-        public void Expand(float amount) { _extents += new Vector3(amount, amount, amount) * 0.5f; }
-        public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z; }
-        public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
 
         public static bool operator ==(Bounds a, Bounds b) => a._center == b._center && a._extents == b._extents;
         public static bool operator !=(Bounds a, Bounds b) => !(a == b);

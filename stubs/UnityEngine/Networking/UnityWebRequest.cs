@@ -8,7 +8,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_data = new byte[0];
         public byte[] data => m_data;
-        public string text => System.Text.Encoding.UTF8.GetString(m_data);
         public bool isDone { get; internal set; }
         public void Dispose() { }
     }
@@ -33,22 +32,18 @@ namespace UnityEngine.Networking
         public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE";
 
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
 
         public string url { get; set; }
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
         public long responseCode { get; private set; }
         public ulong downloadedBytes => (ulong)(downloadHandler?.data.Length ?? 0);
-        public float uploadProgress => isDone ? 1f : 0f;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -76,17 +71,12 @@ namespace UnityEngine.Networking
             downloadHandler.isDone = true;
         }
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Post(string uri, string postData) => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Post(string uri, WWWForm formData) => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
         public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString((s ?? "").Replace("+", " "));
     }
 
     public static class UnityWebRequestAssetBundle
     {
         public static UnityWebRequest GetAssetBundle(string uri, uint crc = 0) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null);
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) => GetAssetBundle(uri, crc);
         public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc = 0) => GetAssetBundle(uri, crc);
     }
 }
@@ -98,7 +88,6 @@ namespace UnityEngine
         readonly string m_hex;
         Hash128(string hex) { m_hex = hex ?? ""; }
         public static Hash128 Parse(string hashString) => new Hash128(hashString);
-        public bool isValid => !string.IsNullOrEmpty(m_hex);
         public override string ToString() => m_hex ?? "";
         public bool Equals(Hash128 other) => ToString() == other.ToString();
         public override bool Equals(object obj) => obj is Hash128 h && Equals(h);

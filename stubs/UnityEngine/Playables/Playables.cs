@@ -8,7 +8,6 @@ namespace UnityEngine.Playables
     public interface IExposedPropertyTable
     {
         Object GetReferenceValue(PropertyName id, out bool idValid);
-        void SetReferenceValue(PropertyName id, Object value);
     }
     public interface IPropertyCollector { void AddFromName<T>(GameObject obj, string name) where T : Component; void AddFromName(string name); }
 
@@ -37,8 +36,6 @@ namespace UnityEngine.Playables
 
     public struct FrameData
     {
-        public float deltaTime { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     // One node of a graph: its behaviour, inputs and their weights.
@@ -47,8 +44,6 @@ namespace UnityEngine.Playables
         public PlayableBehaviour behaviour;
         public readonly List<Playable> inputs = new List<Playable>();
         public readonly List<float> weights = new List<float>();
-        public double time, duration = double.MaxValue;
-        public PlayState state = PlayState.Playing;
         public PlayableGraph graph;
     }
 
@@ -58,14 +53,11 @@ namespace UnityEngine.Playables
         internal Playable(PlayableNode node) { m_node = node; }
         public static Playable Null => default;
         public static Playable Create(PlayableGraph graph, int inputCount = 0) => ScriptPlayable<NullBehaviour>.Create(graph, inputCount);
-        public bool IsValid() => m_node != null;
         public int GetInputCount() => m_node?.inputs.Count ?? 0;
         public void SetInputCount(int value) { while (m_node.inputs.Count < value) { m_node.inputs.Add(Null); m_node.weights.Add(0f); } while (m_node.inputs.Count > value) { m_node.inputs.RemoveAt(m_node.inputs.Count - 1); m_node.weights.RemoveAt(m_node.weights.Count - 1); } }
         public Playable GetInput(int inputPort) => m_node.inputs[inputPort];
         public float GetInputWeight(int inputIndex) => m_node.weights[inputIndex];
         public void ConnectInput(int inputIndex, Playable source, int sourceOutputIndex, float weight = 0f) { if (GetInputCount() <= inputIndex) SetInputCount(inputIndex + 1); m_node.inputs[inputIndex] = source; m_node.weights[inputIndex] = weight; }
-        public void Play() { if (m_node != null) m_node.state = PlayState.Playing; }
-        public void Pause() { if (m_node != null) m_node.state = PlayState.Paused; }
         public bool Equals(Playable other) => m_node == other.m_node;
         public override bool Equals(object obj) => obj is Playable p && Equals(p);
         public override int GetHashCode() => m_node?.GetHashCode() ?? 0;
@@ -88,7 +80,6 @@ namespace UnityEngine.Playables
             return p;
         }
         public T GetBehaviour() => m_node?.behaviour as T;
-        public bool IsValid() => m_node != null;
         public static implicit operator Playable(ScriptPlayable<T> p) => new Playable(p.m_node);
         public static explicit operator ScriptPlayable<T>(Playable p) => new ScriptPlayable<T> { m_node = p.m_node };
     }
@@ -106,19 +97,11 @@ namespace UnityEngine.Playables
     {
         internal IExposedPropertyTable m_resolver;
         public static PlayableGraph Create() => new PlayableGraph();
-        public static PlayableGraph Create(string name) => new PlayableGraph();
         public IExposedPropertyTable GetResolver() => m_resolver;
-        public bool IsValid() => true;
-        public void Play() { }
-        public void Stop() { }
-        public void Destroy() { }
-        public void Evaluate(float deltaTime = 0f) { }
     }
 
     public interface IPlayableAsset
     {
-        double duration { get; }
-        Playable CreatePlayable(PlayableGraph graph, GameObject owner);
     }
 
     public abstract class PlayableAsset : ScriptableObject, IPlayableAsset
@@ -139,21 +122,13 @@ namespace UnityEngine.Playables
         public PlayState state { get; private set; } = PlayState.Paused;
         public DirectorWrapMode extrapolationMode { get; set; } = DirectorWrapMode.None;
         public DirectorUpdateMode timeUpdateMode { get; set; } = DirectorUpdateMode.GameTime;
-        public bool playOnAwake { get; set; } = true;
         public double time { get; set; }
         public double initialTime { get; set; }
         public double duration => playableAsset != null ? playableAsset.duration : 0d;
         public PlayableGraph playableGraph => new PlayableGraph { m_resolver = this };
-        public event Action<PlayableDirector> played;
-        public event Action<PlayableDirector> paused;
         public event Action<PlayableDirector> stopped;
 
-        public void Play() { state = PlayState.Playing; played?.Invoke(this); }
-        public void Play(PlayableAsset asset) { playableAsset = asset; time = initialTime; Play(); }
-        public void Pause() { state = PlayState.Paused; paused?.Invoke(this); }
-        public void Resume() => state = PlayState.Playing;
         public void Stop() { state = PlayState.Paused; time = initialTime; stopped?.Invoke(this); }
-        public void Evaluate() { }
         public Object GetReferenceValue(PropertyName id, out bool idValid) { idValid = m_references.TryGetValue(id.ToString(), out var v); return v; }
         public void SetReferenceValue(PropertyName id, Object value) => m_references[id.ToString()] = value;
 

@@ -25,17 +25,10 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_data = data; }
 
         public string name => m_data?.name;
-        public string path => m_data == null ? "" : "Assets/Scenes/" + m_data.name + ".unity";
         public int buildIndex => m_data?.buildIndex ?? -1;
         public int handle => m_data?.handle ?? 0;
         public bool isLoaded => m_data != null && m_data.isLoaded;
-        public bool IsValid() => m_data != null;
         public GameObject[] GetRootGameObjects() => m_data == null ? new GameObject[0] : m_data.roots.ToArray();
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            if (m_data != null) rootGameObjects.AddRange(m_data.roots);
-        }
 
         public static bool operator ==(Scene a, Scene b) => a.m_data == b.m_data;
         public static bool operator !=(Scene a, Scene b) => a.m_data != b.m_data;
@@ -86,8 +79,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!Known(sceneName)) return;
@@ -95,8 +86,6 @@ namespace UnityEngine.SceneManagement
             else LoadNow(sceneName, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Known(sceneName)) return null;
@@ -129,8 +118,6 @@ namespace UnityEngine.SceneManagement
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(string sceneName) => UnloadScene(GetSceneByName(sceneName));
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
-        public static bool UnloadScene(int sceneBuildIndex) => UnloadScene(GetSceneByBuildIndex(sceneBuildIndex));
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(Scene scene)
         {
             if (scene.m_data == null || !s_loaded.Contains(scene.m_data)) return false;
@@ -141,7 +128,6 @@ namespace UnityEngine.SceneManagement
         // ---- engine side ---------------------------------------------------------------------
 
         static string Short(string name) => name == null ? null : Path.GetFileNameWithoutExtension(name);
-        static string NameOf(int index) => index >= 0 && index < s_buildOrder.Count ? s_buildOrder[index] : "#" + index;
 
         static bool Known(string name)
         {

@@ -19,7 +19,6 @@ namespace UnityEngine.Timeline
     public class TrackClipTypeAttribute : Attribute
     {
         public TrackClipTypeAttribute(Type clipClass) { inspectedType = clipClass; }
-        public TrackClipTypeAttribute(Type clipClass, bool allowAutoCreate) { inspectedType = clipClass; }
         public readonly Type inspectedType;
     }
     [AttributeUsage(AttributeTargets.Class)]
@@ -31,7 +30,6 @@ namespace UnityEngine.Timeline
 
     public class TimelineClip
     {
-        public Object asset { get; set; }
         public double start { get; set; }
         public double duration { get; set; } = 1d;
         public double end => start + duration;
@@ -40,17 +38,9 @@ namespace UnityEngine.Timeline
     public abstract class TrackAsset : PlayableAsset
     {
         readonly List<TimelineClip> m_clips = new List<TimelineClip>();
-        public bool muted { get; set; }
         public override double duration { get { double d = 0d; foreach (var c in m_clips) d = Math.Max(d, c.end); return d; } }
         public virtual Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount) => Playable.Create(graph, inputCount);
         public virtual void GatherProperties(PlayableDirector director, IPropertyCollector driver) { }
         public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => CreateTrackMixer(graph, owner, m_clips.Count);
-    }
-
-    public class TimelineAsset : PlayableAsset
-    {
-        readonly List<TrackAsset> m_tracks = new List<TrackAsset>();
-        public override double duration { get { double d = 0d; foreach (var t in m_tracks) d = Math.Max(d, t.duration); return d; } }
-        public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Create(graph, m_tracks.Count);
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine.UI
         public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
 
         public float matchWidthOrHeight { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public static class LayoutRebuilder
@@ -37,10 +36,6 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local) && rect.rect.Contains(local);
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
     }
 }
 
@@ -48,8 +43,5 @@ namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        public Sprite[] sprites { get; set; } = new Sprite[0];
-        public string tag { get; set; } = "";
-        public Sprite GetSprite(string name) { foreach (var s in sprites) if (s != null && s.name == name) return s; return null; }
     }
 }

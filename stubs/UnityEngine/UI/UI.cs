@@ -10,7 +10,6 @@ namespace UnityEngine.UI
         public virtual Color color { get; set; } = Color.white;
         public virtual Material material { get; set; }
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
         public virtual void SetNativeSize() { }
     }
 
@@ -24,7 +23,6 @@ namespace UnityEngine.UI
 
         float m_fillAmount = 1f;
         public Sprite sprite { get; set; }
-        Sprite m_override;
         public Type type { get; set; }
         public float fillAmount { get => m_fillAmount; set => m_fillAmount = Mathf.Clamp01(value); }
         public override void SetNativeSize()
@@ -35,31 +33,18 @@ namespace UnityEngine.UI
 
     public class RawImage : MaskableGraphic
     {
-        public Texture texture { get; set; }
     }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
     public class Text : MaskableGraphic
     {
         string m_text = "";
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
-        public Object font { get; set; }
-        public int fontSize { get; set; } = 14;
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
-        public float lineSpacing { get; set; } = 1f;
-        public float preferredWidth => m_text.Length * fontSize * 0.5f;
-        public float preferredHeight => fontSize * 1.2f;
     }
 
     public class Selectable : UIBehaviour
     {
         bool m_interactable = true;
         public bool interactable { get => m_interactable; set => m_interactable = value; }
-        public Graphic targetGraphic { get; set; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
         public virtual bool IsInteractable()
         {
             if (!m_interactable) return false;
@@ -141,10 +126,6 @@ namespace UnityEngine.UI
         bool m_WholeNumbers;
         SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public Direction direction { get; set; }
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
         public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
@@ -158,15 +139,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
-    {
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
-        float m_Value;
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-        public float size { get; set; } = 0.2f;
-        public float value { get => m_Value; set { float v = Mathf.Clamp01(value); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); } }
-    }
-
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -174,10 +146,6 @@ namespace UnityEngine.UI
         Vector2 m_normalized = new Vector2(0f, 1f);
 
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
         public Vector2 normalizedPosition
         {
