@@ -207,9 +207,6 @@ static class GameServer
             case "clan/findclan":
                 string fuzzyName = Param(request, "fuzzyName");
                 return ClansJson(clans.Values.Where(c => c.Name.Contains(fuzzyName, StringComparison.OrdinalIgnoreCase)));
-            case "clan/findsuggestions":
-                // The clans with room that the player is not in, the strongest first.
-                return ClansJson(clans.Values.Where(c => c.Id != player.ClanId && c.Members.Count < ClanMaxMembers).OrderByDescending(c => c.Members.Sum(m => m.Elo)).Take(10));
             case "clan/getclaninfo":
                 return new JsonObject { ["clan"] = ClanJson(FindClan(request)) };
             case "clan/joinclan":
@@ -272,7 +269,6 @@ static class GameServer
             case "inbox/refresh":
                 return new JsonObject { ["messages"] = new JsonArray(player.Inbox.Select(m => m.DeepClone()).ToArray()) };
             case "inbox/claim":
-            case "inbox/delete":
                 string messageId = Param(request, "id");
                 var message = player.Inbox.FirstOrDefault(m => (string)m["id"] == messageId);
                 if (message == null) throw new Failure(InBoxMessageNotFound);

@@ -24,6 +24,5 @@ namespace Zaltanix.Frameworks.MVC
 
     public interface IUpdatableView<T> where T : class, IModel
     {
-        void UpdateView(T model);
     }
 }

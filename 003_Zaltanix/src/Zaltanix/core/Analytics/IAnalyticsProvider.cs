@@ -6,12 +6,6 @@ namespace Zaltanix.Core.Analytics
 
         void SetUserId(string userId);
 
-        void SetCurrencyCode(string currencyCode);
-
-        void Pause();
-
-        void Resume();
-
         bool SendEvent(IEvent analyticsEvent);
     }
 }

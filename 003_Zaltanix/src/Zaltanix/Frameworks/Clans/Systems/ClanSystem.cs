@@ -44,7 +44,6 @@ namespace Zaltanix.Frameworks.Clans.Systems {
 
         [Inject] private CallCreateClan.Factory _createClanFactory;
         [Inject] private CallFindClan.Factory _findClanFactory;
-        [Inject] private CallFindClanSuggestions.Factory _findSuggestionsFactory;
         [Inject] private CallGetClanInfo.Factory _getClanInfoFactory;
         [Inject] private CallJoinClan.Factory _joinClanFactory;
         [Inject] private CallLeaveClan.Factory _leaveClanFactory;
@@ -71,11 +70,6 @@ namespace Zaltanix.Frameworks.Clans.Systems {
         public void FindClan(string fuzzyName, Action<ClanResponse> callback) {
             var call = _findClanFactory.Create();
             call.FuzzyName = fuzzyName;
-            Send(call, callback, response => AddKnownClans(response, call.clanIds));
-        }
-
-        public void FindSuggestions(Action<ClanResponse> callback) {
-            var call = _findSuggestionsFactory.Create();
             Send(call, callback, response => AddKnownClans(response, call.clanIds));
         }
 

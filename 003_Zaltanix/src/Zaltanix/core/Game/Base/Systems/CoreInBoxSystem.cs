@@ -9,7 +9,7 @@ using Zenject;
 namespace Zaltanix.Core.Game.Base.Systems
 {
     /// <summary>
-    /// The player's inbox: refreshes it, claims and deletes its messages through the server, and
+    /// The player's inbox: refreshes it, claims its messages through the server, and
     /// keeps the inbox of the dynamic model in step with what the server accepted.
     /// </summary>
     public class CoreInBoxSystem
@@ -49,13 +49,6 @@ namespace Zaltanix.Core.Game.Base.Systems
             CallInBoxClaim call = _callFactory.Create<CallInBoxClaim>();
             call.AddParameter("id", messageId);
             call.Call(ok => OnMessageRemoved(messageId, onOk, (CallInBoxClaim)ok), fail => OnFail(onFail, (CallInBoxClaim)fail));
-        }
-
-        public void Delete(string messageId, Action<CallInBoxDelete> onOk, Action<CallInBoxDelete> onFail)
-        {
-            CallInBoxDelete call = _callFactory.Create<CallInBoxDelete>();
-            call.AddParameter("id", messageId);
-            call.Call(ok => OnMessageRemoved(messageId, onOk, (CallInBoxDelete)ok), fail => OnFail(onFail, (CallInBoxDelete)fail));
         }
 
         private void OnMessageRemoved<T>(string messageId, Action<T> onOk, T call)

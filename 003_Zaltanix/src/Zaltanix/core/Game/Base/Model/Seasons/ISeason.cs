@@ -9,19 +9,12 @@ namespace Zaltanix.Core.Game.Base.Model.Seasons
     {
         string Id { get; set; }
         ESeasonMode Mode { get; }
-        bool ReduceEloOnRestart { get; }
         string PrizesPrefix { get; }
         ESeasonPeriod Period { get; }
-        string MessagesLanguageKey { get; }
-        bool DeleteRankingOnRestart { get; }
-        int RestartBaseElo { get; }
-        float RestartEloFactor { get; }
         int RankingsCount { get; }
         int PreSeasonDuration { get; }
-        int RewardCount { get; }
 
         string GetRankingName(int rankingPosition);
-        bool IsWeekDayIgnored(int dayIndex);
         void AssociateWith(SeasonStaticModel template);
         void AddReward(ISeasonReward reward);
         bool HasReward(ISeasonReward reward);

@@ -7,13 +7,7 @@ namespace Zaltanix.Core.Game.Base.Model.Seasons
         int Position { get; }
         int MinElo { get; }
         int MaxElo { get; }
-        string Rank { get; }
-        string GachaId { get; }
 
         void AssociateWith(SeasonRewardStaticModel template);
-        string GetResourceName(int index);
-        int GetResourceAmount(int index);
-        string GetItemName(int index);
-        int GetItemAmount(int index);
     }
 }
