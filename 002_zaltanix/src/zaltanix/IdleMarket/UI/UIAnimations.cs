@@ -17,36 +17,36 @@ namespace Zaltanix.IdleMarket.UI
         public static Sequence ShowVerticalIn(CanvasGroup canvas, float duration, float distance, Ease ease = Ease.OutQuad)
         {
             var rect = canvas.rectTransform();
-            var sequence = DOTween.Sequence().SetId("UI");
-            sequence.AppendCallback(() => canvas.gameObject.SetActive(true));
-            sequence.Append(rect.DOAnchorPosY(rect.anchoredPosition.y + distance, duration).SetEase(ease));
-            return sequence;
+            return Slide(canvas, rect.DOAnchorPosY(rect.anchoredPosition.y + distance, duration).SetEase(ease), true, false);
         }
 
         public static Sequence HideVerticalOut(CanvasGroup canvas, float duration, float distance, bool deactivate = true, Ease ease = Ease.InQuad)
         {
             var rect = canvas.rectTransform();
-            var sequence = DOTween.Sequence().SetId("UI");
-            sequence.Append(rect.DOAnchorPosY(rect.anchoredPosition.y + distance, duration).SetEase(ease));
-            if (deactivate)
-                sequence.AppendCallback(() => canvas.gameObject.SetActive(false));
-            return sequence;
+            return Slide(canvas, rect.DOAnchorPosY(rect.anchoredPosition.y + distance, duration).SetEase(ease), false, deactivate);
         }
 
         public static Sequence ShowHorizontalIn(CanvasGroup canvas, float duration, float distance, Ease ease = Ease.OutQuad)
         {
             var rect = canvas.rectTransform();
-            var sequence = DOTween.Sequence().SetId("UI");
-            sequence.AppendCallback(() => canvas.gameObject.SetActive(true));
-            sequence.Append(rect.DOAnchorPosX(rect.anchoredPosition.x + distance, duration).SetEase(ease));
-            return sequence;
+            return Slide(canvas, rect.DOAnchorPosX(rect.anchoredPosition.x + distance, duration).SetEase(ease), true, false);
         }
 
         public static Sequence HideHorizontalOut(CanvasGroup canvas, float duration, float distance, bool deactivate = true, Ease ease = Ease.InQuad)
         {
             var rect = canvas.rectTransform();
+            return Slide(canvas, rect.DOAnchorPosX(rect.anchoredPosition.x + distance, duration).SetEase(ease), false, deactivate);
+        }
+
+        /// <summary>
+        /// A shown group is activated before it moves; a hidden one may be deactivated after.
+        /// </summary>
+        private static Sequence Slide(CanvasGroup canvas, Tween move, bool activate, bool deactivate)
+        {
             var sequence = DOTween.Sequence().SetId("UI");
-            sequence.Append(rect.DOAnchorPosX(rect.anchoredPosition.x + distance, duration).SetEase(ease));
+            if (activate)
+                sequence.AppendCallback(() => canvas.gameObject.SetActive(true));
+            sequence.Append(move);
             if (deactivate)
                 sequence.AppendCallback(() => canvas.gameObject.SetActive(false));
             return sequence;
