@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zaltanix.IdleMarket.Gacha;
+using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.IdleMarket.Utils;
@@ -17,18 +18,20 @@ namespace Host
     {
         /// <summary>
         /// The bus event (as the FSM event TutorialSystem sends) that each tutorial waits for after
-        /// its dialog and pointer.
+        /// its dialog, and the element it points at and locks the input to: the one whose use sends
+        /// that event (a zone's tap target opens the zone whose level-up sends it). The van and the
+        /// plane are the ones the tutorial spawns; the plane's people come by themselves.
         /// </summary>
-        public static readonly Dictionary<ETutorial, string> TutorialAwaits = new Dictionary<ETutorial, string>
+        public static readonly Dictionary<ETutorial, (string Event, string Element)> TutorialAwaits = new Dictionary<ETutorial, (string, string)>
         {
-            { ETutorial.Basic, "Ui/Open/QuestsMenu" },
-            { ETutorial.UpgradeShop, "Product/SHOOTING_GALLERY/UPGRADED" },
-            { ETutorial.UpgradeParking, "Parking/MARKETING_UPGRADED" },
-            { ETutorial.MarketingCampaign, "Marketing/CAMPAIGN_PURCHASED" },
-            { ETutorial.UpgradeCheckout, "Employee/HIRED" },
-            { ETutorial.BuildBackery, "Shop/BUILD" },
-            { ETutorial.Evolution, "Money Van/CLAIMED" },
-            { ETutorial.FinishEvolution, "People/SPAWNED_FROM_CAR" },
+            { ETutorial.Basic, ("Ui/Open/QuestsMenu", "QuestButton") },
+            { ETutorial.UpgradeShop, ("Product/SHOOTING_GALLERY/UPGRADED", "SHOOTING_GALLERYButton") },
+            { ETutorial.UpgradeParking, ("Parking/MARKETING_UPGRADED", "PARKINGButton") },
+            { ETutorial.MarketingCampaign, ("Marketing/CAMPAIGN_PURCHASED", "ManagementButton") },
+            { ETutorial.UpgradeCheckout, ("Employee/HIRED", "SECURITY2Button") },
+            { ETutorial.BuildBackery, ("Shop/BUILD", "FERRIS_WHEELButton") },
+            { ETutorial.Evolution, ("Money Van/CLAIMED", "MoneyVanView") },
+            { ETutorial.FinishEvolution, ("People/SPAWNED_FROM_CAR", "PlaneView") },
         };
 
         public const int TutorialSteps = 2;
@@ -59,10 +62,10 @@ namespace Host
             Set(controller, "_worldCamera", camera);
             TutorialDialog((TutorialDialog)Get(controller, "_floatingDialog"));
             var settings = new List<TutorialsController.Setting>();
-            foreach (KeyValuePair<ETutorial, string> tutorial in TutorialAwaits)
+            foreach (KeyValuePair<ETutorial, (string Event, string Element)> tutorial in TutorialAwaits)
             {
                 PlayMakerFSM fsm = Child(controller.gameObject, tutorial.Key + " Tutorial").AddComponent<PlayMakerFSM>();
-                fsm.Fsm = TutorialFsm(tutorial.Key, tutorial.Value);
+                fsm.Fsm = TutorialFsm(tutorial.Key, tutorial.Value.Event, tutorial.Value.Element);
                 fsm.gameObject.SetActive(false);
                 settings.Add(new TutorialsController.Setting { Tutorial = tutorial.Key, Controller = fsm });
             }
@@ -113,11 +116,12 @@ namespace Host
         }
 
         /// <summary>
-        /// A tutorial's FSM in its plainest form: a second for the scene to settle, a dialog, a first step with the camera moved to
-        /// the parking and a pointer over it while the input is locked, a wait for its event, then
-        /// a covered pause and the last step that unlocks the input and finishes the tutorial.
+        /// A tutorial's FSM in its plainest form: a second for the scene to settle, a dialog, a first
+        /// step with a pointer over its element while the input is locked to it, a wait for its
+        /// event, then a covered pause and the last step that unlocks the input and finishes the
+        /// tutorial.
         /// </summary>
-        private static Fsm TutorialFsm(ETutorial tutorial, string awaited)
+        private static Fsm TutorialFsm(ETutorial tutorial, string awaited, string element)
         {
             Fsm fsm = new Fsm { Name = tutorial.ToString() };
             var variables = new Dictionary<string, FsmGameObject>();
@@ -128,14 +132,30 @@ namespace Host
             fsm.AddState("Start", new Wait { time = 1f }).AddTransition(FsmEvent.FinishedName, "Intro");
             fsm.AddState("Intro", new ShowDialog { MessageKey = "TUTORIAL_" + tutorial.ToString().ToUpper(), MessageSheet = "TUTORIAL", HideOnExit = true })
                 .AddTransition(FsmEvent.FinishedName, "Point");
-            fsm.AddState("Point",
-                new CompleteTutorialStep { Tutorial = tutorial, Step = 1 },
-                new MoveCameraOverElement { SceneObject = variables["PARKING_CENTER"], Duration = 0.5f },
-                new ShowWorldPointerOverElement { SceneElement = variables["PARKING_CENTER"], Offset = new Vector3(0, 2, 0) },
-                new LockInputToElement { ElementName = "QuestsButton" })
-                .AddTransition(FsmEvent.FinishedName, "Wait");
+            var point = new List<FsmStateAction> { new CompleteTutorialStep { Tutorial = tutorial, Step = 1 } };
+            // The van and the plane are spawned for the tutorial and pointed at in the world.
+            FsmGameObject spawned = null;
+            if (tutorial == ETutorial.Evolution)
+            {
+                point.Add(new SpawnMoneyVanParked { VanReferenceOutput = spawned = variables["MONEY_VAN"] });
+            }
+            else if (tutorial == ETutorial.FinishEvolution)
+            {
+                point.Add(new SpawnCar { SpawnedCar = spawned = variables["Car"] });
+            }
+            if (spawned == null)
+            {
+                point.Add(new ShowUiPointerOverElement { ElementName = element });
+            }
+            else
+            {
+                point.Add(new MoveCameraOverElement { SceneObject = spawned, Duration = 0.5f });
+                point.Add(new ShowWorldPointerOverElement { SceneElement = spawned, Offset = new Vector3(0, 2, 0) });
+            }
+            point.Add(new LockInputToElement { ElementName = element });
+            fsm.AddState("Point", point.ToArray()).AddTransition(FsmEvent.FinishedName, "Wait");
             fsm.AddState("Wait").AddTransition(awaited, "Cover");
-            fsm.AddState("Cover", new HideWorldPointer(), new PauseSystems(), new ShowBlackCover { Duration = 0.3f })
+            fsm.AddState("Cover", new HideUiPointer(), new HideWorldPointer(), new PauseSystems(), new ShowBlackCover { Duration = 0.3f })
                 .AddTransition(FsmEvent.FinishedName, "Outro");
             fsm.AddState("Outro",
                 new HideBlackCover { Duration = 0.3f },

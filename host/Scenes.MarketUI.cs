@@ -60,7 +60,7 @@ namespace Host
             foreach (string zone in Zones)
             {
                 // The tap on a zone in the world: it opens the zone's own screen.
-                MarketButton button = Child(zones, zone + "Button").AddComponent<MarketButton>();
+                MarketButton button = UIChild(zones, zone + "Button").AddComponent<MarketButton>();
                 button.onClick.AddListener(() => ui.ShowSellingPointMenu(zone));
             }
 

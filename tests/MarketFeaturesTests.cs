@@ -22,9 +22,9 @@ namespace Game.Tests
     /// </summary>
     public class MarketFeaturesTests
     {
-        private static Host.Game StartMarket(List<string> replies = null)
+        private static Host.Game StartMarket(List<string> replies = null, string dataPath = null)
         {
-            Host.Game game = Boot.Start();
+            Host.Game game = Boot.Start(dataPath);
             if (replies != null)
             {
                 ProjectContext.Instance.Container.Resolve<IMessageBusGlobalSubscriber>().SubscribeToGlobalBus<CallSuccessEvent>(e => replies.Add(((CallSuccessEvent)e).Reply));
@@ -86,11 +86,8 @@ namespace Game.Tests
             Assert.Equal("TutorialBackgroundButton", input.clickableObject);
 
             Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Wait"));
-            Assert.Equal("QuestsButton", input.clickableObject);
+            Assert.Equal("QuestButton", input.clickableObject);
             Assert.True(controller.IsCameraLocked);
-            Vector3 parking = fsm.FsmVariables.GetFsmGameObject("PARKING_CENTER").Value.transform.position;
-            Vector3 focus = Object.FindObjectOfType<CameraInputHandler>().CalculateGroundPoint();
-            Assert.InRange(Vector3.Distance(new Vector3(parking.x, 0, parking.z), focus), 0, 0.01f);
 
             gameplay.UiSystem.ShowQuestMenu();
             Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Cover"));
@@ -131,6 +128,40 @@ namespace Game.Tests
             Assert.False(tutorials.IsAnyTutorialRunning);
             market.AddMoneyAmount(100000);
             Assert.Equal(ETutorial.Evolution, tutorials.Controller.CurrentTutorial);
+        }
+
+        /// <summary>
+        /// Each tutorial, once it starts (the later ones start here at once instead of at a later
+        /// launch or with money), is played with clicks: on the element it locks the input to, then
+        /// on the opened screen's button; the evolution's van comes parked and the last one's plane
+        /// brings its people by itself. Once they are done, time away brings the welcome back.
+        /// </summary>
+        [Fact]
+        public void EachTutorialIsPlayedToItsEndWithClicksAndWaitsAndThenTheWelcomeBackShows()
+        {
+            string dataPath = Boot.NewDataPath();
+            Host.Game game = StartMarket(null, dataPath);
+            TutorialSystem tutorials = Tutorials;
+            Boot.Market().money = 1e6;
+            var screens = new Dictionary<ETutorial, string> { { ETutorial.Basic, null }, { ETutorial.MarketingCampaign, "FreeCampaignButton" }, { ETutorial.Evolution, null }, { ETutorial.FinishEvolution, null } };
+            foreach (ETutorial tutorial in Scenes.TutorialAwaits.Keys)
+            {
+                // A new market's ferris wheel is built: the tutorial to build it is done at the start.
+                if (tutorials.IsCompleted(tutorial)) continue;
+                if (!tutorials.IsAnyTutorialRunning) tutorials.StartTutorial(tutorial);
+                Assert.True(WaitFor(game, () => tutorials.Controller.CurrentController?.ActiveStateName == "Wait"), tutorial.ToString());
+                if (tutorial != ETutorial.FinishEvolution) Assert.True(game.Click(tutorials.Input.clickableObject), tutorial.ToString());
+                game.Wait(0.5f);
+                if (screens.GetValueOrDefault(tutorial, "LevelUpButton") is string screen) Assert.True(game.Click(screen), tutorial.ToString());
+                Assert.True(WaitFor(game, () => !tutorials.IsAnyTutorialRunning), tutorial.ToString());
+                Assert.True(tutorials.IsCompleted(tutorial));
+            }
+            Assert.False(game.Execute("quit", new System.IO.StringWriter()));
+
+            int later = Boot.FreePort();
+            Boot.StartServer(later, 3600);
+            Host.Game.Start(dataPath, later).Wait(3f);
+            Assert.NotNull(GameObject.Find("LabelPopup"));
         }
 
         [Fact]

@@ -228,7 +228,9 @@ namespace Zaltanix.IdleMarket.UI
         /// </summary>
         public void ShowWelcomeBackMenu(double oldMoney, int timeElapsed, double moneyEarned, Action onShown, Action onClosed)
         {
-            _popups.ShowLabelPopup("UI_WELCOME_BACK_TITLE", "UI_WELCOME_BACK_DESCRIPTION", () =>
+            // The description with the money and the time filled in is a key with no text: it shows
+            // as it is.
+            _popups.ShowLabelPopup("UI_WELCOME_BACK_TITLE", string.Format(Language.Get("UI_WELCOME_BACK_DESCRIPTION", "UI"), moneyEarned.ToShortUnitWithUnits(), timeElapsed.ToShortReadableTime()), () =>
             {
                 _marketSystem.GetModel().moneyPending = 0;
                 _effects.ShowMoneyExplosion();
