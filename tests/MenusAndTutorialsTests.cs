@@ -71,6 +71,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMainMenusVideoButtonPlaysAVideoAndTheMarketGoesOn()
+        {
+            Host.Game game = Boot.StartMarket();
+            zaltanix.video.VideoAdSystem videos = ProjectContext.Instance.Container.Resolve<zaltanix.video.VideoAdSystem>();
+            int watched = videos.VideosWatchedToday;
+            double money = Boot.Market().money;
+
+            Assert.True(game.Click("VideoAdsButton"));
+            game.Wait(3f);
+            Assert.Equal(watched + 1, videos.VideosWatchedToday);
+            Assert.True(Boot.Market().money > money);
+        }
+
+        [Fact]
         public void TheBackdropFollowsTheTopPopupAndItsClickClosesItUnlessInputIsFiltered()
         {
             Host.Game game = Boot.Start();

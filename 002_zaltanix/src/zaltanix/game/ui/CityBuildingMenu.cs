@@ -46,7 +46,7 @@ namespace zaltanix.game.ui
         /// Must run before the first frame that reaches Update's selection branch, since it sets
         /// the scroller delegate and initializes the building system the scroller reads from.
         /// </summary>
-        public void Initialize()
+        public override void Initialize()
         {
             buildingsScroller.Delegate = this;
             _selectedBuilding = null;

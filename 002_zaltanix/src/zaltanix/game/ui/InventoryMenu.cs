@@ -28,7 +28,7 @@ namespace zaltanix.game.ui
 
         private IGameDynamicModel _gameDynamicModel;
 
-        public void Initialize()
+        public override void Initialize()
         {
             // Services are resolved from the scene container once and reused on later opens.
             if (_container == null)

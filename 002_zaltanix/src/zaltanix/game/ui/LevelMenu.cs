@@ -18,7 +18,7 @@ namespace zaltanix.game.ui
         
         private List<LevelData> _dataList;
         
-        public void Initialize()
+        public override void Initialize()
         {
             // Runs once; a null _dataList marks the list as not yet built, so repeated calls don't
             // reload.

@@ -15,7 +15,7 @@ namespace zaltanix.game.ui
         //systems
         private VideoAdSystem _videoAdSystem;
 
-        public void Initialize()
+        public override void Initialize()
         {
             // The scene container is looked up once; later calls keep the resolved system.
             if (_container == null)
