@@ -8,15 +8,18 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 using Zaltanix.Core.Analytics;
+using Zaltanix.Core.Game.Base.Model.Seasons;
+using Zaltanix.Core.Game.Base.System;
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.IdleMarket.UI.Popups;
 using Zaltanix.Kernel;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.core.game.chat;
 using zaltanix.coreserver.calls;
-using zaltanix.coreserver.calls.user;
 using zaltanix;
 using zaltanix.kernel;
+using zaltanix.ranking;
 using zaltanix.coreserver.controllers;
 using Zaltanix.IdleMarket;
 using Zaltanix.IdleMarket.Market;
@@ -86,13 +89,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheRankingComesFromTheServerWithTheLocalPlayer()
+        public void ASeasonRewardsThePlayersPlaceInTheRankingRefreshedFromTheServer()
         {
             Host.Game game = StartLoggedIn();
-            CallRefreshRanking call = Container.Resolve<CallRefreshRanking.Factory>().Create();
-            Assert.Equal(ErrorCodes.ResultOK, Answer(game, call.Call));
-            string localId = Container.Resolve<UserModel>("localplayer").id_user;
-            Assert.Contains(Enumerable.Range(0, call.ranking.GetRankingCount()), i => call.ranking.GetRankingItem(i).id_user == localId);
+            var rankings = Container.Resolve<Zaltanix.Game.RankingController>();
+            Assert.Equal(ErrorCodes.ResultOK, Answer(game, (ok, fail) => rankings.Refresh("ELO", ok, fail)));
+            string me = Container.Resolve<UserModel>("localplayer").id_user;
+            IRankingModel ranking = rankings.GetRanking("ELO");
+            int place = Enumerable.Range(0, ranking.GetRankingCount()).Single(i => ranking.GetRankingItem(i).id_user == me) + 1;
+
+            // The place above the player's is checked first and not earned.
+            foreach (var (id, position) in new[] { ("ELO_ABOVE", place - 1), ("ELO_PLACE", place) })
+            {
+                ISeasonReward reward = Container.Resolve<SeasonRewardFactory>().Create();
+                reward.AssociateWith(new SeasonRewardStaticModel { id = id, position = position });
+                Container.Resolve<IWarehouse<ISeasonReward>>().Register(id, reward);
+            }
+            ISeason season = Container.Resolve<SeasonFactory>().Create();
+            season.AssociateWith(new SeasonStaticModel { id = "S", prizes_prefix = "ELO_", ranking_names = new[] { "ELO" } });
+            Container.Resolve<IWarehouse<ISeason>>().Register("S", season);
+            Container.Resolve<IWarehouse<ISeason>>().ResolveAllReferences();
+
+            Assert.Equal("ELO_PLACE", Container.Resolve<SeasonSystem>().SelectReward(me, "ELO", "S").Id);
         }
 
         [Fact]
