@@ -45,8 +45,8 @@ namespace Host
             items.Add(new GameObjectPool.PoolItem { id = "PeopleView", prefab = Prefab("Host/Pool/PeopleView", () => PeopleView<PeopleView>("PeopleView")) });
             items.Add(new GameObjectPool.PoolItem { id = "PeopleVIPView", prefab = Prefab("Host/Pool/PeopleVIPView", () => PeopleView<PeopleVIPView>("PeopleVIPView")) });
             items.Add(new GameObjectPool.PoolItem { id = "VIPHelicopter", prefab = Prefab("Host/Pool/VIPHelicopter", Airship) });
-            // The till's register sound plays from the checkout's own audio source.
-            Child(items.Find(item => item.id == "CheckoutController").prefab, "Register").AddComponent<AudioSource>();
+            // The till's register sound plays from the checkout's own audio source (not named "Register", the editor's Player button).
+            Child(items.Find(item => item.id == "CheckoutController").prefab, "Till").AddComponent<AudioSource>();
 
             // The evolution's animation: the game camera it carries, the point it follows and the
             // prestige flight, which plays when it is shown.

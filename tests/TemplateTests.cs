@@ -205,12 +205,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheEditorsPlayerMenuRegistersANewUserAndReloginsTheOneItOpenedWith()
+        public void TheEditorsPlayerMenuInTheMarketRegistersANewUserAndReloginsTheOneItOpenedWith()
         {
-            Host.Game game = StartLoggedIn();
-            Kernel kernel = Object.FindObjectOfType<Kernel>();
-            kernel.EnterScene(kernel.settings.GetSceneById(2), (LoadingScreen)null);
-            game.Wait(1f);
+            Host.Game game = Boot.StartMarket();
             UserModel player = Container.Resolve<UserModel>("localplayer");
             string first = player.id_user;
             Assert.False(string.IsNullOrEmpty(first));

@@ -25,7 +25,7 @@ namespace zaltanix.game.ui
 
         private UserModel _player;
 
-        private GameStaticModel gameStaticModel;
+        private IGameStaticModel gameStaticModel;
         private UserController _userController;
         private UserView _userView;
         private IMessageBusGlobalSubscriber _messageBus;
@@ -64,7 +64,7 @@ namespace zaltanix.game.ui
                 _container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
                 _callUserController = _container.Resolve<ICallUserController>();
 
-                 gameStaticModel = _container.Resolve<GameStaticModel>();
+                 gameStaticModel = _container.Resolve<IGameStaticModel>();
                  _userController = _container.Resolve<UserController>();
                  // The named bindings "localUserView" and "localplayer" must exist in the scene
                  // container, or Resolve throws.
@@ -136,7 +136,7 @@ namespace zaltanix.game.ui
             {
                 // Lists each resource key from the static model with the amount the user
                 // controller reports.
-                foreach (string resource in gameStaticModel.resources.Keys)
+                foreach (string resource in gameStaticModel.Resources)
                 {
                     GUILayout.Label(resource + " " + _userController.GetResourceAmount(resource));
                 }
