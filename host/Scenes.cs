@@ -68,6 +68,7 @@ namespace Host
             kernel.settings = kernelSettings;
             Task locale = AddTask<TaskInitLocale>(kernel.gameObject, true);
             AddTask<TaskEnterInitialScene>(kernel.gameObject, true, locale);
+            AddTask<Zaltanix.IdleMarket.Tasks.TaskRestartOnSessionLost>(kernel.gameObject, true);
 
             RestartManager restartManager = Child(project, "RestartManager").AddComponent<RestartManager>();
             restartManager.restartTasks = Child(restartManager.gameObject, "RestartTasks").AddComponent<TaskManager>();

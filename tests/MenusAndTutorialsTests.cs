@@ -74,12 +74,13 @@ namespace Game.Tests
         public void TheMainMenusVideoButtonPlaysAVideoAndTheMarketGoesOn()
         {
             Host.Game game = Boot.StartMarket();
+            Assert.True(WaitFor(game, () => Object.FindObjectOfType<Zaltanix.IdleMarket.GameplaySystem>() != null));
             zaltanix.video.VideoAdSystem videos = ProjectContext.Instance.Container.Resolve<zaltanix.video.VideoAdSystem>();
             int watched = videos.VideosWatchedToday;
             double money = Boot.Market().money;
 
             Assert.True(game.Click("VideoAdsButton"));
-            game.Wait(3f);
+            game.Wait(10f);
             Assert.Equal(watched + 1, videos.VideosWatchedToday);
             Assert.True(Boot.Market().money > money);
         }
