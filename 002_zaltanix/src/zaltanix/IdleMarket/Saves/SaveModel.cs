@@ -40,6 +40,8 @@ namespace Zaltanix.IdleMarket.Saves
 					templateId = generator.id,
 					level = generator.initial_level
 				};
+				if (generator.is_shop && generator.initial_level > 0)
+					model.shopsBuilded++;
 			}
 			return model;
 		}
