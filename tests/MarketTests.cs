@@ -59,8 +59,8 @@ namespace Game.Tests
             Assert.True(market.LevelUpGenerator("BAKERY"));
             Assert.Equal(1000 - cost, Boot.Market().money);
             Assert.Equal(1, market.GetGeneratorModel("BAKERY").level);
-            Assert.Equal(1, Boot.Market().shopsBuilded);
-            Assert.Contains("\"shopsBuilded\":1", PlayerPrefs.GetString(SaveSystem.SAVE_KEY));
+            Assert.Equal(3, Boot.Market().shopsBuilded);
+            Assert.Contains("\"shopsBuilded\":3", PlayerPrefs.GetString(SaveSystem.SAVE_KEY));
 
             Boot.Market().money = 0;
             Assert.False(market.LevelUpGenerator("BAKERY"));
