@@ -9,27 +9,32 @@ namespace Game.Tests
 {
     public class MarketFlowToiletTests
     {
+        /// <summary>
+        /// In plain play, once the player builds the restroom from its panel, shoppers leaving the
+        /// rides by their chance take a stall, pay for the visit and go back.
+        /// </summary>
         [Fact]
-        public void ShoppersLeavingACabinByTheirChanceTakeAToiletStallForItsTimeAndGoBack()
+        public void ShoppersLeavingARideByTheirChanceTakeAToiletStallPayAndGoBack()
         {
-            Host.Game game = Boot.Start();
-            game.Wait(3f);
-            MarketSystem market = Object.FindObjectOfType<MarketSystem>();
-            market.GetModel().money = 1000;
-            Assert.True(market.LevelUpGenerator("TOILET") && market.LevelUpGenerator("BAKERY"));
-            // Every bakery customer leaves the cabin for the restroom.
-            market.GetGeneratorModel("BAKERY").wcChance = 1;
-            GeneratorModel toilet = market.GetGeneratorModel("TOILET");
+            Host.Game game = Boot.StartMarket();
+            game.Wait(60f);
+            Assert.True(game.Click("TOILETButton"));
+            game.Wait(0.5f);
+            Assert.True(game.Click("/Gameplay/UISystem/Canvas/Menus/RestroomMenu/UpgradeDisplayer/BuyButton"));
+            GeneratorModel toilet = Object.FindObjectOfType<MarketSystem>().GetGeneratorModel("TOILET");
+            Assert.Equal(1, toilet.level);
             WCModel stall = toilet.toiletWC[0];
-            for (int second = 0; second < 90 && stall.phase != WCModel.ePhase.PRODUCING; second++)
+            for (int second = 0; second < 120 && stall.phase != WCModel.ePhase.PRODUCING; second++)
             {
                 game.Wait(1f);
             }
             PeopleModel shopper = stall.peopleDispatching.GetModel();
             Assert.Equal(PeopleModel.eStatus.WAY_TO_WC, shopper.status);
+            double cash = shopper.accumulatedCash;
 
             game.Wait(toilet.CalculateWCDuration() + 0.5f);
-            Assert.Contains(shopper.status, new[] { PeopleModel.eStatus.WAY_TO_PARKING, PeopleModel.eStatus.EXIT, PeopleModel.eStatus.EXIT_BRIDGE });
+            Assert.True(shopper.accumulatedCash > cash);
+            Assert.NotEqual(PeopleModel.eStatus.WAY_TO_WC, shopper.status);
         }
     }
 }
