@@ -108,6 +108,7 @@ namespace Host
             controller.exitTasks = Child(controller.gameObject, "ExitTasks").AddComponent<TaskManager>();
             Task disableSelect = AddTask<TaskDisableSelectSystem>(controller.exitTasks.gameObject, true);
             AddTask<TaskUnloadScene>(controller.exitTasks.gameObject, true, disableSelect).sceneName = MarketGame;
+            AddTask<TaskUnloadScene>(controller.exitTasks.gameObject, true, disableSelect).sceneName = Decorations;
         }
 
         /// <summary>

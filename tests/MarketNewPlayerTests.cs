@@ -1,6 +1,9 @@
 using UnityEngine;
 using Xunit;
+using Zaltanix.Core.Game.Events;
 using Zaltanix.IdleMarket.Market;
+using Zaltanix.Kernel;
+using Zenject;
 
 namespace Game.Tests
 {
@@ -17,6 +20,28 @@ namespace Game.Tests
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
             Assert.True(market.GetStatistic("ATTENDEDCUSTOMERS_FERRIS_WHEEL") > 0);
             Assert.True(market.GetStatistic("ATTENDEDCUSTOMERS_SHOOTING_GALLERY") > 0);
+        }
+
+        /// <summary>
+        /// From the start and through two sync-error restarts, no plane can spawn while the
+        /// decorations (the planes' looks) are missing, and one decorations scene stays loaded.
+        /// </summary>
+        [Fact]
+        public void NoPlaneSpawnsBeforeTheDecorationsAndRestartsKeepOneDecorationsScene()
+        {
+            Host.Game game = Boot.Start();
+            for (int restart = 0; restart < 3; restart++)
+            {
+                if (restart > 0) ProjectContext.Instance.Container.Resolve<IMessageBusGlobalSubscriber>().Notify(new SyncErrorEvent());
+                for (float waited = 0; waited < 5; waited += Host.Game.FrameTime)
+                {
+                    game.Wait(Host.Game.FrameTime);
+                    MarketSystem market = Object.FindObjectOfType<MarketSystem>();
+                    Assert.True(Object.FindObjectOfType<CustomCarVisuals>() != null || market == null || !market.IsCarSpawnEnabled);
+                }
+            }
+            Assert.Single(Object.FindObjectsOfType<CustomCarVisuals>());
+            Assert.True(GameObject.Find("TaskLoadDecorations").GetComponent<zaltanix.taskmanager.Task>().completed);
         }
     }
 }

@@ -672,7 +672,9 @@ namespace Zaltanix.IdleMarket.Market
 
         public void RefreshDecorations(Action onCompleted)
         {
-            StartCoroutine(_view.RefreshDecorations(onCompleted));
+            // The planes take their looks from the decorations: none spawns until they have loaded.
+            IsCarSpawnEnabled = false;
+            StartCoroutine(_view.RefreshDecorations(() => { IsCarSpawnEnabled = true; onCompleted?.Invoke(); }));
         }
 
         public void FindCumstomV()

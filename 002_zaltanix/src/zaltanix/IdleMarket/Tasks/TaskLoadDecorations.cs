@@ -1,3 +1,4 @@
+using System.Collections;
 using Zaltanix.IdleMarket.Market;
 using zaltanix.taskmanager;
 using Zenject;
@@ -10,6 +11,15 @@ namespace Zaltanix.IdleMarket.Tasks
 
 		protected override void DoStart()
 		{
+			StartCoroutine(WaitForDecorations());
+		}
+
+		private IEnumerator WaitForDecorations()
+		{
+			while (FindObjectOfType<CustomCarVisuals>() == null)
+			{
+				yield return null;
+			}
 			_marketSystem.FindCumstomV();
 			OnSceneLoaded();
 		}
