@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Events;
@@ -42,6 +43,27 @@ namespace Game.Tests
             }
             Assert.Single(Object.FindObjectsOfType<CustomCarVisuals>());
             Assert.True(GameObject.Find("TaskLoadDecorations").GetComponent<zaltanix.taskmanager.Task>().completed);
+        }
+
+        [Fact]
+        public void CoinsFromACodeAreTheMarketsMoneyAndPayForDiamonds()
+        {
+            Boot.StartMarket();
+            MarketSystem market = Object.FindObjectOfType<MarketSystem>();
+            GMGUser.CDKeys["COINS"] = new List<string> { "1_2_100" };
+            RedeemCodeControl redeem = new GameObject("Redeem").AddComponent<RedeemCodeControl>();
+            redeem.txt = new GameObject("Code").AddComponent<TMPro.TMP_InputField>();
+            redeem.txt.text = "COINS";
+            double money = market.GetMoney();
+
+            redeem.OnClickCode();
+            Assert.Equal(money + 100, market.GetMoney());
+            bool paid = false;
+            DataManager.Pay(DataID.DIAMOND, UDealPayReason.Count, 10, result => paid = result);
+
+            Assert.True(paid);
+            Assert.Equal(money + 50, market.GetMoney());
+            Assert.Equal(10, DataManager.GetCount(DataID.DIAMOND));
         }
     }
 }

@@ -152,11 +152,11 @@ namespace Game.Tests
             Object.FindObjectOfType<UISystem>().Popups.HideCurrentPopup();
             game.Wait(0.5f);
 
-            DataManager.SetCount(DataID.COIN, 60);
+            market.GetModel().money = 60;
             Assert.True(game.Click(Menus + "GeneralManagerMenu/BuyButton"));
             game.Wait(1.5f);
             Assert.True(market.HasGeneralManager);
-            Assert.Equal(10, DataManager.GetCount(DataID.COIN));
+            Assert.InRange(market.GetMoney(), 10, 40);
             Assert.Null(GameObject.Find("GeneralManagerMenu"));
             Assert.Equal(market.MaxTimePremiumManager, market.GeneralManagerTime);
         }

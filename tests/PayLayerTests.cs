@@ -45,7 +45,8 @@ namespace Game.Tests
         {
             EnterGame();
             DataManager.AddCount(DataID.MAJOR_HALF, 2);
-            DataManager.AddCount(DataID.COIN, 60);
+            // Coins are the market's money.
+            Boot.Market().money = 60;
             List<bool> results = new List<bool>();
 
             // Level 1 costs two halves or 20 coins, ten diamonds 50 coins, level 2 five diamonds.
@@ -54,7 +55,7 @@ namespace Game.Tests
             DataManager.PayLevel(DataID.MAJOR, results.Add);
 
             Assert.Equal(new[] { true, true, true }, results);
-            Assert.Equal((0, 10, 5), (DataManager.GetCount(DataID.MAJOR_HALF), DataManager.GetCount(DataID.COIN), DataManager.GetCount(DataID.DIAMOND)));
+            Assert.Equal((0, 10.0, 5), (DataManager.GetCount(DataID.MAJOR_HALF), Boot.Market().money, DataManager.GetCount(DataID.DIAMOND)));
             Assert.Equal(2, DataManager.GetLevel(DataID.MAJOR));
         }
 

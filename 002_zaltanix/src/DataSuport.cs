@@ -15,11 +15,21 @@ public class DataSuport : UDataSupport
 
     public override int GetItemCount(int itemId)
     {
+        // Coins are the market's money.
+        if (itemId == DataID.COIN)
+            return (int)System.Math.Min(Market.GetMoney(), int.MaxValue);
         return DataManager.GetCount(itemId);
     }
 
     public override bool UseItemCount(int itemId, int useCount)
     {
+        if (itemId == DataID.COIN)
+        {
+            if (Market.GetMoney() < useCount)
+                return false;
+            Market.GetModel().money -= useCount;
+            return true;
+        }
         return DataManager.UseCount(itemId, useCount);
     }
 
@@ -33,11 +43,7 @@ public class DataSuport : UDataSupport
                 DataManager.AddCount(itemId, addCount);
                 break;
             case DataID.COIN:
-                // The cached MarketSystem may be null if none existed at construction, so it is
-                // looked up again on first use.
-                if(MarketSystem==null)
-                    MarketSystem = GameObject.FindObjectOfType<MarketSystem>();
-                MarketSystem.AddMoneyAmount(addCount);
+                Market.AddMoneyAmount(addCount);
                 break;
            
         }
@@ -122,6 +128,9 @@ public class DataSuport : UDataSupport
         marketModel.readyToEvolve = true;
     }
     MarketSystem MarketSystem;
+    // The cached MarketSystem may be null if none existed at construction, so it is looked up
+    // again on first use.
+    MarketSystem Market => MarketSystem != null ? MarketSystem : MarketSystem = GameObject.FindObjectOfType<MarketSystem>();
 
     public delegate void callback_confirm(int itemId, int count, int chargeId, float moeny, string message, System.Action<bool> callback);
     public callback_confirm callback;
