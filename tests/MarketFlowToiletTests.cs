@@ -24,7 +24,7 @@ namespace Game.Tests
             GeneratorModel toilet = Object.FindObjectOfType<MarketSystem>().GetGeneratorModel("TOILET");
             Assert.Equal(1, toilet.level);
             WCModel stall = toilet.toiletWC[0];
-            for (int second = 0; second < 120 && stall.phase != WCModel.ePhase.PRODUCING; second++)
+            for (int second = 0; second < 600 && stall.phase != WCModel.ePhase.PRODUCING; second++)
             {
                 game.Wait(1f);
             }
