@@ -53,10 +53,10 @@ namespace Game.Tests
             return port;
         }
 
-        public static Process StartServer(int port, int clockOffset = 0)
+        public static Process StartServer(int port, int clockOffset = 0, string minVersion = "")
         {
             string dll = Path.Combine(AppContext.BaseDirectory, "GameServer.dll");
-            Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port + " " + clockOffset) { UseShellExecute = false, RedirectStandardOutput = true });
+            Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port + " " + clockOffset + " " + minVersion) { UseShellExecute = false, RedirectStandardOutput = true });
             AppDomain.CurrentDomain.ProcessExit += (sender, args) => process.Kill();
             process.StandardOutput.ReadLine();
             // The server logs each call: the log is drained so that it never blocks the server.

@@ -162,6 +162,17 @@ namespace Game.Tests
             return gameplay;
         }
 
+        /// <summary>
+        /// The quests with none of those that the login gave.
+        /// </summary>
+        private static Zaltanix.IdleMarket.Quests.QuestController QuestsWithoutTheLogins(Zaltanix.IdleMarket.Model.MarketGameDynamicModel dynamicModel)
+        {
+            var quests = Container.Resolve<Zaltanix.IdleMarket.Quests.QuestController>();
+            dynamicModel.GetQuests().Clear();
+            System.Array.Clear(quests.ActiveQuests, 0, quests.ActiveQuests.Length);
+            return quests;
+        }
+
         [Fact]
         public void TheGachaRevealShowsThePrizeOnTheMachineAndTheSpareTokensOfAResearchAtItsMaxBecomeMoney()
         {
@@ -339,9 +350,9 @@ namespace Game.Tests
             Assert.Equal(2, plays.count);
 
             var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            var quests = QuestsWithoutTheLogins(dynamicModel);
             dynamicModel.SetQuest("q_RETIRED", new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_RETIRED", template_id = "RETIRED", progress = new float[1], visual_progress = new string[1] });
             dynamicModel.SetQuest("q_SERVE_CUSTOMERS", new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_SERVE_CUSTOMERS", template_id = "SERVE_CUSTOMERS", progress = new float[1], visual_progress = new string[1] });
-            var quests = Container.Resolve<Zaltanix.IdleMarket.Quests.QuestController>();
             quests.RefreshActiveQuests();
             Assert.Equal("q_SERVE_CUSTOMERS", quests.ActiveQuests[0].currentQuestId);
         }
@@ -376,12 +387,12 @@ namespace Game.Tests
         {
             GameplaySystem gameplay = StartWithoutTutorial(out Host.Game game);
             var dynamicModel = Container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
+            var quests = QuestsWithoutTheLogins(dynamicModel);
             foreach (string template in new[] { "SERVE_CUSTOMERS", "REACH_MONEY", "BUILD_BAKERY", "COLLECT_TRUCKS" })
             {
                 dynamicModel.SetQuest("q_" + template, new Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel { id = "q_" + template, template_id = template, progress = new float[1], visual_progress = new string[1] });
             }
             gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 40);
-            var quests = Container.Resolve<Zaltanix.IdleMarket.Quests.QuestController>();
             quests.RefreshActiveQuests();
             Assert.Equal(new[] { "q_SERVE_CUSTOMERS", "q_REACH_MONEY", "q_BUILD_BAKERY" }, System.Array.ConvertAll(quests.ActiveQuests, q => q.currentQuestId));
             Assert.Equal(50, quests.ActiveQuests[0].objective);

@@ -12,6 +12,7 @@ namespace Game.Tests
         public void TheVIPAirshipArrivesOnItsTimerAndAfterAClickAndTheVideoPaysTheServersGemsAndLeaves()
         {
             Host.Game game = Boot.Start();
+            var exceptions = PlayerDataTests.Exceptions();
             game.Wait(3f);
             // A player past the first tutorial, whose end unlocks the input.
             TutorialSystem tutorials = Object.FindObjectOfType<GameplaySystem>().TutorialSystem;
@@ -31,6 +32,9 @@ namespace Game.Tests
             Assert.True(game.Click("WatchVideoButton"));
             game.Wait(2f);
             Assert.Equal(gems + airship.GemsRewardAmount, DataManager.GetCount((int)DataType.GEMS));
+            // The gems' fly-in ends at the HUD with no exception.
+            Assert.Contains("GemsLabel \"" + (gems + airship.GemsRewardAmount) + "\"", Host.Game.Show("Header"));
+            Assert.Empty(exceptions);
             Assert.False(popup.IsVisible);
             game.Wait(12f);
             Assert.False(airship.gameObject.activeSelf);

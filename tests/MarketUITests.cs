@@ -142,12 +142,9 @@ namespace Game.Tests
             ui.Popups.HideCurrentPopup();
             Assert.True(game.Click("CloseButton"));
             game.Wait(0.5f);
-            Assert.Null(GameObject.Find("SaleButton"));
 
+            // The player's sale, as the login gives it.
             DiContainer container = ProjectContext.Instance.Container;
-            container.Resolve<MarketGameDynamicModel>("localplayer").sales["SALE_1"] = new SaleDynamicModel { id = "SALE_1", in_app = "theme_park_sale_1", end_time = int.MaxValue };
-            container.Resolve<ISalesSystem>().RefreshWarehouses();
-            game.Wait(1.5f);
             Assert.True(game.Click("SaleButton"));
             game.Wait(0.5f);
             Assert.Equal("SaleMenu", ui.CurrentMenu.name);

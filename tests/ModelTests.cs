@@ -116,11 +116,15 @@ namespace Game.Tests
         {
             Host.Game game = Boot.Start();
             DiContainer container = ProjectContext.Instance.Container;
-            GiveTheMainCharacter(container).inventories = new[] { "bag1" };
             var player = container.Resolve<Zaltanix.IdleMarket.Model.MarketGameDynamicModel>("localplayer");
-            player.SetItem("i1", new ItemDynamicModel { id = "i1", templateId = "SWORD", quantity = 1, stats_modified = new string[0], stats_modified_values = new string[0] });
-            player.SetInventory("bag1", new InventoryDynamicModel { id = "bag1", templateId = "BAG", slots = new List<Slot> { new Slot { position = 0, itemId = "i1" } } });
-            player.SetBuilding("MAIN_BUILDING", new zaltanix.buildings.BuildingDynamicModel { id = "MAIN_BUILDING", templateId = "MAIN_BUILDING" });
+            // The player's model as the login gives it, with a bag, its sword and a building.
+            container.Resolve<Zaltanix.Kernel.IMessageBusGlobalSubscriber>().SubscribeToGlobalBus<zaltanix.kernel.LoginOkEvent>(e =>
+            {
+                GiveTheMainCharacter(container).inventories = new[] { "bag1" };
+                player.SetItem("i1", new ItemDynamicModel { id = "i1", templateId = "SWORD", quantity = 1, stats_modified = new string[0], stats_modified_values = new string[0] });
+                player.SetInventory("bag1", new InventoryDynamicModel { id = "bag1", templateId = "BAG", slots = new List<Slot> { new Slot { position = 0, itemId = "i1" } } });
+                player.SetBuilding("MAIN_BUILDING", new zaltanix.buildings.BuildingDynamicModel { id = "MAIN_BUILDING", templateId = "MAIN_BUILDING" });
+            });
 
             game.Wait(3f);
 

@@ -1,6 +1,7 @@
 // Stands in for the game's server: players, sessions, progress and saves kept in memory.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -24,6 +25,9 @@ class Player
     public HashSet<string> Invited = new HashSet<string>();
     public string ClanId;
     public int DronePrize;
+    // The player's model as the client's GameDynamicModel reads it, and the resources kept for the player.
+    public JsonObject Data;
+    public Dictionary<string, int> Resources = new Dictionary<string, int>();
 }
 
 class Clan
@@ -42,7 +46,7 @@ class Failure : Exception
 static class GameServer
 {
     // Codes of ErrorCodesInverse.cs.
-    const int ResultOK = 1, ResultCallError = 2, UnexpectedException = 3, BadParameters = 11, SessionNotFound = 100;
+    const int ResultOK = 1, ResultCallError = 2, UnexpectedException = 3, BadParameters = 11, ClientVersionRequireUpdate = 12, SessionNotFound = 100;
     const int InAppInvalidReceipt = 803, UsedOrInvalidNick = 900, QuestsAlreadyClaimed = 1103, InBoxMessageNotFound = 1201;
     const int ChestsInvalidInstanceId = 1813;
     const int LinkAlreadyExists = 1901, LinkDoesNotExist = 1902;
@@ -57,6 +61,7 @@ static class GameServer
     static readonly Dictionary<string, Clan> clans = new Dictionary<string, Clan>();
     static readonly List<JsonObject> chat = new List<JsonObject>();
     static int clockOffset;
+    static double minVersion;
     static int nextId = 1;
     static readonly Random random = new Random();
 
@@ -66,10 +71,11 @@ static class GameServer
     {
         if (args.Length < 1 || !int.TryParse(args[0], out int port))
         {
-            Console.Error.WriteLine("usage: GameServer PORT [CLOCK_OFFSET_SECONDS]");
+            Console.Error.WriteLine("usage: GameServer PORT [CLOCK_OFFSET_SECONDS [MIN_VERSION]]");
             return 2;
         }
         if (args.Length > 1) clockOffset = int.Parse(args[1]);
+        if (args.Length > 2) minVersion = double.Parse(args[2], CultureInfo.InvariantCulture);
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
@@ -122,10 +128,12 @@ static class GameServer
         {
             case "user/login":
                 // The player of the local user id that the client sends; without one, a new player.
+                CheckVersion(request);
                 string device = Param(request, "device");
                 players.TryGetValue(Param(request, "id_user", false) ?? "", out Player known);
                 return Login(known ?? Register(device));
             case "user/register":
+                CheckVersion(request);
                 return Login(Register(Param(request, "device")));
             case "user/echo":
                 return new JsonObject { ["echo"] = request.DeepClone() };
@@ -275,7 +283,7 @@ static class GameServer
                 player.Inbox.Remove(message);
                 return new JsonObject { ["id"] = messageId };
             case "gacha/spinlaunch":
-                return new JsonObject { ["prizes"] = Spin(Param(request, "spin")) };
+                return Prizes(player, Spin(Param(request, "spin")));
             case "chests/startopen":
                 Chest(Param(request, "id"));
                 return new JsonObject { ["prizes"] = new JsonArray() };
@@ -297,7 +305,8 @@ static class GameServer
                 // A sale gives card_amounts[rarity] cards of each rarity, drawn as a spin's are.
                 var sale = GameData("salesInfo")[Param(request, "sale")];
                 if (sale == null) throw new Failure(BadParameters);
-                return new JsonObject { ["prizes"] = Draw(sale["card_amounts"].AsArray()) };
+                player.Data["sales"].AsObject().Remove(Param(request, "sale"));
+                return Prizes(player, Draw(sale["card_amounts"].AsArray()));
             default:
                 // Commands whose answer the client does not read: kept in the player's log.
                 return new JsonObject { ["command"] = command };
@@ -344,6 +353,59 @@ static class GameServer
         return prizes;
     }
 
+    // Each prize's fragments go to the player's premium research of that id (one the player lacks
+    // starts at level 0): they fill TokensNeeded[level], the first row of prices, level by level up
+    // to max_level. The answer gives the prizes and the player's premium researches.
+    static JsonObject Prizes(Player player, JsonArray prizes)
+    {
+        var researches = player.Data["premiumResearches"].AsObject();
+        foreach (var prize in prizes)
+        {
+            string id = (string)prize["json"];
+            var template = GameData("premiumResearches")[id];
+            var research = researches[id] ?? (researches[id] = new JsonObject { ["templateId"] = id, ["level"] = 0, ["tokens"] = 0 });
+            int level = (int)research["level"], tokens = (int)research["tokens"] + (int)prize["value"], max = (int)template["max_level"];
+            var needed = template["prices"][0].AsArray();
+            for (; level < max && tokens >= (double)needed[level]; level++) tokens -= (int)(double)needed[level];
+            research["level"] = level;
+            research["tokens"] = level < max ? tokens : 0;
+        }
+        return new JsonObject { ["prizes"] = prizes, ["dynamicData"] = new JsonObject { ["premiumResearches"] = researches.DeepClone() } };
+    }
+
+    // A client below the minimum version of the command line must update before it logs in.
+    static void CheckVersion(JsonObject request)
+    {
+        if (double.Parse(Param(request, "version", false) ?? "0", CultureInfo.InvariantCulture) < minVersion) throw new Failure(ClientVersionRequireUpdate);
+    }
+
+    // The quests of each quest group of the game data: the first active_quests of its list that the
+    // player has not claimed, with one progress entry per goal.
+    static void AddQuests(Player player, JsonObject data)
+    {
+        var quests = new JsonObject();
+        var groups = new JsonObject();
+        foreach (var group in GameData("questGroups"))
+        {
+            var ids = group.Value["quests"].AsArray().Select(q => (string)q).Where(q => !player.ClaimedQuests.Contains(group.Key + "/" + q)).Take((int)group.Value["active_quests"]).ToList();
+            foreach (string id in ids)
+            {
+                int goals = GameData("quests")[id]["goal_check"].AsArray().Count;
+                JsonArray Goals(JsonNode value) => new JsonArray(Enumerable.Range(0, goals).Select(i => value.DeepClone()).ToArray());
+                quests[id] = new JsonObject
+                {
+                    ["id"] = id, ["template_id"] = id, ["start_time"] = Now, ["progress"] = Goals(0),
+                    ["visual_progress"] = Goals(""), ["goal_start_amount"] = Goals(0), ["goal_completed"] = Goals(false)
+                };
+            }
+            groups[group.Key] = new JsonObject { ["id"] = group.Key, ["template_id"] = group.Key, ["quests"] = Ids(ids) };
+        }
+        data["quests"] = quests;
+        data["questGroups"] = groups;
+    }
+
+    static int Seconds(JsonNode date) => (int)DateTimeOffset.Parse((string)date, CultureInfo.InvariantCulture).ToUnixTimeSeconds();
+
     static Clan FindClan(JsonObject request)
     {
         if (!clans.TryGetValue(Param(request, "clanId"), out Clan clan)) throw new Failure(ClanDoesNotExists);
@@ -379,6 +441,22 @@ static class GameServer
     static Player Register(string device)
     {
         var player = new Player { Id = "U" + nextId++, Device = device, FirstSession = Now };
+        // The main character, of the game data's first character template, and the game data's
+        // sales running now.
+        var sales = new JsonObject();
+        foreach (var sale in GameData("sales").Where(s => Seconds(s.Value["date_start"]) <= Now && Now < Seconds(s.Value["date_end"])))
+        {
+            sales[sale.Key] = new JsonObject
+            {
+                ["id"] = sale.Key, ["in_app"] = sale.Value["in_app"].DeepClone(), ["start_time"] = Seconds(sale.Value["date_start"]),
+                ["end_time"] = Seconds(sale.Value["date_end"]), ["sale_description"] = sale.Value["sale_description"].DeepClone()
+            };
+        }
+        player.Data = new JsonObject
+        {
+            ["characters"] = new JsonObject { ["MAIN_PLAYER"] = new JsonObject { ["id"] = "MAIN_PLAYER", ["templateId"] = GameData("characters").First().Key, ["level"] = 1, ["inventories"] = new JsonArray() } },
+            ["sales"] = sales, ["premiumResearches"] = new JsonObject()
+        };
         players[player.Id] = player;
         return player;
     }
@@ -391,14 +469,18 @@ static class GameServer
         int today = Now / 86400;
         bool firstOfDay = player.LastLoginDay != today;
         player.LastLoginDay = today;
+        var data = (JsonObject)player.Data.DeepClone();
+        AddQuests(player, data);
         return new JsonObject
         {
             ["session"] = session,
             ["user"] = new JsonObject
             {
                 ["id_user"] = player.Id, ["device"] = player.Device, ["nick"] = player.Nick, ["elo"] = player.Elo,
-                ["first_session"] = player.FirstSession, ["isfirstSessionOfDay"] = firstOfDay
-            }
+                ["first_session"] = player.FirstSession, ["isfirstSessionOfDay"] = firstOfDay,
+                ["resources"] = new JsonObject(player.Resources.ToDictionary(r => r.Key, r => (JsonNode)r.Value))
+            },
+            ["dynamicData"] = data
         };
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
@@ -47,6 +48,7 @@ namespace zaltanix.coreserver.controllers
             if (user != null)
             {
                 _jsonSystem.PopulateObject(user.ToString(), _player);
+                _player.LoadResources(user["resources"].ToObject<Dictionary<string, int>>());
             }
             _player.Init();
             // The splash and the analytics show the logged-in player's id as the local user id.

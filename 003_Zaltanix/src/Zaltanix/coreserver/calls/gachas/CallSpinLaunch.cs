@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using zaltanix.corebase;
 using Zenject;
 
 namespace zaltanix.coreserver.calls.gachas
@@ -6,6 +7,9 @@ namespace zaltanix.coreserver.calls.gachas
     public class CallSpinLaunch : CallSessionBinded
     {
         public GachaPrizesModel[] prizes;
+
+        [Inject(Id = "localplayer")]
+        public IGameDynamicModel dynamicData;
 
         [JsonIgnore]
         public string spin

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -17,6 +18,9 @@ namespace zaltanix.coreserver.calls.user
         public int time;
         public JObject user;
 
+        [Inject(Id = "localplayer")]
+        public zaltanix.corebase.IGameDynamicModel dynamicData;
+
         [JsonIgnore]
         public GeoIpResult geo
         {
@@ -30,9 +34,10 @@ namespace zaltanix.coreserver.calls.user
         }
 
         [Inject]
-        public void OnInject(zaltanix.corebase.IGameStaticModel gameData)
+        public void OnInject(zaltanix.corebase.IGameStaticModel gameData, zaltanix.corebase.GameSettings gameSettings)
         {
             AddParameter("device", SystemInfo.deviceUniqueIdentifier);
+            AddParameter("version", gameSettings.APP_VERSION.ToString(CultureInfo.InvariantCulture));
             if (!string.IsNullOrEmpty(gameData.LocalUserId))
             {
                 AddParameter("id_user", gameData.LocalUserId);

@@ -1,3 +1,4 @@
+using zaltanix.corebase;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
 using Zenject;
@@ -7,6 +8,9 @@ namespace Zaltanix.Core.Game.Server.Calls.InApp.Sales
     public class CallPurchaseSale : CallSessionBinded
     {
         public GachaPrizesModel[] prizes;
+
+        [Inject(Id = "localplayer")]
+        public IGameDynamicModel dynamicData;
 
         [Inject]
         public void OnInject()
