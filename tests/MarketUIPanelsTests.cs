@@ -184,9 +184,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheShopsMachineSpinsThroughTheServerAndItsPrizeGoesToTheReveal()
+        public void TheShopsMachineSpinsThroughTheServerItsRevealPlaysToTheEndAndTheServerKeepsThePrizesLevel()
         {
-            Host.Game game = Boot.StartMarket();
+            string device = Boot.NewDataPath();
+            Host.Game game = Boot.StartMarket(device);
+            var exceptions = PlayerDataTests.Exceptions();
             GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
             DataManager.SetCount(DataID.DIAMOND, 10);
             Assert.True(game.Click("ShopButton"));
@@ -200,6 +202,17 @@ namespace Game.Tests
             var gacha = Object.FindObjectOfType<Zaltanix.IdleMarket.Gacha.GachaAnimationController>();
             Assert.Equal("QUALITY_SEAL", gacha.GetPrize(0).json);
             Assert.Contains("gacha_machine", Host.Game.Show("GachaShopCamera"));
+
+            // A tap ends the reveal; the server answered the research the prize's fragment levelled up.
+            PlayMakerFSM fsm = (PlayMakerFSM)Host.Scenes.Get(gacha, "_playMaker");
+            Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Wait"));
+            Assert.True(game.Click("_backgroundButton"));
+            Assert.True(WaitFor(game, () => !gameplay.IsGachaAnimationActive));
+            Assert.True((bool)Host.Scenes.Get(gameplay.UiSystem, "_isMainMenuEnabled"));
+            Assert.Empty(exceptions);
+            Assert.Equal(1, PlayerDataTests.Player.GetPremiumResearch("QUALITY_SEAL").level);
+            Boot.StartMarket(device);
+            Assert.Equal(1, PlayerDataTests.Player.GetPremiumResearch("QUALITY_SEAL").level);
         }
     }
 }

@@ -14,25 +14,15 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// The player's data that the server answers: a spin's research levels, the main character,
-    /// the sale and the quests of a new player, and the refused old version.
+    /// The player's data that the server answers: the main character, the sale and the quests of a
+    /// new player, and the refused old version (a spin's research levels and the resources are
+    /// tested with the shop's machine and the VIP airship).
     /// </summary>
     public class PlayerDataTests
     {
-        private const string Menus = "/Gameplay/UISystem/Canvas/Menus/";
-
         private static DiContainer Container => ProjectContext.Instance.Container;
 
-        private static MarketGameDynamicModel Player => Container.Resolve<MarketGameDynamicModel>("localplayer");
-
-        private static bool WaitFor(Host.Game game, System.Func<bool> condition, float seconds = 10)
-        {
-            for (float waited = 0; waited < seconds && !condition(); waited += 0.1f)
-            {
-                game.Wait(0.1f);
-            }
-            return condition();
-        }
+        internal static MarketGameDynamicModel Player => Container.Resolve<MarketGameDynamicModel>("localplayer");
 
         /// <summary>
         /// The exceptions logged from now on.
@@ -45,33 +35,6 @@ namespace Game.Tests
                 if (type == LogType.Exception) logged.Add(stackTrace);
             };
             return logged;
-        }
-
-        [Fact]
-        public void ASpinBoughtInTheShopPlaysItsRevealToTheEndAndTheServerKeepsTheResearchLevels()
-        {
-            string device = Boot.NewDataPath();
-            Host.Game game = Boot.StartMarket(device);
-            List<string> exceptions = Exceptions();
-            GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
-            DataManager.SetCount(DataID.DIAMOND, 10);
-            Assert.True(game.Click("ShopButton"));
-            game.Wait(1f);
-            Assert.True(game.Click("GachaButton1"));
-            game.Wait(0.5f);
-            Assert.True(game.Click(Menus + "ShopMenu/GachaInfoView/PurchaseButton"));
-            Assert.True(WaitFor(game, () => gameplay.IsGachaAnimationActive));
-
-            PlayMakerFSM fsm = (PlayMakerFSM)Host.Scenes.Get(Object.FindObjectOfType<Zaltanix.IdleMarket.Gacha.GachaAnimationController>(), "_playMaker");
-            Assert.True(WaitFor(game, () => fsm.ActiveStateName == "Wait"));
-            Assert.True(game.Click("_backgroundButton"));
-            Assert.True(WaitFor(game, () => !gameplay.IsGachaAnimationActive));
-            Assert.True((bool)Host.Scenes.Get(gameplay.UiSystem, "_isMainMenuEnabled"));
-            Assert.Empty(exceptions);
-            Assert.Equal(1, Player.GetPremiumResearch("QUALITY_SEAL").level);
-
-            Boot.StartMarket(device);
-            Assert.Equal(1, Player.GetPremiumResearch("QUALITY_SEAL").level);
         }
 
         [Fact]

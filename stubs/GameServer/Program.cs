@@ -1,4 +1,4 @@
-// Stands in for the game's server: players, sessions, progress and saves kept in memory.
+// Stands in for the game's server: players, sessions, progress, saves and each player's data kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
