@@ -48,18 +48,18 @@ namespace Game.Tests
             Boot.Market().money = 5000;
             Assert.True(game.Click("BAKERYButton"));
             game.Wait(0.5f);
-            Assert.Contains("DescriptionLabel \"UI_CAPACITY_UPGRADE_LEVEL_REQUERIMENT\"", Host.Game.Show("HireDisplayer"));
+            Assert.Contains("DescriptionLabel \"Needs the Bakery at level 1\"", Host.Game.Show("HireDisplayer"));
             Assert.True(game.Click("LevelUpButton"));
 
             Assert.InRange(Spent(game, "SellingPointMenu/HireDisplayer/BuyButton"), 195, 200);
             Assert.Equal(2, bakery.TotalEmployees);
             // The next cashier needs level 10: the panel says so and its button is off.
-            Assert.Contains("DescriptionLabel \"UI_CAPACITY_UPGRADE_LEVEL_REQUERIMENT\"", Host.Game.Show("HireDisplayer"));
+            Assert.Contains("DescriptionLabel \"Needs the Bakery at level 10\"", Host.Game.Show("HireDisplayer"));
             Assert.False(GameObject.Find(Menus + "SellingPointMenu/HireDisplayer/BuyButton").GetComponent<Button>().interactable);
 
             Assert.InRange(Spent(game, "SellingPointMenu/QueueDisplayer/BuyButton"), 495, 500);
             Assert.Equal(6, bakery.MaxQueue);
-            Assert.Contains("DescriptionLabel \"UI_UPGRADE_QUEUE_LEVEL_REQUERIMENT\"", Host.Game.Show("QueueDisplayer"));
+            Assert.Contains("DescriptionLabel \"Needs the Bakery at level 10\"", Host.Game.Show("QueueDisplayer"));
 
             // Level 1 sells the bread; the third product, +50%, waits for level 10.
             string products = Host.Game.Show("ProductsDisplayer");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
@@ -203,7 +204,7 @@ namespace Game.Tests
             game.Wait(1.5f);
             Assert.True(game.Click("QuestButton"));
             game.Wait(0.5f);
-            Assert.Contains("QuestTitle \"QUEST_2\"", Host.Game.Show("QuestsMenu"));
+            Assert.Contains("QuestTitle \"Upgrade the bakery\"", Host.Game.Show("QuestsMenu"));
             Assert.Contains("QuestRewardLabel \"100\"", Host.Game.Show("QuestsMenu"));
             double money = Boot.Market().money;
             Assert.True(game.Click(Menus + "QuestsMenu/ClaimButton"));
@@ -211,6 +212,23 @@ namespace Game.Tests
             // The shops earn a little meanwhile; the 100 coins come once.
             Assert.InRange(Boot.Market().money - money, 100, 150);
             Assert.Contains("MoneyLabel \"" + Boot.Market().money.ToShortUnitWithUnits() + "\"", Host.Game.Show("Header"));
+        }
+
+        [Fact]
+        public void TheMainScreensShowTheirTextsNotTheirKeys()
+        {
+            Host.Game game = Boot.StartMarket();
+            Boot.Market().money = 5000;
+            var keys = new List<string>();
+            foreach (string button in new[] { "BAKERYButton", "TOILETButton", "ShopButton", "GachaButton1", "ToolsButton", "QuestButton", "StatsButton", "GeneralManagerOffButton", "QualitySealButton", "PrestigeButton", "SaleButton" })
+            {
+                Assert.True(game.Click(button));
+                game.Wait(1f);
+                Transform canvas = GameObject.Find("/Gameplay/UISystem/Canvas").transform;
+                IEnumerable<string> texts = canvas.GetComponentsInChildren<TMPro.TMP_Text>().Select(label => label.text).Concat(canvas.GetComponentsInChildren<UnityEngine.UI.Text>().Select(label => label.text));
+                keys.AddRange(texts.Where(text => Regex.IsMatch(text ?? "", "^([A-Z][A-Z0-9_]+|[a-z]+_[a-z_0-9]+)$")).Select(key => button + ": " + key));
+            }
+            Assert.Empty(keys);
         }
     }
 }

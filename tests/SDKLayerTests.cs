@@ -105,7 +105,7 @@ namespace Game.Tests
             Assert.Equal(5, USDKUtils.UPay.GetPayConfigItem(3, 2, UDealPayReason.Level, false).priceInDiamond);
             UPayItem max = USDKUtils.UPay.GetPayConfigItem(3, 5, UDealPayReason.MaxLevel, false);
             Assert.Equal(12f, max.priceInRMB);
-            Assert.Equal("price_GP_2", PriceUtil.GetPrice(max));
+            Assert.Equal("￥12", PriceUtil.GetPrice(max));
             Assert.Null(USDKUtils.UPay.GetPayConfigItem(3, 3, UDealPayReason.Level, false));
             Assert.Equal(80, USDKUtils.UPay.GetPayConfigItem(1, 500, UDealPayReason.Count, false).count);
         }
