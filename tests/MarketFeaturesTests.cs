@@ -148,6 +148,8 @@ namespace Game.Tests
             {
                 // A new market's ferris wheel is built: the tutorial to build it is done at the start.
                 if (tutorials.IsCompleted(tutorial)) continue;
+                // The last one plays in the new market of an evolution, whose parking has room for its plane.
+                if (tutorial == ETutorial.FinishEvolution) Object.FindObjectOfType<MarketSystem>().BuyEvolution(2);
                 if (!tutorials.IsAnyTutorialRunning) tutorials.StartTutorial(tutorial);
                 Assert.True(WaitFor(game, () => tutorials.Controller.CurrentController?.ActiveStateName == "Wait"), tutorial.ToString());
                 if (tutorial != ETutorial.FinishEvolution) Assert.True(game.Click(tutorials.Input.clickableObject), tutorial.ToString());
@@ -171,7 +173,7 @@ namespace Game.Tests
             TutorialDialog dialog = null;
             Assert.True(WaitFor(game, () => (dialog = Object.FindObjectOfType<TutorialDialog>()) != null && dialog.IsVisible));
             TextMeshProUGUI label = GameObject.Find("Message").GetComponent<TextMeshProUGUI>();
-            Assert.Equal("Welcome! Your customers park here.", label.text);
+            Assert.Equal("Welcome! Open your quests.", label.text);
             Assert.InRange(label.maxVisibleCharacters, 0, label.text.Length - 1);
 
             game.Click("TutorialBackgroundButton");

@@ -97,7 +97,8 @@ namespace Game.Tests
             Assert.Equal(money, Boot.Market().money);
 
             Assert.True(game.Click("PauseButton"));
-            game.Wait(5f);
+            // The first shoppers pay some seconds after the start.
+            game.Wait(15f);
             Assert.True(Boot.Market().elapsedTime > elapsed && Boot.Market().money > money);
         }
 
