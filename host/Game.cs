@@ -56,9 +56,8 @@ namespace Host
                     output.WriteLine(Click(argument) ? "clicked " + argument : "no active object named " + argument);
                     break;
                 case "show":
-                    GameObject shown = GameObject.Find(argument);
-                    if (shown == null) output.WriteLine("no active object named " + argument);
-                    else Show(shown.transform, "", output);
+                    string shown = Show(argument);
+                    output.Write(shown.Length > 0 ? shown : "no active object named " + argument + Environment.NewLine);
                     break;
                 case "quit":
                     // The player leaves the app: it goes to the background first, as on a phone.
@@ -132,6 +131,14 @@ namespace Host
             if (shown != null)
             {
                 Show(shown.transform, "", output);
+            }
+            else
+            {
+                // With no such object, the immediate-mode (OnGUI) labels of the last frame that begin with that name.
+                foreach (string label in Engine.GUILabels)
+                {
+                    if (label.StartsWith(name)) output.WriteLine(label);
+                }
             }
             return output.ToString();
         }

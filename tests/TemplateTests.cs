@@ -214,6 +214,8 @@ namespace Game.Tests
 
             // The editor's tab, then the menu's buttons, as the finger presses them.
             Assert.True(game.Click("Player"));
+            game.Wait(0.1f);
+            Assert.Equal("ID: " + first + System.Environment.NewLine, Host.Game.Show("ID:"));
             Assert.True(game.Click("Register"));
             game.Wait(3f);
             string registered = player.id_user;

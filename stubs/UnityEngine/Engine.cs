@@ -48,6 +48,10 @@ namespace UnityEngine
             return true;
         }
 
+        // The immediate-mode labels drawn in the last frame's OnGUI.
+        internal static readonly List<string> s_guiLabels = new List<string>();
+        public static IReadOnlyList<string> GUILabels => s_guiLabels;
+
         public static bool PressGUIButton(string label, float deltaTime)
         {
             s_guiPress = label;
@@ -114,6 +118,7 @@ namespace UnityEngine
                 RunInvokes();
                 s_phase = Phase.Late;
                 RunAll("LateUpdate");
+                s_guiLabels.Clear();
                 RunAll("OnGUI");
                 s_phase = Phase.EndOfFrame;
                 RunCoroutines();

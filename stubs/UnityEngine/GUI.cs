@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) (engine not available here): nothing is drawn; a button is pressed when the host clicks its label (Engine.PressGUIButton).
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) (engine not available here): nothing is drawn; a button is pressed when the host clicks its label (Engine.PressGUIButton); the labels of the last frame are kept (Engine.GUILabels).
 namespace UnityEngine
 {
     public sealed class GUIContent
@@ -36,7 +36,7 @@ namespace UnityEngine
         public static GUILayoutOption Width(float width) => new GUILayoutOption();
         public static GUILayoutOption Height(float height) => new GUILayoutOption();
 
-        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) => Engine.s_guiLabels.Add(text);
         public static void Box(string text, params GUILayoutOption[] options) { }
         public static bool Button(string text, params GUILayoutOption[] options) => Engine.GUIPressed(text);
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
