@@ -37,12 +37,12 @@ namespace Game.Tests
             Assert.NotEqual(shown[0], shown[1]);
             Assert.Equal("clicked LevelUpButton", shown[3].Trim());
             Assert.True(market.money < earned);
-            Assert.Equal(2, market.zones["FERRIS_WHEEL"].level);
+            Assert.Equal(1, market.zones["FERRIS_WHEEL"].level);
             Assert.False(game.Execute("quit", screen));
 
             Boot.Start(dataPath).Wait(5f);
             MarketModel loaded = Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-            Assert.Equal(2, loaded.zones["FERRIS_WHEEL"].level);
+            Assert.Equal(1, loaded.zones["FERRIS_WHEEL"].level);
             Assert.True(loaded.money >= market.money - 1);
         }
 

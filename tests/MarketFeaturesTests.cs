@@ -113,16 +113,16 @@ namespace Game.Tests
                 (ETutorial.UpgradeParking, () => market.LevelUpGenerator("PARKING")),
                 (ETutorial.MarketingCampaign, () => Object.FindObjectOfType<GameplaySystem>().MarketingSystem.StartMarketingCampaign(Zaltanix.IdleMarket.Marketing.MarketingStaticModel.MarketingType.NEWSPAPER)),
                 (ETutorial.UpgradeCheckout, () => market.LevelUpGenerator("SECURITY2")),
+                (ETutorial.BuildBackery, () => market.LevelUpGenerator("FERRIS_WHEEL")),
             };
             foreach ((ETutorial tutorial, System.Action trigger) in triggers)
             {
-                tutorials.StartTutorial(tutorial);
+                if (!tutorials.IsAnyTutorialRunning) tutorials.StartTutorial(tutorial);
                 Assert.True(WaitFor(game, () => tutorials.Controller.CurrentController?.ActiveStateName == "Wait"), tutorial.ToString());
                 trigger();
                 Assert.True(WaitFor(game, () => !tutorials.IsAnyTutorialRunning), tutorial.ToString());
                 Assert.True(tutorials.IsCompleted(tutorial));
             }
-            Assert.True(tutorials.IsCompleted(ETutorial.BuildBackery));
 
             market.AddMoneyAmount(1);
             Assert.False(tutorials.IsAnyTutorialRunning);
@@ -146,8 +146,6 @@ namespace Game.Tests
             var screens = new Dictionary<ETutorial, string> { { ETutorial.Basic, null }, { ETutorial.MarketingCampaign, "FreeCampaignButton" }, { ETutorial.Evolution, null }, { ETutorial.FinishEvolution, null } };
             foreach (ETutorial tutorial in Scenes.TutorialAwaits.Keys)
             {
-                // A new market's ferris wheel is built: the tutorial to build it is done at the start.
-                if (tutorials.IsCompleted(tutorial)) continue;
                 // The last one plays in the new market of an evolution, whose parking has room for its plane.
                 if (tutorial == ETutorial.FinishEvolution) Object.FindObjectOfType<MarketSystem>().BuyEvolution(2);
                 if (!tutorials.IsAnyTutorialRunning) tutorials.StartTutorial(tutorial);

@@ -31,8 +31,8 @@ namespace Game.Tests
             ParkingController parking = market.parkingController;
             market.DisableCarSpawn();
             market.GetModel().money = 1000;
-            // The fifth employee opens the underground level.
-            Assert.True(market.LevelUpGenerator("PARKING"));
+            // The fifth employee opens the underground level: a new parking has one.
+            for (int level = 1; level < 5; level++) Assert.True(market.LevelUpGenerator("PARKING"));
             game.Wait(4f);
             int slots = parking.SurfaceTotalSlotsCount + parking.UndergroundTotalSlotsCount;
             Assert.Equal(6, parking.UndergroundTotalSlotsCount);

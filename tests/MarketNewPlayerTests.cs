@@ -14,12 +14,12 @@ namespace Game.Tests
     public class MarketNewPlayerTests
     {
         [Fact]
-        public void AFreshMarketsTwoStartingRidesServeShoppers()
+        public void AFreshMarketsShootingGalleryServesShoppers()
         {
             Host.Game game = Boot.StartMarket();
             game.Wait(90f);
             MarketSystem market = Object.FindObjectOfType<MarketSystem>();
-            Assert.True(market.GetStatistic("ATTENDEDCUSTOMERS_FERRIS_WHEEL") > 0);
+            Assert.Equal(0, market.GetGeneratorModel("FERRIS_WHEEL").level);
             Assert.True(market.GetStatistic("ATTENDEDCUSTOMERS_SHOOTING_GALLERY") > 0);
         }
 

@@ -59,8 +59,8 @@ namespace Game.Tests
             Assert.True(market.LevelUpGenerator("BAKERY"));
             Assert.Equal(1000 - cost, Boot.Market().money);
             Assert.Equal(1, market.GetGeneratorModel("BAKERY").level);
-            Assert.Equal(3, Boot.Market().shopsBuilded);
-            Assert.Contains("\"shopsBuilded\":3", PlayerPrefs.GetString(SaveSystem.SAVE_KEY));
+            Assert.Equal(2, Boot.Market().shopsBuilded);
+            Assert.Contains("\"shopsBuilded\":2", PlayerPrefs.GetString(SaveSystem.SAVE_KEY));
 
             Boot.Market().money = 0;
             Assert.False(market.LevelUpGenerator("BAKERY"));
@@ -155,7 +155,8 @@ namespace Game.Tests
             Host.Game game = Boot.StartMarket();
             MarketSystem market = MarketSystem;
             Boot.Market().money = 1000;
-            // A built shop: from now on each shopper visits one shop before the checkout.
+            // Built shops: from now on each shopper visits one shop before the checkout.
+            Assert.True(market.LevelUpGenerator("FERRIS_WHEEL"));
             Assert.True(market.LevelUpGenerator("BAKERY"));
             EmployeeModel wheel = market.GetGeneratorModel("FERRIS_WHEEL").shopEmployees[0];
             Assert.True(WaitFor(game, 90f, () => wheel.phase == EmployeeModel.ePhase.PRODUCING && wheel.peopleDispatching.Count > 0));
@@ -183,9 +184,9 @@ namespace Game.Tests
             double threeHoursManaged = market.SimulateMarketProduction(now - 3 * 3600, now);
             Boot.Market().finishVideoPowerUpTimestamp = now;
             double hourWithVideo = market.SimulateMarketProduction(now - 3600, now);
-            // Past the manager's two hours each of the two rides earns one customer's 5 more.
+            // Past the manager's two hours the shooting gallery earns one customer's 5 more.
             Assert.True(hour > 0);
-            Assert.Equal(2 * hour + 2 * 5, threeHours);
+            Assert.Equal(2 * hour + 5, threeHours);
             Assert.Equal(3 * hour, threeHoursManaged);
             Assert.Equal(2 * hour, hourWithVideo);
         }

@@ -219,16 +219,22 @@ namespace Game.Tests
         {
             Host.Game game = Boot.StartMarket();
             Boot.Market().money = 5000;
+            Assert.True(Object.FindObjectOfType<MarketSystem>().LevelUpGenerator("FERRIS_WHEEL"));
             var keys = new List<string>();
+            var shown = new List<string>();
             foreach (string button in new[] { "BAKERYButton", "TOILETButton", "ShopButton", "GachaButton1", "ToolsButton", "QuestButton", "StatsButton", "GeneralManagerOffButton", "QualitySealButton", "PrestigeButton", "SaleButton" })
             {
                 Assert.True(game.Click(button));
                 game.Wait(1f);
                 Transform canvas = GameObject.Find("/Gameplay/UISystem/Canvas").transform;
                 IEnumerable<string> texts = canvas.GetComponentsInChildren<TMPro.TMP_Text>().Select(label => label.text).Concat(canvas.GetComponentsInChildren<UnityEngine.UI.Text>().Select(label => label.text));
+                shown.AddRange(texts);
                 keys.AddRange(texts.Where(text => Regex.IsMatch(text ?? "", "^([A-Z][A-Z0-9_]+|[a-z]+_[a-z_0-9]+)$")).Select(key => button + ": " + key));
             }
             Assert.Empty(keys);
+            Assert.Contains("The ferris wheel earns 25% more", shown);
+            Assert.Contains("Customers walk 10% faster", shown);
+            Assert.Contains("2x value", shown);
         }
     }
 }

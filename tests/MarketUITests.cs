@@ -100,8 +100,8 @@ namespace Game.Tests
             game.Wait(1f);
             Assert.Equal("PremiumResearchesMenu", ui.CurrentMenu.name);
             Assert.Contains("LevelValueLabel \"0\"", Host.Game.Show("PremiumResearchesMenu"));
-            Assert.True(game.Click("UpgradeButton1"));
-            Assert.Equal(1, DataManager.GetLevel(6002));
+            Assert.True(game.Click("UpgradeButton2"));
+            Assert.Equal(1, DataManager.GetLevel(6001));
             Assert.Equal(0, DataManager.GetCount(DataID.DIAMOND));
             Assert.Contains("LevelValueLabel \"1\"", Host.Game.Show("PremiumResearchesMenu"));
 

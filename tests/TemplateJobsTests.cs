@@ -70,7 +70,7 @@ namespace Game.Tests
             Assert.True(GameObject.Find("TaskShowWelcomeBackMenu").GetComponent<zaltanix.taskmanager.Task>().completed);
             Assert.False(Object.FindObjectsOfType<LabelPopup>(true).Single().IsVisible);
             Assert.Equal(0, Market().moneyPending);
-            Assert.True(Market().money > money + 100);
+            Assert.True(Market().money > money + 50);
         }
 
         [Fact]
