@@ -153,7 +153,7 @@ namespace Dortanor.Aid
                 }
                 csvNextIndex = (csvData.Length);
             }
-            else if (csvNextIndex < csvIndex + 2)
+            else if (csvNextIndex == csvIndex)
             {
                 csvIndex = csvNextIndex + 2;
                 return MoveNextLine();
