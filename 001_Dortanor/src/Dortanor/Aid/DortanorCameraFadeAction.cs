@@ -48,7 +48,7 @@ namespace Dortanor.Aid
 		/// </summary>
 		public bool Update(float deltaTime)
 		{
-			if (timeCurr >= duration)
+			if (!enabled && timeCurr >= duration)
 			{
 				// Reached one frame after the end; an In fade keeps its last state and does not
 				// report finished.
