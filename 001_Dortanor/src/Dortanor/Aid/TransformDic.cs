@@ -107,8 +107,8 @@ namespace Dortanor.Aid
                 }
                 else
                 {
-                    // With a filter, Add throws if an accepted name is already present.
-                    if (loopFunc(tr))
+                    // With a filter, the first accepted object with a name wins.
+                    if (loopFunc(tr) && !dic.ContainsKey(tr.name))
                         dic.Add(tr.name, tr);
                 }
             }
