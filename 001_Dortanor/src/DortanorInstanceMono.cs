@@ -22,8 +22,11 @@ public class DortanorInstanceMono<T> : MonoBehaviour where T:DortanorInstanceMon
                     // 新建物体
                     mInstance = new GameObject(typeof(T).Name).AddComponent<T>();
                 }
-                // 初始化
-                mInstance.OnInstance();
+                else
+                {
+                    // 初始化
+                    mInstance.OnInstance();
+                }
             }
             return mInstance;
         }
