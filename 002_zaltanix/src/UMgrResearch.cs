@@ -11,7 +11,7 @@ public class UMgrResearch
 	{
 		var list = UDataManager.Find<UDataResearch>();
 		data = list.ToArray();
-		System.Array.Sort(data, (a, b) => a.sequence > b.sequence ? 1 : -1);
+		System.Array.Sort(data, (a, b) => a.sequence > b.sequence ? 1 : (a.sequence < b.sequence ? -1 : 0));
 	}
 
 	/// <summary>
