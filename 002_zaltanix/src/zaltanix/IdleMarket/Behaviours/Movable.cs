@@ -391,7 +391,7 @@ namespace Zaltanix.IdleMarket.Behaviours
                 }
 
                 Vector3 direction = (CurrentTargetPoint - _body.position).normalized;
-                RotateTowards(_body, direction, RotationSpeed);
+                RotateTowards(_body, direction, RotationSpeed * deltaTime);
             }
         }
         #endregion
