@@ -507,10 +507,11 @@ namespace Zaltanix.IdleMarket.Cars
 		{
 			if (_onCompletePathFunction != null)
 			{
-				// Cleared after the call, so a callback that starts a new path and sets a new
-				// function would have that function cleared here too.
-				_onCompletePathFunction();
+				// Cleared before the call, so a callback that starts a new path and sets a new
+				// function keeps that function.
+				Action onComplete = _onCompletePathFunction;
 				_onCompletePathFunction = null;
+				onComplete();
 			}
 		}
 		
