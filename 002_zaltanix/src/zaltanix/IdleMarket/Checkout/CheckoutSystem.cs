@@ -133,9 +133,9 @@ namespace Zaltanix.IdleMarket.Checkout
         public int GetCurrentMaxCashiers()
         {
             var count = 0;
-            // Counts from 1 up to maxCashiers minus 1 and stops at the first missing static model.
+            // Counts from 1 up to maxCashiers and stops at the first missing static model.
             // An entry counts when it has no requirement or its requirement is built.
-            for (var i = 1; i < MarketConfigurationStaticModel.maxCashiers; i++)
+            for (var i = 1; i <= MarketConfigurationStaticModel.maxCashiers; i++)
             {
                 GeneratorStaticModel staticModel = _gameStaticModel.GetGeneratorStaticModel("SECURITY" + i);
                 if (staticModel == null)
@@ -185,8 +185,8 @@ namespace Zaltanix.IdleMarket.Checkout
 
         public int GetCurrentCountCashiers()
         {
-            // Returns how many consecutive entries from 1 are built. The result is 0 both when the
-            // first is missing and when all up to maxCashiers are built.
+            // Returns how many consecutive entries from 1 are built. The result is 0 when the
+            // first is missing and maxCashiers when all up to maxCashiers are built.
             for (var i = 1; i <= MarketConfigurationStaticModel.maxCashiers; i++)
             {
                 GeneratorModel model = _marketSystem.GetGeneratorModel("SECURITY" + i);
@@ -196,7 +196,7 @@ namespace Zaltanix.IdleMarket.Checkout
                 }
             }
 
-            return 0;
+            return MarketConfigurationStaticModel.maxCashiers;
         }
 
         #endregion
