@@ -291,9 +291,16 @@ namespace Zaltanix.IdleMarket.Gacha
 
                 // Example: costs 10 and 20 from level 1 to max 3, with 5 tokens held, leave 25
                 // needed; a prize of 40 tokens then leaves 15 spare.
-                tokensForUpgrades -= currentTokens;
+                int tokensFromEarlierPrizes = 0;
+                for (int i = 0; i < index; i++)
+                {
+                    if (_prizes[i] != null && _prizes[i].json == researchID)
+                        tokensFromEarlierPrizes += _prizes[i].value;
+                }
 
-                int spareTokens = prize.value - tokensForUpgrades;
+                tokensForUpgrades = Mathf.Max(0, tokensForUpgrades - currentTokens - tokensFromEarlierPrizes);
+
+                int spareTokens = Mathf.Max(0, prize.value - tokensForUpgrades);
 
                 // The money is both granted right away and kept in MoneyFromTokens for the money
                 // display.
