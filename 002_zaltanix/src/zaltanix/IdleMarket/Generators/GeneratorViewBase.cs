@@ -608,9 +608,9 @@ namespace Zaltanix.IdleMarket.Generators
                     progressWidgetDictionary[index] = employee;
             }
             
-            // If the first lookup finds no child, nothing is added, so this index throws
-            // KeyNotFoundException.
-            if (progressWidgetDictionary[index] != null)
+            // If the first lookup finds no child, nothing is added, so the fallback below is
+            // used.
+            if (progressWidgetDictionary.ContainsKey(index) && progressWidgetDictionary[index] != null)
             {
                 return progressWidgetDictionary[index].position;
             }
