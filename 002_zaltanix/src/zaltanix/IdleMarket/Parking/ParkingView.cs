@@ -249,9 +249,14 @@ namespace Zaltanix.IdleMarket.Parking
 
         public void SyncParkingSlotsUsage(bool[] reserved, bool[] used, ParkingUndergroundLane destination)
         {
-            // Clears the underground flags back to Capacity first. Indexes at or beyond the
-            // capacity are then dropped by the lane's bounds checks.
+            // Clears the underground flags back to Capacity first, then resizes to the slots
+            // unlocked by employees. Indexes at or beyond that size are dropped by the lane's
+            // bounds checks.
             destination.Initialize();
+            if (_model != null)
+            {
+                destination.Resize(Mathf.Max(0, _model.TotalEmployees - 4) * 6);
+            }
 
             int count = reserved.Length;
             for (int j = 0; j < count; j++)
@@ -436,6 +441,8 @@ namespace Zaltanix.IdleMarket.Parking
             base.Reset();
             _usedPositions = null;
             _reservedPositions = null;
+            _undergroundReserved = null;
+            _undergroundUsed = null;
         }
 
         List<int> _availableIndexes;
