@@ -93,7 +93,7 @@ namespace Zaltanix.IdleMarket.People
             parentTransform = transform.parent;
             
             var speed = UnityEngine.Random.Range(_minMovementSpeed, _maxMovementSpeed);
-            _walkController.speedForPath = this._maxMovementSpeed;
+            _walkController.speedForPath = speed;
             _walkController.Initialize(_unitWalkSystem, transform, this, false);
 
             var speedMultiplier = 1f;
@@ -122,9 +122,10 @@ namespace Zaltanix.IdleMarket.People
         public void OnPathCompleted()
         {
             HasFinishedPath = true; IsMoving = false;
-            OnPathFinished?.Invoke(this);
-            // Cleared after the call so each callback fires at most once per path.
+            var onPathFinished = OnPathFinished;
+            // Cleared before the call so each callback fires at most once per path.
             OnPathFinished = null;
+            onPathFinished?.Invoke(this);
         }
 
         public void OnSegmentCompleted(Vector3 newDirection)
