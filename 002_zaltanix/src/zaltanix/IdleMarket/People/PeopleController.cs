@@ -88,8 +88,7 @@ namespace Zaltanix.IdleMarket.People {
 		}
 
 		/// <summary>
-		/// Every status that EnterStatus can be given needs an entry here; PARKING has none, so
-		/// EnterParking throws a KeyNotFoundException from the dictionary lookup.
+		/// Every status that EnterStatus can be given needs an entry here.
 		/// </summary>
 		public void Initialize() {
 			_states = new Dictionary<PeopleModel.eStatus, PeopleStateBase>();
@@ -105,6 +104,7 @@ namespace Zaltanix.IdleMarket.People {
 			_states.Add(PeopleModel.eStatus.EXIT,new PeopleStateExit(_model, _view, _marketSystem, _peopleSystem));
 			_states.Add(PeopleModel.eStatus.EXIT_BRIDGE,new PeopleStateExitBridge(_model, _view, _marketSystem, _peopleSystem));
 			_states.Add(PeopleModel.eStatus.NONE,new PeopleStateBase(_model, _view, _marketSystem));
+			_states.Add(PeopleModel.eStatus.PARKING,new PeopleStateParking(_model, _view, _marketSystem));
 			_states.Add(PeopleModel.eStatus.VIP_PATH,new PeopleStateMoveVIP(_model, _view, _marketSystem, _vipSystem));
 			_states.Add(PeopleModel.eStatus.WAITING_WC,new PeopleStateWaitingWC(_model, _view, _marketSystem));
 			
