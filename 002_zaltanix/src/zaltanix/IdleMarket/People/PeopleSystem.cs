@@ -52,8 +52,8 @@ namespace Zaltanix.IdleMarket.People
 
         /// <summary>
         /// Rebuilds the dictionaries from scratch and recreates a controller for each stored model.
-        /// IdCounter restarts at zero here, so a new client id can equal a stored model id and make
-        /// Add throw on a duplicate key.
+        /// IdCounter restarts at zero here and then moves past the highest stored model id, so new
+        /// client ids do not collide with stored ones.
         /// </summary>
         public void Init()
         {
@@ -67,6 +67,7 @@ namespace Zaltanix.IdleMarket.People
                 normalPeopleController.Initialize();
                 
                 _activePeople.Add(peopleModel.id, normalPeopleController);
+                IdCounter = Math.Max(IdCounter, peopleModel.id + 1);
             }
         }
 
