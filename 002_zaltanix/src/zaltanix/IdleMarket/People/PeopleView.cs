@@ -298,6 +298,7 @@ namespace Zaltanix.IdleMarket.People
             {
                 TargetReached = true;
                 _man.StopWalking();
+                onFinished?.Invoke();
                 return;
             }
             
@@ -330,6 +331,7 @@ namespace Zaltanix.IdleMarket.People
             {
                 TargetReached = true;
                 _man.StopWalking();
+                onFinished?.Invoke();
                 return;
             }
             
