@@ -154,8 +154,8 @@ namespace Zaltanix.IdleMarket.Tutorial
 					CompleteStepLocal(tutorial, s);
 				}
 				
-				// If the server level is short of Steps, local progress ends one below it. For
-				// example, a server level of 3 on a 5-step tutorial leaves LastCompletedStep at 2.
+				// If the server level is short of Steps, local progress is kept as it is, below
+				// Steps. For example, a server level of 3 on a 5-step tutorial leaves LastCompletedStep at 3.
 				if (AreAllStepsCompleted(tutorial))
 				{
 					CompleteLocal(tutorial);
@@ -676,9 +676,9 @@ namespace Zaltanix.IdleMarket.Tutorial
 
 		private static void UncompleteLocal(Tutorial tutorial)
 		{
-			// Steps back one from the value just set by the server loop, so an incomplete tutorial
-			// resumes at the server level minus one.
-			tutorial.LastCompletedStep--;
+			// Keeps an incomplete tutorial below Steps without moving its checkpoint back.
+			if (tutorial.LastCompletedStep >= tutorial.Steps)
+				CompleteStepLocal(tutorial, tutorial.Steps - 1);
 		}
 
 		/// <summary>
