@@ -162,7 +162,7 @@ namespace Zaltanix.IdleMarket.Tutorial
             // CurrentController is null.
             if (IsPlaying(tutorial))
             {
-                FinishTutorial(CurrentTutorial);
+                FinishTutorial(tutorial);
             }
 
             PlayMakerFSM controller = FindController(tutorial);
