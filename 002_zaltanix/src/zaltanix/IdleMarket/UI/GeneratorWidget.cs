@@ -24,17 +24,17 @@ namespace Zaltanix.IdleMarket.UI
         
         public void SetPrice(double price)
         {
-            // Currency format uses the current culture's symbol; the decimal conversion throws for
-            // NaN, infinity or values beyond the decimal range.
+            // Currency format uses the current culture's symbol; the value is formatted as a double
+            // so it is not limited to the decimal range.
             _textPrice.text = string.Format("{0:C}",
-                System.Convert.ToDecimal(price));
+                price);
         }
         
         public void SetProduction(double production)
         {
             // Same format as the price with a per-second suffix.
             _textProduction.text = string.Format("{0:C}",
-                System.Convert.ToDecimal(production)) + "/s";
+                production) + "/s";
         }
     }
 }
