@@ -66,7 +66,7 @@ namespace Zaltanix.IdleMarket.UI
       
       sequence.AppendCallback(() => CanvasGroup.blocksRaycasts = false);
       sequence.Append(HideInternal(duration));
-      sequence.AppendCallback(() => CanvasGroup.blocksRaycasts = true);
+      sequence.AppendCallback(() => CanvasGroup.blocksRaycasts = false);
 
       return sequence;
     }
