@@ -70,6 +70,7 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
                 _clothingResearch.Show(MarketSystem.GetGeneratorModel("CLOTHING"));
                 _fraganceResearch.Show(MarketSystem.GetGeneratorModel("FRAGANCE"));
                 _electronicsResearch.Show(MarketSystem.GetGeneratorModel("ELECTRONICS"));
+                _smartphoneResearch.Show(MarketSystem.GetGeneratorModel("SMARTPHONE"));
             });
             sequence.Append(cg.DOFade(1f, duration));
             return sequence;
@@ -98,6 +99,7 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
             _clothingResearch.Refresh();
             _fraganceResearch.Refresh();
             _electronicsResearch.Refresh();
+            _smartphoneResearch.Refresh();
         }
     }
 }
