@@ -82,7 +82,10 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
             // row, which is then left as a normal product.
             if (bestProduct == worstProduct)
             {
-                bestProduct.AsNormalProduct();
+                if (bestProduct != null)
+                {
+                    bestProduct.AsNormalProduct();
+                }
             }
             else
             {
