@@ -43,11 +43,13 @@ namespace Zaltanix.IdleMarket.UI.Popups
         protected override void SubscribeToEventsInternal()
         {
             _acceptButton.onClick.AddListener(OnAcceptClicked);
+            _cancelButton.onClick.AddListener(Close);
         }
 
         protected override void UnSubscribeToEventsInternal()
         {
             _acceptButton.onClick.RemoveListener(OnAcceptClicked);
+            _cancelButton.onClick.RemoveListener(Close);
         }
 
         protected override Sequence ShowInternal(float duration = 0.2f)
