@@ -287,7 +287,8 @@ namespace Zaltanix.IdleMarket.UI
                 .Append( popup.Hide( duration ) )
                 .AppendCallback( () =>
                 {
-                    SelectSystem.Filter( SelectController.eType.NONE );
+                    if ( CurrentPopup == null )
+                        SelectSystem.Filter( SelectController.eType.NONE );
                     popup.gameObject.SetActive( false );
                     // Deactivation and Dispose wait until the hide animation has played.
                     popup.Dispose();
