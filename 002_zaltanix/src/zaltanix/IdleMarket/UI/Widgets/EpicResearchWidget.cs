@@ -138,7 +138,7 @@ namespace Zaltanix.IdleMarket.UI.Widgets {
         protected override void RefreshData() {
             if (researchData == null) {
                 _slider.value = 0;
-                _progressLabel.text = "0/" + GetProgressValue();
+                _progressLabel.text = "0";
                 _levelValueLabel.text = "0";
                 _levelCircle.color = _colorLibrary.GetAssociatedColor("LockedLevelCircleCollection");
                 return;
