@@ -302,6 +302,11 @@ namespace Zaltanix.IdleMarket.Utils
             Initialize();
         }
 
+        private void OnDestroy()
+        {
+            UnSubscribeToEvents();
+        }
+
         private void Update()
         {
             if (IsZooming)
