@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) (engine not available here): nothing is drawn; a button is pressed when the host clicks its label (Engine.PressGUIButton); the labels of the last frame are kept (Engine.GUILabels).
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin, GUIUtility) (engine not available here): nothing is drawn; a button is pressed when the host clicks its label (Engine.PressGUIButton); the labels of the last frame are kept (Engine.GUILabels).
 namespace UnityEngine
 {
     public sealed class GUIContent
@@ -29,6 +29,11 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawTexture(Rect position, Texture image) { }
+    }
+
+    public class GUIUtility
+    {
+        public static string systemCopyBuffer { get; set; } = "";
     }
 
     public class GUILayout

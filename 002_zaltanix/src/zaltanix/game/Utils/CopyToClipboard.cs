@@ -22,6 +22,7 @@ namespace Zaltanix.Game.Utils
             {
                 text = _textMeshProLabel.text;
             }
+            GUIUtility.systemCopyBuffer = text;
         }
     }
 }
