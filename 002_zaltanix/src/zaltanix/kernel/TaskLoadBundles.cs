@@ -51,11 +51,10 @@ namespace zaltanix.kernel {
 
                 yield return www.Send();
 
-                PlayerPrefs.SetString(model.name, model.hash);
-
 
                 if (www.isNetworkError) {
                     splashScreen.downloadingText.text =  "Error " + www.error;
+                    continue;
                 }
 
                 var bundle = ((UnityEngine.Networking.DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
@@ -66,6 +65,7 @@ namespace zaltanix.kernel {
                     PlayerPrefs.SetString(key.Substring(0, key.LastIndexOf('.')), model.name);
                 }
 
+                PlayerPrefs.SetString(model.name, model.hash);
                 bundle.Unload(false);
             }
 
