@@ -97,11 +97,11 @@ namespace Zaltanix.Frameworks.Achievements.Systems
                 return false;
             }
 
-            // The delta is passed as the progress value itself, so the platform receives the
-            // delta, not a running total.
+            // The delta is added to the cached progress, so the platform receives the
+            // running total.
             Social.ReportProgress(
                nativeId,
-               progressDelta,
+               GetProgress(id) + progressDelta,
                (success) =>
                {
                    if (success)
