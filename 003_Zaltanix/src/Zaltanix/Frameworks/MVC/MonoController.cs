@@ -36,7 +36,10 @@ namespace Zaltanix.Frameworks.MVC
         /// </summary>
         public override void Dispose()
         {
-            Destroy(View.gameObject);
+            if (View != null)
+            {
+                Destroy(View.gameObject);
+            }
             View = null;
         }
 
