@@ -135,15 +135,27 @@ namespace Zaltanix.RPG.Stats
 			
 			// Whether or not it was clamped, exactly one modifier reaches the wrapped stat for
 			// each call.
+			if (ReferenceEquals(modifierToAdd, modifier))
+			{
+				if (modifiers.ContainsKey(modifier))
+				{
+					modifiers[modifier].Add(modifierToAdd);
+				}
+				else
+				{
+					modifiers.Add(modifier, new List<StatModifier>() {modifierToAdd});
+				}
+			}
 			statBase.AddModifier(modifierToAdd);
 		}
 
 		/// <summary>
-		/// The replacement map is left untouched here, so entries stay in it after a clear.
+		/// The replacement map is emptied here as well, so no entries stay in it after a clear.
 		/// </summary>
 		public void ClearModifiers()
 		{
 			statBase.ClearModifiers();
+			modifiers.Clear();
 		}
 
 		public void DeleteModifier(StatModifier modifier)
