@@ -94,13 +94,25 @@ namespace Zaltanix.RPG.Stats
 			}
 			
 			// An unclamped modifier, or a non-add, non-multiply one, is forwarded unchanged and is
-			// not recorded in the map.
+			// recorded in the map as itself.
+			if (ReferenceEquals(modifierToAdd, modifier))
+			{
+				if (modifiers.ContainsKey(modifier))
+				{
+					modifiers[modifier].Add(modifierToAdd);
+				}
+				else
+				{
+					modifiers.Add(modifier, new List<StatModifier>() {modifierToAdd});
+				}
+			}
 			statBase.AddModifier(modifierToAdd);
 		}
 
 		public void ClearModifiers()
 		{
 			statBase.ClearModifiers();
+			modifiers.Clear();
 		}
 
 		public void DeleteModifier(StatModifier modifier)
