@@ -25,8 +25,7 @@ namespace Zaltanix.RPG.Stats
 		private IStat statBase;
 		private float minValue;
 		/// <summary>
-		/// The absolute value is used when computing the clamped amount, so the sign of the given
-		/// minimum does not matter there.
+		/// The absolute value of the given minimum.
 		/// </summary>
 		private float absMinValue;
 
@@ -55,9 +54,9 @@ namespace Zaltanix.RPG.Stats
 			}
 
 			StatModifier modifierToAdd = modifier;
-			// Computed before the type check, from the current value and the absolute minimum.
+			// Computed before the type check, from the current value and the minimum.
 			// Example: current 10, minimum -5 gives 15.
-			float decorateValue = statBase.GetCurrentValue() + absMinValue;
+			float decorateValue = statBase.GetCurrentValue() - minValue;
 
 			if (modifier is AddStatModifier)
 			{
@@ -100,12 +99,24 @@ namespace Zaltanix.RPG.Stats
 			}
 			
 			// Exactly one modifier is forwarded per call.
+			if (ReferenceEquals(modifierToAdd, modifier))
+			{
+				if (modifiers.ContainsKey(modifier))
+				{
+					modifiers[modifier].Add(modifierToAdd);
+				}
+				else
+				{
+					modifiers.Add(modifier, new List<StatModifier>() {modifierToAdd});
+				}
+			}
 			statBase.AddModifier(modifierToAdd);
 		}
 
 		public void ClearModifiers()
 		{
 			statBase.ClearModifiers();
+			modifiers.Clear();
 		}
 
 		/// <summary>
