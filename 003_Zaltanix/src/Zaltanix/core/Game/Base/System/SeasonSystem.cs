@@ -405,9 +405,9 @@ namespace Zaltanix.Core.Game.Base.System
         private static int CalculateEndTimeForMonthlySeason()
         {            
             var endTime = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, 1);            
-            // Ends at 00:00 on the last day of the month, not at the month's end, so the final day
-            // falls outside the monthly window.
-            return endTime.AddMonths(1).AddDays(-1).ToTimestamp();
+            // Ends at 00:00 on the first day of the next month, so the final day falls inside the
+            // monthly window.
+            return endTime.AddMonths(1).ToTimestamp();
         }   
     }
 }
