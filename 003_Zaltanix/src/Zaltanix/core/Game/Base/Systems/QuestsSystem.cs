@@ -592,12 +592,12 @@ namespace Zaltanix.Core.Game.Base.Systems
         }
 
         /// <summary>
-        /// The initial value cancels out, so this is just currentValue &gt;= targetValue: e.g.
-        /// initial 3, current 7, target 7 passes.
+        /// Progress is measured from the initial value, matching GetCurrentProgress: e.g.
+        /// initial 3, current 7, target 4 passes.
         /// </summary>
         private bool CheckValue(int initialValue, int currentValue, int targetValue)
         {
-            return currentValue - initialValue >= targetValue - initialValue;
+            return currentValue - initialValue >= targetValue;
         }
     }
 }
