@@ -45,11 +45,14 @@ namespace zaltanix.json
         {
             // Parsing reader.Value as text accepts both "42" and 42. A JSON null throws for int,
             // float and bool. Only ObscuredString maps null to null.
-            if (objectType == typeof(ObscuredInt)) {
+            if (reader.TokenType == JsonToken.Null && Nullable.GetUnderlyingType (objectType) != null) {
+                return null;
+            }
+            if (objectType == typeof(ObscuredInt) || objectType == typeof(Nullable<ObscuredInt>)) {
                 return (ObscuredInt)int.Parse (reader.Value.ToString ());
-            } else if (objectType == typeof(ObscuredFloat)) {
+            } else if (objectType == typeof(ObscuredFloat) || objectType == typeof(Nullable<ObscuredFloat>)) {
                 return (ObscuredFloat)float.Parse (reader.Value.ToString ());
-            } else if (objectType == typeof(ObscuredBool)) {
+            } else if (objectType == typeof(ObscuredBool) || objectType == typeof(Nullable<ObscuredBool>)) {
                 return (ObscuredBool)bool.Parse (reader.Value.ToString ());
             } else if (objectType == typeof(ObscuredString)) {
                 ObscuredString str = null;
