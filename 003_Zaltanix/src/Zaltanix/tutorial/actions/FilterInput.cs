@@ -23,7 +23,7 @@ namespace zaltanix.tutorial.actions
             // The default is a non-empty name rather than "", which the tooltip gives as letting
             // every object receive input.
             clickableObject = "fdsagdfhgfdhdgasd";
-            clickableWithoutCallbackObjects = null;
+            clickableWithoutCallbackObjects = new HutongGames.PlayMaker.FsmString[0];
         }
 
         public override void OnEnter()
