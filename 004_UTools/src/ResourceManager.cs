@@ -452,7 +452,8 @@ public class UResourceManager : Singleton<UResourceManager> {
         if (null != obj)
         {
             obj.SetActive(true);
-            spawnedList.Add(obj);
+            if (!spawnedList.Contains(obj))
+                spawnedList.Add(obj);
         }
         return obj;
     }
