@@ -26,6 +26,7 @@ public class UAssetBundleManager : MonoBehaviour
     ABConfig config = null;
     bool isComplete = true;
     List<int> loadList = new List<int>();
+    List<int> depList = new List<int>();
     string loadLabel = "";
     bool isError = false;
     int errorCount = 0;
@@ -629,9 +630,9 @@ public class UAssetBundleManager : MonoBehaviour
             {
                 StartLoopList(vo.id);
 
-                for (int i = 0; i < loadList.Count; i++)
+                for (int i = 0; i < depList.Count; i++)
                 {
-                    ABInfoVO tVO = LocalInfoData[loadList[i]];
+                    ABInfoVO tVO = LocalInfoData[depList[i]];
                     if (tVO.bundle == null)
                     {
                         byte[] tBytes = File.ReadAllBytes(GetFilePath(tVO.name));
@@ -663,16 +664,16 @@ public class UAssetBundleManager : MonoBehaviour
 
     void StartLoopList(int ind)
     {
-        loadList.Clear();
+        depList.Clear();
         LoopQueue(ind);
     }
 
     void LoopQueue(int ind)
     {
         ABInfoVO vo = LocalInfoData[ind];
-        if (loadList.IndexOf(vo.id) == -1)
+        if (depList.IndexOf(vo.id) == -1)
         {
-            loadList.Add(vo.id);
+            depList.Add(vo.id);
             for (int j = 0; j < vo.dep.Count; j++)
             {
                 LoopQueue(vo.dep[j]);
