@@ -34,10 +34,7 @@ public class UGameDataManager
     public static void addListener(int dataId, OnEvent evt)
     {
         UGameEventDispatcher.addListener(UGameDataChanedEvent.EVENT_TAG, evt);
-        if (!listenerDataChanged.Contains(dataId))
-        {
-            listenerDataChanged.Add(dataId);
-        }
+        listenerDataChanged.Add(dataId);
     }
 
     /// <summary>
