@@ -143,7 +143,10 @@ public class UPayment : MonoBehaviour
             }
             return;
         }
-        mPayCallback = callback;
+        if (IsCanPay)
+        {
+            mPayCallback = callback;
+        }
 
         if (keepSpecialFunc)
         {
@@ -244,6 +247,7 @@ public class UPayment : MonoBehaviour
                         }
                     }
                 });
+                return;
             }
         }
 
