@@ -384,7 +384,9 @@ public class USDKUtils  {
 						r.message += "]";
 
 						payType = UPayType.材料;
-						_callback (r, 0, (int)payType);
+						if (_callback != null) {
+							_callback (r, 0, (int)payType);
+						}
 						return;
 					}
 
@@ -1077,7 +1079,7 @@ public class USDKUtils  {
 
 		public static void OpenWebPage(string data = "",string linkType="normal")
 		{
-			UAldenia.Instance.OpenWebPage("", "normal");
+			UAldenia.Instance.OpenWebPage(data, linkType);
 		}
 
 		public static void OpenOnlineChatRoom(int vipLevel)
