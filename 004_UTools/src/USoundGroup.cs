@@ -93,11 +93,12 @@ class USoundGroup
 
 	internal USoundChannel FadeIn(UDataSoundProp sound, float time, System.Action completeCallback) {
 		if (sound == null || paused) return null;
-		// The completion callback goes both to Play as the intro callback and to FadeIn, so it can
-		// run twice.
-		USoundChannel channel = Play(sound, completeCallback);
+		// The completion callback runs once: at the fade's end, or at the sound's end if that comes first.
+		System.Action once = null;
+		if (completeCallback != null) once = () => { System.Action cb = completeCallback; completeCallback = null; if (cb != null) cb(); };
+		USoundChannel channel = Play(sound, once);
 		if (channel!=null) {
-			channel.FadeIn(time, completeCallback);
+			channel.FadeIn(time, once);
 		}
 		return channel;
 	}
