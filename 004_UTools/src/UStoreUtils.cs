@@ -99,7 +99,7 @@ public class UStoreUtils
                 }
                 else
                 {
-                    result = PlayerPrefs.GetString(readName);
+                    result = type.IsEnum ? Enum.Parse(type, PlayerPrefs.GetString(readName)) : PlayerPrefs.GetString(readName);
                 }
             }
             else
@@ -111,6 +111,10 @@ public class UStoreUtils
         }
         else
         {
+            if (type.Equals(type_string))
+            {
+                return (T)(System.Object)string.Empty;
+            }
             return Activator.CreateInstance<T>();
         }
     }
