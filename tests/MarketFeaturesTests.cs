@@ -60,6 +60,7 @@ namespace Game.Tests
 
             Assert.Equal(ETutorial.Basic, tutorials.Controller.CurrentTutorial);
             Assert.True(tutorials.IsAnyTutorialRunning);
+            Assert.Equal(0, tutorials.FindCheckpoint(ETutorial.UpgradeParking));
             Assert.False(tutorials.ShouldStartTutorial(ETutorial.UpgradeParking));
 
             tutorials.CompleteStep(ETutorial.Basic, 1);
@@ -267,6 +268,12 @@ namespace Game.Tests
             Assert.Equal(1, review.AskCount);
 
             PopupsSystem popups = gameplay.UiSystem.Popups;
+            ((UnityEngine.UI.Button)Scenes.Get(Scenes.Get(popups, "_binaryChoicePopup"), "_cancelButton")).onClick.Invoke();
+            game.Wait(0.5f);
+            Assert.False(gameplay.UiSystem.HasPopupVisible);
+            Assert.False(review.HasReviewed);
+            review.AskForReview();
+            Assert.True(WaitFor(game, () => gameplay.UiSystem.HasPopupVisible));
             ((UnityEngine.UI.Button)Scenes.Get(Scenes.Get(popups, "_binaryChoicePopup"), "_acceptButton")).onClick.Invoke();
             Assert.Contains("jumpToGP", GMGSDK.Sent);
             Assert.True(review.HasReviewed);

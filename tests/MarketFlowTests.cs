@@ -46,6 +46,10 @@ namespace Game.Tests
 
             Assert.Equal(0, parking.SurfaceAvailableSlotsCount + parking.UndergroundAvailableSlotsCount);
             Assert.True(parking.HasCarsInQueue && !parking.HasAvailableQueueSlot);
+            // The sixth employee adds six underground slots; the six planes parked there keep theirs.
+            market.GetModel().money += 1000;
+            Assert.True(market.LevelUpGenerator("PARKING"));
+            Assert.Equal(6, parking.UndergroundAvailableSlotsCount);
             Assert.Equal(slots + 2, Object.FindObjectsOfType<CarView>().Length);
             Assert.NotEmpty(Object.FindObjectsOfType<Man>());
 

@@ -25,7 +25,8 @@ namespace Game.Tests
 
         /// <summary>
         /// From the start and through two sync-error restarts, no plane can spawn while the
-        /// decorations (the planes' looks) are missing, and one decorations scene stays loaded.
+        /// decorations (the planes' looks) are missing, one decorations scene stays loaded and only
+        /// the live camera hears the gestures.
         /// </summary>
         [Fact]
         public void NoPlaneSpawnsBeforeTheDecorationsAndRestartsKeepOneDecorationsScene()
@@ -42,6 +43,8 @@ namespace Game.Tests
                 }
             }
             Assert.Single(Object.FindObjectsOfType<CustomCarVisuals>());
+            var swipeStart = (System.Delegate)typeof(HedgehogTeam.EasyTouch.EasyTouch).GetField("On_SwipeStart", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            Assert.Same(Object.FindObjectOfType<Zaltanix.IdleMarket.Utils.CameraInputHandler>(), Assert.Single(swipeStart.GetInvocationList()).Target);
             Assert.True(GameObject.Find("TaskLoadDecorations").GetComponent<zaltanix.taskmanager.Task>().completed);
         }
 

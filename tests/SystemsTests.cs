@@ -76,7 +76,9 @@ namespace Game.Tests
             Assert.True(quests.IsQuestAvailable(group, quest));
             Assert.False(quests.CheckQuestsCompletion());
 
-            Container.Resolve<StatisticsSystem>().AddProgress("SALES", 3);
+            Container.Resolve<StatisticsSystem>().AddProgress("SALES", 1);
+            Assert.False(quests.CheckQuestCompletion(quest));
+            Container.Resolve<StatisticsSystem>().AddProgress("SALES", 2);
             Assert.Equal(3, quests.GetCurrentProgress("CHECK_STATISTIC", Quest.EContext.LOCAL, "SALES", 2));
             Assert.True(quests.CheckQuestCompletion(quest));
 
@@ -109,6 +111,9 @@ namespace Game.Tests
             ISeason unknown = Container.Resolve<SeasonFactory>().Create();
             unknown.AssociateWith(new SeasonStaticModel { id = "Y", start = "YEARLY", prizes_prefix = "YEARLY_" });
             seasons.Register("Y", unknown);
+            ISeason monthly = Container.Resolve<SeasonFactory>().Create();
+            monthly.AssociateWith(new SeasonStaticModel { id = "M", start = "MONTHLY", prizes_prefix = "MONTHLY_" });
+            seasons.Register("M", monthly);
             seasons.ResolveAllReferences();
             SeasonSystem system = Container.Resolve<SeasonSystem>();
 
@@ -126,6 +131,7 @@ namespace Game.Tests
 
             Assert.Equal(ESeasonPeriod.DAILY, unknown.Period);
             Assert.Equal(86400, system.CalculateDuration("Y", true));
+            Assert.Equal(DateTime.DaysInMonth(now.Year, now.Month) * 86400, system.CalculateDuration("M", true));
             Assert.Equal(0, system.CalculateDuration("NONE"));
         }
 
