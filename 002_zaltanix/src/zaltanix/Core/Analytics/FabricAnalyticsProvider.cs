@@ -6,7 +6,7 @@ using Zenject;
 
 namespace Zaltanix.Core.Analytics
 {
-    public sealed class FabricnalyticsProvider : IAnalyticsProvider
+    public sealed class FabricAnalyticsProvider : IAnalyticsProvider
     {
         [Inject] private AnalyticsSettings _analyticsSettings;
 
