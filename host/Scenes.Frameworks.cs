@@ -46,7 +46,7 @@ namespace Host
             GooglePlayStore.Reset();
             GooglePlayStore.AddProduct(StoreSkus[0], "Pack of gems", 990000, "USD");
 
-            context.Installers.Add(project.AddComponent<DiAchievementSystemInstallerExampe>());
+            context.Installers.Add(project.AddComponent<DiAchievementSystemInstallerExample>());
             AddPurchases(project, context);
             AddVideoAds(project, context);
             context.Installers.Add(project.AddComponent<DIStatisticsSystemInstaller>());

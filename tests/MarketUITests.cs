@@ -37,7 +37,7 @@ namespace Game.Tests
             Host.Game game = Boot.StartMarket();
             var events = new List<string>();
             IMessageBus bus = ProjectContext.Instance.Container.Resolve<IMessageBus>();
-            bus.Subscribe<MenuOpentEvent>(e => events.Add("open " + ((MenuOpentEvent)e).Menu.name));
+            bus.Subscribe<MenuOpenedEvent>(e => events.Add("open " + ((MenuOpenedEvent)e).Menu.name));
             bus.Subscribe<MenuClosedEvent>(e => events.Add("close " + ((MenuClosedEvent)e).Menu.name));
             UISystem ui = Object.FindObjectOfType<UISystem>();
 

@@ -51,7 +51,7 @@ namespace Game.Tests
         {
             Zenject.DiContainer game = PayLayerTests.EnterGame();
 
-            Assert.IsType<DataSuport>(UDataSupport.Instance);
+            Assert.IsType<DataSupport>(UDataSupport.Instance);
             Assert.Equal(5000, game.Resolve<UMgrShop>().GetDataForId(5000).id);
             int first = 0;
             game.Resolve<UMgrResearch>().LoopData((research, i, n) => { first = research.id; return true; });

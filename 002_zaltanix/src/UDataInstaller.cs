@@ -11,7 +11,7 @@ public class UDataInstaller : MonoInstaller
 	{
 		// Constructed for its side effect: the constructor registers itself as
 		// UDataSupport.Instance, so this must run before anything reads that instance.
-		new DataSuport();
+		new DataSupport();
 		// Each manager copies its table in its constructor, so the data tables must already be
 		// loaded when these are first resolved.
 		Container.Bind<UMgrResearch>().AsSingle();

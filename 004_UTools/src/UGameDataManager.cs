@@ -6,9 +6,9 @@ public class UGameDataManager
 {
 
     //general key def :  >=1000 数据会在游戏重开的时候被清空， <1000 不会被清零
-    public static class GameDatakeys
+    public static class GameDataKeys
     {
-        public const int FLAG_NOT_CLEAR_GAMEING = 1000;
+        public const int FLAG_NOT_CLEAR_GAMING = 1000;
     }
 
     private static Dictionary<int, UGameDataItem> Items_Gaming = new Dictionary<int, UGameDataItem>();

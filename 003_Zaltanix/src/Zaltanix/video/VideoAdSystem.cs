@@ -85,8 +85,8 @@ namespace zaltanix.video
         private Action<bool> _onVideoReceivedAction;
         private Action<bool> _onVideoShownAction;
 
-        private Action _onOferwallOpenedAction;
-        private Action _onOferwallClosedAction;
+        private Action _onOfferwallOpenedAction;
+        private Action _onOfferwallClosedAction;
 
         /// <summary>
         /// Counts replies per preload round; PreloadVideo sets it back to zero so the NoVideos
@@ -193,8 +193,8 @@ namespace zaltanix.video
         /// </summary>
         public bool ShowOfferwall(Action onOfferwallOpened, Action onOfferwallClosed)
         {
-            _onOferwallOpenedAction = onOfferwallOpened;
-            _onOferwallClosedAction = onOfferwallClosed;
+            _onOfferwallOpenedAction = onOfferwallOpened;
+            _onOfferwallClosedAction = onOfferwallClosed;
 
             foreach (var adProviderId in _adProvidersOrder)
             {
@@ -432,7 +432,7 @@ namespace zaltanix.video
             var designEvent = new DesignEvent("OfferwallOpened", parameters, categories, null);
             _analyticsProvider.SendEvent(designEvent);
 
-            _onOferwallOpenedAction?.Invoke();
+            _onOfferwallOpenedAction?.Invoke();
         }
 
         private void OnOfferwallClosed()
@@ -442,7 +442,7 @@ namespace zaltanix.video
             var designEvent = new DesignEvent("OfferwallClosed", parameters, categories, null);
             _analyticsProvider.SendEvent(designEvent);
 
-            _onOferwallClosedAction?.Invoke();
+            _onOfferwallClosedAction?.Invoke();
         }
 
         /// <summary>

@@ -631,7 +631,7 @@ namespace Zaltanix.IdleMarket.Generators
         /// <summary>
         /// Whether this is a transport building.
         /// </summary>
-        public bool IsTrabsBuild()
+        public bool IsTransBuild()
         {
             return _visualModel.isTransBuild;
         }

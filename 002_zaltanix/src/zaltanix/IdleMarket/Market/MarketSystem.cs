@@ -677,7 +677,7 @@ namespace Zaltanix.IdleMarket.Market
             StartCoroutine(_view.RefreshDecorations(() => { IsCarSpawnEnabled = true; onCompleted?.Invoke(); }));
         }
 
-        public void FindCumstomV()
+        public void FindCustomV()
         {
             _view.FindCustomV();
         }
@@ -822,7 +822,7 @@ namespace Zaltanix.IdleMarket.Market
             int timeOutSidePowerUpElapsed = secondsElapsed - timeWithPowerUpElapsed;
 
             int timeWithPowerUpActiveElapsed = 0;
-            int timeWithPowerUpInctiveElapsed = 0;
+            int timeWithPowerUpInactiveElapsed = 0;
             double moneyToEarn = _model.moneyPending;
 
             double clientsServerPerMin = _checkoutSystem.GetCheckoutsClientPerMin();
@@ -869,13 +869,13 @@ namespace Zaltanix.IdleMarket.Market
             // lasted past the window.
             if (timeWithPowerUp >= secondsElapsed)
             {
-                timeWithPowerUpInctiveElapsed = secondsElapsed - timeWithPowerUpActiveElapsed;
+                timeWithPowerUpInactiveElapsed = secondsElapsed - timeWithPowerUpActiveElapsed;
                 timeOutSidePowerUpElapsed = 0;
             }
             else if (timeWithPowerUp > powerUpLength)
             {
-                timeWithPowerUpInctiveElapsed = timeWithPowerUp - timeWithPowerUpActiveElapsed;
-                timeOutSidePowerUpElapsed -= timeWithPowerUpInctiveElapsed;
+                timeWithPowerUpInactiveElapsed = timeWithPowerUp - timeWithPowerUpActiveElapsed;
+                timeOutSidePowerUpElapsed -= timeWithPowerUpInactiveElapsed;
             }
 
 
@@ -899,15 +899,15 @@ namespace Zaltanix.IdleMarket.Market
 
                 if (timeOutSidePowerUpElapsed == 0)
                 {
-                    moneyToEarn += CalculateProduction(timeWithPowerUpInctiveElapsed, clientLeftTimedNoPower, true);
+                    moneyToEarn += CalculateProduction(timeWithPowerUpInactiveElapsed, clientLeftTimedNoPower, true);
                 }
-                else if (timeWithPowerUpInctiveElapsed == 0)
+                else if (timeWithPowerUpInactiveElapsed == 0)
                 {
                     moneyToEarn += CalculateProduction(timeOutSidePowerUpElapsed, clientLeftTimedNoPower, false);
                 }
                 else
                 {
-                    moneyToEarn += CalculateProduction(timeWithPowerUpInctiveElapsed, clientLeftTimedNoPower, true);
+                    moneyToEarn += CalculateProduction(timeWithPowerUpInactiveElapsed, clientLeftTimedNoPower, true);
                     moneyToEarn += CalculateProduction(timeOutSidePowerUpElapsed, clientLeftTimedNoPower, false);
                 }
             }

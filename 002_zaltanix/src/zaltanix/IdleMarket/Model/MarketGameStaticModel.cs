@@ -87,7 +87,7 @@ namespace Zaltanix.IdleMarket.Model
     /// <summary>
     /// Returns the live dictionary, so changes made by callers alter the config.
     /// </summary>
-    public Dictionary<string, GeneratorStaticModel> GetCenerators()
+    public Dictionary<string, GeneratorStaticModel> GetGenerators()
     {
       return _generatorStaticModels;
     }

@@ -350,7 +350,7 @@ namespace Zaltanix.IdleMarket.People {
 			Vector3 ticketPosition) {
 			// When the ticket zone has a transfer point, the shopper walks to its first point, is
 			// teleported to the second, and only then walks to the ticket booth.
-			if (generator.View.IsTrabsBuild()) {
+			if (generator.View.IsTransBuild()) {
 				TransPoint(generator, generatorModel, ticketPosition);
 				return;
 			}
@@ -444,7 +444,7 @@ namespace Zaltanix.IdleMarket.People {
 			leavingCabin = false;
 			if (goToWc) {
 				_peopleSystem.GoToWaitingWCZone(_model.id);
-			} else if (_model.targetZone.View.IsTrabsBuild()) {
+			} else if (_model.targetZone.View.IsTransBuild()) {
 				_model.targetPosition = _model.targetZone.View.GetTransPos()[1].position;
 				// NONE keeps the shopper out of every active state while it walks the transfer in
 				// reverse, from point 1 back to point 0.

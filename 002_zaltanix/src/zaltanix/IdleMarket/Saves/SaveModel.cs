@@ -32,7 +32,7 @@ namespace Zaltanix.IdleMarket.Saves
 		public static SaveModel CreateInitialModel(MarketGameStaticModel staticModel)
 		{
 			var model = new SaveModel();
-			foreach (var generator in staticModel.GetCenerators().Values)
+			foreach (var generator in staticModel.GetGenerators().Values)
 			{
 				model.zones[generator.id] = new GeneratorSaveModel
 				{

@@ -20,7 +20,7 @@ namespace Zaltanix.IdleMarket.Tasks
 			{
 				yield return null;
 			}
-			_marketSystem.FindCumstomV();
+			_marketSystem.FindCustomV();
 			OnSceneLoaded();
 		}
 

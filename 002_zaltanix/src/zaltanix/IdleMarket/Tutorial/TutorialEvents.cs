@@ -27,7 +27,7 @@ namespace Zaltanix.IdleMarket.Tutorial
             // cast throws.
             MessageBus.Subscribe<PeopleSpawnedFromCarEvent>(data => OnEventReceived<PeopleSpawnedFromCarEvent>(data, tutorialSystem.OnPeopleSpawnedFromCar));
             MessageBus.Subscribe<PeoplePayInCheckoutEvent>(data => OnEventReceived<PeoplePayInCheckoutEvent>(data, tutorialSystem.OnPeoplePayInCheckout));
-            MessageBus.Subscribe<MenuOpentEvent>(data => OnEventReceived<MenuOpentEvent>(data, tutorialSystem.OnMenuOpent));
+            MessageBus.Subscribe<MenuOpenedEvent>(data => OnEventReceived<MenuOpenedEvent>(data, tutorialSystem.OnMenuOpened));
             MessageBus.Subscribe<MenuClosedEvent>(data => OnEventReceived<MenuClosedEvent>(data, tutorialSystem.OnMenuClosed));
             MessageBus.Subscribe<ProductUpgradedEvent>(data => OnEventReceived<ProductUpgradedEvent>(data, tutorialSystem.OnProductUpgraded));
             MessageBus.Subscribe<ParkingUpgradedEvent>(data => OnEventReceived<ParkingUpgradedEvent>(data, tutorialSystem.OnParkingUpgraded));

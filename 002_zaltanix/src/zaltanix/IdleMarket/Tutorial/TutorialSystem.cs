@@ -850,7 +850,7 @@ namespace Zaltanix.IdleMarket.Tutorial
 			}
 		}
 
-		public void OnMenuOpent(MenuOpentEvent eventData)
+		public void OnMenuOpened(MenuOpenedEvent eventData)
 		{
 			string menuName = eventData.Menu.name;
 			Controller.SendEventToController(UiEventCategory + UiOpenEventCategory + menuName);

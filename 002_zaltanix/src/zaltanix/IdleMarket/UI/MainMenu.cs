@@ -965,7 +965,7 @@ namespace Zaltanix.IdleMarket.UI
         #region 是否显示vip按钮
         /// <summary>
         /// Each call adds another listener without removing earlier ones, so repeated calls stack
-        /// click actions until HideVipButtoon clears them all.
+        /// click actions until HideVipButton clears them all.
         /// </summary>
         public void ShowVipButton(Action clickAction = null)
         {
@@ -977,7 +977,7 @@ namespace Zaltanix.IdleMarket.UI
         /// <summary>
         /// Also removes every listener on vipButton, including any added elsewhere.
         /// </summary>
-        public void HideVipButtoon()
+        public void HideVipButton()
         {
             vipButton.gameObject.SetActive(false);
             vipButton.onClick.RemoveAllListeners();

@@ -8,7 +8,7 @@ namespace Zaltanix.IdleMarket.UI
 {
     /// <summary>
     /// Base of every market screen. UISystem initializes it once, then shows and hides it; showing
-    /// activates the object and publishes MenuOpentEvent once the tween ends, hiding publishes
+    /// activates the object and publishes MenuOpenedEvent once the tween ends, hiding publishes
     /// MenuClosedEvent and deactivates the object once its tween ends.
     /// </summary>
     public abstract class MarketMenu : MonoBehaviour
@@ -69,7 +69,7 @@ namespace Zaltanix.IdleMarket.UI
 
             var sequence = DOTween.Sequence().SetId("UI");
             sequence.Append(ShowAnimatedInternal(duration));
-            sequence.AppendCallback(() => MessageBus.Notify(new MenuOpentEvent(this)));
+            sequence.AppendCallback(() => MessageBus.Notify(new MenuOpenedEvent(this)));
             return sequence;
         }
 

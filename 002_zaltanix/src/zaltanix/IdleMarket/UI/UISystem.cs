@@ -157,7 +157,7 @@ namespace Zaltanix.IdleMarket.UI
 
         public void HideVipButton()
         {
-            _mainMenu.HideVipButtoon();
+            _mainMenu.HideVipButton();
         }
         #endregion
 

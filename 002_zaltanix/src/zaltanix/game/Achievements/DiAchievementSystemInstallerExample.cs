@@ -5,7 +5,7 @@ using Zenject;
 
 namespace zaltanix.game.Achievements
 {
-    public class DiAchievementSystemInstallerExampe : DiAchievementSystemInstaller
+    public class DiAchievementSystemInstallerExample : DiAchievementSystemInstaller
     {
         /// <summary>
         /// Each platform binds its own mapping, so only one IAchievementsContainer exists at a

@@ -6,11 +6,11 @@ namespace Zaltanix.IdleMarket.Events
     /// <summary>
     /// Carries the menu that was opened.
     /// </summary>
-    public class MenuOpentEvent : IMessageBusEvent
+    public class MenuOpenedEvent : IMessageBusEvent
     {
         public MarketMenu Menu { get; }
 
-        public MenuOpentEvent(MarketMenu menu) : base()
+        public MenuOpenedEvent(MarketMenu menu) : base()
         {
             Menu = menu;
         }

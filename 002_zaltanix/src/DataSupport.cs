@@ -6,11 +6,11 @@ using Zaltanix.IdleMarket.Model;
 using Zenject;
 
 // 脚本唯一路径
-//#BEGINPATH#Assets/Ni-Dortanor/UGame/Data/Scripts/Utilities/DataSuport.cs
+//#BEGINPATH#Assets/Ni-Dortanor/UGame/Data/Scripts/Utilities/DataSupport.cs
 
 // 插入自定义文本码
 //#BEGINCODE#
-public class DataSuport : UDataSupport
+public class DataSupport : UDataSupport
 {
 
     public override int GetItemCount(int itemId)
@@ -159,7 +159,7 @@ public class DataSuport : UDataSupport
         return "";
     }
 
-    public DataSuport()
+    public DataSupport()
     {
         // Becomes the global instance on construction; a later instance replaces it.
         UDataSupport.Instance = this;

@@ -1,14 +1,14 @@
 using DG.Tweening;
 using UnityEngine;
 
-public class IosDataRecored : MonoBehaviour
+public class IosDataRecorded : MonoBehaviour
 {
     void Awake()
     {
 
     }
 
-    public void OnDataRecoredClick()
+    public void OnDataRecordedClick()
     {
 
     }
