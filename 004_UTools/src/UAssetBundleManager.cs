@@ -279,7 +279,7 @@ public class UAssetBundleManager : MonoBehaviour
                 byte[] bytes = www.bytes;
                 if (VerifyBytes(bytes))
                 {
-                    string timeStr = System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length - 8);
+                    string timeStr = System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length - CRC_COUNT);
                     if (!ulong.TryParse(timeStr, out online))
                     {
                         online = 0;
@@ -358,7 +358,7 @@ public class UAssetBundleManager : MonoBehaviour
                 bytes = CheckWWW(INFO_NAME);
                 if (VerifyBytes(bytes))
                 {
-                    infoStr = System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length - 8);
+                    infoStr = System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length - CRC_COUNT);
                     DelWWW();
                     break;
                 }

@@ -140,7 +140,7 @@ public class UGameDataManager
     private static UGameDataItem GetData(int dataId, bool autoAdd = false)
     {
         UGameDataItem item = null;
-        if (dataId < 1000)
+        if (dataId < GameDataKeys.FLAG_NOT_CLEAR_GAMING)
         {
             Items_Full.TryGetValue(dataId, out item);
             if (item == null && autoAdd)
