@@ -49,9 +49,8 @@ public class UGameEventDispatcher
             //删除和添加
             if (cacheadd.Count > 0)
             {
-                foreach (KeyValuePair<string, OnEvent> kvpe in cacheadd)
+                foreach (KeyValuePair<string, OnEvent> kvp in cacheadd)
                 {
-                    KeyValuePair<string, OnEvent> kvp = kvpe;
                     if (!events.ContainsKey(kvp.Key))
                     {
                         events[kvp.Key] = new List<OnEvent>();
@@ -65,9 +64,8 @@ public class UGameEventDispatcher
             }
             if (cacheRemove.Count > 0)
             {
-                foreach (KeyValuePair<string, OnEvent> kvpe in cacheRemove)
+                foreach (KeyValuePair<string, OnEvent> kvp in cacheRemove)
                 {
-                    KeyValuePair<string, OnEvent> kvp = kvpe;
                     if (events.ContainsKey(kvp.Key))
                         events[kvp.Key].Remove(kvp.Value);
                 }

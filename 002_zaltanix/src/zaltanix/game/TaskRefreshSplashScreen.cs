@@ -29,8 +29,7 @@ namespace zaltanix.game {
         }
 
         private void OnDestroy() {
-            var eventPublisher = _messageBus;
-            eventPublisher.UnSubscribeFromGlobalBus<zaltanix.kernel.LoginErrorEvent>(OnLoginError);
+            _messageBus.UnSubscribeFromGlobalBus<zaltanix.kernel.LoginErrorEvent>(OnLoginError);
         }
         #endregion
 

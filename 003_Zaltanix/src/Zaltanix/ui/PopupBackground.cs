@@ -35,8 +35,7 @@ namespace zaltanix.ui
                 // lower layers. A popup at 20 puts the backdrop at 19.
                 SetSortingOrder(popup.canvas.sortingOrder - 1);
 
-                PopupMenu popupMenu = popup;
-                SetCallback(popupMenu.OnPopupBackgroundClick);
+                SetCallback(popup.OnPopupBackgroundClick);
             }
             else
             {

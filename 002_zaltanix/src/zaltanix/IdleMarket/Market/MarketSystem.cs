@@ -183,7 +183,7 @@ namespace Zaltanix.IdleMarket.Market
             if (_model.money < 0)
             {
                 DortanorLog.Error("#Market# Found money lower than 0. This should not happen. Resetting money. Simulating 2 hours of production.");
-                _model.money = CalculateEarnedMoneyByDuration((int)FREE_MANAGER_TIME);
+                _model.money = CalculateEarnedMoneyByDuration(FREE_MANAGER_TIME);
             }
 
             ShopRatingSystem = new ShopRatingSystem(this);

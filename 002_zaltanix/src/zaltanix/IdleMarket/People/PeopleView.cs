@@ -321,7 +321,6 @@ namespace Zaltanix.IdleMarket.People
         private void OnPathCalculationCompleted(List<Vector3> path, Action onFinished=null)
         {
             TargetReached = false;
-            var man = _man;
             var manPosition2D = new Vector2(_man.transform.position.x, _man.transform.position.z);
             var targetPosition2D = new Vector2(_model.targetPosition.x, _model.targetPosition.z);
 

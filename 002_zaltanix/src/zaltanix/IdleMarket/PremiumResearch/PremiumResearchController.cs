@@ -123,7 +123,7 @@ namespace Zaltanix.IdleMarket.PremiumResearch
                     }
                     break;
                 case eResearchType.CASHIER_SPEED_MULT:
-                    researchModel.cashierSpeedMutliplier = (float)(1.0 + (float)level * dataResearch.bonus_per_level);
+                    researchModel.cashierSpeedMutliplier = (float)(1.0 + level * dataResearch.bonus_per_level);
                     break;
                 case eResearchType.FAMILY_MULT:
                     researchModel.probailityTwoPeopleInside = dataResearch.bonus_per_level * level;

@@ -70,16 +70,12 @@ namespace Zaltanix.Frameworks.MVC
 
         protected virtual void RegisterView(R view)
         {
-            var actualView = view;
-
-            actualView.OnDestroy += OnViewDestroyed;
+            view.OnDestroy += OnViewDestroyed;
         }
 
         protected virtual void UnregisterView(R view)
         {
-            var actualView = view;
-
-            actualView.OnDestroy -= OnViewDestroyed;
+            view.OnDestroy -= OnViewDestroyed;
         }
     }
 }
