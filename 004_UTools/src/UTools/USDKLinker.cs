@@ -56,8 +56,7 @@ namespace UTools
 			{
 				GameObject child = new GameObject("SDKLinkUI");
 				child.transform.parent = this.transform;
-                UAldenia asd = child.AddComponent<UAldenia>();
-                UAldenia.Instance = asd;
+                UAldenia.Instance = child.AddComponent<UAldenia>();
 			}
 
             

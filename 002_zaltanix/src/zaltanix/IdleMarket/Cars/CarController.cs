@@ -157,9 +157,9 @@ namespace Zaltanix.IdleMarket.Cars {
 
 		private void PrepareDeleteCarAndPeople() {
 			_carSystem.DeleteCar(Model.id);
-			foreach(PeopleController peppe in Model.peopleInside) {
-				if (peppe != null) {
-					_peopleSystem.DeletePeople(peppe.GetId());
+			foreach(PeopleController person in Model.peopleInside) {
+				if (person != null) {
+					_peopleSystem.DeletePeople(person.GetId());
 				}
 			}
 		}

@@ -276,9 +276,9 @@ namespace Zaltanix.IdleMarket.Market
         }
         public GeneratorViewBase FindView(string id)
         {
-            GeneratorControllerBase gensb = FindController(id);
-            if (gensb == null) return null;
-            return gensb.View;
+            GeneratorControllerBase controller = FindController(id);
+            if (controller == null) return null;
+            return controller.View;
         }
 
         public bool IsShopBuilt(string shopId)

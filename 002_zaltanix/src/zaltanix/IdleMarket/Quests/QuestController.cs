@@ -220,9 +220,9 @@ namespace Zaltanix.IdleMarket.Quests
                 bool canPutHere = _marketModel.activeQuests[i] == null;
                 if (!canPutHere)
                 {
-                    Quest questii = _marketModel.activeQuests[i] != null ? FindQuest(_marketModel.activeQuests[i].currentQuestId) : null;
+                    Quest slotQuest = _marketModel.activeQuests[i] != null ? FindQuest(_marketModel.activeQuests[i].currentQuestId) : null;
                     
-                    canPutHere = questii == null || questii.IsClaimed;
+                    canPutHere = slotQuest == null || slotQuest.IsClaimed;
                 }
 
                 if (canPutHere)

@@ -115,9 +115,9 @@ namespace Zaltanix.Frameworks.MVC
                 }
             }
 
-            foreach (var viw in toRemove)
+            foreach (var view in toRemove)
             {
-                FreeView(viw);
+                FreeView(view);
             }
         }
         
