@@ -9,8 +9,9 @@ namespace Game.Tests
     public class MarketFlowWalkTests : IUnitWalkEvents
     {
         private int _segments, _paths;
+        private System.Action _onPath;
 
-        public void OnPathCompleted() { _paths++; }
+        public void OnPathCompleted() { _paths++; _onPath?.Invoke(); }
         public void OnSegmentCompleted(Vector3 newDirection) { _segments++; }
 
         [Fact]
@@ -36,6 +37,18 @@ namespace Game.Tests
             game.Wait(1f);
             Assert.Equal(new Vector3(4, 0, 80), walker.transform.position);
             Assert.Equal(1, _paths);
+
+            // A walk started from the arrival moves on, and the frame goes on without an error.
+            int errors = 0;
+            Application.LogCallback count = (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
+            Application.logMessageReceived += count;
+            walk.MoveWithPath(new List<Vector3> { Vector3.zero, Vector3.right });
+            _onPath = () => { _onPath = null; walk.MoveWithPath(new List<Vector3> { Vector3.right, new Vector3(3, 0, 0) }); };
+            game.Wait(2f);
+            Application.logMessageReceived -= count;
+            Assert.Equal(0, errors);
+            Assert.Equal(new Vector3(3, 0, 0), walker.transform.position);
+            Assert.Equal(3, _paths);
         }
     }
 }

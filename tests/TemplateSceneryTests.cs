@@ -426,6 +426,26 @@ namespace Game.Tests
             walk.FinishInstantly(true);
             Assert.Equal(far, walker.transform.position);
             Assert.Equal(4, events.completed);
+
+            // After a pause, which stops the walk clock, a cached route still sets off at once.
+            var gameplay = Object.FindObjectOfType<Zaltanix.IdleMarket.GameplaySystem>();
+            game.Wait(0.1f);
+            gameplay.Pause();
+            game.Wait(2f);
+            gameplay.Resume();
+            walk.MoveWithPathfinding(gate, far, "Gate", "Far");
+            game.Wait(0.5f);
+            Assert.Equal(5, events.completed);
+
+            // A prebuilt path given while a named route is still being found is not kept as that route.
+            Vector3 near = new Vector3(2, 0, 0);
+            walk.MoveWithPathfinding(gate, near, "Gate", "Near");
+            walk.MoveWithPath(new List<Vector3> { far, far + Vector3.right });
+            game.Wait(2f);
+            Assert.Equal(6, events.completed);
+            walk.MoveWithPathfinding(gate, near, "Gate", "Near");
+            game.Wait(3f);
+            Assert.Equal(near, walker.transform.position);
         }
     }
 }

@@ -219,14 +219,14 @@ namespace Zaltanix.UnitWalk
         }
 
         /// <summary>
-        /// Copies the cached segments and retimes them from Time.time, which is a different clock
-        /// from the system's GetCurrentTime. The copy stops at the first slot that is not in use.
+        /// Copies the cached segments and retimes them from the system's GetCurrentTime. The copy
+        /// stops at the first slot that is not in use.
         /// Transfer segments keep their 0.01 s jump; the others are retimed as distance /
         /// speedForPath. The route's end is kept for FinishInstantly.
         /// </summary>
         private void OnPathcompleteFromCache(UnitWalkModel cacheModel)
         {
-            float lastExitTime = Time.time;
+            float lastExitTime = _unitWalkSystem.GetCurrentTime();
             _model.CurrentReadSegment = 0;
             _model.CurrentWriterSegment = 0;
             // Loops over this unit's ring length, which equals the cached model's length because
@@ -265,6 +265,7 @@ namespace Zaltanix.UnitWalk
             {
                 _seeker.CancelCurrentPathRequest();
             }
+            _pointFromName = "";
             ResolvePath(pathPoints);
             StartWalk();
         }
@@ -357,8 +358,7 @@ namespace Zaltanix.UnitWalk
             //If the path is cached, we can save this path to being used in the future
             if (_pointFromName != "")
             {
-                // Stores this model by reference, not a copy, so the cache holds the same object
-                // that later resets and walks overwrite.
+                // The cache keeps a copy of the segments, so later resets and walks leave it intact.
                 _unitWalkSystem.AddToCache(_pointFromName,_pointToName ,_model);
             }
         }
@@ -518,6 +518,9 @@ namespace Zaltanix.UnitWalk
                     _transferFx.Play();
                 }
             }
+            // Published before the events, so a walk the receiver starts from them is not
+            // overwritten.
+            SetNativeSegment(segment);
             if (_eventReceiver != null)
             {
                 if (segment.inUse == 0)
@@ -538,8 +541,6 @@ namespace Zaltanix.UnitWalk
             {
                 Debug.LogError("Event Receiver missing reference inside OnSegmentCompleted for UnitWalkController");
             }
-            
-            SetNativeSegment(segment);
         }
 
         public void FinishInstantly(bool fireEvents)

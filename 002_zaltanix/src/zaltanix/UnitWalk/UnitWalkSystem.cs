@@ -96,10 +96,10 @@ namespace Zaltanix.UnitWalk
 
         public void ProcessEvents()
         {
-            foreach (UnitWalkController activeUnit in _activeUnits)
+            // A copy is walked, because a unit's events may start a new walk and add to the list.
+            foreach (UnitWalkController activeUnit in _activeUnits.ToArray())
             {
-                // Compared against the system clock, while cached walks are timed with Time.time,
-                // so the two clocks need to stay in step.
+                // Compared against the system clock, which every walk is timed on.
                 if (_segments[activeUnit.jobHandle].EndTime < _currentTime)
                 {
                     activeUnit.OnSegmentCompleted();
