@@ -240,6 +240,13 @@ namespace Game.Tests
             market.Checkout(shopper);
             Assert.Equal(money + value, Boot.Market().money);
             Assert.Equal((int)(reached + value), market.GetStatistic("REACH_MONEY"));
+
+            // Taking money lowers the balance and is no earning.
+            money = Boot.Market().money;
+            market.SetStatistic("REACH_MONEY", 7);
+            market.TakeMoneyAmount(500);
+            Assert.Equal(money - 500, Boot.Market().money);
+            Assert.Equal(7, market.GetStatistic("REACH_MONEY"));
         }
 
         [Fact]

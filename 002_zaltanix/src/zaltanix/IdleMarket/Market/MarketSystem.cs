@@ -593,14 +593,12 @@ namespace Zaltanix.IdleMarket.Market
         }
         
          /// <summary>
-         /// Money is multiplied by the argument, not reduced by it, and the argument is still added
-         /// to REACH_MONEY.
+         /// Money is reduced by the argument; the event carries it as a negative delta.
          /// </summary>
          public void TakeMoneyAmount(double money)
         {
-            _model.money *= money;
-            AddToStatistic("REACH_MONEY", money);
-            MessageBus.Notify(new MoneyAddedEvent(money, _model.money));
+            _model.money -= money;
+            MessageBus.Notify(new MoneyAddedEvent(-money, _model.money));
         }
         
        
@@ -1334,9 +1332,9 @@ namespace Zaltanix.IdleMarket.Market
 
         public void SetStatistic(string statName, double absoluteValue)
         {
-            // The double is truncated to int before clamping, so fractions are dropped and values
-            // above the int range do not clamp reliably to STATISTIC_MAX.
-            int absValue = Mathf.Min((int)absoluteValue, STATISTIC_MAX);
+            // The double is clamped to STATISTIC_MAX, then truncated to int, so fractions are
+            // dropped.
+            int absValue = (int)Math.Min(absoluteValue, STATISTIC_MAX);
             // The stored int is the value shifted left by 3 with a random 1..7 in the low three
             // bits; GetStatistic(string) drops those bits with >> 3. STATISTIC_MAX (2^28 - 1)
             // keeps the shifted value inside a positive int. Example: 5 is stored as 40..47 and
