@@ -108,6 +108,7 @@ namespace Game.Tests
             Assert.Equal(1, Find("farm2").Level);
             Set("gems", 0);
             Assert.Equal(zaltanix.ErrorCodes.BuildingsMaxLevelReached, buildings.BuildInstantly("farm2", 1));
+            Assert.Equal(zaltanix.ErrorCodes.BuildingsMaxLevelReached, buildings.Build("farm2", 1));
             Assert.Equal(zaltanix.ErrorCodes.BuildingsMaxQuantityReached, buildings.Create("farm3", "FARM"));
 
             // The main building's 200 gold upgrade is cancelled with 990 gold held: 1000 is the cap.
@@ -163,6 +164,11 @@ namespace Game.Tests
             Set("builder", 1);
             Assert.Equal(200, buildings.Create("workshop", "WORKSHOP"));
             int builders = controller.resources.Get("builder");
+            // Without the gold the builder stays free.
+            Set("gold", 0);
+            Assert.Equal(zaltanix.ErrorCodes.BuildingsNoResources, buildings.Build("workshop", 0));
+            Assert.Equal(builders, controller.resources.Get("builder"));
+            Set("gold", 1000);
             Assert.Equal(200, buildings.BuildInstantly("workshop", 0));
             Assert.Equal(builders, controller.resources.Get("builder"));
         }

@@ -773,6 +773,14 @@ namespace zaltanix.buildings
 				
 			}
 			
+			// The level count is taken from build_cost_1. A level beyond that table has no
+			// definition.
+			if (level > bstm.build_cost_1.Length - 1)
+			{
+				this.lastOperation = this.GenerateMaxLevelReachedError(id, data.templateId, this.time);
+				return false;
+			}
+			
 			if (bstm.build_duration[level] < 0)
 			{
 				this.lastOperation = this.GenerateInvalidDefinitionError(id, data.templateId, this.time);
@@ -783,14 +791,6 @@ namespace zaltanix.buildings
 			string resource2 = default(string);
 			int cost1 = 0;
 			int cost2 = 0;
-			// The level count is taken from build_cost_1. A level beyond that table has no
-			// definition.
-			if (level > bstm.build_cost_1.Length - 1)
-			{
-				this.lastOperation = this.GenerateMaxLevelReachedError(id, data.templateId, this.time);
-				return false;
-			}
-			
 			if (this.RequiresWorker(bstm.id))
 			{
 				if (! (this.IsWorkerAvailable(bstm.worker_required, default(object))) )
@@ -799,7 +799,8 @@ namespace zaltanix.buildings
 					return false;
 				}
 				
-				// The worker is taken from the warehouse before resources are checked and spent.
+				// The worker is taken from the warehouse before resources are checked and spent, and
+				// given back if they fall short.
 				this.UseWorker(bstm.worker_required);
 			}
 			
@@ -814,6 +815,12 @@ namespace zaltanix.buildings
 				
 				if (! (this.HasEnoughResources(((string) (bstm.build_resource_1[level]) ), ((int) (bstm.build_cost_1[level]) ))) || ! (this.HasEnoughResources(((string) (bstm.build_resource_2[level]) ), ((int) (bstm.build_cost_2[level]) ))) )
 				{
+					// The worker taken above goes back.
+					if (this.RequiresWorker(bstm.id))
+					{
+						this.FreeWorker(bstm.worker_required);
+					}
+					
 					this.lastOperation = this.GenerateNoResourcesError(id, data.templateId, this.time);
 					return false;
 				}
