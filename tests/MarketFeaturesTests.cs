@@ -441,6 +441,14 @@ namespace Game.Tests
             Assert.False(quests.IsQuestCompleted(quests.FindQuest("q_SERVE_CUSTOMERS")));
             gameplay.MarketSystem.SetStatistic("CUSTOMERS_SERVED", 50);
             Assert.True(quests.IsQuestCompleted(quests.FindQuest("q_SERVE_CUSTOMERS")));
+
+            // A claim the server does not answer leaves the quest in its slot, to be claimed again.
+            Container.Resolve<Zaltanix.Core.Game.Server.Engine.WebCallJsonEngineSettings>().url = "http://127.0.0.1:" + Boot.FreePort();
+            bool failed = false;
+            quests.Claim("q_SERVE_CUSTOMERS", null, call => failed = true);
+            Assert.True(WaitFor(game, () => failed));
+            Assert.Equal("q_SERVE_CUSTOMERS", quests.ActiveQuests[0].currentQuestId);
+            Assert.False(quests.FindQuest("q_SERVE_CUSTOMERS").IsClaimed);
         }
     }
 }

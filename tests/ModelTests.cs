@@ -200,6 +200,14 @@ namespace Game.Tests
             Assert.Equal(1, calls);
             Assert.Equal("QUALITY_SEAL", prizes.Single().json);
             Assert.Equal(1, prizes[0].value);
+
+            // A spin the server does not answer comes back as an error.
+            market.Resolve<Zaltanix.Core.Game.Server.Engine.WebCallJsonEngineSettings>().url = "http://127.0.0.1:" + Boot.FreePort();
+            int error = 0;
+            gacha.LaunchSpin("BASIC", given => calls++, code => error = code);
+            game.Wait(0.5f);
+            Assert.Equal(1, calls);
+            Assert.Equal(zaltanix.ErrorCodes.ConnectionError, error);
         }
     }
 }

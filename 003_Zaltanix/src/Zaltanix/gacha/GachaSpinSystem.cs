@@ -42,8 +42,7 @@ namespace zaltanix.gacha
 
 			call.Call((CallBase callObject) => {
 
-				// Both outcomes are logged at error level; the failure path never calls
-				// spinErrorCallback.
+				// Both outcomes are logged at error level.
 				DortanorLog.Error("Success");
 
 				CallSpinLaunch castObj = (CallSpinLaunch) callObject;
@@ -54,6 +53,7 @@ namespace zaltanix.gacha
 
 				(CallBase callObject) => {
 					DortanorLog.Error("Failure");
+					CallSpinErrorCallback(callObject.errorCode, spinErrorCallback);
 				});
 		}
 

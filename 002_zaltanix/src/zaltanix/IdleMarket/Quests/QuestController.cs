@@ -321,7 +321,7 @@ namespace Zaltanix.IdleMarket.Quests
 
         /// <summary>
         /// The quest is marked claimed and completed before the server answers, so the UI treats it
-        /// as claimed at once; on failure it stays marked and only the quest lists are refreshed.
+        /// as claimed at once; on failure it is unmarked as claimed and the quest lists are refreshed.
         /// </summary>
         public void Claim(string questId, Action<CallQuestsClaim> onSuccess = null, Action<CallQuestsClaim> onError = null)
         {
@@ -348,6 +348,7 @@ namespace Zaltanix.IdleMarket.Quests
             }, (rq) =>
             {
                 Debug.LogError("#Quests# Quest " + questId + " failed to claim.");
+                quest.IsClaimed = false;
                 RefreshQuests();
                 onError?.Invoke((CallQuestsClaim)rq);
             });
