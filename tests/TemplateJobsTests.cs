@@ -76,10 +76,14 @@ namespace Game.Tests
         [Fact]
         public void DesignEventsGoToGameAnalyticsOnlyMilestonesOnceAndTheRestToEveryProvider()
         {
+            GameAnalytics.SettingsGA.ResourceCurrencies.Add("gems_1");
             Host.Game game = Boot.Start();
             game.Wait(2f);
             IAnalyticsProvider analytics = Container.Resolve<IAnalyticsProvider>();
             GameAnalytics.SentEvents.Clear();
+            // A registered currency takes the name that its resource events give it.
+            Assert.Equal("gems", GameAnalytics.SettingsGA.ResourceCurrencies.Last());
+            GameAnalytics.SettingsGA.ResourceCurrencies.Clear();
 
             // Facebook refuses a design event without parameters: it is not asked.
             Assert.True(analytics.SendEvent(new DesignEvent("Opened", null, new[] { "Menu" })));
@@ -87,6 +91,10 @@ namespace Game.Tests
             Assert.False(analytics.SendEvent(new MilestoneEvent("VIDEO", new[] { "Videos" }, 5)));
             Assert.True(analytics.SendEvent(new ResourceEvent(ResourceEvent.EType.IN, "shop", "BAKERY", 10, "gems_1")));
             Assert.Equal(new[] { "design:Menu:Opened", "design:Videos:VIDEO_5:5", "resource:Source:gems:10:shop:BAKERY" }, GameAnalytics.SentEvents);
+
+            // A price is sent in whole cents.
+            Assert.True(analytics.SendEvent(new BusinessEvent("gems", "GEMS_PACK_100", 4.99f, "4.99", "EUR", "shop")));
+            Assert.Contains("business:EUR:499:gems:GEMS_PACK_100", GameAnalytics.SentEvents);
         }
     
         [Fact]

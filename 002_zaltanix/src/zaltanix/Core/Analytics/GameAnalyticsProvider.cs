@@ -16,8 +16,8 @@ namespace Zaltanix.Core.Analytics
         public void Initialize()
         {
 
-            // Currencies registered in the GameAnalytics settings are rewritten in place. An entry
-            // with no ASCII letters at all is left unchanged.
+            // Currencies registered in the GameAnalytics settings are rewritten in place, the same
+            // way resource events rewrite theirs.
             var resourceIds = GameAnalyticsSDK.GameAnalytics.SettingsGA.ResourceCurrencies;
             for (int i = 0; i < resourceIds.Count; i++)
             {
@@ -121,8 +121,8 @@ namespace Zaltanix.Core.Analytics
 
         private bool SendBusinessEvent(BusinessEvent businessEvent)
         {
-            // The price is converted to minor units and rounded down, e.g. 4.999 becomes 499.
-            var value = Mathf.FloorToInt(businessEvent.Price * 100);
+            // The price is converted to minor units and rounded to the nearest, e.g. 4.99 becomes 499.
+            var value = Mathf.RoundToInt(businessEvent.Price * 100);
             // Spaces are removed from the item id and "&" is replaced with "And", e.g. "Gold &
             // Gems" becomes "GoldAndGems".
             var itemId = businessEvent.ItemId.Replace(" ", string.Empty);
@@ -305,10 +305,9 @@ namespace Zaltanix.Core.Analytics
         }
 
         /// <summary>
-        /// A resource id is valid if it contains at least one ASCII letter anywhere, even when
-        /// other characters are also present.
+        /// A resource id is valid if it holds ASCII letters only.
         /// </summary>
-        private static readonly Regex _regex = new Regex("[a-zA-Z]");
+        private static readonly Regex _regex = new Regex("^[a-zA-Z]+$");
         private static readonly Regex _cleanRegex = new Regex("[^a-zA-Z]");
 
         public static bool IsValidResourceId(string resourceId)
