@@ -32,10 +32,14 @@ namespace Game.Tests
             string name = "shop";
             List<int> ids = new List<int> { 1, 2 };
             Vector3 at = new Vector3(1, 2, 3);
+            // Two paths of 1300 points fill the float list past 4095 entries, so "at" starts beyond it.
+            List<Vector3> path = new List<Vector3>(new Vector3[1300]);
             data.Write();
             data.DInt("level", ref level);
             data.DString("name", ref name);
             data.DInt("ids", ref ids);
+            data.DVector3("path", ref path);
+            data.DVector3("more", ref path);
             data.DVector3("at", ref at);
 
             int level2 = 0;

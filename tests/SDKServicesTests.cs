@@ -147,6 +147,14 @@ namespace Game.Tests
             Assert.NotNull(call("Play", new object[] { high }));
             Assert.Null(call("Play", new object[] { low }));
             Assert.True((bool)call("IsPlayingSound", new object[] { high }));
+
+            // A loop that ends within its fade-out frees its channel.
+            call("Stop", new object[] { high });
+            call("Play", new object[] { low, Sound("tail", 0, false), 0f, null });
+            call("FadeOut", new object[] { low, 5f, null });
+            run();
+            run();
+            Assert.False((bool)call("IsPlaying", new object[0]));
         }
 
         private static UDataSoundProp Sound(string name, int priority, bool loop)

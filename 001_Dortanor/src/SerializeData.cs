@@ -101,15 +101,14 @@ public class SerializeData
     #region 内部处理
     private void DecodeRound(int num)
     {
-        // Each key's value packs a slot range: bits 12-23 hold the start index and bits 0-11 the
+        // Each key's value packs a slot range: bits 12-31 hold the start index and bits 0-11 the
         // count. For example, start 5 and count 3 give 5<<12|3 = 20483.
-        numStart = (num & 0xFFF000) >> 12;
+        numStart = (int)((uint)num >> 12);
         numCount = (num & 0xFFF);
     }
     private int EncodeRound()
     {
-        // No masking happens here, so a start or count above 4095 spills into the neighbouring
-        // field. The range only round-trips while each list holds fewer than 4096 entries.
+        // A count above 4095 spills into the start field, so one key holds at most 4095 entries.
         return (numStart << 12) | numCount;
     }
     private int FindKey(string key)

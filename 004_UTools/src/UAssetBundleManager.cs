@@ -140,7 +140,7 @@ public class UAssetBundleManager : MonoBehaviour
         {
             appId = USDKLinker.Instance.appId;
         }
-        serverPath = "http://res.example/" + appId + "/";
+        serverPath = "https://res.example/" + appId + "/";
         rootPath = Application.persistentDataPath + "/";
     }
 

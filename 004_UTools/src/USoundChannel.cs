@@ -222,8 +222,12 @@ class USoundChannel
 			}
 		}
 
-            // Any clip that has stopped playing frees the channel.
-            if (!audio.isPlaying) Stop();
+            // Any clip that has stopped playing frees the channel, and ends a fade with it.
+            if (!audio.isPlaying)
+            {
+                Stop();
+                finished = true;
+            }
 		return finished;
 	}
 
