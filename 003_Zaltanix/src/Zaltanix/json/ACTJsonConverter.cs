@@ -1,12 +1,13 @@
 using System;
+using System.Globalization;
 using Newtonsoft.Json;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace zaltanix.json
 {
     /// <summary>
-    /// Writes obscured values as their ToString text, always as a JSON string. An ObscuredInt of 42
-    /// becomes "42". Reading parses that text back into the obscured type.
+    /// Writes obscured values as their invariant-culture text, always as a JSON string. An
+    /// ObscuredInt of 42 becomes "42". Reading parses that text back into the obscured type.
     /// </summary>
     public class ACTJsonConverter : JsonConverter
     {
@@ -32,7 +33,7 @@ namespace zaltanix.json
         {
             if ( (value is ObscuredInt) || (value is ObscuredFloat) || (value is ObscuredBool) || (value is ObscuredString))
             {
-                string serialized = value.ToString ();
+                string serialized = Convert.ToString (value, CultureInfo.InvariantCulture);
                 writer.WriteValue (serialized);
             }
             else
@@ -51,7 +52,7 @@ namespace zaltanix.json
             if (objectType == typeof(ObscuredInt) || objectType == typeof(Nullable<ObscuredInt>)) {
                 return (ObscuredInt)int.Parse (reader.Value.ToString ());
             } else if (objectType == typeof(ObscuredFloat) || objectType == typeof(Nullable<ObscuredFloat>)) {
-                return (ObscuredFloat)float.Parse (reader.Value.ToString ());
+                return (ObscuredFloat)float.Parse (Convert.ToString (reader.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
             } else if (objectType == typeof(ObscuredBool) || objectType == typeof(Nullable<ObscuredBool>)) {
                 return (ObscuredBool)bool.Parse (reader.Value.ToString ());
             } else if (objectType == typeof(ObscuredString)) {

@@ -13,8 +13,6 @@ namespace zaltanix.kernel
 
         protected override void DoStart()
         {
-            base.DoStart();
-
             if (alreadyCompleted)
             {
                 base.Complete();

@@ -66,7 +66,7 @@ namespace Zaltanix.RPG.Stats
 				{
 					// Replaces the modifier with one that lands exactly on the base value.
 					// Example: base 100, current 90, add 30 gives an add of 10.
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent, modifier.valueType);
 
 					// The same modifier instance can be added more than once, so each clamped
 					// replacement is appended to a list rather than overwriting the entry.
@@ -84,7 +84,7 @@ namespace Zaltanix.RPG.Stats
 				{
 					// Brings the value to exactly zero. Example: current 20, add -50 gives an add
 					// of -20.
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -statBase.GetCurrentValue(), modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -statBase.GetCurrentValue(), modifier.IsPermanent, modifier.valueType);
 					
 					if (modifiers.ContainsKey(modifier))
 					{
@@ -106,7 +106,7 @@ namespace Zaltanix.RPG.Stats
 				{
 					// Even a multiply modifier is swapped for an add modifier when clamped, so the
 					// wrapped stat only ever sees an add in that case.
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent, modifier.valueType);
 					
 					if (modifiers.ContainsKey(modifier))
 					{
@@ -120,7 +120,7 @@ namespace Zaltanix.RPG.Stats
 				// If stat's base value goes below 0 - decorate modifier value to fit within the bounds
 				else if (value < 0)
 				{
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -statBase.GetCurrentValue(), modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -statBase.GetCurrentValue(), modifier.IsPermanent, modifier.valueType);
 					
 					if (modifiers.ContainsKey(modifier))
 					{

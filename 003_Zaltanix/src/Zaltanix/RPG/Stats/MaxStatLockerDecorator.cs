@@ -61,7 +61,7 @@ namespace Zaltanix.RPG.Stats
 				{
 					// Example: base 100, current 95, add 20 gives an add of 5, so the value ends
 					// at exactly 100.
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent, modifier.valueType);
 
 					if (modifiers.ContainsKey(modifier))
 					{
@@ -80,7 +80,7 @@ namespace Zaltanix.RPG.Stats
 				{
 					// Projected value for multiply is current × (1 + value). For example, current
 					// 80 and value 0.5 project to 120, which gives an add of 20.
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent, modifier.valueType);
 					
 					if (modifiers.ContainsKey(modifier))
 					{

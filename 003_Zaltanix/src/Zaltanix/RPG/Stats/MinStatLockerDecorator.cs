@@ -65,7 +65,7 @@ namespace Zaltanix.RPG.Stats
 				{
 					// Example: current 10, minimum -5 gives an add of -15, which moves the value
 					// to -5.
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -decorateValue, modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -decorateValue, modifier.IsPermanent, modifier.valueType);
 					
 					// Repeated adds of the same instance all accumulate under one key.
 					if (modifiers.ContainsKey(modifier))
@@ -85,7 +85,7 @@ namespace Zaltanix.RPG.Stats
 				{
 					// Uses the same replacement amount as the add branch, whatever the multiply
 					// value is.
-					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -decorateValue, modifier.IsPermanent);
+					modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -decorateValue, modifier.IsPermanent, modifier.valueType);
 					
 					if (modifiers.ContainsKey(modifier))
 					{

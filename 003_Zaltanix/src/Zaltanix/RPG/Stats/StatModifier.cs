@@ -7,7 +7,7 @@ namespace Zaltanix.RPG.Stats
     {
         public readonly StatType type;
         protected readonly float value;
-        protected readonly EStatValueType valueType;
+        public readonly EStatValueType valueType;
 
         public string ID { get; private set; }
 
