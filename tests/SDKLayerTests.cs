@@ -97,7 +97,8 @@ namespace Game.Tests
         [Fact]
         public void PayConfigFindsTheOptionForTheCountOrLevelAndShowsItsPrice()
         {
-            Boot.Start();
+            // The prices are language texts: the kernel's locale task loads them in the first frames.
+            Boot.Start().Wait(0.5f);
 
             UPayItem buy = USDKUtils.UPay.GetPayConfigItem(3, 1, UDealPayReason.Count, false);
             Assert.Equal(50, buy.priceInCoin);
