@@ -155,6 +155,12 @@ namespace Game.Tests
             run();
             run();
             Assert.False((bool)call("IsPlaying", new object[0]));
+
+            // A sound below the origin on every axis still plays where it is.
+            object channel = call("Play", new object[] { low, new Vector3(-4, -1, -4) });
+            AudioSource source = (AudioSource)channel.GetType().GetProperty("AudioSource", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
+            Assert.Equal(1f, source.spatialBlend);
+            Assert.Equal(new Vector3(-4, -1, -4), source.transform.position);
         }
 
         private static UDataSoundProp Sound(string name, int priority, bool loop)

@@ -95,7 +95,7 @@ class USoundChannel
 		if (transformToFollow) {
 			audioTransform.position = transformToFollow.position;
 			audio.spatialBlend = 1f;
-		} else if (position.x>0.1f || position.y>0.1f || position.z>0.1f) {
+		} else if (Mathf.Abs(position.x)>0.1f || Mathf.Abs(position.y)>0.1f || Mathf.Abs(position.z)>0.1f) {
 			audioTransform.position = position;
 			audio.spatialBlend = 1f;
 		} else {
