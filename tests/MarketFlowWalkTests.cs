@@ -49,6 +49,14 @@ namespace Game.Tests
             Assert.Equal(0, errors);
             Assert.Equal(new Vector3(3, 0, 0), walker.transform.position);
             Assert.Equal(3, _paths);
+
+            // A prebuilt path given during a walk replaces that walk, and arrives once.
+            walk.MoveWithPath(new List<Vector3> { new Vector3(3, 0, 0), new Vector3(13, 0, 0) });
+            game.Wait(1f);
+            walk.MoveWithPath(new List<Vector3> { Vector3.zero, new Vector3(0, 0, 2) });
+            game.Wait(2.5f);
+            Assert.Equal(new Vector3(0, 0, 2), walker.transform.position);
+            Assert.Equal(4, _paths);
         }
     }
 }

@@ -265,6 +265,7 @@ namespace Zaltanix.UnitWalk
             {
                 _seeker.CancelCurrentPathRequest();
             }
+            ForceStopWalk();
             _pointFromName = "";
             ResolvePath(pathPoints);
             StartWalk();

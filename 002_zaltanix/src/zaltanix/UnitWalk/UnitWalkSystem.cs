@@ -84,11 +84,12 @@ namespace Zaltanix.UnitWalk
 
         /// <summary>
         /// Deferred, because this can be called from OnSegmentCompleted while ProcessEvents is
-        /// iterating _activeUnits.
+        /// iterating _activeUnits. A unit is queued once, so a walk started after a second stop
+        /// stays active.
         /// </summary>
         public void RemoveUnitActive(UnitWalkController unit)
         {
-            if (_activeUnits.Contains(unit))
+            if (_activeUnits.Contains(unit) && !_unitsToRemove.Contains(unit))
             {
                 _unitsToRemove.Add(unit);
             }
