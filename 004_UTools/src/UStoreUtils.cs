@@ -67,7 +67,7 @@ public class UStoreUtils
             }
             else
             {
-                PlayerPrefs.SetString(saveName, saveObj.ToString());
+                PlayerPrefs.SetString(saveName, saveObj is IConvertible ? saveObj.ToString() : JsonUtility.ToJson(saveObj));
             }
         }
         else
@@ -99,7 +99,7 @@ public class UStoreUtils
                 }
                 else
                 {
-                    result = type.IsEnum ? Enum.Parse(type, PlayerPrefs.GetString(readName)) : PlayerPrefs.GetString(readName);
+                    result = type.IsEnum ? Enum.Parse(type, PlayerPrefs.GetString(readName)) : typeof(IConvertible).IsAssignableFrom(type) ? PlayerPrefs.GetString(readName) : JsonUtility.FromJson<T>(PlayerPrefs.GetString(readName));
                 }
             }
             else
